@@ -1,0 +1,341 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using SYLELIA.BASIS;
+using IntelHexComm;
+using MahApps.Metro.Controls;
+using MahApps.Metro.Controls.Dialogs;
+using OneU3Prog.Properties;
+using USBCS;
+
+
+namespace OneU3Prog
+{
+	public partial class MainWindow : MetroWindow, INotifyPropertyChanged
+	{
+		public ObservableCollection<Sensor> LuftSensorList
+		{
+			get
+			{
+				return luftSensorList;
+			}
+			set
+			{
+				if (value == luftSensorList)
+				{
+					return;
+				}
+				luftSensorList = value;
+				PropertyChangedEventHandler propertyChanged = PropertyChanged;
+				if (propertyChanged == null)
+				{
+					return;
+				}
+				propertyChanged(this, new PropertyChangedEventArgs("LuftSensorList"));
+			}
+		}
+		/// <summary>
+		/// Builds table objects for files in the ECU part's OBJEKT_LISTE folder whose names contain
+		/// both "Table" and "Sensor", except SensorTableEUValues.txt. With _init set, the sensor
+		/// list is rebuilt from every file's SensorTypeWrite row. Returns true only if at least one
+		/// table object was produced.
+		/// </summary>
+		public bool GetLuftSensTable(Sensor _sensor, out List<LuftSensTableObjekt> _tableObjekts, bool _init)
+		{
+			if (_init)
+			{
+				LuftSensorList.Clear();
+			}
+			// Stays true for every file, so each qualifying file adds an entry to _tableObjekts,
+			// even when the object comes from an earlier file.
+			bool isMatch = true;
+			_tableObjekts = new List<LuftSensTableObjekt>();
+			LuftSensTableObjekt luftSensTableObjekt = new LuftSensTableObjekt();
+			string luSeFaFileFolder = LuSeFaHelper.GetLuSeFaFileFolder(MTDiagnose.Instance.ECUPart);
+			string path = Path.Combine(luSeFaFileFolder, "OBJEKT_LISTE");
+			DirectoryInfo directoryInfo = new DirectoryInfo(path);
+			if (directoryInfo.Exists)
+			{
+				FileInfo[] files = directoryInfo.GetFiles();
+				for (int i = 0; i < files.Length; i++)
+				{
+					FileInfo fileInfo = files[i];
+					isMatch = true;
+					string sensorName = LuSeFaHelper.GetSensorNumber(fileInfo.Name);
+					if (!fileInfo.Name.Equals("SensorTableEUValues.txt"))
+					{
+						if (fileInfo.Name.Contains("Table"))
+						{
+							if (fileInfo.Name.Contains("Sensor"))
+							{
+								// Files are read as Windows-1252, and each line is split on ';'
+								// with every field trimmed.
+								IEnumerable<string[]> items = from string line in File.ReadAllLines(fileInfo.FullName, Encoding.GetEncoding(1252))
+								select line.Split(new char[]
+								{
+									';'
+								});
+								string[][] rows = (from parts in items
+								select (from string part in parts
+								select part.Trim()).ToArray<string>()).ToArray<string[]>();
+								int index = 0;
+								string[][] rowArray = rows;
+								for (int j = 0; j < rowArray.Length; j++)
+								{
+									string[] row = rowArray[j];
+									// A line with no ';' is a single-field row, and row[0] still
+									// exists for this check.
+									if (row[0] == "SensorTypeWrite")
+									{
+										string typeText = BASISHelper.RemoveCharactersAbhängigkeit(BASISHelper.RemoveCharactersAbhängigkeit(row[1]));
+										int sensorType;
+										// The sensor type is parsed as hex. The table object later
+										// writes it back as four hex digits, so for example type
+										// 26 becomes "001A".
+										if (int.TryParse(typeText, NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out sensorType))
+										{
+											Sensor sensor = new Sensor();
+											sensor.Number = sensorType;
+											sensor.Name = sensorName;
+											Sensor item = sensor;
+											if (_init)
+											{
+												LuftSensorList.Add(item);
+											}
+											if (item != _sensor)
+											{
+												// A file whose sensor is not _sensor stops its row
+												// loop here. isMatch stays true, so that file's rows
+												// are still added to the current table object.
+												break;
+											}
+											if (DataContext != null)
+											{
+												isMatch = true;
+												LuftSensTableObjekt newObjekt = new LuftSensTableObjekt();
+												LuftSensTableObjekt targetObjekt = newObjekt;
+												TKDLuftSensTable sensTable = new TKDLuftSensTable();
+												TKDLuftSensTable targetTable = sensTable;
+												int sensorNumber = item.Number;
+												targetTable.SetDataSensorTyp(sensorNumber.ToString("X4"));
+												targetObjekt.SetSensorTypeWrite(sensTable);
+												newObjekt.Path = fileInfo.FullName;
+												newObjekt.EUValues = item;
+												luftSensTableObjekt = newObjekt;
+											}
+										}
+									}
+									if (isMatch)
+									{
+										// Reference and actual values are taken from rows with a
+										// non-empty second field, read as 16-bit hex.
+										if (row.Count<string>() >= 2 && row[1] != "")
+										{
+											if (index < luftSensTableObjekt.SReference.Count<ushort>())
+											{
+												luftSensTableObjekt.SReference[index] = BASISHelper.ConvertStringToU16(row[0], 16);
+												luftSensTableObjekt.SActual[index] = BASISHelper.ConvertStringToU16(row[1], 16);
+												// Advances by two, so only every other slot of
+												// SReference and SActual is filled. The bounds check
+												// above stops the loop at the array length.
+												index += 2;
+											}
+										}
+									}
+								}
+								if (isMatch)
+								{
+									_tableObjekts.Add(luftSensTableObjekt);
+								}
+							}
+						}
+					}
+				}
+			}
+			if (_tableObjekts.Any<LuftSensTableObjekt>())
+			{
+				return true;
+			}
+			return false;
+		}
+		private void ApplyConfigEntry(string[] fields, string key)
+		{
+			if (Functions.CheckType())
+			{
+				// Only rows with exactly 20 fields are applied. The key is matched in field 15,
+				// and the value is taken from field 1.
+				if (fields.Count<string>() == 20)
+				{
+					if (fields[15] == key)
+					{
+						PostToDispatcher(BASISHelper.RemoveCharactersAbhängigkeit(fields[1]));
+					}
+				}
+			}
+		}
+		private void MetroWindow_Loaded(object sender, RoutedEventArgs e)
+		{
+			InitializeAfterLoad();
+		}
+		private void MetroWindow_Closing(object sender, CancelEventArgs e)
+		{
+			// Guards against re-entry while the close checks below are still running.
+			if (isClosing)
+			{
+				return;
+			}
+			isClosing = true;
+			// The window position is written into the config lines before settings are saved, so
+			// it is kept even if the close is later cancelled.
+			m_configLines[0] = Top.ToString();
+			m_configLines[1] = Left.ToString();
+			Settings.Default.Save();
+			bool checkResult;
+
+			// If the check fails, closing is cancelled. If it succeeds, the flag is reset, so a
+			// later close attempt runs the checks again.
+			if (CheckXMLState(out checkResult, true, CHECK_KDF_STATE.IGNORE))
+			{
+				if (isClosing)
+				{
+					isClosing = false;
+					return;
+				}
+			}
+			else
+			{
+				e.Cancel = true;
+			}
+		}
+		private void MetroWindow_Closed(object sender, EventArgs e)
+		{
+			// Errors while stopping USB work or sending the shutdown message are ignored, so the
+			// API and the USB device are always shut down afterwards.
+			try
+			{
+				if (usbConnection != null)
+				{
+					USBConnectionManagement.StopWork(usbConnection);
+				}
+				if (m_currentTransfer != null)
+				{
+					MTDiagnose.SendMessageShutdown(m_currentTransfer);
+				}
+			}
+			catch (Exception)
+			{
+			}
+			Use_SYLELIA_API.StopProgram();
+			USB_Device.Shutdown();
+		}
+		private void tbKDFBasisDescription_TextChanged(object sender, TextChangedEventArgs e)
+		{
+			// A non-empty text creates or updates the first description entry. Empty text removes
+			// all entries. Nothing changes while basisFixHeader is null.
+			if (tbKDFBasisDescription.Text.Length > 0)
+			{
+				if (basisFixHeader != null)
+				{
+					if (!DataContext.TREObjektKDFBasisDescriptionObjekt.Any<TKDDescription>())
+					{
+						DataContext.TREObjektKDFBasisDescriptionObjekt.Add(new TKDDescription
+						{
+							Value = tbKDFBasisDescription.Text
+						});
+						return;
+					}
+					DataContext.TREObjektKDFBasisDescriptionObjekt.First<TKDDescription>().Value = tbKDFBasisDescription.Text;
+					return;
+				}
+			}
+			else if (basisFixHeader != null)
+			{
+				if (DataContext.TREObjektKDFBasisDescriptionObjekt.Any<TKDDescription>())
+				{
+					DataContext.TREObjektKDFBasisDescriptionObjekt.Clear();
+				}
+			}
+		}
+		private void tbReport_TextChanged(object sender, TextChangedEventArgs e)
+		{
+			// Auto-scrolls the report only once it is longer than 50 lines.
+			if (expanderTextBox.LineCount > 50)
+			{
+				expanderTextBox.ScrollToEnd();
+			}
+		}
+		private void timePicker_GotFocus(object sender, RoutedEventArgs e)
+		{
+			// The refresh timer is paused while the time picker has focus, so that editing is not
+			// disturbed, and restarted on focus loss.
+			refreshTimer.Stop();
+		}
+
+		private void timePicker_LostFocus(object sender, RoutedEventArgs e)
+		{
+			refreshTimer.Start();
+		}
+
+		private void cbNW_SelectionChanged(object sender, SelectionChangedEventArgs e)
+		{
+			ComboBox comboBox = sender as ComboBox;
+			if (comboBox != null)
+			{
+				if (comboBox.SelectedItem != null)
+				{
+					IDictionaryEnumerator enumerator = enumDisplayer_NW.GetEnumerator();
+					try
+					{
+						while (enumerator.MoveNext())
+						{
+							DictionaryEntry entry = (DictionaryEntry)enumerator.Current;
+							// Finds the enum key by matching the selected display text against the
+							// displayer's values.
+							if (comboBox.SelectedItem.ToString().Equals(entry.Value.ToString()))
+							{
+								object key = entry.Key;
+								NW nw;
+								if (Enum.TryParse<NW>(key.ToString(), out nw))
+								{
+									if (Enum.IsDefined(typeof(NW), nw))
+									{
+										if (Functions.CheckTalesMux() || Functions.CheckType())
+										{
+											// For these device types, network _01 collapses the
+											// sensor group. Any other device type hides it but
+											// keeps its layout space.
+											SensorGroupBox.Visibility = ((nw == NW._01) ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible);
+										}
+										else
+										{
+											SensorGroupBox.Visibility = System.Windows.Visibility.Hidden;
+										}
+									}
+								}
+							}
+						}
+					}
+					finally
+					{
+						System.IDisposable disposable;
+						if ((disposable = (enumerator as System.IDisposable)) != null)
+						{
+							disposable.Dispose();
+						}
+					}
+				}
+			}
+		}
+	}
+}

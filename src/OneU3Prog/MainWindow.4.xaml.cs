@@ -1,0 +1,406 @@
+using System;
+using System.ComponentModel;
+using Microsoft.Win32;
+using System.Windows;
+using System.Windows.Input;
+using System.Windows.Media.Animation;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using MahApps.Metro.Controls;
+using System.Windows.Markup;
+using App2;
+using USBCS;
+using IntelHexComm;
+using LOG.Classes;
+using System.Windows.Threading;
+
+
+namespace OneU3Prog
+{
+    public partial class MainWindow : MetroWindow, INotifyPropertyChanged
+    {
+        private void ShowState_Command_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            lock (syncRoot)
+            {
+                if (ConnectionTypes.USBCS == mCurrentConnectionType)
+                {
+                    currentData = new DeviceTransfer(this, usbConnection, this);
+                    m_currentTransfer = currentData;
+                    MyTankOPLog.Log(m_currentTransfer);
+                }
+            }
+
+            
+            // The field is checked rather than a local, so with no USB connection the transfer
+            // from an earlier call gets its handlers attached again and would raise each event
+            // more than once.
+            if (currentData != null)
+            {
+                // Handlers are attached after the transfer is constructed and outside the lock; a
+                // transfer that finishes before this point raises its events with no listener.
+                currentData.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_readState_TransferSuccess);
+                currentData.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
+                currentData.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
+            }
+
+        }
+
+        #region Zusatzdaten - EMEM
+
+        /// <summary>
+        /// Reading is allowed only when CanCloseWindow holds, the same rule used for every device
+        /// command here.
+        /// </summary>
+        private void ShowZusatzDat_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = CanCloseWindow();
+        }
+
+        private void ShowZusatzDat_Command_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+
+
+            lock (syncRoot)
+            {
+                if (ConnectionTypes.USBCS == mCurrentConnectionType)
+                {
+                    m_ReadZusatzDat = new ReadZusatzDat(this, usbConnection, this, writeZusatzDatListView, m_RedZusDataNoImport);
+                    m_currentTransfer = m_ReadZusatzDat;
+                    MyTankOPLog.Log(m_currentTransfer);
+                }
+            }
+
+          
+            // As with the state read, the field keeps the previous reader, so the check passes
+            // even when no new transfer was created in this call.
+            if (m_ReadZusatzDat != null)
+            {
+                m_ReadZusatzDat.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_ReadZusatzDat_TransferSuccess);
+                m_ReadZusatzDat.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
+                m_ReadZusatzDat.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
+            }
+            
+
+
+        }
+
+
+
+        private void WriteZusatzDat_Command_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+
+
+            lock (syncRoot)
+            {
+                if (ConnectionTypes.USBCS == mCurrentConnectionType)
+                {
+                    // An empty list creates no writer; the check below still sees any writer left
+                    // from a previous call.
+                    if (writeZusatzDatListView.Items.Count > 0)
+                    {
+                        // The list view itself is handed to the writer, which takes the entries to
+                        // write from it.
+                        kdfStore = new HexTransferWorker(this, usbConnection, this, writeZusatzDatListView);
+                        m_currentTransfer = kdfStore;
+                        MyTankOPLog.Log(m_currentTransfer);
+
+                    }
+                }
+            }
+
+
+            
+            if (kdfStore != null)
+            {
+                kdfStore.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_WriteZusatzDat_TransferSuccess);
+                kdfStore.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
+                kdfStore.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
+            }
+            
+
+        }
+
+
+
+
+        #endregion
+
+
+
+
+
+        #region ReadAllStats
+        private void ReadAllStats_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = CanCloseWindow();
+        }
+
+        /// <summary>
+        /// Starts a new worker on each call; an earlier worker still running is not stopped and
+        /// keeps its own handlers.
+        /// </summary>
+        private void ReadAllStats_Command_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (e != null)
+            {
+                if (e.Source != null)
+                {
+                    // Matches the type name text of the source, so only a command raised by that
+                    // window type counts as an automatic read.
+                    if (e.Source.ToString() == "COP.StandardWindows.MetroWindow") //automatisches Auslesen: ignorieren wenn schreiben
+                    {
+                        PostToDispatcher("schreiben");
+                    }
+                }
+            }
+            memoryWorker = new BackgroundWorker();
+            memoryWorker.WorkerReportsProgress = true;
+
+            memoryWorker.DoWork += new DoWorkEventHandler(readAllStateWorker_DoWork);
+            memoryWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(readAllStateWorker_RunWorkerCompleted);
+            memoryWorker.RunWorkerAsync();
+        }
+
+        private void readAllStateWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+        }
+
+
+        /// <summary>
+        /// Runs the three reads one after another on the worker thread. Each step resets the wait
+        /// handle, starts the read and blocks until a handler sets it, so the order is states,
+        /// extra data, labels.
+        /// </summary>
+        private void readAllStateWorker_DoWork(object sender, DoWorkEventArgs e)
+        {
+            if (!memoryWorker.CancellationPending)
+            {
+                LogMessage("Zustände");
+                // The reset must come before the read starts, or a set left over from an earlier
+                // transfer would let WaitOne return at once.
+                m_ReadOneU3All_ARE.Reset();
+                // Passing null for the event args skips the source check that would post
+                // "schreiben" for automatic reads.
+                ShowState_Command_Executed(this, null);
+                // Blocks with no timeout; if no handler sets the wait handle, for example when no
+                // USB connection exists and no transfer is created, this worker never finishes.
+                m_ReadOneU3All_ARE.WaitOne();
+            }
+            if (!memoryWorker.CancellationPending)
+            {
+                LogMessage("Zusatzdaten");
+                m_ReadOneU3All_ARE.Reset();
+                ShowZusatzDat_Command_Executed(this, null);
+                m_ReadOneU3All_ARE.WaitOne();
+            }
+            if (!memoryWorker.CancellationPending)
+            {
+                LogMessage("Beschriftungen");
+                m_ReadOneU3All_ARE.Reset();
+                ShowBeschriftungen_Command_Executed(this, null);
+                m_ReadOneU3All_ARE.WaitOne();
+            }
+            // An empty message clears the step label once all steps are done or cancelled.
+            LogMessage("");
+        }
+
+        #endregion
+
+        #region AMEM
+
+        private void ReadAMEM_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = CanCloseWindow();
+        }
+
+        private void ReadAMEM_Command_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            lock (syncRoot)
+            {
+                if (ConnectionTypes.USBCS == mCurrentConnectionType)
+                {
+                    // The sender is cast to a ListView with no check; a command raised from any
+                    // other element throws InvalidCastException here.
+                    amemReadResult = new ReadAMEM((System.Windows.Controls.ListView)sender, usbConnection, this);
+                    m_currentTransfer = amemReadResult;
+                    MyTankOPLog.Log(m_currentTransfer);
+                }
+            }
+            
+
+
+            if (amemReadResult != null)
+            {
+                if (e != null)
+                {
+                    if (e.Source != null)
+                    {
+                        if (e.Source.ToString() == "COP.StandardWindows.MetroWindow") //automatisches Auslesen: ignorieren wenn schreiben
+                        {
+                            PostToDispatcher("schreiben");
+                        }
+                    }
+                }
+                amemReadResult.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_ReadAmemTransferSuccess);
+                amemReadResult.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
+                amemReadResult.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
+            }
+        }
+        /// <summary>
+        /// Saving needs at least one entry in the list; the connection state does not matter.
+        /// </summary>
+        private void SaveAMEM_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = (AmemListView.Items.Count > 0);
+        }
+        #endregion
+
+        #region EMEM
+
+        private void ReadEMEM_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = CanCloseWindow();
+        }
+
+        private void ReadEMEM_Command_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            lock (syncRoot)
+            {
+                if (ConnectionTypes.USBCS == mCurrentConnectionType)
+                {
+                    ememReadResult = new ReadEMEM(this, usbConnection, this);
+                    // A background thread does not keep the process alive, so closing the
+                    // application ends an unfinished event memory read.
+                    ememReadResult.m_worker.IsBackground = true;
+                    m_currentTransfer = ememReadResult;
+                    MyTankOPLog.Log(m_currentTransfer);
+                }
+            }
+            
+      
+
+           
+            if (ememReadResult != null)
+            {
+                if (e != null)
+                {
+                    if (e.Source != null)
+                    {
+                        if (e.Source.ToString() == "COP.StandardWindows.MetroWindow") //automatisches Auslesen: ignorieren wenn schreiben
+                        {
+                            PostToDispatcher("schreiben");
+                        }
+                    }
+                }
+                ememReadResult.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_ReadEmemTransferSuccess);
+                ememReadResult.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
+                ememReadResult.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
+            }
+        }
+        private void SaveEMEM_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = (EmemListView.Items.Count > 0);
+        }
+
+        /// <summary>
+        /// Loading from a file is always allowed, with or without a device.
+        /// </summary>
+        private void LoadEMEM_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = true;
+        }
+
+
+        #region DeleteEMem_Command_Executed
+        private void DeleteEMEM_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = CanCloseWindow();
+        }
+
+        private void DeleteEMEM_Command_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            // A local, unlike the other transfers, so handlers are attached only to a transfer
+            // created in this call and never twice.
+            EmemTransfer tx = null;
+
+
+            lock (syncRoot)
+            {
+                if (ConnectionTypes.USBCS == mCurrentConnectionType)
+                {
+                    tx = new EmemTransfer(this, usbConnection, this);
+                    m_currentTransfer = tx;
+                    MyTankOPLog.Log(m_currentTransfer);
+                }
+            }
+          
+
+            if (tx != null)
+            {
+                tx.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_deleteEMEM_TransferSuccess);
+                tx.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
+                tx.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
+            }
+        }
+
+        #endregion
+
+        #endregion
+
+        #region DMEM
+
+        #region ReadDMem_Command_Enabled
+        private void ReadDMEM_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = CanCloseWindow();
+        }
+
+        #endregion
+
+        private void ReadDMEM_Command_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+
+
+            lock (syncRoot)
+            {
+                if (ConnectionTypes.USBCS == mCurrentConnectionType)
+                {
+                    // The data memory reader is stored in the field named amemStore, alongside
+                    // amemReadResult used for AMEM.
+                    amemStore = new DmemReadWorker(this, usbConnection, this);
+                    m_currentTransfer = amemStore;
+                    MyTankOPLog.Log(m_currentTransfer);
+                }
+            }
+            
+
+            if (amemStore != null)
+            {
+                if (e != null)
+                {
+                    if (e.Source != null)
+                    {
+                        if (e.Source.ToString() == "COP.StandardWindows.MetroWindow") //automatisches Auslesen: ignorieren wenn schreiben
+                        {
+                            PostToDispatcher("schreiben");
+                        }
+                    }
+                }
+                amemStore.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_readDMEM_TransferSuccess);
+                amemStore.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
+                amemStore.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
+            }
+        }
+        private void LoadDMEM_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = true;
+        }
+
+        private void SaveDMEM_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = (DmemListView.Items.Count > 0);
+        }
+        #endregion
+    }
+}

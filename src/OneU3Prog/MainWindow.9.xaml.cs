@@ -1,0 +1,302 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Windows;
+using System.Windows.Controls;
+using System.Xml.Serialization;
+using SYLELIA.BASIS;
+using IntelHexComm;
+using IntelHexComm.Structures;
+using MahApps.Metro.Controls;
+using OneU3;
+using USBCS;
+
+namespace OneU3Prog
+{
+	/// <summary>
+	/// Interaktionslogik für MainWindow.xaml
+	/// </summary>
+	public partial class MainWindow : MetroWindow, System.ComponentModel.INotifyPropertyChanged
+	{
+		#region 1U3 / 1U4_ AC1C Files
+
+		/// <summary>
+		/// Clears any previous reader first, so a null readKdf after the lock means no transfer was
+		/// started and the error box below is shown.
+		/// </summary>
+		private void StartReadKdf(Device _device, bool _readStored)
+		{
+			readKdf = null;
+
+			// Set even when no transfer starts, so it stays set after a failed start.
+			importPending = _readStored;
+
+			lock (syncRoot)
+			{
+				// Only an NW or SK unit can start a read. Checking the connection and entering
+				// bootloader mode happen under one lock, so the connected device can't change in
+				// between.
+				if (usbConnection.ConnectedDevice == USBConnectionManagement.USBDEVICE.NW
+				    || usbConnection.ConnectedDevice == USBConnectionManagement.USBDEVICE.SK)
+				{
+					// A _device other than NW or BASIS leaves port at UNKNOWN, but the reader is
+					// still created with it.
+					var port = USBConnectionManagement.USBDEVICE.UNKNOWN;
+
+					switch (_device)
+					{
+						//1U4_AC
+						case Device.NW:
+							port = USBConnectionManagement.USBDEVICE.NW;
+							device = Device.NW;
+							break;
+						//1U3
+						case Device.BASIS:
+							port = USBConnectionManagement.USBDEVICE.SK;
+							device = Device.BASIS;
+							break;
+					}
+
+					readKdf = new ReadKDF(this, usbConnection.ConnectedDevice, this, port);
+
+					m_currentTransfer = readKdf;
+
+					usbConnection.EnterBootloaderMode(m_currentTransfer);
+				}
+			}
+
+			// The event handlers are attached only after EnterBootloaderMode has been called
+			// inside the lock.
+			if (readKdf != null)
+			{
+				readKdf.TransferSuccess += readKdf_TransferSuccess;
+				readKdf.TransferFailed += TransferFailed;
+				readKdf.TransferProgress += TransferProgress;
+			}
+			else
+				MetroMessageBox.Show(_readStored == true,
+					_readStored == false,
+					_readStored == false,
+					(_readStored == false || (_readStored == true && usbConnection.ConnectedDevice == USBConnectionManagement.USBDEVICE.UNKNOWN)),
+					usbConnection.ConnectedDevice,
+					device);
+		}
+
+		private void StartWriteKdf(Device _device, bool _writeStored)
+		{
+			writeKdf = null;
+
+			// The hex data is taken before the lock and the switch, so the test file and the
+			// transfer use the same snapshot.
+			var writtenHexRawData = m_AC1C_WrittenHexRawData;
+
+			importPending = _writeStored;
+
+			lock (syncRoot)
+			{
+				var port = USBConnectionManagement.USBDEVICE.UNKNOWN;
+
+				switch (_device)
+				{
+					//1U4_AC
+					case Device.NW:
+						device = Device.NW;
+						port = USBConnectionManagement.USBDEVICE.NW;
+						// Logged before the connection check, so a log entry is written even when
+						// no NW unit is attached.
+						MainHelper.Log(this.Title, Settings.Default.NW1U4Identifier);
+						if (usbConnection.ConnectedDevice == USBConnectionManagement.USBDEVICE.NW)
+						{
+							writeKdf = new WriteKDF(this, usbConnection.ConnectedDevice, this, port);
+							m_currentTransfer = writeKdf;
+							usbConnection.EnterBootloaderMode(m_currentTransfer);
+						}
+						break;
+
+					//1U3
+					case Device.BASIS:
+						// With no TKDAllgemein entry, isAE stays false and the "new" identifier is
+						// logged.
+						var isAE = false;
+						if (BASIS_ViewModel.TKDAllgemein.Any())
+						{
+							var tkd = BASIS_ViewModel.TKDAllgemein.First();
+							var ks = tkd.GueltigAbJahr;
+							var kw = DateTime.Now.KW();
+							isAE = WkUeAe.IsAE(ks, kw);
+							// Only the first entry is marked; any others keep their Ae value.
+							tkd.Ae = WkUeAe.IsAE(ks, kw);
+						}
+						MainHelper.Log(this.Title, isAE ? Settings.Default.BASIS1U3IdentifierAE : Settings.Default.BASIS1U3IdentifierNew);
+						if (WRITE_TEST_AND_LOG_FILES)
+						{
+							// "hh" is a 12-hour clock, so runs at 01:00 and 13:00 in the same
+							// minute and second get the same name and the later file overwrites
+							// the earlier one.
+							var path = System.IO.Path.Combine(Environment.CurrentDirectory, DateTime.Now.ToString("yyyyMMdd_hhmmss", System.Globalization.CultureInfo.InvariantCulture));
+							File.WriteAllText(path + Settings.Default.BASIS1U3IdentifierNewTestHexFileExtension, writtenHexRawData);
+						}
+						port = USBConnectionManagement.USBDEVICE.SK;
+						device = Device.BASIS;
+
+						// A write starts only if the connected unit matches the requested one.
+						// Otherwise writeKdf stays null and no message is shown.
+						if (usbConnection.ConnectedDevice == USBConnectionManagement.USBDEVICE.SK)
+						{
+							writeKdf = new WriteKDF(this, usbConnection.ConnectedDevice, this, port);
+							m_currentTransfer = writeKdf;
+							usbConnection.EnterBootloaderMode(m_currentTransfer);
+						}
+						break;
+				}
+			}
+
+			if (writeKdf != null)
+			{
+				writeKdf.TransferSuccess += m_writeKDF_TransferSuccess;
+				writeKdf.TransferFailed += TransferFailed;
+				writeKdf.TransferProgress += TransferProgress;
+			}
+		}
+
+		#endregion 1U3 / 1U4_AC Files
+
+		#region Loading / Saving
+
+		public bool SaveDevState(string _fileName, out string _md5)
+		{
+			_md5 = "";
+
+			// With nothing to save, this returns false with an empty checksum and creates no file.
+			if (deviceStateView.ItemsSource == null || !deviceStateView.ItemsSource.OfType<DeviceState_Master>().Any())
+				return false;
+
+			var xml = new XmlSerializer(typeof(List<DeviceState_Master>));
+			var stream = new FileStream(_fileName, FileMode.Create);
+
+			xml.Serialize(stream, deviceStateView.ItemsSource.OfType<DeviceState_Master>().ToList());
+			// Rewinds so the checksum covers exactly the bytes just written. The text is
+			// re-encoded as UTF-8 and hashed, giving 16 bytes shown as dash-separated hex pairs,
+			// 47 characters in all.
+			stream.Seek(0, SeekOrigin.Begin);
+
+			var sr = new StreamReader(stream);
+			_md5 = BitConverter.ToString(MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(sr.ReadToEnd())));
+			sr.Close();
+			stream.Close();
+
+			return true;
+		}
+
+		private bool LoadDevState(string _fileName, out string _md5)
+		{
+			_md5 = "";
+
+			try
+			{
+				if (string.IsNullOrWhiteSpace(_fileName))
+					return false;
+
+				// Files whose extension isn't listed in the settings are rejected before anything
+				// is read.
+				if (!Settings.Default.LogFileExtensions.Contains(Path.GetExtension(_fileName)))
+				{
+					ShowMessageBOX(METROMESSAGEBOX_TYPE.WRONG_FILE_EXT);
+					return false;
+				}
+
+				var xmlInverse = new XmlSerializer(typeof(List<DeviceState_Master>));
+				var streamI = new StreamReader(_fileName);
+				var list = ((List<DeviceState_Master>)xmlInverse.Deserialize(streamI));
+				deviceStateView.ItemsSource = list;
+				streamI.BaseStream.Seek(0, SeekOrigin.Begin);
+
+				_md5 = BitConverter.ToString(MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(streamI.ReadToEnd())));
+				streamI.Close();
+
+				LogLoadedFile(_fileName);
+
+				return true;
+			}
+			catch (Exception)
+			{
+				LogLoadedFile(TypeContainer.GetString(Properties.Resources.filenotcorrect));
+				return false;
+			}
+		}
+
+		private bool LoadBmzState(string _fileName, out string _md5)
+		{
+			_md5 = "";
+
+			try
+			{
+				if (string.IsNullOrWhiteSpace(_fileName))
+					return false;
+
+				if (!Settings.Default.LogFileExtensions.Contains(Path.GetExtension(_fileName)))
+				{
+					ShowMessageBOX(METROMESSAGEBOX_TYPE.WRONG_FILE_EXT);
+					return false;
+				}
+
+				var xmlInverse = new XmlSerializer(typeof(List<BMZState>));
+				var streamI = new StreamReader(_fileName);
+				var list = ((List<BMZState>)xmlInverse.Deserialize(streamI));
+
+				// With fewer than two entries both boxes keep their text, but loading still
+				// returns true and logs the file.
+				if (list.Count >= 2)
+				{
+					this.bmzPrimaryBox.Text = list[0].ToString();
+					this.bmzSecondaryBox.Text = list[1].ToString();
+				}
+
+				streamI.BaseStream.Seek(0, SeekOrigin.Begin);
+
+				_md5 = BitConverter.ToString(MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(streamI.ReadToEnd())));
+				streamI.Close();
+
+				LogLoadedFile(_fileName);
+
+				return true;
+			}
+			catch (Exception)
+			{
+				LogLoadedFile(TypeContainer.GetString(Properties.Resources.filenotcorrect));
+				return false;
+			}
+		}
+
+		public bool SaveBmzState(string _fileName, out string _md5)
+		{
+			_md5 = "";
+
+			// Only null is rejected. Empty text is still parsed and saved.
+			if (this.bmzPrimaryBox.Text == null || this.bmzSecondaryBox.Text == null)
+				return false;
+
+			var list = new List<BMZState>();
+			list.Add(BMZState.ParseStateFromString(this.bmzPrimaryBox.Text));
+			list.Add(BMZState.ParseStateFromString(this.bmzSecondaryBox.Text));
+
+			var xml = new XmlSerializer(typeof(List<BMZState>));
+			var stream = new FileStream(_fileName, FileMode.Create);
+
+			xml.Serialize(stream, list);
+			stream.Seek(0, SeekOrigin.Begin);
+
+			var sr = new StreamReader(stream);
+			_md5 = BitConverter.ToString(MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(sr.ReadToEnd())));
+			sr.Close();
+			stream.Close();
+
+			return true;
+		}
+
+		#endregion Loading / Saving
+	}
+}

@@ -1,0 +1,389 @@
+namespace OneU3Prog {
+    using System;
+    using System.ComponentModel;
+    using System.IO;
+    using System.Linq;
+    using System.IO.Ports;
+    using System.Text;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Controls.Primitives;
+    using System.Windows.Documents;
+    using System.Windows.Input;
+    using System.Windows.Media.Animation;
+    using System.Windows.Threading;
+    using MahApps.Metro.Controls;
+    using App2;
+    
+    
+    /// <summary>
+    /// MainWindow
+    /// </summary>
+    public partial class MainWindow : MahApps.Metro.Controls.MetroWindow, System.ComponentModel.INotifyPropertyChanged, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector {
+        
+        public class MyDeviceInfo {
+            
+            private string deviceSerialField;
+            
+            private USBCS.UsbDeviceInfo usbDeviceInfoField;
+            
+            public string DeviceSerial {
+                get {
+                    return this.deviceSerialField;
+                }
+                set {
+                    this.deviceSerialField = value;
+                }
+            }
+            
+            public USBCS.UsbDeviceInfo UsbDeviceInfo {
+                get {
+                    return this.usbDeviceInfoField;
+                }
+                set {
+                    this.usbDeviceInfoField = value;
+                }
+            }
+        }
+        
+        public class LuftSensTableObjekt {
+            
+            private SYLELIA.BASIS.TKDLuftSensTable tableField;
+            
+            private string filePathField;
+
+            private Sensor sensorObjectField;
+
+            public SYLELIA.BASIS.TKDLuftSensTable Table {
+                get {
+                    return this.tableField;
+                }
+                set {
+                    this.tableField = value;
+                }
+            }
+            
+            public string FilePath {
+                get {
+                    return this.filePathField;
+                }
+                set {
+                    this.filePathField = value;
+                }
+            }
+
+            public Sensor SensorObject {
+                get {
+                    return this.sensorObjectField;
+                }
+                set {
+                    this.sensorObjectField = value;
+                }
+            }
+        }
+
+        public class Sensor {
+
+            private int _KeyField;
+
+            private string _ValueField;
+
+            public int Key {
+                get {
+                    return this._KeyField;
+                }
+                set {
+                    this._KeyField = value;
+                }
+            }
+
+            public string _Value {
+                get {
+                    return this._ValueField;
+                }
+                set {
+                    this._ValueField = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Joins four parts with no separator: two resource texts, the index, and the value
+        /// formatted with a format string that is also read from the resources.
+        /// </summary>
+        private static string FormatByteEntry(byte value, int index) {
+            object[] parts = new object[] {
+                        StringResources.ReadString(3491),
+                        index,
+                        StringResources.ReadString(3494),
+                        value.ToString(StringResources.ReadString(3507))};
+            return string.Concat(parts);
+        }
+        
+        /// <summary>
+        /// Splits on ';' only. Neighbouring separators give empty entries, an input with no ';'
+        /// gives a one-item array, and a null input throws.
+        /// </summary>
+        private static string[] SplitString(string input) {
+            string str = input;
+            string[] array_of_strings = str.Split(new char[] {
+                        ';'});
+            return array_of_strings;
+        }
+        
+        /// <summary>
+        /// Keeps at most the first 25 items, so a 30-item array comes back with 25. Shorter arrays
+        /// come back as a copy of the same length. Null throws ArgumentNullException from Take.
+        /// </summary>
+        private static string[] CheckArraySize(string[] array_of_strings) {
+            return array_of_strings.Take(25).ToArray();
+        }
+        
+        /// <summary>
+        /// BitConverter.ToString gives hex pairs joined by hyphens, such as "01-02", and that text
+        /// is then parsed as a decimal Int32. Whenever the parse fails, the result is true, so any
+        /// text with a hyphen or a hex letter counts as true.
+        /// </summary>
+        private static bool IsAscii(SYLELIA.NW.TKD_CAN_DICT_ENTRY list) {
+            string str = System.BitConverter.ToString(list);
+            int c = 0;
+            if (Int32.TryParse(str, out c)) {
+                return c > 65535;
+            }
+            return true;
+        }
+        
+        /// <summary>
+        /// Same parse as IsAscii, but with 255 as the bound. Text that does not parse also returns
+        /// true here.
+        /// </summary>
+        private static bool IsAschii(SYLELIA.NW.TKD_CAN_DICT_ENTRY list) {
+            string str = System.BitConverter.ToString(list);
+            int c = 0;
+            if (Int32.TryParse(str, out c)) {
+                return c > 255;
+            }
+            return true;
+        }
+        
+        public enum CHECK_KDF_STATE {
+            
+            NONE,
+            
+            LOAD_PROJECT,
+            
+            NEW_PROJECT,
+            
+            CLOSE_WINDOW,
+        }
+        
+        public enum ConverterMode {
+            
+            ARRAY,
+            
+            UINT16,
+            
+            UINT32,
+            
+            HIGHBYTE_MINORBYTE,
+            
+            HIGHBYTE_MINORBYTE_HEX,
+            
+            TWOVALUES,
+        }
+        
+        public enum EDITOR_MERGE_STATE {
+            
+            // State of the Editor 
+            NONE,
+            
+            // User has answered this question no
+            DONT_MERGE,
+            
+            // User has answered this question with yes, it will be merged with the content
+            MERGE,
+        }
+        
+        public enum Device {
+            
+            NW,
+            
+            BASIS,
+        }
+        
+        public enum ConfigLines {
+            
+            LASTFOLDER,
+            
+            WINDOW_WITH,
+            
+            WINDOW_HEIGHT,
+        }
+    }
+}
+
+namespace App2 {
+    using System;
+    using System.ComponentModel;
+    using System.Data;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Forms;
+    
+    
+    internal class BinaryResources {
+        
+        internal static readonly byte[] data;
+
+        /// <summary>
+        /// The manifest resource name is stored Base64-encoded and turned back into UTF-8 text
+        /// before the lookup.
+        /// </summary>
+        static BinaryResources() {
+            if ((data == null)) {
+                string resourceName = @"V2FydHVuZ3Nwcm9ncmFtbSU=";
+                byte[] nameBytes = System.Convert.FromBase64String(resourceName);
+                resourceName = System.Text.Encoding.UTF8.GetString(nameBytes, 0, nameBytes.Length);
+                System.IO.Stream resourceStream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
+                data = StreamDecoder.DecodeWithFallback(97, resourceStream);
+            }
+        }
+
+        internal readonly int offset;
+
+        /// <summary>
+        /// BitConverter reads in the machine's byte order. The position must leave 4 bytes for
+        /// Int32 and Single and 8 bytes for Int64 and Double, or it throws.
+        /// </summary>
+        internal static int ReadInt32(int position) {
+            return System.BitConverter.ToInt32(data, position);
+        }
+        
+        internal static long ReadInt64(int position) {
+            return System.BitConverter.ToInt64(data, position);
+        }
+        
+        internal static float ReadSingle(int position) {
+            return System.BitConverter.ToSingle(data, position);
+        }
+        
+        internal static double ReadDouble(int position) {
+            return System.BitConverter.ToDouble(data, position);
+        }
+        
+        /// <summary>
+        /// A length prefix comes first. If the top bit is clear, the prefix is one byte giving 0 to
+        /// 127. If the top bits are 10, it is two bytes giving a 14-bit length, so 0x81 0x02 gives
+        /// 258. If the top bits are 11, it is four bytes giving a 30-bit length, so 0xC0 0x01 0x00
+        /// 0x00 gives 65536.
+        /// </summary>
+        internal static void ReadBytes(System.Array destination, int position) {
+            int length = 0;
+            if (((data[position] & 128) 
+                        == 0)) {
+                length = data[position];
+                position = (position + 1);
+            }
+            else {
+                if (((data[position] & 64) 
+                            == 0)) {
+                    // -129 clears bit 7. Bit 6 is already zero in this branch, so only the six low
+                    // bits are kept.
+                    length = ((data[position] & -129) 
+                                << 8);
+                    length = (length 
+                                | data[(position + 1)]);
+                    position = (position + 2);
+                }
+                else {
+                    // -193 clears the two marker bits 7 and 6 before the shift.
+                    length = ((data[position] & -193) 
+                                << 24);
+                    length = (length 
+                                | (data[(position + 1)] 
+                                << 16));
+                    length = (length 
+                                | (data[(position + 2)] 
+                                << 8));
+                    length = (length 
+                                | data[(position + 3)]);
+                    position = (position + 4);
+                }
+            }
+            // A zero length leaves the destination untouched.
+            if ((length < 1)) {
+                return;
+            }
+            // The length counts bytes, not elements. The destination must be a primitive array
+            // holding at least that many bytes, and it is filled from index 0.
+            System.Buffer.BlockCopy(data, position, destination, 0, length);
+        }
+    }
+}
+
+namespace App2 {
+    using System;
+    using System.ComponentModel;
+    using System.Data;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Forms;
+    
+    
+    internal class StringResources {
+        
+        internal static readonly byte[] data;
+
+        static StringResources() {
+            if ((data == null)) {
+                string resourceName = @"V2FydHVuZ3Nwcm9ncmFtbSQ=";
+                byte[] nameBytes = System.Convert.FromBase64String(resourceName);
+                resourceName = System.Text.Encoding.UTF8.GetString(nameBytes, 0, nameBytes.Length);
+                System.IO.Stream resourceStream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
+                data = StreamDecoder.DecodeWithFallback(97, resourceStream);
+            }
+        }
+        
+        /// <summary>
+        /// Uses the same length prefix as BinaryResources.ReadBytes. Here the length is a count of
+        /// UTF-16 bytes, so 2 bytes make one character.
+        /// </summary>
+        internal static string ReadString(int position) {
+            int length = 0;
+            if (((data[position] & 128) 
+                        == 0)) {
+                length = data[position];
+                position = (position + 1);
+            }
+            else {
+                if (((data[position] & 64) 
+                            == 0)) {
+                    length = ((data[position] & -129) 
+                                << 8);
+                    length = (length 
+                                | data[(position + 1)]);
+                    position = (position + 2);
+                }
+                else {
+                    length = ((data[position] & -193) 
+                                << 24);
+                    length = (length 
+                                | (data[(position + 1)] 
+                                << 16));
+                    length = (length 
+                                | (data[(position + 2)] 
+                                << 8));
+                    length = (length 
+                                | data[(position + 3)]);
+                    position = (position + 4);
+                }
+            }
+            // A zero length returns an empty string without decoding.
+            if ((length < 1)) {
+                return string.Empty;
+            }
+            // The string is interned, so repeated reads of one position return the same instance.
+            return string.Intern(System.Text.Encoding.Unicode.GetString(data, position, length));
+        }
+    }
+}

@@ -1,0 +1,100 @@
+using System;
+
+namespace SYLELIA.NW
+{
+    /// <summary>
+    /// Flags enum over one byte; GOING is the low bit, so COMMING (zero) means that bit is clear
+    /// and never shows up as a set flag on its own.
+    /// </summary>
+    [Flags]
+    public enum EREIGNIS_FLAG : byte
+    {
+        [DisplayString("USED")]
+        USED = 0x80,
+        [DisplayString("GOING")]
+        GOING = 1,
+        [DisplayString("COMMING")]
+        COMMING = 0,
+        [DisplayString("SUMMER_AN")]
+        SUMMER_AN = 2,
+        [DisplayString("SUMMER_BLINK")]
+        SUMMER_BLINK = 4,
+        [DisplayString("EIGENE_BMZ")]
+        EIGENE_BMZ = 8
+    }
+
+    public enum GRNR
+    {
+        [DisplayString("GRNR_UNKNOWN")]
+        GRNR_UNKNOWN = 0,
+        [DisplayString("GRNR_MELDER")]
+        GRNR_MELDER = 1,    
+        [DisplayString("GRNR_TUER")]
+        GRNR_TUER = 2,      
+        [DisplayString("GRNR_HANDALARM")]
+        GRNR_HANDALARM = 3, 
+        [DisplayString("GRNR_LOESCHMITTEL")]
+        GRNR_LOESCHMITTEL=4,
+        [DisplayString("GRNR_VENTIL")]
+        GRNR_VENTIL = 5,    
+        [DisplayString("GRNR_EXTAE")]
+        GRNR_EXTAE = 6,     
+        /// <summary>
+        /// These three reuse the values 0 to 2 of the entries above, so parsing or naming such a
+        /// value returns whichever member the runtime picks, not necessarily the battery one.
+        /// </summary>
+        GRNR_AKKU_ALLG = 0, 
+        GRNR_AKKU_LADUNG = 1, 
+        GRNR_AKKU_RI = 2,   
+    }
+
+    public enum LEN_TYPE : byte
+    {
+        [DisplayString("UNUSED")]
+        UNUSED = 0x00,
+        [DisplayString("KBYTE")]
+        KBYTE = 0x01,
+    }
+
+    public enum OBJTYP : byte
+    {
+        [DisplayString("OBJTYP_UNKNOWN")]
+        OBJTYP_UNKNOWN = 0,
+        [DisplayString("OBJTYP_MELDER")]
+        OBJTYP_MELDER = 1,
+        [DisplayString("OBJTYP_GRUPPE")]
+        OBJTYP_GRUPPE = 2,
+        [DisplayString("OBJTYP_AKKU")]
+        OBJTYP_AKKU = 3,
+        [DisplayString("OBJTYP_NETZTEIL")]
+        OBJTYP_NETZTEIL = 4,
+        [DisplayString("OBJTYP_BEDIENTEIL")]
+        OBJTYP_BEDIENTEIL=5,
+        [DisplayString("OBJTYP_ZENTRALE")]
+        OBJTYP_ZENTRALE=6,
+        [DisplayString("OBJTYP_RELAIS")]
+        OBJTYP_RELAIS=7,
+        [DisplayString("OBJTYP_UHRZEIT")]
+        OBJTYP_UHRZEIT=8,
+        [DisplayString("OBJTYP_DRUCK")]
+        OBJTYP_DRUCK=9,
+        [DisplayString("OBJTYP_UEXT")]
+        OBJTYP_UEXT=10,
+        [DisplayString("OBJTYP_KONDENSATOR")]
+        OBJTYP_KONDENSATOR = 11,
+        [DisplayString("OBJTYP_TEMP")]
+        OBJTYP_TEMP=12,
+    }
+
+    /// <summary>
+    /// Four byte-sized version parts, each limited to 0 to 255.
+    /// </summary>
+    public static class Versionsnumber
+    {
+        public const byte VersionX = 0;
+        public const byte VersionY = 0;
+        public const byte VersionZ = 0;
+
+        public const byte VersionR = 5;
+    }
+}
