@@ -88,7 +88,7 @@ namespace OneU3Prog
 		{
 			// Only the first table's Sensor goes into the title, so all tables are expected to
 			// belong to one sensor.
-			statusTextBlock.Text = string.Format(Properties.Resources.SensorTableTitle, LuftSensTableObjekts.Count, LuftSensTableObjekts.First().Sensor.ToString());
+			statusTextBlock.Text = string.Format(Properties.Resources.SensorTable_Title, LuftSensTableObjekts.Count, LuftSensTableObjekts.First().Sensor.ToString());
 		}
 
 

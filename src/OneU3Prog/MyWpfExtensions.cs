@@ -12,10 +12,8 @@ namespace OneU3Prog {
     /// </summary>
     public static System.Windows.Forms.IWin32Window GetIWin32Window(this Visual visual) {
       HwndSource source =
-        App2.HwndSourceCaster.AsHwndSource(
-          App2.StaticHolder040.Call(visual)
-        );
-      System.Windows.Forms.IWin32Window win = new WindowHandleWrapper(App2.InstanceHolder76.Invoke(source));
+        PresentationSource.FromVisual(visual) as HwndSource;
+      System.Windows.Forms.IWin32Window win = new WindowHandleWrapper(source.Handle);
 
       return win;
     }

@@ -35,7 +35,7 @@ namespace OneU3Prog
         [Description("Gibt an, welche Eingaben die TextBox zulässt")]
         public NumberInputTypes InputType
         {
-            // Defaults to the enum's zero value; a value other than Signed or Integer makes
+            // Defaults to the enum's zero value; a value other than Double or Integer makes
             // validation throw.
             get;
             set;
@@ -79,12 +79,12 @@ namespace OneU3Prog
             // InvalidInput.
             if (input == "-")
             {
-                return InputType == NumberInputTypes.Signed;
+                return InputType == NumberInputTypes.Double;
             }
 
             switch (InputType)
             {
-                case NumberInputTypes.Signed:
+                case NumberInputTypes.Double:
                     {
                         double tstSigned;
                         // Parses with the current culture, so decimal and group separators follow

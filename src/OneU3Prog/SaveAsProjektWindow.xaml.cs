@@ -45,9 +45,9 @@ namespace OneU3Prog
                 FolderTextBox.Text = extractDirFile[0];
             }
             //Wenn  der Projekt Name in der Toolstrip sich nicht leer ist.
-            if (thisMainWindow.StatusProjektName != "")
+            if (thisMainWindow.m_ProjektName != "")
             {
-                NameTextBox.Text = thisMainWindow.StatusProjektName;
+                NameTextBox.Text = thisMainWindow.m_ProjektName;
             }
         }
 
@@ -62,7 +62,7 @@ namespace OneU3Prog
 
             // This value is always overwritten on the next line, so the settings folder never
             // reaches the dialog.
-            folderBrowserDialog1.SelectedPath = OneU3_Settings.Default.Project_MasterDir;
+            folderBrowserDialog1.SelectedPath = Properties.Settings.Default.Project_MasterDir;
             // Starts in the stored project folder, otherwise at the root of the system drive.
             folderBrowserDialog1.SelectedPath = extractDirFile.Count() == 2
                                                     ? extractDirFile[0]
@@ -114,7 +114,7 @@ namespace OneU3Prog
         private void SaveProj_Command_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             //SaveName auf true, da wir hier eine neu Datei erstellen.
-            thisMainWindow.WriteProjXMLFile(FolderTextBox.Text, NameTextBox.Text, true);
+            thisMainWindow.Save_SaveAs_OneU3Project(FolderTextBox.Text, NameTextBox.Text, true);
 
             // DialogResult true tells the caller the project was written; cancel closes without
             // setting it, so ShowDialog returns false.

@@ -5,169 +5,169 @@ namespace OneU3Prog.Properties {
 
         public static string WaitPlease {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(31100), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(31100), resourceCulture);
             }
         }
 
         public static string WaitXSec {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(31121), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(31121), resourceCulture);
             }
         }
 
         public static string Warning {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(31138), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(31138), resourceCulture);
             }
         }
 
         public static string Wartung {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(31153), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(31153), resourceCulture);
             }
         }
 
         public static string WartungMassiv_Error {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(31168), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(31168), resourceCulture);
             }
         }
 
         public static string WartungOn {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(31207), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(31207), resourceCulture);
             }
         }
 
         public static string Wert_0_is_ungueltig__Wert_zwischen_0_und_255_gueltig {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(31226), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(31226), resourceCulture);
             }
         }
 
         public static string Wert_0_is_ungueltig__Wert_zwischen_0_und_4294967295_gueltig {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(31331), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(31331), resourceCulture);
             }
         }
 
         public static string Wert_0_is_ungueltig__Wert_zwischen_0_und_65535_gueltig {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(31450), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(31450), resourceCulture);
             }
         }
 
         public static string Wert_0_is_ungueltig__Wert_zwischen_32768_und_32767_gueltig {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(31559), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(31559), resourceCulture);
             }
         }
 
         public static string WriteAdress {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(31676), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(31676), resourceCulture);
             }
         }
 
         public static string WriteBaseAdress {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(31699), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(31699), resourceCulture);
             }
         }
 
         public static string WriteFirmwareKommando_Error {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(31730), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(31730), resourceCulture);
             }
         }
 
         public static string WriteFirmwareSendData_Error {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(31785), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(31785), resourceCulture);
             }
         }
 
         public static string WriteFirmwareTextBlock_Text {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(31840), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(31840), resourceCulture);
             }
         }
 
         public static string WriteFirmwareTextBlock_ToolTip {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(31895), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(31895), resourceCulture);
             }
         }
 
         public static string WriteFirmwareWriteAdress {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(31956), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(31956), resourceCulture);
             }
         }
 
         public static string WriteKDF_Error {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(32005), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(32005), resourceCulture);
             }
         }
 
         public static string WriteKDFTextBlock_Text {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(32034), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(32034), resourceCulture);
             }
         }
 
         public static string WriteKDFTextBlock_ToolTip {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(32079), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(32079), resourceCulture);
             }
         }
 
         public static string WriteOneU3AllTextBlock_Text {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(32130), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(32130), resourceCulture);
             }
         }
 
         public static string WriteOneU3AllTextBlock_ToolTip {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(32185), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(32185), resourceCulture);
             }
         }
 
         public static string WriteZusDataError {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(32246), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(32246), resourceCulture);
             }
         }
 
         public static string WriteZusDataOK {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(32281), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(32281), resourceCulture);
             }
         }
 
         public static string ZeitGridViewColumn_Header {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(32310), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(32310), resourceCulture);
             }
         }
 
         public static string Zentrale {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(32361), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(32361), resourceCulture);
             }
         }
 
         public static string ZündC {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(32378), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(32378), resourceCulture);
             }
         }
 
         public static string Zündkondensator {
             get {
-                return App2.ResourceLookup.GetString(App2.InstanceHolder130.GetInstance(), App2.StringResources.ReadString(32389), resourceCulture);
+                return ResourceManager.GetString(App2.StringResources.ReadString(32389), resourceCulture);
             }
         }
     }
