@@ -51,8 +51,8 @@ namespace App2
 			{
 				header._kdf[i] = Convert.ToChar(header.KDF.Substring(i, BinaryResources.ReadInt32(16180)));
 			}
-			byte b = header.btVersion;
-			int num = BinaryResources.ReadInt32(16188) + header.DefaultTables.Count;
+			byte b = header.Reserve_1;
+			int num = BinaryResources.ReadInt32(16188) + header.DefaultClassList.Count;
 			// num2 starts as the header size: one directory entry per table (num entries, each of
 			// a fixed size), plus the identifier text, plus the fixed header fields. It then
 			// serves as the offset of the first table body, so changing any header field means
@@ -73,28 +73,28 @@ namespace App2
 			endianBinaryWriter.Write((byte)BinaryResources.ReadInt32(16232));
 			// The table count is masked to one byte. With a very large number of default tables
 			// the written count wraps, while num above does not.
-			endianBinaryWriter.Write(Convert.ToByte(BinaryResources.ReadInt32(16236) + header.DefaultTables.Count & BinaryResources.ReadInt32(16240)));
+			endianBinaryWriter.Write(Convert.ToByte(BinaryResources.ReadInt32(16236) + header.DefaultClassList.Count & BinaryResources.ReadInt32(16240)));
 			endianBinaryWriter.Write(b);
 			// Each table gets exactly one directory entry: group id, entry count, per-entry length
 			// and absolute body offset. Only the first entry is read, because the loop breaks
 			// after it, so every entry in a table is assumed to share its group id and length.
-			if (header.AA.ToList().Count != 0)
+			if (header.TKDAllgemeinList.ToList().Count != 0)
 			{
-				using (IEnumerator<TKDAllgemein> enumerator = header.AA.ToList().GetEnumerator())
+				using (IEnumerator<TKDAllgemein> enumerator = header.TKDAllgemeinList.ToList().GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
 						TKDAllgemein current = enumerator.Current;
-						endianBinaryWriter.Write(current.btGroupID);
-						endianBinaryWriter.Write((ushort)header.AA.ToList().Count);
-						endianBinaryWriter.Write((ushort)current.kdfstartadresse);
+						endianBinaryWriter.Write(current.GetIdent());
+						endianBinaryWriter.Write((ushort)header.TKDAllgemeinList.ToList().Count);
+						endianBinaryWriter.Write((ushort)current.GetLenght());
 						// The offset is written before num2 advances, so this entry points at the
 						// start of its own body. The next table then begins length × count bytes
 						// later.
 						endianBinaryWriter.Write(num2);
 						// For example, with a length of 20 and 3 entries, the next table's offset
 						// is 60 bytes further on.
-						num2 += current.kdfstartadresse * header.AA.ToList().Count;
+						num2 += current.GetLenght() * header.TKDAllgemeinList.ToList().Count;
 						break;
 					}
 				}
@@ -105,23 +105,23 @@ namespace App2
 				// a count of 0 and a fixed offset. This keeps the directory's entry count equal to
 				// num.
 				TKDAllgemein allgemein = new TKDAllgemein();
-				endianBinaryWriter.Write(allgemein.tkdGroupID);
-				endianBinaryWriter.Write((ushort)header.AA.ToList().Count);
-				endianBinaryWriter.Write((ushort)allgemein.kdfstartadresse);
+				endianBinaryWriter.Write(allgemein.GetIdent());
+				endianBinaryWriter.Write((ushort)header.TKDAllgemeinList.ToList().Count);
+				endianBinaryWriter.Write((ushort)allgemein.GetLenght());
 				endianBinaryWriter.Write(BinaryResources.ReadInt32(16244));
 			}
-			if (header.DD.ToList().Count != 0)
+			if (header.TKDTextList.ToList().Count != 0)
 			{
-				using (IEnumerator<TKDText> enumerator = header.DD.ToList().GetEnumerator())
+				using (IEnumerator<TKDText> enumerator = header.TKDTextList.ToList().GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
 						TKDText current2 = enumerator.Current;
-						endianBinaryWriter.Write(current2.btGroupID);
-						endianBinaryWriter.Write((ushort)header.DD.ToList().Count);
-						endianBinaryWriter.Write((ushort)current2.kdfstartadresse);
+						endianBinaryWriter.Write(current2.GetIdent());
+						endianBinaryWriter.Write((ushort)header.TKDTextList.ToList().Count);
+						endianBinaryWriter.Write((ushort)current2.GetLenght());
 						endianBinaryWriter.Write(num2);
-						num2 += current2.kdfstartadresse * header.DD.ToList().Count;
+						num2 += current2.GetLenght() * header.TKDTextList.ToList().Count;
 						break;
 					}
 				}
@@ -129,23 +129,23 @@ namespace App2
 			else
 			{
 				TKDText text = new TKDText();
-				endianBinaryWriter.Write(text.tkdGroupID);
-				endianBinaryWriter.Write((ushort)header.DD.ToList().Count);
-				endianBinaryWriter.Write((ushort)text.kdfstartadresse);
+				endianBinaryWriter.Write(text.GetIdent());
+				endianBinaryWriter.Write((ushort)header.TKDTextList.ToList().Count);
+				endianBinaryWriter.Write((ushort)text.GetLenght());
 				endianBinaryWriter.Write(BinaryResources.ReadInt32(16248));
 			}
-			if (header.CC.ToList().Count != 0)
+			if (header.TKDCharList.ToList().Count != 0)
 			{
-				using (IEnumerator<TKDChar> enumerator = header.CC.ToList().GetEnumerator())
+				using (IEnumerator<TKDChar> enumerator = header.TKDCharList.ToList().GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
 						TKDChar current3 = enumerator.Current;
-						endianBinaryWriter.Write(current3.btGroupID);
-						endianBinaryWriter.Write((ushort)header.CC.ToList().Count);
-						endianBinaryWriter.Write((ushort)current3.kdfstartadresse);
+						endianBinaryWriter.Write(current3.GetIdent());
+						endianBinaryWriter.Write((ushort)header.TKDCharList.ToList().Count);
+						endianBinaryWriter.Write((ushort)current3.GetLenght());
 						endianBinaryWriter.Write(num2);
-						num2 += current3.kdfstartadresse * header.CC.ToList().Count;
+						num2 += current3.GetLenght() * header.TKDCharList.ToList().Count;
 						break;
 					}
 				}
@@ -153,23 +153,23 @@ namespace App2
 			else
 			{
 				TKDChar tkdChar = new TKDChar();
-				endianBinaryWriter.Write(tkdChar.tkdGroupID);
-				endianBinaryWriter.Write((ushort)header.CC.ToList().Count);
-				endianBinaryWriter.Write((ushort)tkdChar.kdfstartadresse);
+				endianBinaryWriter.Write(tkdChar.GetIdent());
+				endianBinaryWriter.Write((ushort)header.TKDCharList.ToList().Count);
+				endianBinaryWriter.Write((ushort)tkdChar.GetLenght());
 				endianBinaryWriter.Write(BinaryResources.ReadInt32(16252));
 			}
-			if (header.GG.ToList().Count != 0)
+			if (header.TKDSysTextList.ToList().Count != 0)
 			{
-				using (IEnumerator<TKDSysText> enumerator = header.GG.ToList().GetEnumerator())
+				using (IEnumerator<TKDSysText> enumerator = header.TKDSysTextList.ToList().GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
 						TKDSysText current4 = enumerator.Current;
-						endianBinaryWriter.Write(current4.btGroupID);
-						endianBinaryWriter.Write((ushort)header.GG.ToList().Count);
-						endianBinaryWriter.Write((ushort)current4.kdfstartadresse);
+						endianBinaryWriter.Write(current4.GetIdent());
+						endianBinaryWriter.Write((ushort)header.TKDSysTextList.ToList().Count);
+						endianBinaryWriter.Write((ushort)current4.GetLenght());
 						endianBinaryWriter.Write(num2);
-						num2 += current4.kdfstartadresse * header.GG.ToList().Count;
+						num2 += current4.GetLenght() * header.TKDSysTextList.ToList().Count;
 						break;
 					}
 				}
@@ -177,23 +177,23 @@ namespace App2
 			else
 			{
 				TKDSysText sysText = new TKDSysText();
-				endianBinaryWriter.Write(sysText.tkdGroupID);
-				endianBinaryWriter.Write((ushort)header.GG.ToList().Count);
-				endianBinaryWriter.Write((ushort)sysText.kdfstartadresse);
+				endianBinaryWriter.Write(sysText.GetIdent());
+				endianBinaryWriter.Write((ushort)header.TKDSysTextList.ToList().Count);
+				endianBinaryWriter.Write((ushort)sysText.GetLenght());
 				endianBinaryWriter.Write(BinaryResources.ReadInt32(16256));
 			}
-			if (header.LL.ToList().Count != 0)
+			if (header.TKDLuftSensTableList.ToList().Count != 0)
 			{
-				using (IEnumerator<TKDLuftSensTable> enumerator = header.LL.ToList().GetEnumerator())
+				using (IEnumerator<TKDLuftSensTable> enumerator = header.TKDLuftSensTableList.ToList().GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
 						TKDLuftSensTable current5 = enumerator.Current;
-						endianBinaryWriter.Write(current5.btGroupID);
-						endianBinaryWriter.Write((ushort)header.LL.ToList().Count);
-						endianBinaryWriter.Write((ushort)current5.kdfstartadresse);
+						endianBinaryWriter.Write(current5.GetIdent());
+						endianBinaryWriter.Write((ushort)header.TKDLuftSensTableList.ToList().Count);
+						endianBinaryWriter.Write((ushort)current5.GetLenght());
 						endianBinaryWriter.Write(num2);
-						num2 += current5.kdfstartadresse * header.LL.ToList().Count;
+						num2 += current5.GetLenght() * header.TKDLuftSensTableList.ToList().Count;
 						break;
 					}
 				}
@@ -201,23 +201,23 @@ namespace App2
 			else
 			{
 				TKDLuftSensTable luftSensTable = new TKDLuftSensTable();
-				endianBinaryWriter.Write(luftSensTable.tkdGroupID);
-				endianBinaryWriter.Write((ushort)header.LL.ToList().Count);
-				endianBinaryWriter.Write((ushort)luftSensTable.kdfstartadresse);
+				endianBinaryWriter.Write(luftSensTable.GetIdent());
+				endianBinaryWriter.Write((ushort)header.TKDLuftSensTableList.ToList().Count);
+				endianBinaryWriter.Write((ushort)luftSensTable.GetLenght());
 				endianBinaryWriter.Write(BinaryResources.ReadInt32(16260));
 			}
-			if (header.MM.ToList().Count != 0)
+			if (header.TKDCalibrationList.ToList().Count != 0)
 			{
-				using (IEnumerator<TKDCalibration> enumerator = header.MM.ToList().GetEnumerator())
+				using (IEnumerator<TKDCalibration> enumerator = header.TKDCalibrationList.ToList().GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
 						TKDCalibration current6 = enumerator.Current;
-						endianBinaryWriter.Write(current6.btGroupID);
-						endianBinaryWriter.Write((ushort)header.MM.ToList().Count);
-						endianBinaryWriter.Write((ushort)current6.kdfstartadresse);
+						endianBinaryWriter.Write(current6.GetIdent());
+						endianBinaryWriter.Write((ushort)header.TKDCalibrationList.ToList().Count);
+						endianBinaryWriter.Write((ushort)current6.GetLenght());
 						endianBinaryWriter.Write(num2);
-						num2 += current6.kdfstartadresse * header.MM.ToList().Count;
+						num2 += current6.GetLenght() * header.TKDCalibrationList.ToList().Count;
 						break;
 					}
 				}
@@ -225,23 +225,23 @@ namespace App2
 			else
 			{
 				TKDCalibration calibration = new TKDCalibration();
-				endianBinaryWriter.Write(calibration.tkdGroupID);
-				endianBinaryWriter.Write((ushort)header.MM.ToList().Count);
-				endianBinaryWriter.Write((ushort)calibration.kdfstartadresse);
+				endianBinaryWriter.Write(calibration.GetIdent());
+				endianBinaryWriter.Write((ushort)header.TKDCalibrationList.ToList().Count);
+				endianBinaryWriter.Write((ushort)calibration.GetLenght());
 				endianBinaryWriter.Write(BinaryResources.ReadInt32(16264));
 			}
-			if (header.NN.ToList().Count != 0)
+			if (header.TKDDescriptionList.ToList().Count != 0)
 			{
-				using (IEnumerator<TKDDescription> enumerator = header.NN.ToList().GetEnumerator())
+				using (IEnumerator<TKDDescription> enumerator = header.TKDDescriptionList.ToList().GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
 						TKDDescription current7 = enumerator.Current;
-						endianBinaryWriter.Write(current7.btGroupID);
-						endianBinaryWriter.Write((ushort)header.NN.ToList().Count);
-						endianBinaryWriter.Write((ushort)current7.kdfstartadresse);
+						endianBinaryWriter.Write(current7.GetIdent());
+						endianBinaryWriter.Write((ushort)header.TKDDescriptionList.ToList().Count);
+						endianBinaryWriter.Write((ushort)current7.GetLenght());
 						endianBinaryWriter.Write(num2);
-						num2 += current7.kdfstartadresse * header.NN.ToList().Count;
+						num2 += current7.GetLenght() * header.TKDDescriptionList.ToList().Count;
 						break;
 					}
 				}
@@ -249,23 +249,23 @@ namespace App2
 			else
 			{
 				TKDDescription description = new TKDDescription();
-				endianBinaryWriter.Write(description.tkdGroupID);
-				endianBinaryWriter.Write((ushort)header.NN.ToList().Count);
-				endianBinaryWriter.Write((ushort)description.kdfstartadresse);
+				endianBinaryWriter.Write(description.GetIdent());
+				endianBinaryWriter.Write((ushort)header.TKDDescriptionList.ToList().Count);
+				endianBinaryWriter.Write((ushort)description.GetLenght());
 				endianBinaryWriter.Write(BinaryResources.ReadInt32(16268));
 			}
-			if (header.OO.ToList().Count != 0)
+			if (header.TKDADChannel1List.ToList().Count != 0)
 			{
-				using (IEnumerator<TKDADChannel1> enumerator = header.OO.ToList().GetEnumerator())
+				using (IEnumerator<TKDADChannel1> enumerator = header.TKDADChannel1List.ToList().GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
 						TKDADChannel1 current8 = enumerator.Current;
-						endianBinaryWriter.Write(current8.btGroupID);
-						endianBinaryWriter.Write((ushort)header.OO.ToList().Count);
-						endianBinaryWriter.Write((ushort)current8.kdfstartadresse);
+						endianBinaryWriter.Write(current8.GetIdent());
+						endianBinaryWriter.Write((ushort)header.TKDADChannel1List.ToList().Count);
+						endianBinaryWriter.Write((ushort)current8.GetLenght());
 						endianBinaryWriter.Write(num2);
-						num2 += current8.kdfstartadresse * header.OO.ToList().Count;
+						num2 += current8.GetLenght() * header.TKDADChannel1List.ToList().Count;
 						break;
 					}
 				}
@@ -273,23 +273,23 @@ namespace App2
 			else
 			{
 				TKDADChannel1 adChannel1 = new TKDADChannel1();
-				endianBinaryWriter.Write(adChannel1.tkdGroupID);
-				endianBinaryWriter.Write((ushort)header.OO.ToList().Count);
-				endianBinaryWriter.Write((ushort)adChannel1.kdfstartadresse);
+				endianBinaryWriter.Write(adChannel1.GetIdent());
+				endianBinaryWriter.Write((ushort)header.TKDADChannel1List.ToList().Count);
+				endianBinaryWriter.Write((ushort)adChannel1.GetLenght());
 				endianBinaryWriter.Write(BinaryResources.ReadInt32(16272));
 			}
-			if (header.PP.ToList().Count != 0)
+			if (header.TKDADChannel2List.ToList().Count != 0)
 			{
-				using (IEnumerator<TKDADChannel2> enumerator = header.PP.ToList().GetEnumerator())
+				using (IEnumerator<TKDADChannel2> enumerator = header.TKDADChannel2List.ToList().GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
 						TKDADChannel2 current9 = enumerator.Current;
-						endianBinaryWriter.Write(current9.btGroupID);
-						endianBinaryWriter.Write((ushort)header.PP.ToList().Count);
-						endianBinaryWriter.Write((ushort)current9.kdfstartadresse);
+						endianBinaryWriter.Write(current9.GetIdent());
+						endianBinaryWriter.Write((ushort)header.TKDADChannel2List.ToList().Count);
+						endianBinaryWriter.Write((ushort)current9.GetLenght());
 						endianBinaryWriter.Write(num2);
-						num2 += current9.kdfstartadresse * header.PP.ToList().Count;
+						num2 += current9.GetLenght() * header.TKDADChannel2List.ToList().Count;
 						break;
 					}
 				}
@@ -297,23 +297,23 @@ namespace App2
 			else
 			{
 				TKDADChannel2 adChannel2 = new TKDADChannel2();
-				endianBinaryWriter.Write(adChannel2.tkdGroupID);
-				endianBinaryWriter.Write((ushort)header.PP.ToList().Count);
-				endianBinaryWriter.Write((ushort)adChannel2.kdfstartadresse);
+				endianBinaryWriter.Write(adChannel2.GetIdent());
+				endianBinaryWriter.Write((ushort)header.TKDADChannel2List.ToList().Count);
+				endianBinaryWriter.Write((ushort)adChannel2.GetLenght());
 				endianBinaryWriter.Write(BinaryResources.ReadInt32(16276));
 			}
-			if (header.QQ.ToList().Count != 0)
+			if (header.TKDADChannel3List.ToList().Count != 0)
 			{
-				using (IEnumerator<TKDADChannel3> enumerator = header.QQ.ToList().GetEnumerator())
+				using (IEnumerator<TKDADChannel3> enumerator = header.TKDADChannel3List.ToList().GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
 						TKDADChannel3 current10 = enumerator.Current;
-						endianBinaryWriter.Write(current10.btGroupID);
-						endianBinaryWriter.Write((ushort)header.QQ.ToList().Count);
-						endianBinaryWriter.Write((ushort)current10.kdfstartadresse);
+						endianBinaryWriter.Write(current10.GetIdent());
+						endianBinaryWriter.Write((ushort)header.TKDADChannel3List.ToList().Count);
+						endianBinaryWriter.Write((ushort)current10.GetLenght());
 						endianBinaryWriter.Write(num2);
-						num2 += current10.kdfstartadresse * header.QQ.ToList().Count;
+						num2 += current10.GetLenght() * header.TKDADChannel3List.ToList().Count;
 						break;
 					}
 				}
@@ -321,23 +321,23 @@ namespace App2
 			else
 			{
 				TKDADChannel3 adChannel3 = new TKDADChannel3();
-				endianBinaryWriter.Write(adChannel3.tkdGroupID);
-				endianBinaryWriter.Write((ushort)header.QQ.ToList().Count);
-				endianBinaryWriter.Write((ushort)adChannel3.kdfstartadresse);
+				endianBinaryWriter.Write(adChannel3.GetIdent());
+				endianBinaryWriter.Write((ushort)header.TKDADChannel3List.ToList().Count);
+				endianBinaryWriter.Write((ushort)adChannel3.GetLenght());
 				endianBinaryWriter.Write(BinaryResources.ReadInt32(16280));
 			}
-			if (header.RR.ToList().Count != 0)
+			if (header.TKDADChannel4List.ToList().Count != 0)
 			{
-				using (IEnumerator<TKDADChannel4> enumerator = header.RR.ToList().GetEnumerator())
+				using (IEnumerator<TKDADChannel4> enumerator = header.TKDADChannel4List.ToList().GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
 						TKDADChannel4 current11 = enumerator.Current;
-						endianBinaryWriter.Write(current11.btGroupID);
-						endianBinaryWriter.Write((ushort)header.RR.ToList().Count);
-						endianBinaryWriter.Write((ushort)current11.kdfstartadresse);
+						endianBinaryWriter.Write(current11.GetIdent());
+						endianBinaryWriter.Write((ushort)header.TKDADChannel4List.ToList().Count);
+						endianBinaryWriter.Write((ushort)current11.GetLenght());
 						endianBinaryWriter.Write(num2);
-						num2 += current11.kdfstartadresse * header.RR.ToList().Count;
+						num2 += current11.GetLenght() * header.TKDADChannel4List.ToList().Count;
 						break;
 					}
 				}
@@ -345,23 +345,23 @@ namespace App2
 			else
 			{
 				TKDADChannel4 adChannel4 = new TKDADChannel4();
-				endianBinaryWriter.Write(adChannel4.tkdGroupID);
-				endianBinaryWriter.Write((ushort)header.RR.ToList().Count);
-				endianBinaryWriter.Write((ushort)adChannel4.kdfstartadresse);
+				endianBinaryWriter.Write(adChannel4.GetIdent());
+				endianBinaryWriter.Write((ushort)header.TKDADChannel4List.ToList().Count);
+				endianBinaryWriter.Write((ushort)adChannel4.GetLenght());
 				endianBinaryWriter.Write(BinaryResources.ReadInt32(16284));
 			}
-			if (header.SS.ToList().Count != 0)
+			if (header.TKDPasswordList.ToList().Count != 0)
 			{
-				using (IEnumerator<TKDPassword> enumerator = header.SS.ToList().GetEnumerator())
+				using (IEnumerator<TKDPassword> enumerator = header.TKDPasswordList.ToList().GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
 						TKDPassword current12 = enumerator.Current;
-						endianBinaryWriter.Write(current12.btGroupID);
-						endianBinaryWriter.Write((ushort)header.SS.ToList().Count);
-						endianBinaryWriter.Write((ushort)current12.kdfstartadresse);
+						endianBinaryWriter.Write(current12.GetIdent());
+						endianBinaryWriter.Write((ushort)header.TKDPasswordList.ToList().Count);
+						endianBinaryWriter.Write((ushort)current12.GetLenght());
 						endianBinaryWriter.Write(num2);
-						num2 += current12.kdfstartadresse * header.SS.ToList().Count;
+						num2 += current12.GetLenght() * header.TKDPasswordList.ToList().Count;
 						break;
 					}
 				}
@@ -369,23 +369,23 @@ namespace App2
 			else
 			{
 				TKDPassword password = new TKDPassword();
-				endianBinaryWriter.Write(password.tkdGroupID);
-				endianBinaryWriter.Write((ushort)header.SS.ToList().Count);
-				endianBinaryWriter.Write((ushort)password.kdfstartadresse);
+				endianBinaryWriter.Write(password.GetIdent());
+				endianBinaryWriter.Write((ushort)header.TKDPasswordList.ToList().Count);
+				endianBinaryWriter.Write((ushort)password.GetLenght());
 				endianBinaryWriter.Write(BinaryResources.ReadInt32(16288));
 			}
-			if (header.TT.ToList().Count != 0)
+			if (header.TKDTimeoutsList.ToList().Count != 0)
 			{
-				using (IEnumerator<TKDTimeouts> enumerator = header.TT.ToList().GetEnumerator())
+				using (IEnumerator<TKDTimeouts> enumerator = header.TKDTimeoutsList.ToList().GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
 						TKDTimeouts current13 = enumerator.Current;
-						endianBinaryWriter.Write(current13.btGroupID);
-						endianBinaryWriter.Write((ushort)header.TT.ToList().Count);
-						endianBinaryWriter.Write((ushort)current13.kdfstartadresse);
+						endianBinaryWriter.Write(current13.GetIdent());
+						endianBinaryWriter.Write((ushort)header.TKDTimeoutsList.ToList().Count);
+						endianBinaryWriter.Write((ushort)current13.GetLenght());
 						endianBinaryWriter.Write(num2);
-						num2 += current13.kdfstartadresse * header.TT.ToList().Count;
+						num2 += current13.GetLenght() * header.TKDTimeoutsList.ToList().Count;
 						break;
 					}
 				}
@@ -393,28 +393,27 @@ namespace App2
 			else
 			{
 				TKDTimeouts timeouts = new TKDTimeouts();
-				endianBinaryWriter.Write(timeouts.tkdGroupID);
-				endianBinaryWriter.Write((ushort)header.TT.ToList().Count);
-				endianBinaryWriter.Write((ushort)timeouts.kdfstartadresse);
+				endianBinaryWriter.Write(timeouts.GetIdent());
+				endianBinaryWriter.Write((ushort)header.TKDTimeoutsList.ToList().Count);
+				endianBinaryWriter.Write((ushort)timeouts.GetLenght());
 				endianBinaryWriter.Write(BinaryResources.ReadInt32(16292));
 			}
 			// Default tables follow the fixed tables in both the directory and the body, in the
 			// same order. Each must be non-empty, because First() throws on an empty collection.
-			if (header.DefaultTables.Count != 0)
+			if (header.DefaultClassList.Count != 0)
 			{
-				using (IEnumerator<ObservableCollection<DefaultClass>> enumerator = header.DefaultTables.GetEnumerator())
+				using (IEnumerator<ObservableCollection<DefaultClass>> enumerator = header.DefaultClassList.GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
 						ObservableCollection<DefaultClass> current14 = enumerator.Current;
-						// Unlike the fixed tables, which write group id first, default tables
-						// write element length first and element count third. Readers must follow
-						// this layout.
-						endianBinaryWriter.Write(current14.First().getElementLength);
+						// Like the fixed tables, default tables write ident first, element count
+						// second and element length third. Readers must follow this layout.
+						endianBinaryWriter.Write(current14.First().GetIdent());
 						endianBinaryWriter.Write((ushort)current14.ToList().Count);
-						endianBinaryWriter.Write((ushort)current14.First().getNumberOfElements);
+						endianBinaryWriter.Write((ushort)current14.First().GetLenght());
 						endianBinaryWriter.Write(num2);
-						num2 += current14.First().getNumberOfElements * current14.ToList().Count;
+						num2 += current14.First().GetLenght() * current14.ToList().Count;
 					}
 				}
 			}
@@ -442,168 +441,168 @@ namespace App2
 			// The bodies are written in the same table order as the directory entries. Reordering
 			// either block without the other makes the offsets point at the wrong data.
 			int num4 = BinaryResources.ReadInt32(16316);
-			using (IEnumerator<TKDAllgemein> enumerator = header.AA.ToList().GetEnumerator())
+			using (IEnumerator<TKDAllgemein> enumerator = header.TKDAllgemeinList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					TKDAllgemein current = enumerator.Current;
-					// SetLength receives a counter that restarts for each table and advances for
+					// SetInternNumberOfInstance receives a counter that restarts for each table and advances for
 					// each entry, so each entry is given its position within its own table.
-					current.SetLength(num4);
-					// setKDFref is called with the writer before SaveBinary, while the stream
+					current.SetInternNumberOfInstance(num4);
+					// Export is called with the writer before GetCheckSum, while the stream
 					// position is still at the start of this entry's body.
-					current.setKDFref(endianBinaryWriter);
-					current.SaveBinary(endianBinaryWriter, converter);
+					current.Export(endianBinaryWriter);
+					current.GetCheckSum(endianBinaryWriter, converter);
 					num4 += BinaryResources.ReadInt32(16320);
 				}
 			}
 			num4 = BinaryResources.ReadInt32(16324);
-			using (IEnumerator<TKDText> enumerator = header.DD.ToList().GetEnumerator())
+			using (IEnumerator<TKDText> enumerator = header.TKDTextList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					TKDText current2 = enumerator.Current;
-					current2.SetLength(num4);
-					current2.setKDFref(endianBinaryWriter);
-					current2.SaveBinary(endianBinaryWriter, converter);
+					current2.SetInternNumberOfInstance(num4);
+					current2.Export(endianBinaryWriter);
+					current2.GetCheckSum(endianBinaryWriter, converter);
 					num4 += BinaryResources.ReadInt32(16328);
 				}
 			}
 			num4 = BinaryResources.ReadInt32(16332);
-			using (IEnumerator<TKDChar> enumerator = header.CC.ToList().GetEnumerator())
+			using (IEnumerator<TKDChar> enumerator = header.TKDCharList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					TKDChar current3 = enumerator.Current;
-					current3.SetLength(num4);
-					current3.setKDFref(endianBinaryWriter);
-					current3.SaveBinary(endianBinaryWriter, converter);
+					current3.SetInternNumberOfInstance(num4);
+					current3.Export(endianBinaryWriter);
+					current3.GetCheckSum(endianBinaryWriter, converter);
 					num4 += BinaryResources.ReadInt32(16336);
 				}
 			}
 			num4 = BinaryResources.ReadInt32(16340);
-			using (IEnumerator<TKDSysText> enumerator = header.GG.ToList().GetEnumerator())
+			using (IEnumerator<TKDSysText> enumerator = header.TKDSysTextList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					TKDSysText current4 = enumerator.Current;
-					current4.SetLength(num4);
-					current4.setKDFref(endianBinaryWriter);
-					current4.SaveBinary(endianBinaryWriter, converter);
+					current4.SetInternNumberOfInstance(num4);
+					current4.Export(endianBinaryWriter);
+					current4.GetCheckSum(endianBinaryWriter, converter);
 					num4 += BinaryResources.ReadInt32(16344);
 				}
 			}
 			num4 = BinaryResources.ReadInt32(16348);
-			using (IEnumerator<TKDLuftSensTable> enumerator = header.LL.ToList().GetEnumerator())
+			using (IEnumerator<TKDLuftSensTable> enumerator = header.TKDLuftSensTableList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					TKDLuftSensTable current5 = enumerator.Current;
-					current5.SetLength(num4);
-					current5.setKDFref(endianBinaryWriter);
-					current5.SaveBinary(endianBinaryWriter, converter);
+					current5.SetInternNumberOfInstance(num4);
+					current5.Export(endianBinaryWriter);
+					current5.GetCheckSum(endianBinaryWriter, converter);
 					num4 += BinaryResources.ReadInt32(16352);
 				}
 			}
 			num4 = BinaryResources.ReadInt32(16356);
-			using (IEnumerator<TKDCalibration> enumerator = header.MM.ToList().GetEnumerator())
+			using (IEnumerator<TKDCalibration> enumerator = header.TKDCalibrationList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					TKDCalibration current6 = enumerator.Current;
-					current6.SetLength(num4);
-					current6.setKDFref(endianBinaryWriter);
-					current6.SaveBinary(endianBinaryWriter, converter);
+					current6.SetInternNumberOfInstance(num4);
+					current6.Export(endianBinaryWriter);
+					current6.GetCheckSum(endianBinaryWriter, converter);
 					num4 += BinaryResources.ReadInt32(16360);
 				}
 			}
 			num4 = BinaryResources.ReadInt32(16364);
-			using (IEnumerator<TKDDescription> enumerator = header.NN.ToList().GetEnumerator())
+			using (IEnumerator<TKDDescription> enumerator = header.TKDDescriptionList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					TKDDescription current7 = enumerator.Current;
-					current7.SetLength(num4);
-					current7.setKDFref(endianBinaryWriter);
-					current7.SaveBinary(endianBinaryWriter, converter);
+					current7.SetInternNumberOfInstance(num4);
+					current7.Export(endianBinaryWriter);
+					current7.GetCheckSum(endianBinaryWriter, converter);
 					num4 += BinaryResources.ReadInt32(16368);
 				}
 			}
 			num4 = BinaryResources.ReadInt32(16372);
-			using (IEnumerator<TKDADChannel1> enumerator = header.OO.ToList().GetEnumerator())
+			using (IEnumerator<TKDADChannel1> enumerator = header.TKDADChannel1List.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					TKDADChannel1 current8 = enumerator.Current;
-					current8.SetLength(num4);
-					current8.setKDFref(endianBinaryWriter);
-					current8.SaveBinary(endianBinaryWriter, converter);
+					current8.SetInternNumberOfInstance(num4);
+					current8.Export(endianBinaryWriter);
+					current8.GetCheckSum(endianBinaryWriter, converter);
 					num4 += BinaryResources.ReadInt32(16376);
 				}
 			}
 			num4 = BinaryResources.ReadInt32(16380);
-			using (IEnumerator<TKDADChannel2> enumerator = header.PP.ToList().GetEnumerator())
+			using (IEnumerator<TKDADChannel2> enumerator = header.TKDADChannel2List.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					TKDADChannel2 current9 = enumerator.Current;
-					current9.SetLength(num4);
-					current9.setKDFref(endianBinaryWriter);
-					current9.SaveBinary(endianBinaryWriter, converter);
+					current9.SetInternNumberOfInstance(num4);
+					current9.Export(endianBinaryWriter);
+					current9.GetCheckSum(endianBinaryWriter, converter);
 					num4 += BinaryResources.ReadInt32(16384);
 				}
 			}
 			num4 = BinaryResources.ReadInt32(16388);
-			using (IEnumerator<TKDADChannel3> enumerator = header.QQ.ToList().GetEnumerator())
+			using (IEnumerator<TKDADChannel3> enumerator = header.TKDADChannel3List.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					TKDADChannel3 current10 = enumerator.Current;
-					current10.SetLength(num4);
-					current10.setKDFref(endianBinaryWriter);
-					current10.SaveBinary(endianBinaryWriter, converter);
+					current10.SetInternNumberOfInstance(num4);
+					current10.Export(endianBinaryWriter);
+					current10.GetCheckSum(endianBinaryWriter, converter);
 					num4 += BinaryResources.ReadInt32(16392);
 				}
 			}
 			num4 = BinaryResources.ReadInt32(16396);
-			using (IEnumerator<TKDADChannel4> enumerator = header.RR.ToList().GetEnumerator())
+			using (IEnumerator<TKDADChannel4> enumerator = header.TKDADChannel4List.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					TKDADChannel4 current11 = enumerator.Current;
-					current11.SetLength(num4);
-					current11.setKDFref(endianBinaryWriter);
-					current11.SaveBinary(endianBinaryWriter, converter);
+					current11.SetInternNumberOfInstance(num4);
+					current11.Export(endianBinaryWriter);
+					current11.GetCheckSum(endianBinaryWriter, converter);
 					num4 += BinaryResources.ReadInt32(16400);
 				}
 			}
 			num4 = BinaryResources.ReadInt32(16404);
-			using (IEnumerator<TKDPassword> enumerator = header.SS.ToList().GetEnumerator())
+			using (IEnumerator<TKDPassword> enumerator = header.TKDPasswordList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					TKDPassword current12 = enumerator.Current;
-					current12.SetLength(num4);
-					current12.setKDFref(endianBinaryWriter);
-					current12.SaveBinary(endianBinaryWriter, converter);
+					current12.SetInternNumberOfInstance(num4);
+					current12.Export(endianBinaryWriter);
+					current12.GetCheckSum(endianBinaryWriter, converter);
 					num4 += BinaryResources.ReadInt32(16408);
 				}
 			}
 			num4 = BinaryResources.ReadInt32(16412);
-			using (IEnumerator<TKDTimeouts> enumerator = header.TT.ToList().GetEnumerator())
+			using (IEnumerator<TKDTimeouts> enumerator = header.TKDTimeoutsList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					TKDTimeouts current13 = enumerator.Current;
-					current13.SetLength(num4);
-					current13.setKDFref(endianBinaryWriter);
-					current13.SaveBinary(endianBinaryWriter, converter);
+					current13.SetInternNumberOfInstance(num4);
+					current13.Export(endianBinaryWriter);
+					current13.GetCheckSum(endianBinaryWriter, converter);
 					num4 += BinaryResources.ReadInt32(16416);
 				}
 			}
 			// Default table elements are written with no counter and no converter, and in the same
 			// order as their directory entries.
-			using (IEnumerator<ObservableCollection<DefaultClass>> enumerator = header.DefaultTables.GetEnumerator())
+			using (IEnumerator<ObservableCollection<DefaultClass>> enumerator = header.DefaultClassList.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
@@ -613,7 +612,7 @@ namespace App2
 						while (enumerator2.MoveNext())
 						{
 							DefaultClass current15 = enumerator2.Current;
-							current15.SaveBinary(endianBinaryWriter);
+							current15.Export(endianBinaryWriter);
 						}
 					}
 				}
@@ -628,24 +627,24 @@ namespace App2
 
 		/// <summary>
 		/// Replaces each of the thirteen fixed tables on target with an independent copy, so later
-		/// edits to either configuration do not affect the other. DefaultTables and header fields
+		/// edits to either configuration do not affect the other. DefaultClassList and header fields
 		/// are not copied.
 		/// </summary>
 		public static void CopyTables(FixHeaderClass source, FixHeaderClass target)
 		{
-			target.AA = DeepClone<TKDAllgemein>(source.AA);
-			target.DD = DeepClone<TKDText>(source.DD);
-			target.CC = DeepClone<TKDChar>(source.CC);
-			target.GG = DeepClone<TKDSysText>(source.GG);
-			target.LL = DeepClone<TKDLuftSensTable>(source.LL);
-			target.MM = DeepClone<TKDCalibration>(source.MM);
-			target.NN = DeepClone<TKDDescription>(source.NN);
-			target.OO = DeepClone<TKDADChannel1>(source.OO);
-			target.PP = DeepClone<TKDADChannel2>(source.PP);
-			target.QQ = DeepClone<TKDADChannel3>(source.QQ);
-			target.RR = DeepClone<TKDADChannel4>(source.RR);
-			target.SS = DeepClone<TKDPassword>(source.SS);
-			target.TT = DeepClone<TKDTimeouts>(source.TT);
+			target.TKDAllgemeinList = DeepClone<TKDAllgemein>(source.TKDAllgemeinList);
+			target.TKDTextList = DeepClone<TKDText>(source.TKDTextList);
+			target.TKDCharList = DeepClone<TKDChar>(source.TKDCharList);
+			target.TKDSysTextList = DeepClone<TKDSysText>(source.TKDSysTextList);
+			target.TKDLuftSensTableList = DeepClone<TKDLuftSensTable>(source.TKDLuftSensTableList);
+			target.TKDCalibrationList = DeepClone<TKDCalibration>(source.TKDCalibrationList);
+			target.TKDDescriptionList = DeepClone<TKDDescription>(source.TKDDescriptionList);
+			target.TKDADChannel1List = DeepClone<TKDADChannel1>(source.TKDADChannel1List);
+			target.TKDADChannel2List = DeepClone<TKDADChannel2>(source.TKDADChannel2List);
+			target.TKDADChannel3List = DeepClone<TKDADChannel3>(source.TKDADChannel3List);
+			target.TKDADChannel4List = DeepClone<TKDADChannel4>(source.TKDADChannel4List);
+			target.TKDPasswordList = DeepClone<TKDPassword>(source.TKDPasswordList);
+			target.TKDTimeoutsList = DeepClone<TKDTimeouts>(source.TKDTimeoutsList);
 		}
 
 		/// <summary>

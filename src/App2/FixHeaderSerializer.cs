@@ -48,13 +48,13 @@ namespace App2
             {
                 header._kdf[v] = Convert.ToChar(header.KDF.Substring(v, BinaryResources.ReadInt32(13864)));
             }
-            Byte e07 = header.HS_1;
-            Byte e08 = header.BSR;
-            Byte e09 = header.FILLER;
-            Byte e10 = header.UPD;
-            Byte e11 = header.HWV;
+            Byte e07 = header.Reserve_1;
+            Byte e08 = header.Reserve_2;
+            Byte e09 = header.Reserve_3;
+            Byte e10 = header.Reserve_4;
+            Byte e11 = header.Reserve_5;
 
-            Int32 file_size = (BinaryResources.ReadInt32(13872) + header._csy.Count) * BinaryResources.ReadInt32(13876) + header._kdf.Length
+            Int32 file_size = (BinaryResources.ReadInt32(13872) + header.DefaultClassList.Count) * BinaryResources.ReadInt32(13876) + header._kdf.Length
                 + BinaryResources.ReadInt32(13880) + BinaryResources.ReadInt32(13884) + BinaryResources.ReadInt32(13888)
                 + BinaryResources.ReadInt32(13892) + BinaryResources.ReadInt32(13896) + BinaryResources.ReadInt32(13900) + BinaryResources.ReadInt32(13904)
                 + BinaryResources.ReadInt32(13908) + BinaryResources.ReadInt32(13912) + BinaryResources.ReadInt32(13916)
@@ -70,20 +70,20 @@ namespace App2
             i.Write((Byte)BinaryResources.ReadInt32(13940));
             i.Write((Byte)BinaryResources.ReadInt32(13944));
             i.Write((Byte)BinaryResources.ReadInt32(13948));
-            i.Write(Convert.ToByte(BinaryResources.ReadInt32(13952) + header._csy.Count & BinaryResources.ReadInt32(13956)));
+            i.Write(Convert.ToByte(BinaryResources.ReadInt32(13952) + header.DefaultClassList.Count & BinaryResources.ReadInt32(13956)));
             i.Write(e07);
             i.Write(e08);
-            if (header._jk.Count != 0)
+            if (header.TKD_CAN_DICT_ENTRYList.Count != 0)
             {
-                foreach (Collective TKD in header._jk)
+                foreach (Collective TKD in header.TKD_CAN_DICT_ENTRYList)
                 {
-                    i.Write(TKD.CANIndex);
-                    i.Write((ushort)header._jk.Count);
-                    i.Write(TKD.BlockLength);
+                    i.Write(TKD.GetIdent());
+                    i.Write((ushort)header.TKD_CAN_DICT_ENTRYList.Count);
+                    i.Write(TKD.GetLenght());
                     // The offset written is where this block's data will start. It is then
                     // advanced past the block so the next section's offset follows on.
                     i.Write(file_size);
-                    file_size += TKD.BlockLength * header._jk.Count;
+                    file_size += TKD.GetLenght() * header.TKD_CAN_DICT_ENTRYList.Count;
                     // Only the first entry writes a descriptor. Its count and block length stand
                     // for the whole table, so every entry is assumed to share that block length.
                     break;
@@ -92,24 +92,24 @@ namespace App2
             else
             {
                 TKD_CAN_DICT_ENTRY TKD = new TKD_CAN_DICT_ENTRY();
-                i.Write(TKD.CANIndex);
-                i.Write((ushort)header._jk.Count);
-                i.Write(TKD.BlockLength);
+                i.Write(TKD.GetIdent());
+                i.Write((ushort)header.TKD_CAN_DICT_ENTRYList.Count);
+                i.Write(TKD.GetLenght());
                 i.Write(BinaryResources.ReadInt32(13960));
             }
-            if (header._csy.Count != 0)
+            if (header.DefaultClassList.Count != 0)
             {
-                foreach (ObservableCollection<DefaultClass> dc in header._csy)
+                foreach (ObservableCollection<DefaultClass> dc in header.DefaultClassList)
                 {
                     // First() throws on an empty inner collection, so every section list must hold
                     // at least one item.
-                    i.Write(dc.First().TransportType);
+                    i.Write(dc.First().GetIdent());
                     i.Write((ushort)dc.Count);
-                    i.Write(dc.First().Index);
+                    i.Write(dc.First().GetLenght());
                     i.Write(file_size);
                     // Offsets build on one another, so sections must be written here in the same
                     // order their data is appended below.
-                    file_size += dc.First().Index * dc.Count;
+                    file_size += dc.First().GetLenght() * dc.Count;
                 }
             }
             i.Write(e09);
@@ -134,19 +134,19 @@ namespace App2
             this._headerLength = Convert.ToInt32(i.BaseStream.Length);
 
             int sbr = BinaryResources.ReadInt32(13984);
-            foreach (Collective TKD_CD in header._jk)
+            foreach (Collective TKD_CD in header.TKD_CAN_DICT_ENTRYList)
             {
-                // Each entry gets an increasing offset before its header and block are written.
-                TKD_CD.CanOffset = sbr;
-                TKD_CD.WriteHeader(i);
-                TKD_CD.Writeblock(i, converter);
+                // Each entry gets an increasing instance number before its record and checksum are written.
+                TKD_CD.SetInternNumberOfInstance(sbr);
+                TKD_CD.Export(i);
+                TKD_CD.GetCheckSum(i, converter);
                 sbr += BinaryResources.ReadInt32(13988);
             }
-            foreach (ObservableCollection<DefaultClass> dc in header._csy)
+            foreach (ObservableCollection<DefaultClass> dc in header.DefaultClassList)
             {
                 foreach (DefaultClass ct in dc)
                 {
-                    ct.Writeblock(i);
+                    ct.Export(i);
                 }
             }
             i.BaseStream.Position = BinaryResources.ReadInt32(13996);
@@ -162,7 +162,7 @@ namespace App2
         {
             // Replaces the target's list with an independent copy, so later edits to either side
             // don't affect the other.
-            target._jk = (FixHeaderSerializer.DeepCloneCollection<TKD_CAN_DICT_ENTRY>(source._jk));
+            target.TKD_CAN_DICT_ENTRYList = (FixHeaderSerializer.DeepCloneCollection<TKD_CAN_DICT_ENTRY>(source.TKD_CAN_DICT_ENTRYList));
         }
 
         /// <summary>

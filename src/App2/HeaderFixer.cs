@@ -46,10 +46,10 @@ namespace App2
         }
         
         /// <summary>
-        /// The instance comes from HeaderFixerSeed.Target first; GetInstance only constructs a new
+        /// The instance starts as null; GetInstance only constructs a new
         /// one when that is null.
         /// </summary>
-        private static HeaderFixer instance = HeaderFixerSeed.Target;
+        private static HeaderFixer instance = null;
 
         /// <summary>
         /// The null check and assignment are not synchronized, so two threads calling this at once
@@ -73,8 +73,8 @@ namespace App2
             filter.structureId = structureId;
             matches = System.Linq.Enumerable.Where<System.Collections.Generic.KeyValuePair<char, string>>(structures, new System.Func<System.Collections.Generic.KeyValuePair<char, string>, bool>(filter.MatchesStructureId));
             if (System.Linq.Enumerable.Count<System.Collections.Generic.KeyValuePair<char, string>>(matches) > BinaryResources.ReadInt32(14008)) {
-                if (Holder1292.Invoke(structures, System.Linq.Enumerable.First<System.Collections.Generic.KeyValuePair<char, string>>(matches))) {
-                    InstanceHolder38.Invoke(structures, System.Linq.Enumerable.First<System.Collections.Generic.KeyValuePair<char, string>>(matches));
+                if (structures.Contains(System.Linq.Enumerable.First<System.Collections.Generic.KeyValuePair<char, string>>(matches))) {
+                    structures.Remove(System.Linq.Enumerable.First<System.Collections.Generic.KeyValuePair<char, string>>(matches));
                 }
             }
         }
@@ -89,10 +89,10 @@ namespace App2
             uint offset = (uint)BinaryResources.ReadInt32(14012);
             bool missingReported = (byte)BinaryResources.ReadInt32(14016) != 0;
             bool hasEntryData = (byte)BinaryResources.ReadInt32(14020) != 0;
-            System.Windows.Forms.PropertyGrid propertyGrid = PropertyGridFactory.Call();
+            System.Windows.Forms.PropertyGrid propertyGrid = new System.Windows.Forms.PropertyGrid();
             // Works on a separate list built from the structures list, so RemoveFirstDuplicate and
             // the later report change only this local list.
-            System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<char, string>> structures = Arpeggio.Call(StructureListProvider.Call().structuresList);
+            System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<char, string>> structures = System.Linq.Enumerable.ToList(SYLELIA.NW.NameOfAllStructuresClass.getInstance().structuresList);
             int entryIndex;
             SYLELIA.NW.TKD_CAN_DICT_ENTRY entry;
             uint length;
@@ -115,42 +115,42 @@ namespace App2
             string message;
             // The enumerator is disposed in the finally block below even when a field throws
             // partway through.
-            System.Collections.Generic.IEnumerator<SYLELIA.NW.DataFieldClass> fields = PorchHolder.Invoke(Holder1012.Invoke(InstanceHolder28.Invoke(StaticHolder082.Call().HeaderList, BinaryResources.ReadInt32(14024))));
+            System.Collections.Generic.IEnumerator<SYLELIA.NW.DataFieldClass> fields = SYLELIA.NW.Root.getInstance().HeaderList[BinaryResources.ReadInt32(14024)].DataFieldClassList.GetEnumerator();
             try {
-                while (Sequencer.Invoke(fields)) {
-                    // A shared filter is taken first; it is replaced by this field's context match
+                while (fields.MoveNext()) {
+                    // The filter starts empty for each field; it is set to this field's context match
                     // only inside the group loop, and only while it is null.
-                    matchesField = Holder0632.Filter;
+                    matchesField = null;
                     // A new context per field, so the MatchesField delegate created later captures
                     // this field and not a later one.
                     context = new DataFieldContext();
-                    context.dataField = Holder1254.Invoke(fields);
+                    context.dataField = fields.Current;
                     if ((context.dataField != null))
                     {
-                        ushort structureId = InstanceHolder843.Invoke(context.dataField);
+                        ushort structureId = context.dataField.Ident;
                         // One structure id marks the dictionary-entry field. Its records are
                         // parsed as dictionary entries and checksum-checked; every other field is
                         // read as raw items and sorted into groups.
                         if ((structureId == BinaryResources.ReadInt32(14028)))
                         {
-                            RemoveFirstDuplicate(structures, InstanceHolder843.Invoke(context.dataField));
-                            offset = CobaltTileHolder.Invoke(context.dataField);
+                            RemoveFirstDuplicate(structures, context.dataField.Ident);
+                            offset = context.dataField.Adr;
                             entryIndex = BinaryResources.ReadInt32(14032);
-                            while ((entryIndex < Holder0992.Invoke(context.dataField)))
+                            while ((entryIndex < context.dataField.FieldNum))
                             {
-                                entry = Holder1283.Call();
+                                entry = new SYLELIA.NW.TKD_CAN_DICT_ENTRY();
                                 // Each record is read from an absolute seek to its computed
                                 // offset, so a short or failed read of one entry does not shift
                                 // the start of the next.
-                                StudioHolder.Invoke(InstanceHolder119.Invoke(reader), offset, (System.IO.SeekOrigin)BinaryResources.ReadInt32(14036));
+                                reader.BaseStream.Seek(offset, (System.IO.SeekOrigin)BinaryResources.ReadInt32(14036));
                                 try
                                 {
                                     // Length is passed by ref, so the entry reader can change it;
                                     // the offset step below still uses the field's declared size
                                     // and not this value.
-                                    length = Holder0642.Invoke(context.dataField);
-                                    InstanceHolder141.Invoke(entry, reader, ref length);
-                                    if (System.Linq.Enumerable.Any(CanyonHolder2.Invoke(entry)))
+                                    length = context.dataField.Len;
+                                    entry.Import(reader, ref length);
+                                    if (System.Linq.Enumerable.Any(entry.GetUnknownBytes()))
                                     {
                                         // Any entry that carries data sets this flag, which later
                                         // stops ResetChecksums from wiping the stored checksums.
@@ -162,65 +162,65 @@ namespace App2
                                 }
                                 // Moves the reader back by a fixed count from its current position
                                 // to the stored checksum byte that is compared below.
-                                HangarHolder.Invoke(InstanceHolder119.Invoke(reader), (Holder1072.Invoke(InstanceHolder119.Invoke(reader)) - BinaryResources.ReadInt32(14044)));
-                                stream = Holder1253.Call();
+                                reader.BaseStream.Position = (reader.BaseStream.Position - BinaryResources.ReadInt32(14044));
+                                stream = new System.IO.MemoryStream();
                                 // The entry is written again into a fresh stream so its checksum
                                 // byte can be taken from the re-serialized form and compared with
                                 // the byte stored in the file.
-                                writer = HeaderFooter.Call(EndianProvider.Call(), stream);
-                                Holder101.Invoke(entry, writer, EndianProvider.Call());
-                                HangarHolder.Invoke(Sentinel69.Invoke(writer), BinaryResources.ReadInt32(14048));
+                                writer = new SYLELIA.EndianBinaryWriter(SYLELIA.EndianBitConverter.Little, stream);
+                                entry.GetCheckSum(writer, SYLELIA.EndianBitConverter.Little);
+                                writer.BaseStream.Position = BinaryResources.ReadInt32(14048);
                                 // Only the low byte is compared. A mismatch reports an error with
                                 // the entry number, and a match reports an OK note; the entry is
                                 // added to the header either way.
-                                if (((byte)Holder0764.Invoke(Sentinel69.Invoke(writer)) != (byte)Holder0764.Invoke(InstanceHolder119.Invoke(reader))))
+                                if (((byte)writer.BaseStream.ReadByte() != (byte)reader.BaseStream.ReadByte()))
                                 {
                                     if ((updateInfoBoxHandler != null))
                                     {
                                         // The shown entry number is the loop index plus a fixed
                                         // offset from resources, not the raw zero-based index.
-                                        InfoBoxInvoker.Invoke(updateInfoBoxHandler, Sentinel87.Call(StringResources.ReadString(36295), (object)(entryIndex + BinaryResources.ReadInt32(14052))), ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(14056), (SYLELIA.NW.CreateEvents.InformationsTyp)BinaryResources.ReadInt32(14060));
+                                        updateInfoBoxHandler(string.Concat(StringResources.ReadString(36295), (object)(entryIndex + BinaryResources.ReadInt32(14052))), System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(14056), (SYLELIA.NW.CreateEvents.InformationsTyp)BinaryResources.ReadInt32(14060));
                                     }
                                 }
                                 else
                                 {
                                     if ((updateInfoBoxHandler != null))
                                     {
-                                        InfoBoxInvoker.Invoke(updateInfoBoxHandler, InstanceHolder743.Call(StringResources.ReadString(36431), (object)(entryIndex + BinaryResources.ReadInt32(14064)), StringResources.ReadString(36514)), InstanceHolder1363.Call(), (byte)BinaryResources.ReadInt32(14068), (SYLELIA.NW.CreateEvents.InformationsTyp)BinaryResources.ReadInt32(14072));
+                                        updateInfoBoxHandler(string.Concat(StringResources.ReadString(36431), (object)(entryIndex + BinaryResources.ReadInt32(14064)), StringResources.ReadString(36514)), System.Drawing.Color.Green, (byte)BinaryResources.ReadInt32(14068), (SYLELIA.NW.CreateEvents.InformationsTyp)BinaryResources.ReadInt32(14072));
                                     }
                                 }
-                                SelectedObjectSetter.Invoke(propertyGrid, entry);
-                                Wavetable.Invoke(EntryCollectionAccessor.Invoke(header), entry);
+                                propertyGrid.SelectedObject = entry;
+                                header.TKD_CAN_DICT_ENTRYList.Add(entry);
                                 // Records are laid end to end: a field at offset 100 with size 8
                                 // reads its entries at 100, 108, 116 and so on.
-                                offset += Holder0642.Invoke(context.dataField);
+                                offset += context.dataField.Len;
                                 entryIndex += BinaryResources.ReadInt32(14076);
                             }
                         }
                         else
                         {
-                            offset = CobaltTileHolder.Invoke(context.dataField);
+                            offset = context.dataField.Adr;
                             itemIndex = BinaryResources.ReadInt32(14080);
-                            while ((itemIndex < Holder0992.Invoke(context.dataField)))
+                            while ((itemIndex < context.dataField.FieldNum))
                             {
-                                newItem = Sentinel121.Call();
-                                Sentinel114.Invoke(newItem, InstanceHolder843.Invoke(context.dataField));
-                                RosterHolder.Invoke(newItem, Holder0992.Invoke(context.dataField));
+                                newItem = new SYLELIA.NW.DefaultClass();
+                                newItem.Ident = context.dataField.Ident;
+                                newItem.FieldNum = context.dataField.FieldNum;
                                 item = newItem;
-                                StudioHolder.Invoke(InstanceHolder119.Invoke(reader), offset, (System.IO.SeekOrigin)BinaryResources.ReadInt32(14084));
+                                reader.BaseStream.Seek(offset, (System.IO.SeekOrigin)BinaryResources.ReadInt32(14084));
                                 // Each item gets its own buffer of exactly the field's declared
                                 // size; no other length check is made here.
-                                buffer = ByteArrayAllocCache.NewByteArray((int)(Holder0642.Invoke(context.dataField)));
-                                DormerHolder.Invoke(InstanceHolder119.Invoke(reader), buffer, BinaryResources.ReadInt32(14088), (int)(Holder0642.Invoke(context.dataField)));
-                                DataSetter.Invoke(item, buffer);
+                                buffer = new byte[(int)(context.dataField.Len)];
+                                reader.BaseStream.Read(buffer, BinaryResources.ReadInt32(14088), (int)(context.dataField.Len));
+                                item.unidentified = buffer;
                                 // With no groups yet, the item starts the first group. Otherwise
                                 // every existing group is checked in turn.
-                                if (System.Linq.Enumerable.Any(StaticHolder12.Invoke(header)))
+                                if (System.Linq.Enumerable.Any(header.DefaultClassList))
                                 {
                                     groupIndex = BinaryResources.ReadInt32(14092);
-                                    while ((groupIndex < Holder1022.Invoke(StaticHolder12.Invoke(header))))
+                                    while ((groupIndex < header.DefaultClassList.Count))
                                     {
-                                        group = SearchEngine.Invoke(StaticHolder12.Invoke(header), groupIndex);
+                                        group = header.DefaultClassList[groupIndex];
                                         System.Collections.ObjectModel.ObservableCollection<SYLELIA.NW.DefaultClass> currentGroup = group;
                                         // The delegate is cached for this field only; it is
                                         // created from the current context when the field is first
@@ -235,38 +235,38 @@ namespace App2
                                         // groups are visited too.
                                         if (System.Linq.Enumerable.Any(currentGroup, matchesField))
                                         {
-                                            Holder1174.Invoke(group, item);
+                                            group.Add(item);
                                         }
                                         else
                                         {
-                                            System.Collections.ObjectModel.ObservableCollection<System.Collections.ObjectModel.ObservableCollection<SYLELIA.NW.DefaultClass>> groups = StaticHolder12.Invoke(header);
-                                            newGroup = Holder0034.Call();
-                                            Holder1174.Invoke(newGroup, item);
-                                            Holder0804.Invoke(groups, newGroup);
+                                            System.Collections.ObjectModel.ObservableCollection<System.Collections.ObjectModel.ObservableCollection<SYLELIA.NW.DefaultClass>> groups = header.DefaultClassList;
+                                            newGroup = new System.Collections.ObjectModel.ObservableCollection<SYLELIA.NW.DefaultClass>();
+                                            newGroup.Add(item);
+                                            groups.Add(newGroup);
                                         }
                                         groupIndex += BinaryResources.ReadInt32(14096);
                                     }
                                 }
                                 else
                                 {
-                                    System.Collections.ObjectModel.ObservableCollection<System.Collections.ObjectModel.ObservableCollection<SYLELIA.NW.DefaultClass>> groups = StaticHolder12.Invoke(header);
-                                    firstGroup = Holder0034.Call();
-                                    Holder1174.Invoke(firstGroup, item);
-                                    Holder0804.Invoke(groups, firstGroup);
+                                    System.Collections.ObjectModel.ObservableCollection<System.Collections.ObjectModel.ObservableCollection<SYLELIA.NW.DefaultClass>> groups = header.DefaultClassList;
+                                    firstGroup = new System.Collections.ObjectModel.ObservableCollection<SYLELIA.NW.DefaultClass>();
+                                    firstGroup.Add(item);
+                                    groups.Add(firstGroup);
                                 }
-                                offset += Holder0642.Invoke(context.dataField);
+                                offset += context.dataField.Len;
                                 itemIndex += BinaryResources.ReadInt32(14100);
                             }
-                            info = Sentinel46.Call();
-                            StaticHolder124.Invoke(info, StringResources.ReadString(36533));
+                            info = new System.Text.StringBuilder();
+                            info.AppendLine(StringResources.ReadString(36533));
                             // The structure id is shown cast to a char, matching the char keys of
                             // the structures list.
-                            StaticHolder124.Invoke(info, Sentinel87.Call(StringResources.ReadString(36594), (object)((char)(InstanceHolder843.Invoke(context.dataField)))));
-                            StaticHolder124.Invoke(info, Sentinel87.Call(StringResources.ReadString(36609), (object)Holder0992.Invoke(context.dataField)));
-                            StaticHolder124.Invoke(info, Sentinel87.Call(StringResources.ReadString(36630), (object)Holder0642.Invoke(context.dataField)));
+                            info.AppendLine(string.Concat(StringResources.ReadString(36594), (object)((char)(context.dataField.Ident))));
+                            info.AppendLine(string.Concat(StringResources.ReadString(36609), (object)context.dataField.FieldNum));
+                            info.AppendLine(string.Concat(StringResources.ReadString(36630), (object)context.dataField.Len));
                             if ((updateInfoBoxHandler != null))
                             {
-                                InfoBoxInvoker.Invoke(updateInfoBoxHandler, EmberEstuary.Invoke(info), ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(14104), (SYLELIA.NW.CreateEvents.InformationsTyp)BinaryResources.ReadInt32(14108));
+                                updateInfoBoxHandler(info.ToString(), System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(14104), (SYLELIA.NW.CreateEvents.InformationsTyp)BinaryResources.ReadInt32(14108));
                             }
                         }
                     }
@@ -274,7 +274,7 @@ namespace App2
                     {
                         if ((updateInfoBoxHandler != null))
                         {
-                            InfoBoxInvoker.Invoke(updateInfoBoxHandler, StringResources.ReadString(36647), ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(14112), (SYLELIA.NW.CreateEvents.InformationsTyp)BinaryResources.ReadInt32(14116));
+                            updateInfoBoxHandler(StringResources.ReadString(36647), System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(14112), (SYLELIA.NW.CreateEvents.InformationsTyp)BinaryResources.ReadInt32(14116));
                         }
                         missingReported = (byte)BinaryResources.ReadInt32(14120) != 0;
                     }
@@ -283,7 +283,7 @@ namespace App2
             finally {
                 if ((fields != null))
                 {
-                    StaticHolder11.Invoke(fields);
+                    fields.Dispose();
                 }
             }
             // When a field was missing, the structures left in the local list that pass both
@@ -292,7 +292,7 @@ namespace App2
             {
                 if ((updateInfoBoxHandler != null))
                 {
-                    InfoBoxInvoker.Invoke(updateInfoBoxHandler, StringResources.ReadString(36801), ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(14124), (SYLELIA.NW.CreateEvents.InformationsTyp)BinaryResources.ReadInt32(14128));
+                    updateInfoBoxHandler(StringResources.ReadString(36801), System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(14124), (SYLELIA.NW.CreateEvents.InformationsTyp)BinaryResources.ReadInt32(14128));
                 }
                 System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<char, string>> pairs = structures;
                 if ((keyFilter == null))
@@ -304,27 +304,27 @@ namespace App2
                 {
                     noHandlerFilter = new System.Func<System.Collections.Generic.KeyValuePair<char, string>, bool>(HasNoHandler);
                 }
-                System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<char, string>> remaining = Holder0144.Invoke(System.Linq.Enumerable.Where<System.Collections.Generic.KeyValuePair<char, string>>(matchingPairs, noHandlerFilter));
+                System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<char, string>> remaining = System.Linq.Enumerable.Where<System.Collections.Generic.KeyValuePair<char, string>>(matchingPairs, noHandlerFilter).GetEnumerator();
                 try {
-                    while (Sequencer.Invoke(remaining)) {
-                        pair = EnumeratorCurrent.Invoke(remaining);
+                    while (remaining.MoveNext()) {
+                        pair = remaining.Current;
                         // The handler is called without a null check here, so this relies on
                         // HasNoHandler letting items through only under the matching handler
                         // state.
-                        InfoBoxInvoker.Invoke(updateInfoBoxHandler, InstanceHolder623.Call(ref pair), ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(14132), (SYLELIA.NW.CreateEvents.InformationsTyp)BinaryResources.ReadInt32(14136));
+                        updateInfoBoxHandler(pair.Value, System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(14132), (SYLELIA.NW.CreateEvents.InformationsTyp)BinaryResources.ReadInt32(14136));
                     }
                 }
                 finally {
                     if ((remaining != null))
                     {
-                        StaticHolder11.Invoke(remaining);
+                        remaining.Dispose();
                     }
                 }
             }
             // The file sum starts at a fixed position and covers the header's stated length minus
             // a fixed count, which leaves out the stored checksum byte.
-            HangarHolder.Invoke(InstanceHolder119.Invoke(reader), BinaryResources.ReadInt32(14140));
-            bytes = System.Linq.Enumerable.ToList(ByteReader.Invoke(reader, (Holder039.Invoke(header) - BinaryResources.ReadInt32(14144))));
+            reader.BaseStream.Position = BinaryResources.ReadInt32(14140);
+            bytes = System.Linq.Enumerable.ToList(reader.ReadBytes((header.HeaderLenght - BinaryResources.ReadInt32(14144))));
             System.Collections.Generic.List<byte> byteList = bytes;
             int seed = BinaryResources.ReadInt32(14148);
             if ((byteSum == null))
@@ -334,28 +334,28 @@ namespace App2
             // Adds bytes as int with no masking, so the sum can exceed 255; only its low byte
             // matters in the compare below.
             sum = System.Linq.Enumerable.Aggregate(byteList, seed, byteSum);
-            HangarHolder.Invoke(InstanceHolder119.Invoke(reader), (Holder039.Invoke(header) - BinaryResources.ReadInt32(14152)));
+            reader.BaseStream.Position = (header.HeaderLenght - BinaryResources.ReadInt32(14152));
             // The two's-complement negation of the sum, masked to a byte, must equal the stored
             // byte. For example, bytes adding to 0x1F3 give -0x1F3 masked to 0x0D, so the file and
             // that byte together sum to a multiple of 256.
-            if (((byte)(-(sum) & BinaryResources.ReadInt32(14156)) != (byte)Holder0764.Invoke(InstanceHolder119.Invoke(reader))))
+            if (((byte)(-(sum) & BinaryResources.ReadInt32(14156)) != (byte)reader.BaseStream.ReadByte()))
             {
-                HangarHolder.Invoke(InstanceHolder119.Invoke(reader), BinaryResources.ReadInt32(14160));
+                reader.BaseStream.Position = BinaryResources.ReadInt32(14160);
                 if ((updateInfoBoxHandler != null))
                 {
-                    InfoBoxInvoker.Invoke(updateInfoBoxHandler, StringResources.ReadString(36858), AlternateSourceProvider.Call(), (byte)BinaryResources.ReadInt32(14164), (SYLELIA.NW.CreateEvents.InformationsTyp)BinaryResources.ReadInt32(14168));
+                    updateInfoBoxHandler(StringResources.ReadString(36858), System.Drawing.Color.Orange, (byte)BinaryResources.ReadInt32(14164), (SYLELIA.NW.CreateEvents.InformationsTyp)BinaryResources.ReadInt32(14168));
                 }
             }
             // Any nonzero checksum field, or the last one differing from its expected value,
             // produces a report that lists the expected values next to the stored ones.
-            if (((PortScanner.Invoke(header) != 0) 
-                        || ((TimeoutSetting.Invoke(header) != 0) 
-                        || ((Holder0303.Invoke(header) != 0) 
-                        || (InstanceHolder583.Invoke(header) != BinaryResources.ReadInt32(14172))))))
+            if (((header.VersionX != 0) 
+                        || ((header.VersionY != 0) 
+                        || ((header.VersionZ != 0) 
+                        || (header.VersionR != BinaryResources.ReadInt32(14172))))))
             {
-                message = InstanceHolder582.Call(StringResources.ReadString(36917), StaticHolder70.Call());
+                message = string.Concat(StringResources.ReadString(36917), System.Environment.NewLine);
                 object sumPrefix = message;
-                object[] sumParts = ObjectArrayFactory.CreateObjectArray(BinaryResources.ReadInt32(14176));
+                object[] sumParts = new object[BinaryResources.ReadInt32(14176)];
                 sumParts[BinaryResources.ReadInt32(14180)] = sumPrefix;
                 sumParts[BinaryResources.ReadInt32(14184)] = StringResources.ReadString(37129);
                 sumParts[BinaryResources.ReadInt32(14188)] = ((object)((byte)BinaryResources.ReadInt32(14192)));
@@ -365,24 +365,24 @@ namespace App2
                 sumParts[BinaryResources.ReadInt32(14212)] = ((object)((byte)BinaryResources.ReadInt32(14216)));
                 sumParts[BinaryResources.ReadInt32(14220)] = StringResources.ReadString(1294);
                 sumParts[BinaryResources.ReadInt32(14224)] = ((object)((byte)BinaryResources.ReadInt32(14228)));
-                sumParts[BinaryResources.ReadInt32(14232)] = StaticHolder70.Call();
-                message = Holder0973.Call(sumParts);
+                sumParts[BinaryResources.ReadInt32(14232)] = System.Environment.NewLine;
+                message = string.Concat(sumParts);
                 object crcPrefix = message;
-                object[] crcParts = ObjectArrayFactory.CreateObjectArray(BinaryResources.ReadInt32(14236));
+                object[] crcParts = new object[BinaryResources.ReadInt32(14236)];
                 crcParts[BinaryResources.ReadInt32(14240)] = crcPrefix;
                 crcParts[BinaryResources.ReadInt32(14244)] = StringResources.ReadString(37152);
-                crcParts[BinaryResources.ReadInt32(14248)] = ((object)(PortScanner.Invoke(header)));
+                crcParts[BinaryResources.ReadInt32(14248)] = ((object)(header.VersionX));
                 crcParts[BinaryResources.ReadInt32(14252)] = StringResources.ReadString(1294);
-                crcParts[BinaryResources.ReadInt32(14256)] = ((object)(TimeoutSetting.Invoke(header)));
+                crcParts[BinaryResources.ReadInt32(14256)] = ((object)(header.VersionY));
                 crcParts[BinaryResources.ReadInt32(14260)] = StringResources.ReadString(1294);
-                crcParts[BinaryResources.ReadInt32(14264)] = ((object)(Holder0303.Invoke(header)));
+                crcParts[BinaryResources.ReadInt32(14264)] = ((object)(header.VersionZ));
                 crcParts[BinaryResources.ReadInt32(14268)] = StringResources.ReadString(1294);
-                crcParts[BinaryResources.ReadInt32(14272)] = ((object)(InstanceHolder583.Invoke(header)));
-                crcParts[BinaryResources.ReadInt32(14276)] = StaticHolder70.Call();
-                message = Holder0973.Call(crcParts);
+                crcParts[BinaryResources.ReadInt32(14272)] = ((object)(header.VersionR));
+                crcParts[BinaryResources.ReadInt32(14276)] = System.Environment.NewLine;
+                message = string.Concat(crcParts);
                 if ((updateInfoBoxHandler != null))
                 {
-                    InfoBoxInvoker.Invoke(updateInfoBoxHandler, message, ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(14280), (SYLELIA.NW.CreateEvents.InformationsTyp)BinaryResources.ReadInt32(14284));
+                    updateInfoBoxHandler(message, System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(14280), (SYLELIA.NW.CreateEvents.InformationsTyp)BinaryResources.ReadInt32(14284));
                 }
                 // Only when no entry carried data are the stored checksum values reset.
                 if (!(hasEntryData))
@@ -400,56 +400,56 @@ namespace App2
         /// cleared first, so repeated reads do not pile up fields.
         /// </summary>
         public static void WriteHeaderFields(SYLELIA.EndianBinaryReader reader, SYLELIA.NW.FixHeaderClass header) {
-            StaticHolder063.Invoke(Holder1012.Invoke(header));
-            Holder011.Invoke(header, Sentinel123.Invoke(reader));
-            System.Text.StringBuilder name = Sentinel46.Call();
+            header.DataFieldClassList.Clear();
+            header.HeaderLenght = reader.ReadInt16();
+            System.Text.StringBuilder name = new System.Text.StringBuilder();
             int charIndex;
             for (charIndex = BinaryResources.ReadInt32(14292); (charIndex < BinaryResources.ReadInt32(14300)); charIndex += BinaryResources.ReadInt32(14296))
             {
-                EmeraldDiscHolder.Invoke(name, FjordKnoll.Call(ChecksumReader.Invoke(reader)));
+                name.Append(System.Convert.ToChar(reader.ReadByte()));
             }
-            StaticHolder036.Invoke(header, EmberEstuary.Invoke(name));
-            InstanceHolder732.Invoke(header, ChecksumReader.Invoke(reader));
-            Holder009.Invoke(header, ChecksumReader.Invoke(reader));
-            ReadCommand.Invoke(header, ChecksumReader.Invoke(reader));
-            Holder1324.Invoke(header, ChecksumReader.Invoke(reader));
-            HarborDelta.Invoke(header, ChecksumReader.Invoke(reader));
-            Holder0202.Invoke(header, ChecksumReader.Invoke(reader));
-            SelectionTracker.Invoke(header, ChecksumReader.Invoke(reader));
+            header.KDF = name.ToString();
+            header.VersionX = reader.ReadByte();
+            header.VersionY = reader.ReadByte();
+            header.VersionZ = reader.ReadByte();
+            header.VersionR = reader.ReadByte();
+            header.FieldNum = reader.ReadByte();
+            header.Reserve_1 = reader.ReadByte();
+            header.Reserve_2 = reader.ReadByte();
             int fieldIndex = BinaryResources.ReadInt32(14304);
-            while ((fieldIndex < BronzeSpireHolder.Invoke(header)))
+            while ((fieldIndex < header.FieldNum))
             {
                 System.Collections.Generic.KeyValuePair<char, string> structure;
                 FieldKeyContext fieldContext = new FieldKeyContext();
-                fieldContext.field = InstanceHolder682.Call();
-                InstanceHolder1092.Invoke(fieldContext.field, UInt16Reader.Invoke(reader));
+                fieldContext.field = new SYLELIA.NW.DataFieldClass();
+                fieldContext.field.Ident = reader.ReadUInt16();
                 // Every structure with a matching key adds its name to the field, so duplicate
                 // keys add more than one.
-                System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<char, string>> matches = Holder0144.Invoke(System.Linq.Enumerable.Where<System.Collections.Generic.KeyValuePair<char, string>>(StructureListProvider.Call().structuresList, new System.Func<System.Collections.Generic.KeyValuePair<char, string>, bool>(fieldContext.MatchesKey)));
+                System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<char, string>> matches = System.Linq.Enumerable.Where<System.Collections.Generic.KeyValuePair<char, string>>(SYLELIA.NW.NameOfAllStructuresClass.getInstance().structuresList, new System.Func<System.Collections.Generic.KeyValuePair<char, string>, bool>(fieldContext.MatchesKey)).GetEnumerator();
                 try {
-                    while (Sequencer.Invoke(matches)) {
-                        structure = EnumeratorCurrent.Invoke(matches);
-                        Sentinel131.Invoke(fieldContext.field, InstanceHolder623.Call(ref structure));
+                    while (matches.MoveNext()) {
+                        structure = matches.Current;
+                        fieldContext.field.Name = structure.Value;
                     }
                 }
                 finally {
                     if ((matches != null))
                     {
-                        StaticHolder11.Invoke(matches);
+                        matches.Dispose();
                     }
                 }
                 // The read order within each field record must match the file layout exactly: id,
                 // then the two UInt16 values, then the two further values.
-                CrimsonCubeHolder.Invoke(fieldContext.field, UInt16Reader.Invoke(reader));
-                StaticHolder42.Invoke(fieldContext.field, HarborBeacon.Invoke(reader));
-                InstanceHolder134.Invoke(fieldContext.field, HarborBeacon.Invoke(reader));
-                Holder0143.Invoke(Holder1012.Invoke(header), fieldContext.field);
+                fieldContext.field.FieldNum = reader.ReadUInt16();
+                fieldContext.field.Len = reader.ReadUInt32();
+                fieldContext.field.Adr = reader.ReadUInt32();
+                header.DataFieldClassList.Add(fieldContext.field);
                 fieldIndex += BinaryResources.ReadInt32(14308);
             }
-            Holder0453.Invoke(header, ChecksumReader.Invoke(reader));
-            Holder0024.Invoke(header, ChecksumReader.Invoke(reader));
-            InstanceHolder04.Invoke(header, ChecksumReader.Invoke(reader));
-            StaticHolder033.Invoke(header, ChecksumReader.Invoke(reader));
+            header.Reserve_3 = reader.ReadByte();
+            header.Reserve_4 = reader.ReadByte();
+            header.Reserve_5 = reader.ReadByte();
+            header.HeaderCheckSum = reader.ReadByte();
         }
         
         /// <summary>
@@ -457,16 +457,16 @@ namespace App2
         /// HeaderList, not into the header passed to FixHeader.
         /// </summary>
         private void ResetChecksums() {
-            InstanceHolder732.Invoke(InstanceHolder28.Invoke(StaticHolder082.Call().HeaderList, BinaryResources.ReadInt32(14312)), (byte)BinaryResources.ReadInt32(14316));
-            Holder009.Invoke(InstanceHolder28.Invoke(StaticHolder082.Call().HeaderList, BinaryResources.ReadInt32(14320)), (byte)BinaryResources.ReadInt32(14324));
-            ReadCommand.Invoke(InstanceHolder28.Invoke(StaticHolder082.Call().HeaderList, BinaryResources.ReadInt32(14328)), (byte)BinaryResources.ReadInt32(14332));
-            Holder1324.Invoke(InstanceHolder28.Invoke(StaticHolder082.Call().HeaderList, BinaryResources.ReadInt32(14336)), (byte)BinaryResources.ReadInt32(14340));
+            SYLELIA.NW.Root.getInstance().HeaderList[BinaryResources.ReadInt32(14312)].VersionX = (byte)BinaryResources.ReadInt32(14316);
+            SYLELIA.NW.Root.getInstance().HeaderList[BinaryResources.ReadInt32(14320)].VersionY = (byte)BinaryResources.ReadInt32(14324);
+            SYLELIA.NW.Root.getInstance().HeaderList[BinaryResources.ReadInt32(14328)].VersionZ = (byte)BinaryResources.ReadInt32(14332);
+            SYLELIA.NW.Root.getInstance().HeaderList[BinaryResources.ReadInt32(14336)].VersionR = (byte)BinaryResources.ReadInt32(14340);
         }
         
         private static bool IsMatchingKey(System.Collections.Generic.KeyValuePair<char, string> entry) {
             // A bool compared as 0/1 against a resource value; which case passes depends on that
             // value.
-            return (AzureDomeHolder.Call(ref entry) == BinaryResources.ReadInt32(14344) ? 1 : 0) == BinaryResources.ReadInt32(14348);
+            return (entry.Key == BinaryResources.ReadInt32(14344) ? 1 : 0) == BinaryResources.ReadInt32(14348);
         }
         
         private static bool HasNoHandler(System.Collections.Generic.KeyValuePair<char, string> entry) {
@@ -489,7 +489,7 @@ namespace App2
 
             public bool MatchesStructureId(System.Collections.Generic.KeyValuePair<char, string> entry)
             {
-                return AzureDomeHolder.Call(ref entry) == this.structureId;
+                return entry.Key == this.structureId;
             }
         }
 
@@ -503,7 +503,7 @@ namespace App2
 
             public bool MatchesField(SYLELIA.NW.DefaultClass item)
             {
-                return (DefaultIdReader.Invoke(item) == InstanceHolder843.Invoke(this.dataField));
+                return (item.Ident == this.dataField.Ident);
             }
         }
         
@@ -517,7 +517,7 @@ namespace App2
 
             public bool MatchesKey(System.Collections.Generic.KeyValuePair<char, string> entry)
             {
-                return AzureDomeHolder.Call(ref entry) == InstanceHolder843.Invoke(this.field);
+                return entry.Key == this.field.Ident;
             }
         }
     }

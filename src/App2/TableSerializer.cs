@@ -26,10 +26,10 @@ namespace App2
         }
 
         /// <summary>
-        /// The shared instance starts from Holder121.Handle. A new TableSerializer is built only
+        /// The shared instance starts as null. A new TableSerializer is built only
         /// when that is null.
         /// </summary>
-        private static TableSerializer instance = Holder121.Handle;
+        private static TableSerializer instance = null;
 
         /// <summary>
         /// Returns the shared serializer, creating it on first use if the field is still null. The
@@ -46,7 +46,7 @@ namespace App2
 
         /// <summary>
         /// Removes the first entry whose code matches targetCode, but only when the match count is
-        /// above the stored threshold and Holder1292 accepts it. ReadTables calls this for every
+        /// above the stored threshold and the list contains it. ReadTables calls this for every
         /// known table it meets. Whatever is left in the list afterwards is the set of expected
         /// structures the file did not contain, which is reported at the end.
         /// </summary>
@@ -54,16 +54,16 @@ namespace App2
         {
             IEnumerable<KeyValuePair<char, string>> matches;
             //Finds the structure.
-            matches = structures.Where(pair => AzureDomeHolder.Call(ref pair) == targetCode);
+            matches = structures.Where(pair => pair.Key == targetCode);
             // Count() and First() each run the Where again. The list must not change between them
             // or they could see different entries.
             if (matches.Count() > BinaryResources.ReadInt32(16436))
             {
-                if (Holder1292.Invoke(structures, matches.First()))
+                if (structures.Contains(matches.First()))
                 {
                     // The result is not used. A failed removal only means the structure is
                     // reported as missing later.
-                    bool removed = InstanceHolder38.Invoke(structures, matches.First());
+                    bool removed = structures.Remove(matches.First());
                 }
             }
         }
@@ -94,25 +94,25 @@ namespace App2
             PropertyGrid ContentViewer;
             // Every parsed record is bound to this grid in turn, so only the last record read
             // stays on show.
-            ContentViewer = PropertyGridFactory.Call();
+            ContentViewer = new PropertyGrid();
             // Works on a copy of the known structure list, so pruning it does not change the
             // shared list.
-            List<KeyValuePair<char, string>> structureList = Arpeggio.Call(Holder105.Call().structuresList);
+            List<KeyValuePair<char, string>> structureList = NameOfAllStructuresClass.getInstance().structuresList.ToList();
             int indexS;
             int indexH;
             // Enumerates the field descriptors of a HeaderList entry chosen by a stored index, not
             // fixHeader's own list. The enumerator is disposed in the finally block even when a
             // read throws.
-            IEnumerator<DataFieldClass> fields = InstanceHolder46.Invoke(InstanceHolder603.Invoke(BarnHolder.Invoke(QuartersHolder.Call().HeaderList, BinaryResources.ReadInt32(16452))));
+            IEnumerator<DataFieldClass> fields = Root.getInstance().HeaderList[BinaryResources.ReadInt32(16452)].DataFieldClassList.GetEnumerator();
             try
             {
-                while (Sequencer.Invoke(fields))
+                while (fields.MoveNext())
                 {
-                    DataFieldClass dataField = Holder0434.Invoke(fields);
+                    DataFieldClass dataField = fields.Current;
                     // A null descriptor skips the switch and drops to the Factory check below.
                     if (dataField != null)
                     {
-                        char fieldCode = StaticHolder093.Invoke(dataField);
+                        char fieldCode = dataField.Ident;
                         // The field code is offset by a stored constant before the switch, so the
                         // case labels are relative codes, not raw characters. Codes with no case
                         // go to the default branch, which keeps the raw bytes.
@@ -122,68 +122,68 @@ namespace App2
                             // prune, seek, read, re-serialise, compare checksum, report, bind,
                             // store, advance.
                             case 17:
-                                PruneStructure(structureList, StaticHolder093.Invoke(dataField));
+                                PruneStructure(structureList, dataField.Ident);
                                 // Records are laid out back to back from the field offset, each
                                 // one field-length long. For example, with offset 0x100 and length
                                 // 0x20, records sit at 0x100, 0x120, 0x140 and so on.
-                                UWIndex = FieldOffsetGetter.Invoke(dataField);
+                                UWIndex = dataField.Adr;
                                 indexS = BinaryResources.ReadInt32(16460);
                                 // The record count is read again on each pass. A count of zero, or
                                 // below the start value, reads nothing.
-                                while (indexS < FieldCountGetter.Invoke(dataField))
+                                while (indexS < dataField.FieldNum)
                                 {
-                                    TKDAllgemein general = Holder0902.Call();
+                                    TKDAllgemein general = new TKDAllgemein();
                                     // Seeks to the record's absolute start. The returned position
                                     // is not used.
-                                    long position = StudioHolder.Invoke(InstanceHolder119.Invoke(reader), UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16464));
+                                    long position = reader.BaseStream.Seek(UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16464));
                                     try
                                     {
                                         // Passed by ref because the record reader may consume or
                                         // change it. The loop advances with the field length, not
                                         // with this variable.
-                                        uint length = InstanceHolder763.Invoke(dataField);
-                                        Sentinel2.Invoke(general, reader, ref length);
-                                        if (FalconHolder2.Invoke(general).Any()) { Align = (byte)BinaryResources.ReadInt32(16468) != 0; }
+                                        uint length = dataField.Len;
+                                        general.Import(reader, ref length);
+                                        if (general.GetUnknownBytes().Any()) { Align = (byte)BinaryResources.ReadInt32(16468) != 0; }
                                     }
                                     catch (EndOfStreamException) { }
                                     // Moves the reader back from wherever the record read stopped.
                                     // That puts it on the stored checksum byte that the comparison
                                     // below reads.
-                                    HangarHolder.Invoke(InstanceHolder119.Invoke(reader), Holder1072.Invoke(InstanceHolder119.Invoke(reader)) - BinaryResources.ReadInt32(16472));
-                                    MemoryStream stream = Holder1253.Call();
-                                    EndianBinaryWriter writer = HeaderFooter.Call(EndianProvider.Call(), stream);
+                                    reader.BaseStream.Position = reader.BaseStream.Position - BinaryResources.ReadInt32(16472);
+                                    MemoryStream stream = new MemoryStream();
+                                    EndianBinaryWriter writer = new EndianBinaryWriter(EndianBitConverter.Little, stream);
                                     // Writes the parsed record out again in the same byte order.
                                     // Its computed checksum comes out at a fixed position in the
                                     // memory stream.
-                                    SerialPortOptions.Invoke(general, writer, EndianProvider.Call());
+                                    general.GetCheckSum(writer, EndianBitConverter.Little);
                                     // Places the writer on that checksum position so both sides
                                     // are read at the same relative place.
-                                    HangarHolder.Invoke(Sentinel69.Invoke(writer), BinaryResources.ReadInt32(16476));
+                                    writer.BaseStream.Position = BinaryResources.ReadInt32(16476);
                                     // Compares the byte-cast checksum of the re-serialised record
                                     // with the byte in the file. A mismatch means the parsed
                                     // record and the bytes on disk disagree.
-                                    if ((byte)Holder0764.Invoke(Sentinel69.Invoke(writer)) != (byte)Holder0764.Invoke(InstanceHolder119.Invoke(reader)))
+                                    if ((byte)writer.BaseStream.ReadByte() != (byte)reader.BaseStream.ReadByte())
                                     {
                                         // Record numbers in messages are indexS plus a constant
                                         // offset, so they may not be zero-based.
                                         if (InfoBoxUpdated != null)
-                                            Holder0893.Invoke(InfoBoxUpdated, Sentinel87.Call(StringResources.ReadString(39236),
+                                            InfoBoxUpdated(string.Concat(StringResources.ReadString(39236),
                                                 (object)(indexS + BinaryResources.ReadInt32(16480))),
-                                                ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(16484), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16488));
+                                                System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(16484), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16488));
                                     }
                                     else if (InfoBoxUpdated != null)
-                                        Holder0893.Invoke(InfoBoxUpdated, InstanceHolder743.Call(StringResources.ReadString(39359),
+                                        InfoBoxUpdated(string.Concat(StringResources.ReadString(39359),
                                             (object)(indexS + BinaryResources.ReadInt32(16492)), StringResources.ReadString(36514)),
-                                            InstanceHolder1363.Call(), (byte)BinaryResources.ReadInt32(16496), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16500));
+                                            System.Drawing.Color.Green, (byte)BinaryResources.ReadInt32(16496), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16500));
                                     // Binds the record even when its checksum failed, so bad
                                     // records can still be inspected.
-                                    PropertyGridBinder.Invoke(ContentViewer, general);
+                                    ContentViewer.SelectedObject = general;
                                     // The record is added to fixHeader's list for this table
                                     // whether or not the check passed.
-                                    StaticHolder132.Invoke(AmberKnoll.Invoke(fixHeader), general);
+                                    fixHeader.TKDAllgemeinList.Add(general);
                                     // Moves on by the declared field length, so a short read or an
                                     // over-read inside the record does not shift later records.
-                                    UWIndex += InstanceHolder763.Invoke(dataField);
+                                    UWIndex += dataField.Len;
                                     indexS += BinaryResources.ReadInt32(16504);
                                 }
                                 // Skips the Factory check below. Every branch of the switch ends
@@ -191,462 +191,462 @@ namespace App2
                                 continue;
                             // Text table, handled with the same steps as the general table.
                             case 18:
-                                PruneStructure(structureList, StaticHolder093.Invoke(dataField));
-                                UWIndex = FieldOffsetGetter.Invoke(dataField);
+                                PruneStructure(structureList, dataField.Ident);
+                                UWIndex = dataField.Adr;
                                 indexS = BinaryResources.ReadInt32(16508);
-                                while (indexS < FieldCountGetter.Invoke(dataField))
+                                while (indexS < dataField.FieldNum)
                                 {
-                                    TKDText text = TextTableFactory.Call();
-                                    long position = StudioHolder.Invoke(InstanceHolder119.Invoke(reader), UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16512));
+                                    TKDText text = new TKDText();
+                                    long position = reader.BaseStream.Seek(UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16512));
                                     try
                                     {
-                                        uint length = InstanceHolder763.Invoke(dataField);
-                                        TargetCatalog.Invoke(text, reader, ref length);
-                                        if (Holder130.Invoke(text).Any()) { Align = (byte)BinaryResources.ReadInt32(16516) != 0; }
+                                        uint length = dataField.Len;
+                                        text.Import(reader, ref length);
+                                        if (text.GetUnknownBytes().Any()) { Align = (byte)BinaryResources.ReadInt32(16516) != 0; }
                                     }
                                     catch (EndOfStreamException) { }
-                                    HangarHolder.Invoke(InstanceHolder119.Invoke(reader), Holder1072.Invoke(InstanceHolder119.Invoke(reader)) - BinaryResources.ReadInt32(16520));
-                                    MemoryStream stream = Holder1253.Call();
-                                    EndianBinaryWriter writer = HeaderFooter.Call(EndianProvider.Call(), stream);
-                                    ReefHolder.Invoke(text, writer, EndianProvider.Call());
-                                    HangarHolder.Invoke(Sentinel69.Invoke(writer), BinaryResources.ReadInt32(16524));
-                                    if ((byte)Holder0764.Invoke(Sentinel69.Invoke(writer)) != (byte)Holder0764.Invoke(InstanceHolder119.Invoke(reader)))
+                                    reader.BaseStream.Position = reader.BaseStream.Position - BinaryResources.ReadInt32(16520);
+                                    MemoryStream stream = new MemoryStream();
+                                    EndianBinaryWriter writer = new EndianBinaryWriter(EndianBitConverter.Little, stream);
+                                    text.GetCheckSum(writer, EndianBitConverter.Little);
+                                    writer.BaseStream.Position = BinaryResources.ReadInt32(16524);
+                                    if ((byte)writer.BaseStream.ReadByte() != (byte)reader.BaseStream.ReadByte())
                                     {
                                         if (InfoBoxUpdated != null)
-                                            Holder0893.Invoke(InfoBoxUpdated, Sentinel87.Call(StringResources.ReadString(39430),
+                                            InfoBoxUpdated(string.Concat(StringResources.ReadString(39430),
                                                 (object)(indexS + BinaryResources.ReadInt32(16528))),
-                                                ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(16532), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16536));
+                                                System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(16532), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16536));
                                     }
                                     else if (InfoBoxUpdated != null)
-                                        Holder0893.Invoke(InfoBoxUpdated, InstanceHolder743.Call(StringResources.ReadString(39543),
+                                        InfoBoxUpdated(string.Concat(StringResources.ReadString(39543),
                                             (object)(indexS + BinaryResources.ReadInt32(16540)), StringResources.ReadString(36514)),
-                                            InstanceHolder1363.Call(), (byte)BinaryResources.ReadInt32(16544), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16548));
-                                    PropertyGridBinder.Invoke(ContentViewer, text);
+                                            System.Drawing.Color.Green, (byte)BinaryResources.ReadInt32(16544), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16548));
+                                    ContentViewer.SelectedObject = text;
                                     // Stored in fixHeader's text list even when the checksum
                                     // failed.
-                                    HexLineReader.Invoke(Funnel.Invoke(fixHeader), text);
-                                    UWIndex += InstanceHolder763.Invoke(dataField);
+                                    fixHeader.TKDTextList.Add(text);
+                                    UWIndex += dataField.Len;
                                     indexS += BinaryResources.ReadInt32(16552);
                                 }
                                 continue;
                             // System-text table, handled the same way.
                             case 24:
-                                PruneStructure(structureList, StaticHolder093.Invoke(dataField));
-                                UWIndex = FieldOffsetGetter.Invoke(dataField);
+                                PruneStructure(structureList, dataField.Ident);
+                                UWIndex = dataField.Adr;
                                 indexS = BinaryResources.ReadInt32(16556);
-                                while (indexS < FieldCountGetter.Invoke(dataField))
+                                while (indexS < dataField.FieldNum)
                                 {
-                                    TKDSysText sysText = InstanceHolder6.Call();
-                                    long position = StudioHolder.Invoke(InstanceHolder119.Invoke(reader), UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16560));
+                                    TKDSysText sysText = new TKDSysText();
+                                    long position = reader.BaseStream.Seek(UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16560));
                                     try
                                     {
-                                        uint length = InstanceHolder763.Invoke(dataField);
-                                        InstanceHolder232.Invoke(sysText, reader, ref length);
-                                        if (GoldNodeHolder.Invoke(sysText).Any()) { Align = (byte)BinaryResources.ReadInt32(16564) != 0; }
+                                        uint length = dataField.Len;
+                                        sysText.Import(reader, ref length);
+                                        if (sysText.GetUnknownBytes().Any()) { Align = (byte)BinaryResources.ReadInt32(16564) != 0; }
                                     }
                                     catch (EndOfStreamException) { }
-                                    HangarHolder.Invoke(InstanceHolder119.Invoke(reader), Holder1072.Invoke(InstanceHolder119.Invoke(reader)) - BinaryResources.ReadInt32(16568));
-                                    MemoryStream stream = Holder1253.Call();
-                                    EndianBinaryWriter writer = HeaderFooter.Call(EndianProvider.Call(), stream);
-                                    StaticHolder53.Invoke(sysText, writer, EndianProvider.Call());
-                                    HangarHolder.Invoke(Sentinel69.Invoke(writer), BinaryResources.ReadInt32(16572));
-                                    if ((byte)Holder0764.Invoke(Sentinel69.Invoke(writer)) != (byte)Holder0764.Invoke(InstanceHolder119.Invoke(reader)))
+                                    reader.BaseStream.Position = reader.BaseStream.Position - BinaryResources.ReadInt32(16568);
+                                    MemoryStream stream = new MemoryStream();
+                                    EndianBinaryWriter writer = new EndianBinaryWriter(EndianBitConverter.Little, stream);
+                                    sysText.GetCheckSum(writer, EndianBitConverter.Little);
+                                    writer.BaseStream.Position = BinaryResources.ReadInt32(16572);
+                                    if ((byte)writer.BaseStream.ReadByte() != (byte)reader.BaseStream.ReadByte())
                                     {
                                         if (InfoBoxUpdated != null)
-                                            Holder0893.Invoke(InfoBoxUpdated, Sentinel87.Call(StringResources.ReadString(39604),
+                                            InfoBoxUpdated(string.Concat(StringResources.ReadString(39604),
                                                 (object)(indexS + BinaryResources.ReadInt32(16576))),
-                                                ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(16580), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16584));
+                                                System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(16580), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16584));
                                     }
                                     else if (InfoBoxUpdated != null)
-                                        Holder0893.Invoke(InfoBoxUpdated, InstanceHolder743.Call(StringResources.ReadString(39717),
+                                        InfoBoxUpdated(string.Concat(StringResources.ReadString(39717),
                                             (object)(indexS + BinaryResources.ReadInt32(16588)), StringResources.ReadString(36514)),
-                                            InstanceHolder1363.Call(), (byte)BinaryResources.ReadInt32(16592), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16596));
-                                    PropertyGridBinder.Invoke(ContentViewer, sysText);
-                                    SysTextListAdder.Invoke(HavenHolder.Invoke(fixHeader), sysText);
-                                    UWIndex += InstanceHolder763.Invoke(dataField);
+                                            System.Drawing.Color.Green, (byte)BinaryResources.ReadInt32(16592), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16596));
+                                    ContentViewer.SelectedObject = sysText;
+                                    fixHeader.TKDSysTextList.Add(sysText);
+                                    UWIndex += dataField.Len;
                                     indexS += BinaryResources.ReadInt32(16600);
                                 }
                                 continue;
                             // Character table, handled the same way.
                             case 2:
-                                PruneStructure(structureList, StaticHolder093.Invoke(dataField));
-                                UWIndex = FieldOffsetGetter.Invoke(dataField);
+                                PruneStructure(structureList, dataField.Ident);
+                                UWIndex = dataField.Adr;
                                 indexS = BinaryResources.ReadInt32(16604);
-                                while (indexS < FieldCountGetter.Invoke(dataField))
+                                while (indexS < dataField.FieldNum)
                                 {
-                                    TKDChar charTable = FjordHollow.Call();
-                                    long position = StudioHolder.Invoke(InstanceHolder119.Invoke(reader), UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16608));
+                                    TKDChar charTable = new TKDChar();
+                                    long position = reader.BaseStream.Seek(UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16608));
                                     try
                                     {
-                                        uint length = InstanceHolder763.Invoke(dataField);
-                                        CharTableReader.Invoke(charTable, reader, ref length);
-                                        if (EddyHolder2.Invoke(charTable).Any()) { Align = (byte)BinaryResources.ReadInt32(16612) != 0; }
+                                        uint length = dataField.Len;
+                                        charTable.Import(reader, ref length);
+                                        if (charTable.GetUnknownBytes().Any()) { Align = (byte)BinaryResources.ReadInt32(16612) != 0; }
                                     }
                                     catch (EndOfStreamException) { }
-                                    HangarHolder.Invoke(InstanceHolder119.Invoke(reader), Holder1072.Invoke(InstanceHolder119.Invoke(reader)) - BinaryResources.ReadInt32(16616));
-                                    MemoryStream stream = Holder1253.Call();
-                                    EndianBinaryWriter writer = HeaderFooter.Call(EndianProvider.Call(), stream);
-                                    Sentinel77.Invoke(charTable, writer, EndianProvider.Call());
-                                    HangarHolder.Invoke(Sentinel69.Invoke(writer), BinaryResources.ReadInt32(16620));
-                                    if ((byte)Holder0764.Invoke(Sentinel69.Invoke(writer)) != (byte)Holder0764.Invoke(InstanceHolder119.Invoke(reader)))
+                                    reader.BaseStream.Position = reader.BaseStream.Position - BinaryResources.ReadInt32(16616);
+                                    MemoryStream stream = new MemoryStream();
+                                    EndianBinaryWriter writer = new EndianBinaryWriter(EndianBitConverter.Little, stream);
+                                    charTable.GetCheckSum(writer, EndianBitConverter.Little);
+                                    writer.BaseStream.Position = BinaryResources.ReadInt32(16620);
+                                    if ((byte)writer.BaseStream.ReadByte() != (byte)reader.BaseStream.ReadByte())
                                     {
                                         if (InfoBoxUpdated != null)
-                                            Holder0893.Invoke(InfoBoxUpdated, Sentinel87.Call(StringResources.ReadString(39778),
+                                            InfoBoxUpdated(string.Concat(StringResources.ReadString(39778),
                                                 (object)(indexS + BinaryResources.ReadInt32(16624))),
-                                                ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(16628), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16632));
+                                                System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(16628), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16632));
                                     }
                                     else if (InfoBoxUpdated != null)
-                                        Holder0893.Invoke(InfoBoxUpdated, InstanceHolder743.Call(StringResources.ReadString(39897),
+                                        InfoBoxUpdated(string.Concat(StringResources.ReadString(39897),
                                             (object)(indexS + BinaryResources.ReadInt32(16636)), StringResources.ReadString(36514)),
-                                            InstanceHolder1363.Call(), (byte)BinaryResources.ReadInt32(16640), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16644));
-                                    PropertyGridBinder.Invoke(ContentViewer, charTable);
-                                    InstanceHolder482.Invoke(KraalHolder.Invoke(fixHeader), charTable);
-                                    UWIndex += InstanceHolder763.Invoke(dataField);
+                                            System.Drawing.Color.Green, (byte)BinaryResources.ReadInt32(16640), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16644));
+                                    ContentViewer.SelectedObject = charTable;
+                                    fixHeader.TKDCharList.Add(charTable);
+                                    UWIndex += dataField.Len;
                                     indexS += BinaryResources.ReadInt32(16648);
                                 }
                                 continue;
                             // Air-sensor table, handled the same way.
                             case 10:
-                                PruneStructure(structureList, StaticHolder093.Invoke(dataField));
-                                UWIndex = FieldOffsetGetter.Invoke(dataField);
+                                PruneStructure(structureList, dataField.Ident);
+                                UWIndex = dataField.Adr;
                                 indexS = BinaryResources.ReadInt32(16652);
-                                while (indexS < FieldCountGetter.Invoke(dataField))
+                                while (indexS < dataField.FieldNum)
                                 {
-                                    TKDLuftSensTable airSensorTable = EbonyArcHolder.Call();
-                                    long position = StudioHolder.Invoke(InstanceHolder119.Invoke(reader), UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16656));
+                                    TKDLuftSensTable airSensorTable = new TKDLuftSensTable();
+                                    long position = reader.BaseStream.Seek(UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16656));
                                     try
                                     {
-                                        uint length = InstanceHolder763.Invoke(dataField);
-                                        CobaltPillarHolder.Invoke(airSensorTable, reader, ref length);
-                                        if (InstanceHolder1253.Invoke(airSensorTable).Any()) { Align = (byte)BinaryResources.ReadInt32(16660) != 0; }
+                                        uint length = dataField.Len;
+                                        airSensorTable.Import(reader, ref length);
+                                        if (airSensorTable.GetUnknownBytes().Any()) { Align = (byte)BinaryResources.ReadInt32(16660) != 0; }
                                     }
                                     catch (EndOfStreamException) { }
-                                    HangarHolder.Invoke(InstanceHolder119.Invoke(reader), Holder1072.Invoke(InstanceHolder119.Invoke(reader)) - BinaryResources.ReadInt32(16664));
-                                    MemoryStream stream = Holder1253.Call();
-                                    EndianBinaryWriter writer = HeaderFooter.Call(EndianProvider.Call(), stream);
-                                    LagoonHolder2.Invoke(airSensorTable, writer, EndianProvider.Call());
-                                    HangarHolder.Invoke(Sentinel69.Invoke(writer), BinaryResources.ReadInt32(16668));
-                                    if ((byte)Holder0764.Invoke(Sentinel69.Invoke(writer)) != (byte)Holder0764.Invoke(InstanceHolder119.Invoke(reader)))
+                                    reader.BaseStream.Position = reader.BaseStream.Position - BinaryResources.ReadInt32(16664);
+                                    MemoryStream stream = new MemoryStream();
+                                    EndianBinaryWriter writer = new EndianBinaryWriter(EndianBitConverter.Little, stream);
+                                    airSensorTable.GetCheckSum(writer, EndianBitConverter.Little);
+                                    writer.BaseStream.Position = BinaryResources.ReadInt32(16668);
+                                    if ((byte)writer.BaseStream.ReadByte() != (byte)reader.BaseStream.ReadByte())
                                     {
                                         if (InfoBoxUpdated != null)
-                                            Holder0893.Invoke(InfoBoxUpdated, Sentinel87.Call(StringResources.ReadString(39964),
+                                            InfoBoxUpdated(string.Concat(StringResources.ReadString(39964),
                                                 (object)(indexS + BinaryResources.ReadInt32(16672))),
-                                                ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(16676), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16680));
+                                                System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(16676), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16680));
                                     }
                                     else if (InfoBoxUpdated != null)
-                                        Holder0893.Invoke(InfoBoxUpdated, InstanceHolder743.Call(StringResources.ReadString(40096),
+                                        InfoBoxUpdated(string.Concat(StringResources.ReadString(40096),
                                             (object)(indexS + BinaryResources.ReadInt32(16684)), StringResources.ReadString(36514)),
-                                            InstanceHolder1363.Call(), (byte)BinaryResources.ReadInt32(16688), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16692));
-                                    PropertyGridBinder.Invoke(ContentViewer, airSensorTable);
-                                    GlacierHolder.Invoke(Sentinel23.Invoke(fixHeader), airSensorTable);
-                                    UWIndex += InstanceHolder763.Invoke(dataField);
+                                            System.Drawing.Color.Green, (byte)BinaryResources.ReadInt32(16688), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16692));
+                                    ContentViewer.SelectedObject = airSensorTable;
+                                    fixHeader.TKDLuftSensTableList.Add(airSensorTable);
+                                    UWIndex += dataField.Len;
                                     indexS += BinaryResources.ReadInt32(16696);
                                 }
                                 continue;
                             // Calibration table, handled the same way.
                             case 1:
-                                PruneStructure(structureList, StaticHolder093.Invoke(dataField));
-                                UWIndex = FieldOffsetGetter.Invoke(dataField);
+                                PruneStructure(structureList, dataField.Ident);
+                                UWIndex = dataField.Adr;
                                 indexS = BinaryResources.ReadInt32(16700);
-                                while (indexS < FieldCountGetter.Invoke(dataField))
+                                while (indexS < dataField.FieldNum)
                                 {
-                                    TKDCalibration calibration = ApexHolder.Call();
-                                    long position = StudioHolder.Invoke(InstanceHolder119.Invoke(reader), UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16704));
+                                    TKDCalibration calibration = new TKDCalibration();
+                                    long position = reader.BaseStream.Seek(UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16704));
                                     try
                                     {
-                                        uint length = InstanceHolder763.Invoke(dataField);
-                                        DuneIsle.Invoke(calibration, reader, ref length);
-                                        if (Holder0484.Invoke(calibration).Any()) { Align = (byte)BinaryResources.ReadInt32(16708) != 0; }
+                                        uint length = dataField.Len;
+                                        calibration.Import(reader, ref length);
+                                        if (calibration.GetUnknownBytes().Any()) { Align = (byte)BinaryResources.ReadInt32(16708) != 0; }
                                     }
                                     catch (EndOfStreamException) { }
-                                    HangarHolder.Invoke(InstanceHolder119.Invoke(reader), Holder1072.Invoke(InstanceHolder119.Invoke(reader)) - BinaryResources.ReadInt32(16712));
-                                    MemoryStream stream = Holder1253.Call();
-                                    EndianBinaryWriter writer = HeaderFooter.Call(EndianProvider.Call(), stream);
-                                    GorseHolder.Invoke(calibration, writer, EndianProvider.Call());
-                                    HangarHolder.Invoke(Sentinel69.Invoke(writer), BinaryResources.ReadInt32(16716));
-                                    if ((byte)Holder0764.Invoke(Sentinel69.Invoke(writer)) != (byte)Holder0764.Invoke(InstanceHolder119.Invoke(reader)))
+                                    reader.BaseStream.Position = reader.BaseStream.Position - BinaryResources.ReadInt32(16712);
+                                    MemoryStream stream = new MemoryStream();
+                                    EndianBinaryWriter writer = new EndianBinaryWriter(EndianBitConverter.Little, stream);
+                                    calibration.GetCheckSum(writer, EndianBitConverter.Little);
+                                    writer.BaseStream.Position = BinaryResources.ReadInt32(16716);
+                                    if ((byte)writer.BaseStream.ReadByte() != (byte)reader.BaseStream.ReadByte())
                                     {
                                         if (InfoBoxUpdated != null)
-                                            Holder0893.Invoke(InfoBoxUpdated, Sentinel87.Call(StringResources.ReadString(40175),
+                                            InfoBoxUpdated(string.Concat(StringResources.ReadString(40175),
                                                 (object)(indexS + BinaryResources.ReadInt32(16720))),
-                                                ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(16724), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16728));
+                                                System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(16724), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16728));
                                     }
                                     else if (InfoBoxUpdated != null)
-                                        Holder0893.Invoke(InfoBoxUpdated, InstanceHolder743.Call(StringResources.ReadString(40302),
+                                        InfoBoxUpdated(string.Concat(StringResources.ReadString(40302),
                                             (object)(indexS + BinaryResources.ReadInt32(16732)), StringResources.ReadString(36514)),
-                                            InstanceHolder1363.Call(), (byte)BinaryResources.ReadInt32(16736), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16740));
-                                    PropertyGridBinder.Invoke(ContentViewer, calibration);
-                                    DriftHolder.Invoke(Sentinel12.Invoke(fixHeader), calibration);
-                                    UWIndex += InstanceHolder763.Invoke(dataField);
+                                            System.Drawing.Color.Green, (byte)BinaryResources.ReadInt32(16736), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16740));
+                                    ContentViewer.SelectedObject = calibration;
+                                    fixHeader.TKDCalibrationList.Add(calibration);
+                                    UWIndex += dataField.Len;
                                     indexS += BinaryResources.ReadInt32(16744);
                                 }
                                 continue;
                             // Description table, handled the same way.
                             case 0:
-                                PruneStructure(structureList, StaticHolder093.Invoke(dataField));
-                                UWIndex = FieldOffsetGetter.Invoke(dataField);
+                                PruneStructure(structureList, dataField.Ident);
+                                UWIndex = dataField.Adr;
                                 indexS = BinaryResources.ReadInt32(16748);
-                                while (indexS < FieldCountGetter.Invoke(dataField))
+                                while (indexS < dataField.FieldNum)
                                 {
-                                    TKDDescription description = Holder023.Call();
-                                    long position = StudioHolder.Invoke(InstanceHolder119.Invoke(reader), UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16752));
+                                    TKDDescription description = new TKDDescription();
+                                    long position = reader.BaseStream.Seek(UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16752));
                                     try
                                     {
-                                        uint length = InstanceHolder763.Invoke(dataField);
-                                        Holder0944.Invoke(description, reader, ref length);
-                                        if (Sentinel118.Invoke(description).Any()) { Align = (byte)BinaryResources.ReadInt32(16756) != 0; }
+                                        uint length = dataField.Len;
+                                        description.Import(reader, ref length);
+                                        if (description.GetUnknownBytes().Any()) { Align = (byte)BinaryResources.ReadInt32(16756) != 0; }
                                     }
                                     catch (EndOfStreamException) { }
-                                    HangarHolder.Invoke(InstanceHolder119.Invoke(reader), Holder1072.Invoke(InstanceHolder119.Invoke(reader)) - BinaryResources.ReadInt32(16760));
-                                    MemoryStream stream = Holder1253.Call();
-                                    EndianBinaryWriter writer = HeaderFooter.Call(EndianProvider.Call(), stream);
-                                    DuneJetty.Invoke(description, writer, EndianProvider.Call());
-                                    HangarHolder.Invoke(Sentinel69.Invoke(writer), BinaryResources.ReadInt32(16764));
-                                    if ((byte)Holder0764.Invoke(Sentinel69.Invoke(writer)) != (byte)Holder0764.Invoke(InstanceHolder119.Invoke(reader)))
+                                    reader.BaseStream.Position = reader.BaseStream.Position - BinaryResources.ReadInt32(16760);
+                                    MemoryStream stream = new MemoryStream();
+                                    EndianBinaryWriter writer = new EndianBinaryWriter(EndianBitConverter.Little, stream);
+                                    description.GetCheckSum(writer, EndianBitConverter.Little);
+                                    writer.BaseStream.Position = BinaryResources.ReadInt32(16764);
+                                    if ((byte)writer.BaseStream.ReadByte() != (byte)reader.BaseStream.ReadByte())
                                     {
                                         if (InfoBoxUpdated != null)
-                                            Holder0893.Invoke(InfoBoxUpdated, Sentinel87.Call(StringResources.ReadString(40377),
+                                            InfoBoxUpdated(string.Concat(StringResources.ReadString(40377),
                                                 (object)(indexS + BinaryResources.ReadInt32(16768))),
-                                                ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(16772), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16776));
+                                                System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(16772), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16776));
                                     }
                                     else if (InfoBoxUpdated != null)
-                                        Holder0893.Invoke(InfoBoxUpdated, InstanceHolder743.Call(StringResources.ReadString(40504),
+                                        InfoBoxUpdated(string.Concat(StringResources.ReadString(40504),
                                             (object)(indexS + BinaryResources.ReadInt32(16780)), StringResources.ReadString(36514)),
-                                            InstanceHolder1363.Call(), (byte)BinaryResources.ReadInt32(16784), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16788));
-                                    PropertyGridBinder.Invoke(ContentViewer, description);
-                                    DescriptionListAdder.Invoke(MeadowHolder.Invoke(fixHeader), description);
-                                    UWIndex += InstanceHolder763.Invoke(dataField);
+                                            System.Drawing.Color.Green, (byte)BinaryResources.ReadInt32(16784), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16788));
+                                    ContentViewer.SelectedObject = description;
+                                    fixHeader.TKDDescriptionList.Add(description);
+                                    UWIndex += dataField.Len;
                                     indexS += BinaryResources.ReadInt32(16792);
                                 }
                                 continue;
                             // Analogue channel 1, handled the same way.
                             case 11:
-                                PruneStructure(structureList, StaticHolder093.Invoke(dataField));
-                                UWIndex = FieldOffsetGetter.Invoke(dataField);
+                                PruneStructure(structureList, dataField.Ident);
+                                UWIndex = dataField.Adr;
                                 indexS = BinaryResources.ReadInt32(16796);
-                                while (indexS < FieldCountGetter.Invoke(dataField))
+                                while (indexS < dataField.FieldNum)
                                 {
-                                    TKDADChannel1 channel1 = StaticHolder083.Call();
-                                    long position = StudioHolder.Invoke(InstanceHolder119.Invoke(reader), UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16800));
+                                    TKDADChannel1 channel1 = new TKDADChannel1();
+                                    long position = reader.BaseStream.Seek(UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16800));
                                     try
                                     {
-                                        uint length = InstanceHolder763.Invoke(dataField);
-                                        Holder0213.Invoke(channel1, reader, ref length);
-                                        if (ConsoleWriter.Invoke(channel1).Any()) { Align = (byte)BinaryResources.ReadInt32(16804) != 0; }
+                                        uint length = dataField.Len;
+                                        channel1.Import(reader, ref length);
+                                        if (channel1.GetUnknownBytes().Any()) { Align = (byte)BinaryResources.ReadInt32(16804) != 0; }
                                     }
                                     catch (EndOfStreamException) { }
-                                    HangarHolder.Invoke(InstanceHolder119.Invoke(reader), Holder1072.Invoke(InstanceHolder119.Invoke(reader)) - BinaryResources.ReadInt32(16808));
-                                    MemoryStream stream = Holder1253.Call();
-                                    EndianBinaryWriter writer = HeaderFooter.Call(EndianProvider.Call(), stream);
-                                    InstanceHolder683.Invoke(channel1, writer, EndianProvider.Call());
-                                    HangarHolder.Invoke(Sentinel69.Invoke(writer), BinaryResources.ReadInt32(16812));
+                                    reader.BaseStream.Position = reader.BaseStream.Position - BinaryResources.ReadInt32(16808);
+                                    MemoryStream stream = new MemoryStream();
+                                    EndianBinaryWriter writer = new EndianBinaryWriter(EndianBitConverter.Little, stream);
+                                    channel1.GetCheckSum(writer, EndianBitConverter.Little);
+                                    writer.BaseStream.Position = BinaryResources.ReadInt32(16812);
                                     // This is the same byte-to-byte checksum comparison as the
                                     // other tables.
-                                    if ((byte)Holder0764.Invoke(Sentinel69.Invoke(writer))
-                                        != (byte)Holder0764.Invoke(InstanceHolder119.Invoke(reader)))
+                                    if ((byte)writer.BaseStream.ReadByte()
+                                        != (byte)reader.BaseStream.ReadByte())
                                     {
                                         if (InfoBoxUpdated != null)
-                                            Holder0893.Invoke(InfoBoxUpdated, Sentinel87.Call(StringResources.ReadString(40579),
+                                            InfoBoxUpdated(string.Concat(StringResources.ReadString(40579),
                                                 (object)(indexS + BinaryResources.ReadInt32(16816))),
-                                                ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(16820), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16824));
+                                                System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(16820), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16824));
                                     }
                                     else if (InfoBoxUpdated != null)
-                                        Holder0893.Invoke(InfoBoxUpdated, InstanceHolder743.Call(StringResources.ReadString(40704),
+                                        InfoBoxUpdated(string.Concat(StringResources.ReadString(40704),
                                             (object)(indexS + BinaryResources.ReadInt32(16828)), StringResources.ReadString(36514)),
-                                            InstanceHolder1363.Call(), (byte)BinaryResources.ReadInt32(16832), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16836));
-                                    PropertyGridBinder.Invoke(ContentViewer, channel1);
-                                    ChunkSplitter.Invoke(InstanceHolder1123.Invoke(fixHeader), channel1);
-                                    UWIndex += InstanceHolder763.Invoke(dataField);
+                                            System.Drawing.Color.Green, (byte)BinaryResources.ReadInt32(16832), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16836));
+                                    ContentViewer.SelectedObject = channel1;
+                                    fixHeader.TKDADChannel1List.Add(channel1);
+                                    UWIndex += dataField.Len;
                                     indexS += BinaryResources.ReadInt32(16840);
                                 }
                                 continue;
                             // Analogue channel 2, handled the same way.
                             case 12:
-                                PruneStructure(structureList, StaticHolder093.Invoke(dataField));
-                                UWIndex = FieldOffsetGetter.Invoke(dataField);
+                                PruneStructure(structureList, dataField.Ident);
+                                UWIndex = dataField.Adr;
                                 indexS = BinaryResources.ReadInt32(16844);
-                                while (indexS < FieldCountGetter.Invoke(dataField))
+                                while (indexS < dataField.FieldNum)
                                 {
-                                    TKDADChannel2 channel2 = StaticHolder128.Call();
-                                    long position = StudioHolder.Invoke(InstanceHolder119.Invoke(reader), UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16848));
+                                    TKDADChannel2 channel2 = new TKDADChannel2();
+                                    long position = reader.BaseStream.Seek(UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16848));
                                     try
                                     {
-                                        uint length = InstanceHolder763.Invoke(dataField);
-                                        JoistHolder.Invoke(channel2, reader, ref length);
-                                        if (FlueHolder.Invoke(channel2).Any()) { Align = (byte)BinaryResources.ReadInt32(16852) != 0; }
+                                        uint length = dataField.Len;
+                                        channel2.Import(reader, ref length);
+                                        if (channel2.GetUnknownBytes().Any()) { Align = (byte)BinaryResources.ReadInt32(16852) != 0; }
                                     }
                                     catch (EndOfStreamException) { }
-                                    HangarHolder.Invoke(InstanceHolder119.Invoke(reader), Holder1072.Invoke(InstanceHolder119.Invoke(reader)) - BinaryResources.ReadInt32(16856));
-                                    MemoryStream stream = Holder1253.Call();
-                                    EndianBinaryWriter writer = HeaderFooter.Call(EndianProvider.Call(), stream);
-                                    InstanceHolder543.Invoke(channel2, writer, EndianProvider.Call());
-                                    HangarHolder.Invoke(Sentinel69.Invoke(writer), BinaryResources.ReadInt32(16860));
-                                    if ((byte)Holder0764.Invoke(Sentinel69.Invoke(writer)) != (byte)Holder0764.Invoke(InstanceHolder119.Invoke(reader)))
+                                    reader.BaseStream.Position = reader.BaseStream.Position - BinaryResources.ReadInt32(16856);
+                                    MemoryStream stream = new MemoryStream();
+                                    EndianBinaryWriter writer = new EndianBinaryWriter(EndianBitConverter.Little, stream);
+                                    channel2.GetCheckSum(writer, EndianBitConverter.Little);
+                                    writer.BaseStream.Position = BinaryResources.ReadInt32(16860);
+                                    if ((byte)writer.BaseStream.ReadByte() != (byte)reader.BaseStream.ReadByte())
                                     {
                                         if (InfoBoxUpdated != null)
-                                            Holder0893.Invoke(InfoBoxUpdated, Sentinel87.Call(StringResources.ReadString(40777),
+                                            InfoBoxUpdated(string.Concat(StringResources.ReadString(40777),
                                                 (object)(indexS + BinaryResources.ReadInt32(16864))),
-                                                ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(16868), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16872));
+                                                System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(16868), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16872));
                                     }
                                     else if (InfoBoxUpdated != null)
-                                        Holder0893.Invoke(InfoBoxUpdated, InstanceHolder743.Call(StringResources.ReadString(40902),
+                                        InfoBoxUpdated(string.Concat(StringResources.ReadString(40902),
                                             (object)(indexS + BinaryResources.ReadInt32(16876)), StringResources.ReadString(36514)),
-                                            InstanceHolder1363.Call(), (byte)BinaryResources.ReadInt32(16880), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16884));
-                                    PropertyGridBinder.Invoke(ContentViewer, channel2);
-                                    Holder0152.Invoke(Holder1062.Invoke(fixHeader), channel2);
-                                    UWIndex += InstanceHolder763.Invoke(dataField);
+                                            System.Drawing.Color.Green, (byte)BinaryResources.ReadInt32(16880), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16884));
+                                    ContentViewer.SelectedObject = channel2;
+                                    fixHeader.TKDADChannel2List.Add(channel2);
+                                    UWIndex += dataField.Len;
                                     indexS += BinaryResources.ReadInt32(16888);
                                 }
                                 continue;
                             // Analogue channel 3, handled the same way.
                             case 13:
-                                PruneStructure(structureList, StaticHolder093.Invoke(dataField));
-                                UWIndex = FieldOffsetGetter.Invoke(dataField);
+                                PruneStructure(structureList, dataField.Ident);
+                                UWIndex = dataField.Adr;
                                 indexS = BinaryResources.ReadInt32(16892);
-                                while (indexS < FieldCountGetter.Invoke(dataField))
+                                while (indexS < dataField.FieldNum)
                                 {
-                                    TKDADChannel3 channel3 = Altimeter.Call();
-                                    long position = StudioHolder.Invoke(InstanceHolder119.Invoke(reader), UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16896));
+                                    TKDADChannel3 channel3 = new TKDADChannel3();
+                                    long position = reader.BaseStream.Seek(UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16896));
                                     try
                                     {
-                                        uint length = InstanceHolder763.Invoke(dataField);
-                                        InstanceHolder943.Invoke(channel3, reader, ref length);
-                                        if (HostelHolder.Invoke(channel3).Any()) { Align = (byte)BinaryResources.ReadInt32(16900) != 0; }
+                                        uint length = dataField.Len;
+                                        channel3.Import(reader, ref length);
+                                        if (channel3.GetUnknownBytes().Any()) { Align = (byte)BinaryResources.ReadInt32(16900) != 0; }
                                     }
                                     catch (EndOfStreamException) { }
-                                    HangarHolder.Invoke(InstanceHolder119.Invoke(reader), Holder1072.Invoke(InstanceHolder119.Invoke(reader)) - BinaryResources.ReadInt32(16904));
-                                    MemoryStream stream = Holder1253.Call();
-                                    EndianBinaryWriter writer = HeaderFooter.Call(EndianProvider.Call(), stream);
-                                    Channel3TableWriter.Invoke(channel3, writer, EndianProvider.Call());
-                                    HangarHolder.Invoke(Sentinel69.Invoke(writer), BinaryResources.ReadInt32(16908));
-                                    if ((byte)Holder0764.Invoke(Sentinel69.Invoke(writer)) != (byte)Holder0764.Invoke(InstanceHolder119.Invoke(reader)))
+                                    reader.BaseStream.Position = reader.BaseStream.Position - BinaryResources.ReadInt32(16904);
+                                    MemoryStream stream = new MemoryStream();
+                                    EndianBinaryWriter writer = new EndianBinaryWriter(EndianBitConverter.Little, stream);
+                                    channel3.GetCheckSum(writer, EndianBitConverter.Little);
+                                    writer.BaseStream.Position = BinaryResources.ReadInt32(16908);
+                                    if ((byte)writer.BaseStream.ReadByte() != (byte)reader.BaseStream.ReadByte())
                                     {
                                         if (InfoBoxUpdated != null)
-                                            Holder0893.Invoke(InfoBoxUpdated, Sentinel87.Call(StringResources.ReadString(40975),
+                                            InfoBoxUpdated(string.Concat(StringResources.ReadString(40975),
                                                 (object)(indexS + BinaryResources.ReadInt32(16912))),
-                                                ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(16916), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16920));
+                                                System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(16916), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16920));
                                     }
                                     else if (InfoBoxUpdated != null)
-                                        Holder0893.Invoke(InfoBoxUpdated, InstanceHolder743.Call(StringResources.ReadString(41100),
+                                        InfoBoxUpdated(string.Concat(StringResources.ReadString(41100),
                                             (object)(indexS + BinaryResources.ReadInt32(16924)), StringResources.ReadString(36514)),
-                                            InstanceHolder1363.Call(), (byte)BinaryResources.ReadInt32(16928), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16932));
-                                    PropertyGridBinder.Invoke(ContentViewer, channel3);
-                                    Holder066.Invoke(InstanceHolder823.Invoke(fixHeader), channel3);
-                                    UWIndex += InstanceHolder763.Invoke(dataField);
+                                            System.Drawing.Color.Green, (byte)BinaryResources.ReadInt32(16928), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16932));
+                                    ContentViewer.SelectedObject = channel3;
+                                    fixHeader.TKDADChannel3List.Add(channel3);
+                                    UWIndex += dataField.Len;
                                     indexS += BinaryResources.ReadInt32(16936);
                                 }
                                 continue;
                             // Analogue channel 4, handled the same way.
                             case 14:
-                                PruneStructure(structureList, StaticHolder093.Invoke(dataField));
-                                UWIndex = FieldOffsetGetter.Invoke(dataField);
+                                PruneStructure(structureList, dataField.Ident);
+                                UWIndex = dataField.Adr;
                                 indexS = BinaryResources.ReadInt32(16940);
-                                while (indexS < FieldCountGetter.Invoke(dataField))
+                                while (indexS < dataField.FieldNum)
                                 {
-                                    TKDADChannel4 channel4 = VineHolder.Call();
-                                    long position = StudioHolder.Invoke(InstanceHolder119.Invoke(reader), UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16944));
+                                    TKDADChannel4 channel4 = new TKDADChannel4();
+                                    long position = reader.BaseStream.Seek(UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16944));
                                     try
                                     {
-                                        uint length = InstanceHolder763.Invoke(dataField);
-                                        FjordHolder2.Invoke(channel4, reader, ref length);
-                                        if (InstanceHolder47.Invoke(channel4).Any()) { Align = (byte)BinaryResources.ReadInt32(16948) != 0; }
+                                        uint length = dataField.Len;
+                                        channel4.Import(reader, ref length);
+                                        if (channel4.GetUnknownBytes().Any()) { Align = (byte)BinaryResources.ReadInt32(16948) != 0; }
                                     }
                                     catch (EndOfStreamException) { }
-                                    HangarHolder.Invoke(InstanceHolder119.Invoke(reader), Holder1072.Invoke(InstanceHolder119.Invoke(reader)) - BinaryResources.ReadInt32(16952));
-                                    MemoryStream stream = Holder1253.Call();
-                                    EndianBinaryWriter writer = HeaderFooter.Call(EndianProvider.Call(), stream);
-                                    Holder0072.Invoke(channel4, writer, EndianProvider.Call());
-                                    HangarHolder.Invoke(Sentinel69.Invoke(writer), BinaryResources.ReadInt32(16956));
-                                    if ((byte)Holder0764.Invoke(Sentinel69.Invoke(writer)) != (byte)Holder0764.Invoke(InstanceHolder119.Invoke(reader)))
+                                    reader.BaseStream.Position = reader.BaseStream.Position - BinaryResources.ReadInt32(16952);
+                                    MemoryStream stream = new MemoryStream();
+                                    EndianBinaryWriter writer = new EndianBinaryWriter(EndianBitConverter.Little, stream);
+                                    channel4.GetCheckSum(writer, EndianBitConverter.Little);
+                                    writer.BaseStream.Position = BinaryResources.ReadInt32(16956);
+                                    if ((byte)writer.BaseStream.ReadByte() != (byte)reader.BaseStream.ReadByte())
                                     {
                                         if (InfoBoxUpdated != null)
-                                            Holder0893.Invoke(InfoBoxUpdated, Sentinel87.Call(StringResources.ReadString(41173),
+                                            InfoBoxUpdated(string.Concat(StringResources.ReadString(41173),
                                                 (object)(indexS + BinaryResources.ReadInt32(16960))),
-                                                ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(16964), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16968));
+                                                System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(16964), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16968));
                                     }
                                     else if (InfoBoxUpdated != null)
-                                        Holder0893.Invoke(InfoBoxUpdated, InstanceHolder743.Call(StringResources.ReadString(41298),
+                                        InfoBoxUpdated(string.Concat(StringResources.ReadString(41298),
                                             (object)(indexS + BinaryResources.ReadInt32(16972)), StringResources.ReadString(36514)),
-                                            InstanceHolder1363.Call(), (byte)BinaryResources.ReadInt32(16976), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16980));
-                                    PropertyGridBinder.Invoke(ContentViewer, channel4);
-                                    JuniperHolder.Invoke(Holder0033.Invoke(fixHeader), channel4);
-                                    UWIndex += InstanceHolder763.Invoke(dataField);
+                                            System.Drawing.Color.Green, (byte)BinaryResources.ReadInt32(16976), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(16980));
+                                    ContentViewer.SelectedObject = channel4;
+                                    fixHeader.TKDADChannel4List.Add(channel4);
+                                    UWIndex += dataField.Len;
                                     indexS += BinaryResources.ReadInt32(16984);
                                 }
                                 continue;
                             // Password table, handled the same way.
                             case 6:
-                                PruneStructure(structureList, StaticHolder093.Invoke(dataField));
-                                UWIndex = FieldOffsetGetter.Invoke(dataField);
+                                PruneStructure(structureList, dataField.Ident);
+                                UWIndex = dataField.Adr;
                                 indexS = BinaryResources.ReadInt32(16988);
-                                while (indexS < FieldCountGetter.Invoke(dataField))
+                                while (indexS < dataField.FieldNum)
                                 {
-                                    TKDPassword password = BluffHolder2.Call();
-                                    long position = StudioHolder.Invoke(InstanceHolder119.Invoke(reader), UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16992));
+                                    TKDPassword password = new TKDPassword();
+                                    long position = reader.BaseStream.Seek(UWIndex, (SeekOrigin)BinaryResources.ReadInt32(16992));
                                     try
                                     {
-                                        uint length = InstanceHolder763.Invoke(dataField);
-                                        InstanceHolder793.Invoke(password, reader, ref length);
-                                        if (RetryCounter.Invoke(password).Any()) { Align = (byte)BinaryResources.ReadInt32(16996) != 0; }
+                                        uint length = dataField.Len;
+                                        password.Import(reader, ref length);
+                                        if (password.GetUnknownBytes().Any()) { Align = (byte)BinaryResources.ReadInt32(16996) != 0; }
                                     }
                                     catch (EndOfStreamException) { }
-                                    HangarHolder.Invoke(InstanceHolder119.Invoke(reader), Holder1072.Invoke(InstanceHolder119.Invoke(reader)) - BinaryResources.ReadInt32(17000));
-                                    MemoryStream stream = Holder1253.Call();
-                                    EndianBinaryWriter writer = HeaderFooter.Call(EndianProvider.Call(), stream);
-                                    Culvert.Invoke(password, writer, EndianProvider.Call());
-                                    HangarHolder.Invoke(Sentinel69.Invoke(writer), BinaryResources.ReadInt32(17004));
-                                    if ((byte)Holder0764.Invoke(Sentinel69.Invoke(writer)) != (byte)Holder0764.Invoke(InstanceHolder119.Invoke(reader)))
+                                    reader.BaseStream.Position = reader.BaseStream.Position - BinaryResources.ReadInt32(17000);
+                                    MemoryStream stream = new MemoryStream();
+                                    EndianBinaryWriter writer = new EndianBinaryWriter(EndianBitConverter.Little, stream);
+                                    password.GetCheckSum(writer, EndianBitConverter.Little);
+                                    writer.BaseStream.Position = BinaryResources.ReadInt32(17004);
+                                    if ((byte)writer.BaseStream.ReadByte() != (byte)reader.BaseStream.ReadByte())
                                     {
                                         if (InfoBoxUpdated != null)
-                                            Holder0893.Invoke(InfoBoxUpdated, Sentinel87.Call(StringResources.ReadString(41371),
+                                            InfoBoxUpdated(string.Concat(StringResources.ReadString(41371),
                                                 (object)(indexS + BinaryResources.ReadInt32(17008))),
-                                                ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(17012), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17016));
+                                                System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(17012), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17016));
                                     }
                                     else if (InfoBoxUpdated != null)
-                                        Holder0893.Invoke(InfoBoxUpdated, InstanceHolder743.Call(StringResources.ReadString(41492),
+                                        InfoBoxUpdated(string.Concat(StringResources.ReadString(41492),
                                             (object)(indexS + BinaryResources.ReadInt32(17020)), StringResources.ReadString(36514)),
-                                            InstanceHolder1363.Call(), (byte)BinaryResources.ReadInt32(17024), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17028));
-                                    PropertyGridBinder.Invoke(ContentViewer, password);
-                                    Holder1293.Invoke(AtollHolder.Invoke(fixHeader), password);
-                                    UWIndex += InstanceHolder763.Invoke(dataField);
+                                            System.Drawing.Color.Green, (byte)BinaryResources.ReadInt32(17024), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17028));
+                                    ContentViewer.SelectedObject = password;
+                                    fixHeader.TKDPasswordList.Add(password);
+                                    UWIndex += dataField.Len;
                                     indexS += BinaryResources.ReadInt32(17032);
                                 }
                                 continue;
                             // Timeouts table, handled the same way.
                             case 7:
-                                PruneStructure(structureList, StaticHolder093.Invoke(dataField));
-                                UWIndex = FieldOffsetGetter.Invoke(dataField);
+                                PruneStructure(structureList, dataField.Ident);
+                                UWIndex = dataField.Adr;
                                 indexS = BinaryResources.ReadInt32(17036);
-                                while (indexS < FieldCountGetter.Invoke(dataField))
+                                while (indexS < dataField.FieldNum)
                                 {
-                                    TKDTimeouts timeouts = Holder1124.Call();
-                                    long position = StudioHolder.Invoke(InstanceHolder119.Invoke(reader), UWIndex, (SeekOrigin)BinaryResources.ReadInt32(17040));
+                                    TKDTimeouts timeouts = new TKDTimeouts();
+                                    long position = reader.BaseStream.Seek(UWIndex, (SeekOrigin)BinaryResources.ReadInt32(17040));
                                     try
                                     {
-                                        uint length = InstanceHolder763.Invoke(dataField);
-                                        Holder0943.Invoke(timeouts, reader, ref length);
-                                        if (Sentinel99.Invoke(timeouts).Any()) { Align = (byte)BinaryResources.ReadInt32(17044) != 0; }
+                                        uint length = dataField.Len;
+                                        timeouts.Import(reader, ref length);
+                                        if (timeouts.GetUnknownBytes().Any()) { Align = (byte)BinaryResources.ReadInt32(17044) != 0; }
                                     }
                                     catch (EndOfStreamException) { }
-                                    HangarHolder.Invoke(InstanceHolder119.Invoke(reader), Holder1072.Invoke(InstanceHolder119.Invoke(reader)) - BinaryResources.ReadInt32(17048));
-                                    MemoryStream stream = Holder1253.Call();
-                                    EndianBinaryWriter writer = HeaderFooter.Call(EndianProvider.Call(), stream);
-                                    Sentinel9.Invoke(timeouts, writer, EndianProvider.Call());
-                                    HangarHolder.Invoke(Sentinel69.Invoke(writer), BinaryResources.ReadInt32(17052));
-                                    if ((byte)Holder0764.Invoke(Sentinel69.Invoke(writer)) != (byte)Holder0764.Invoke(InstanceHolder119.Invoke(reader)))
+                                    reader.BaseStream.Position = reader.BaseStream.Position - BinaryResources.ReadInt32(17048);
+                                    MemoryStream stream = new MemoryStream();
+                                    EndianBinaryWriter writer = new EndianBinaryWriter(EndianBitConverter.Little, stream);
+                                    timeouts.GetCheckSum(writer, EndianBitConverter.Little);
+                                    writer.BaseStream.Position = BinaryResources.ReadInt32(17052);
+                                    if ((byte)writer.BaseStream.ReadByte() != (byte)reader.BaseStream.ReadByte())
                                     {
                                         if (InfoBoxUpdated != null)
-                                            Holder0893.Invoke(InfoBoxUpdated, Sentinel87.Call(StringResources.ReadString(41561),
+                                            InfoBoxUpdated(string.Concat(StringResources.ReadString(41561),
                                                 (object)(indexS + BinaryResources.ReadInt32(17056))),
-                                                ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(17060), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17064));
+                                                System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(17060), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17064));
                                     }
                                     else if (InfoBoxUpdated != null)
-                                        Holder0893.Invoke(InfoBoxUpdated, InstanceHolder743.Call(StringResources.ReadString(41682),
+                                        InfoBoxUpdated(string.Concat(StringResources.ReadString(41682),
                                             (object)(indexS + BinaryResources.ReadInt32(17068)), StringResources.ReadString(36514)),
-                                            InstanceHolder1363.Call(), (byte)BinaryResources.ReadInt32(17072), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17076));
-                                    PropertyGridBinder.Invoke(ContentViewer, timeouts);
-                                    CoralWedgeHolder.Invoke(CacheHolder.Invoke(fixHeader), timeouts);
-                                    UWIndex += InstanceHolder763.Invoke(dataField);
+                                            System.Drawing.Color.Green, (byte)BinaryResources.ReadInt32(17072), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17076));
+                                    ContentViewer.SelectedObject = timeouts;
+                                    fixHeader.TKDTimeoutsList.Add(timeouts);
+                                    UWIndex += dataField.Len;
                                     indexS += BinaryResources.ReadInt32(17080);
                                 }
                                 continue;
@@ -654,70 +654,70 @@ namespace App2
                             // structureList is still reported as missing. Its records are kept as
                             // raw bytes with no checksum check.
                             default:
-                                UWIndex = FieldOffsetGetter.Invoke(dataField);
+                                UWIndex = dataField.Adr;
                                 indexS = BinaryResources.ReadInt32(17084);
-                                while (indexS < FieldCountGetter.Invoke(dataField))
+                                while (indexS < dataField.FieldNum)
                                 {
-                                    DefaultClass entry = Sentinel115.Call();
-                                    StaticHolder070.Invoke(entry, (byte)StaticHolder093.Invoke(dataField));
-                                    // The entry's length is set from the record count, not the
+                                    DefaultClass entry = new DefaultClass();
+                                    entry.Ident = (byte)dataField.Ident;
+                                    // The entry's FieldNum is set from the record count, not the
                                     // byte length.
-                                    DefaultLengthSetter.Invoke(entry, FieldCountGetter.Invoke(dataField));
-                                    long position = StudioHolder.Invoke(InstanceHolder119.Invoke(reader), UWIndex, (SeekOrigin)BinaryResources.ReadInt32(17088));
-                                    byte[] buffer = ByteArrayAllocCache.NewByteArray(InstanceHolder763.Invoke(dataField));
+                                    entry.FieldNum = dataField.FieldNum;
+                                    long position = reader.BaseStream.Seek(UWIndex, (SeekOrigin)BinaryResources.ReadInt32(17088));
+                                    byte[] buffer = new byte[dataField.Len];
                                     // The number of bytes read is not checked. Near the end of the
                                     // file, part of the buffer keeps its initial contents.
-                                    int bytesRead = DormerHolder.Invoke(InstanceHolder119.Invoke(reader), buffer, BinaryResources.ReadInt32(17092), InstanceHolder763.Invoke(dataField));
-                                    Multiplexer.Invoke(entry, buffer);
+                                    int bytesRead = reader.BaseStream.Read(buffer, BinaryResources.ReadInt32(17092), dataField.Len);
+                                    entry.unidentified = buffer;
                                     // Entries are grouped by field code in fixHeader. Without any
                                     // existing groups, the entry starts a new group of its own.
-                                    if (StaticHolder047.Invoke(fixHeader).Any())
+                                    if (fixHeader.DefaultClassList.Any())
                                     {
                                         indexH = BinaryResources.ReadInt32(17096);
                                         // The group count is read again on each pass, so groups
                                         // added inside this loop are visited as well.
-                                        while (indexH < ChecksumDisplay.Invoke(StaticHolder047.Invoke(fixHeader)))
+                                        while (indexH < fixHeader.DefaultClassList.Count)
                                         {
-                                            ObservableCollection<DefaultClass> group = Holder052.Invoke(StaticHolder047.Invoke(fixHeader), indexH);
+                                            ObservableCollection<DefaultClass> group = fixHeader.DefaultClassList[indexH];
                                             // Appends the entry to a group that already holds this
                                             // code.
-                                            if (group.Any(item => Holder108.Invoke(item) == StaticHolder093.Invoke(dataField)))
-                                                StaticHolder038.Invoke(group, entry);
+                                            if (group.Any(item => item.Ident == dataField.Ident))
+                                                group.Add(entry);
                                             else
                                             {
-                                                ObservableCollection<ObservableCollection<DefaultClass>> groups = StaticHolder047.Invoke(fixHeader);
-                                                ObservableCollection<DefaultClass> newGroup = DefaultCollectionFactory.Call();
-                                                StaticHolder038.Invoke(newGroup, entry);
-                                                InstanceHolder8.Invoke(groups, newGroup);
+                                                ObservableCollection<ObservableCollection<DefaultClass>> groups = fixHeader.DefaultClassList;
+                                                ObservableCollection<DefaultClass> newGroup = new ObservableCollection<DefaultClass>();
+                                                newGroup.Add(entry);
+                                                groups.Add(newGroup);
                                             }
                                             indexH += BinaryResources.ReadInt32(17100);
                                         }
                                     }
                                     else
                                     {
-                                        ObservableCollection<ObservableCollection<DefaultClass>> groups = StaticHolder047.Invoke(fixHeader);
-                                        ObservableCollection<DefaultClass> newGroup = DefaultCollectionFactory.Call();
-                                        StaticHolder038.Invoke(newGroup, entry);
-                                        InstanceHolder8.Invoke(groups, newGroup);
+                                        ObservableCollection<ObservableCollection<DefaultClass>> groups = fixHeader.DefaultClassList;
+                                        ObservableCollection<DefaultClass> newGroup = new ObservableCollection<DefaultClass>();
+                                        newGroup.Add(entry);
+                                        groups.Add(newGroup);
                                     }
-                                    UWIndex += InstanceHolder763.Invoke(dataField);
+                                    UWIndex += dataField.Len;
                                     indexS += BinaryResources.ReadInt32(17104);
                                 }
                                 // Builds one summary message per unknown table, covering code,
                                 // record count and record length, after all its records are read.
-                                StringBuilder builder; builder = Sentinel46.Call();
-                                StaticHolder124.Invoke(builder, StringResources.ReadString(36533));
-                                StaticHolder124.Invoke(builder, Sentinel87.Call(StringResources.ReadString(36594),
-                                                                    (object)StaticHolder093.Invoke(dataField)));
-                                StaticHolder124.Invoke(builder, Sentinel87.Call(StringResources.ReadString(36609),
-                                                                    (object)FieldCountGetter.Invoke(dataField)));
-                                StaticHolder124.Invoke(builder, Sentinel87.Call(StringResources.ReadString(36630),
-                                                                    (object)InstanceHolder763.Invoke(dataField)));
+                                StringBuilder builder; builder = new StringBuilder();
+                                builder.AppendLine(StringResources.ReadString(36533));
+                                builder.AppendLine(string.Concat(StringResources.ReadString(36594),
+                                                                    (object)dataField.Ident));
+                                builder.AppendLine(string.Concat(StringResources.ReadString(36609),
+                                                                    (object)dataField.FieldNum));
+                                builder.AppendLine(string.Concat(StringResources.ReadString(36630),
+                                                                    (object)dataField.Len));
                                 // With no subscriber the summary is built but dropped.
                                 if (InfoBoxUpdated == null)
                                     continue;
-                                Holder0893.Invoke(InfoBoxUpdated, EmberEstuary.Invoke(builder),
-                                    ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(17108), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17112));
+                                InfoBoxUpdated(builder.ToString(),
+                                    System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(17108), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17112));
                                 continue;
                         }
                     }
@@ -727,8 +727,8 @@ namespace App2
                     if (!Factory)
                     {
                         if (InfoBoxUpdated != null)
-                            Holder0893.Invoke(InfoBoxUpdated, StringResources.ReadString(36647),
-                                ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(17116), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17120));
+                            InfoBoxUpdated(StringResources.ReadString(36647),
+                                System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(17116), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17120));
                         Factory = (byte)BinaryResources.ReadInt32(17124) != 0;
                     }
                 }
@@ -738,80 +738,77 @@ namespace App2
                 // Disposes the field enumerator on every exit path, including exceptions from
                 // record reads.
                 if (fields != null)
-                    StaticHolder11.Invoke(fields);
+                    fields.Dispose();
             }
             // Lists the known structures left after pruning, which the file did not contain.
             if (Factory)
             {
                 if (InfoBoxUpdated != null)
-                    Holder0893.Invoke(InfoBoxUpdated, StringResources.ReadString(36801), ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(17128), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17132));
+                    InfoBoxUpdated(StringResources.ReadString(36801), System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(17128), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17132));
                 // The second filter captures the event field, so a subscriber change during
                 // enumeration affects the result. The loop raises InfoBoxUpdated without a null
                 // check and relies on this filter to keep it non-null.
-                IEnumerator<KeyValuePair<char, string>> remaining = Holder0144.Invoke(structureList
-                    .Where(pair => (AzureDomeHolder.Call(ref pair) == BinaryResources.ReadInt32(17296) ? 1 : 0) == BinaryResources.ReadInt32(17300))
-                    .Where(pair => (InfoBoxUpdated == null ? 1 : 0) == BinaryResources.ReadInt32(17304)));
+                IEnumerator<KeyValuePair<char, string>> remaining = structureList
+                    .Where(pair => (pair.Key == BinaryResources.ReadInt32(17296) ? 1 : 0) == BinaryResources.ReadInt32(17300))
+                    .Where(pair => (InfoBoxUpdated == null ? 1 : 0) == BinaryResources.ReadInt32(17304)).GetEnumerator();
                 try
                 {
-                    while (Sequencer.Invoke(remaining))
+                    while (remaining.MoveNext())
                     {
-                        KeyValuePair<char, string> missingStructure = EnumeratorCurrentGetter.Invoke(remaining);
-                        Holder0893.Invoke(InfoBoxUpdated, InstanceHolder623.Call(ref missingStructure),
-                            ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(17136), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17140));
+                        KeyValuePair<char, string> missingStructure = remaining.Current;
+                        InfoBoxUpdated(missingStructure.Value,
+                            System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(17136), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17140));
                     }
                 }
                 finally
                 {
                     if (remaining != null)
-                        StaticHolder11.Invoke(remaining);
+                        remaining.Dispose();
                 }
             }
 
             // Moves to the stored start of the checksummed area of the file.
-            HangarHolder.Invoke(InstanceHolder119.Invoke(reader), BinaryResources.ReadInt32(17144));
+            reader.BaseStream.Position = BinaryResources.ReadInt32(17144);
             // Reads every byte up to the file size less a stored constant. The stored checksum
             // byte lies after that span.
-            List<byte> checkBytes = ByteBlockReader.Invoke(reader,
-                OnyxHolder.Invoke(fixHeader) - BinaryResources.ReadInt32(17148)).ToList();
+            List<byte> checkBytes = reader.ReadBytes(fixHeader.HeaderLenght - BinaryResources.ReadInt32(17148)).ToList();
             int checksum;
             // Adds the bytes in an int. Overflow wraps without throwing under default unchecked
             // arithmetic, and wrapping does not change the low byte used below.
             checksum = checkBytes.Aggregate(BinaryResources.ReadInt32(17152), (sum, value) => sum + value);
             // Moves to the stored file checksum byte near the end of the file.
-            HangarHolder.Invoke(InstanceHolder119.Invoke(reader),
-                OnyxHolder.Invoke(fixHeader) - BinaryResources.ReadInt32(17156));
+            reader.BaseStream.Position = fixHeader.HeaderLenght - BinaryResources.ReadInt32(17156);
             // The stored byte must be the low byte of the negated sum. For example, a sum of
             // 0x1234 needs a stored 0xCC, since 0x34 + 0xCC gives 0x00 in a byte.
-            if ((byte)(-checksum & BinaryResources.ReadInt32(17160)) != (byte)Holder0764.Invoke(
-                InstanceHolder119.Invoke(reader)))
+            if ((byte)(-checksum & BinaryResources.ReadInt32(17160)) != (byte)reader.BaseStream.ReadByte())
             {
                 // Resets the reader position after a failure so later users of the reader start
                 // from a known place.
-                HangarHolder.Invoke(InstanceHolder119.Invoke(reader), BinaryResources.ReadInt32(17164));
+                reader.BaseStream.Position = BinaryResources.ReadInt32(17164);
                 if (InfoBoxUpdated != null)
-                    Holder0893.Invoke(InfoBoxUpdated, StringResources.ReadString(36858),
-                        InfoSourceProvider.Call(), (byte)BinaryResources.ReadInt32(17168), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17172));
+                    InfoBoxUpdated(StringResources.ReadString(36858),
+                        System.Drawing.Color.Orange, (byte)BinaryResources.ReadInt32(17168), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17172));
             }
             // A nonzero value in either header field is reported with both values. If no record
             // read set Align, the shared header flags are also reset.
-            if (ChecksumCalculator.Invoke(fixHeader) != 0 || Looper.Invoke(fixHeader) != 0)
+            if (fixHeader.VersionX != 0 || fixHeader.VersionY != 0)
             {
-                string Message; Message = InstanceHolder582.Call(StringResources.ReadString(36917),
-                    StaticHolder70.Call());
+                string Message; Message = string.Concat(StringResources.ReadString(36917),
+                    System.Environment.NewLine);
                 // The message is built through object arrays of string parts. Index and size come
                 // from stored constants, so each index must stay below the array size.
-                object objectS = Message; object[] objectC = ObjectArrayFactory.CreateObjectArray(BinaryResources.ReadInt32(17176)); objectC[BinaryResources.ReadInt32(17180)] = objectS;
+                object objectS = Message; object[] objectC = new object[BinaryResources.ReadInt32(17176)]; objectC[BinaryResources.ReadInt32(17180)] = objectS;
                 objectC[BinaryResources.ReadInt32(17184)] = StringResources.ReadString(37129); objectC[BinaryResources.ReadInt32(17188)] = (object)(byte)BinaryResources.ReadInt32(17192);
                 objectC[BinaryResources.ReadInt32(17196)] = StringResources.ReadString(1294); objectC[BinaryResources.ReadInt32(17200)] = (object)(byte)BinaryResources.ReadInt32(17204);
-                objectC[BinaryResources.ReadInt32(17208)] = StringResources.ReadString(1294); objectC[BinaryResources.ReadInt32(17212)] = StaticHolder70.Call(); Message = Holder0973.Call(objectC);
-                objectS = Message; objectC = ObjectArrayFactory.CreateObjectArray(BinaryResources.ReadInt32(17216)); objectC[BinaryResources.ReadInt32(17220)] = objectS;
-                objectC[BinaryResources.ReadInt32(17224)] = StringResources.ReadString(37152); objectC[BinaryResources.ReadInt32(17228)] = (object)ChecksumCalculator.Invoke(fixHeader);
-                objectC[BinaryResources.ReadInt32(17232)] = StringResources.ReadString(1294); objectC[BinaryResources.ReadInt32(17236)] = (object)Looper.Invoke(fixHeader);
+                objectC[BinaryResources.ReadInt32(17208)] = StringResources.ReadString(1294); objectC[BinaryResources.ReadInt32(17212)] = System.Environment.NewLine; Message = string.Concat(objectC);
+                objectS = Message; objectC = new object[BinaryResources.ReadInt32(17216)]; objectC[BinaryResources.ReadInt32(17220)] = objectS;
+                objectC[BinaryResources.ReadInt32(17224)] = StringResources.ReadString(37152); objectC[BinaryResources.ReadInt32(17228)] = (object)fixHeader.VersionX;
+                objectC[BinaryResources.ReadInt32(17232)] = StringResources.ReadString(1294); objectC[BinaryResources.ReadInt32(17236)] = (object)fixHeader.VersionY;
                 objectC[BinaryResources.ReadInt32(17240)] = StringResources.ReadString(1294);
-                objectC[BinaryResources.ReadInt32(17244)] = StaticHolder70.Call();
-                Message = Holder0973.Call(objectC);
+                objectC[BinaryResources.ReadInt32(17244)] = System.Environment.NewLine;
+                Message = string.Concat(objectC);
                 if (InfoBoxUpdated != null)
-                    Holder0893.Invoke(InfoBoxUpdated, Message, ErrorSourceProvider.Call(), (byte)BinaryResources.ReadInt32(17248), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17252));
+                    InfoBoxUpdated(Message, System.Drawing.Color.Red, (byte)BinaryResources.ReadInt32(17248), (CreateEvents.InformationsTyp)BinaryResources.ReadInt32(17252));
                 // The flag reset is skipped once any record read produced entries.
                 if (Align != true)
                     ResetHeaderFlags();
@@ -827,54 +824,53 @@ namespace App2
         public static void WriteHeader(EndianBinaryReader reader, FixHeaderClass fixHeader)
         {
             // Clears earlier descriptors so reading another file does not add to the old list.
-            ListClearer.Invoke(InstanceHolder603.Invoke(fixHeader));
-            NotchHolder.Invoke(fixHeader,
-                Sentinel123.Invoke(reader));
-            StringBuilder structurePart; structurePart = Sentinel46.Call();
+            fixHeader.DataFieldClassList.Clear();
+            fixHeader.HeaderLenght = reader.ReadInt16();
+            StringBuilder structurePart; structurePart = new StringBuilder();
             // Builds the structure text from a fixed number of single reads, one per loop pass.
             for (int ind1 = BinaryResources.ReadInt32(17260); ind1 < BinaryResources.ReadInt32(17268); ind1 += BinaryResources.ReadInt32(17264))
-            { EmeraldDiscHolder.Invoke(structurePart, FjordKnoll.Call(ChecksumReader.Invoke(reader))); }
-            GoldPaneHolder.Invoke(fixHeader, EmberEstuary.Invoke(structurePart));
-            WispHolder.Invoke(fixHeader, ChecksumReader.Invoke(reader));
-            Holder0924.Invoke(fixHeader, ChecksumReader.Invoke(reader));
-            InstanceHolder842.Invoke(fixHeader, ChecksumReader.Invoke(reader));
-            Holder056.Invoke(fixHeader, ChecksumReader.Invoke(reader));
+            { structurePart.Append(System.Convert.ToChar(reader.ReadByte())); }
+            fixHeader.KDF = structurePart.ToString();
+            fixHeader.VersionX = reader.ReadByte();
+            fixHeader.VersionY = reader.ReadByte();
+            fixHeader.FieldNum = reader.ReadByte();
+            fixHeader.Reserve_1 = reader.ReadByte();
             // Reads one descriptor per declared field. A field count of zero leaves the list
             // empty.
             int ind2 = BinaryResources.ReadInt32(17272);
-            while (ind2 < InstituteHolder.Invoke(fixHeader))
+            while (ind2 < fixHeader.FieldNum)
             {
                 //Read the contents for this structure.
-                DataFieldClass structbytes; structbytes = InstanceHolder452.Call();
-                FieldIdSetter.Invoke(structbytes, (char)ChecksumReader.Invoke(reader));
+                DataFieldClass structbytes; structbytes = new DataFieldClass();
+                structbytes.Ident = (char)reader.ReadByte();
                 // Every known name with a matching code is applied in turn, so with duplicates the
                 // last one wins. An unknown code leaves the name unset.
-                IEnumerator<KeyValuePair<char, string>> names = Holder0144.Invoke(Holder105.Call().structuresList.Where(pair => AzureDomeHolder.Call(ref pair) ==
-                    StaticHolder093.Invoke(structbytes)));
+                IEnumerator<KeyValuePair<char, string>> names = NameOfAllStructuresClass.getInstance().structuresList.Where(pair => pair.Key ==
+                    structbytes.Ident).GetEnumerator();
                 try
                 {
-                    while (Sequencer.Invoke(names))
+                    while (names.MoveNext())
                     {
-                        KeyValuePair<char, string> StructNameC = EnumeratorCurrentGetter.Invoke(names);
-                        Holder1344.Invoke(structbytes, InstanceHolder623.Call(ref StructNameC));
+                        KeyValuePair<char, string> StructNameC = names.Current;
+                        structbytes.Name = StructNameC.Value;
                     }
                 }
                 finally
                 {
                     if (names != null)
-                        StaticHolder11.Invoke(names);
+                        names.Dispose();
                 }
-                // Offset, count and length are read in this order. ReadTables uses them as the
+                // Count, length and offset are read in this order. ReadTables uses them as the
                 // record layout.
-                EbonyPillarHolder.Invoke(structbytes, WordReader.Invoke(reader));
-                SummitHolder.Invoke(structbytes, WordReader.Invoke(reader));
-                Holder0253.Invoke(structbytes, HarborBeacon.Invoke(reader));
-                InstanceHolder1022.Invoke(InstanceHolder603.Invoke(fixHeader), structbytes);
+                structbytes.FieldNum = reader.ReadUInt16();
+                structbytes.Len = reader.ReadUInt16();
+                structbytes.Adr = reader.ReadUInt32();
+                fixHeader.DataFieldClassList.Add(structbytes);
                 ind2 += BinaryResources.ReadInt32(17276);
             }
             // The header checksum comes after all descriptors, so the descriptor loop must consume
             // exactly the bytes it declares.
-            HeaderChecksumSetter.Invoke(fixHeader, ChecksumReader.Invoke(reader));
+            fixHeader.HeaderCheckSum = reader.ReadByte();
         }
 
         /// <summary>
@@ -883,8 +879,8 @@ namespace App2
         /// </summary>
         private void ResetHeaderFlags()
         {
-            WispHolder.Invoke(BarnHolder.Invoke(QuartersHolder.Call().HeaderList, BinaryResources.ReadInt32(17280)), (byte)BinaryResources.ReadInt32(17284));
-            Holder0924.Invoke(BarnHolder.Invoke(QuartersHolder.Call().HeaderList, BinaryResources.ReadInt32(17288)), (byte)BinaryResources.ReadInt32(17292));
+            Root.getInstance().HeaderList[BinaryResources.ReadInt32(17280)].VersionX = (byte)BinaryResources.ReadInt32(17284);
+            Root.getInstance().HeaderList[BinaryResources.ReadInt32(17288)].VersionY = (byte)BinaryResources.ReadInt32(17292);
         }
     }
 }
