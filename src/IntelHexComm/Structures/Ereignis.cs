@@ -161,19 +161,19 @@ namespace IntelHexComm.Structures
                                         return erg + "(Schwellwert " + code.ToString("0") + gruppe.ToString("', Gruppe '0')'");
                                     case CODE.CODE_ALARM:
                                     case CODE.CODE_VORALARM:
-                                    case CODE.CODE_STOERUNG:
+                                    case CODE.EC_STOERUNG:
                                     case CODE.CODE_ABSCHALTUNG:
                                     case CODE.CODE_EINSCHALTUNG:
-                                    case CODE.CODE_REVISION:
+                                    case CODE.EC_REVISION:
                                     case CODE.CODE_DRAHTBRUCH:
                                     case CODE.CODE_KURZSCHLUSS:
                                     case CODE.CODE_VERSCHMUTZUNG:
                                     case CODE.CODE_SABOTAGE:
                                     case CODE.CODE_ERDSCHLUSS:
-                                    case CODE.CODE_NETZAUSFALL:
-                                    case CODE.CODE_AKKUSTOERUNG:
-                                    case CODE.CODE_WARTUNG:
-                                    case CODE.CODE_RUECKSTELLUNG:
+                                    case CODE.EC_NETZAUSFALL:
+                                    case CODE.EC_AKKUSTOER:
+                                    case CODE.EC_WARTUNG:
+                                    case CODE.EC_RESET:
                                     case CODE.CODE_QUITTIERUNG:
                                     case CODE.CODE_P_VARIA:
                                     case CODE.CODE_P_TGL:
@@ -189,7 +189,7 @@ namespace IntelHexComm.Structures
 
                                 switch (Typ)
                                 {
-                                    case OBJTYP.OBJTYP_M:
+                                    case OBJTYP.OBJTYP_MELDER:
                                         // A detector number is added only when the group maps to
                                         // GRNR_MELDER. An M object in any other group gets no
                                         // suffix.
@@ -217,7 +217,7 @@ namespace IntelHexComm.Structures
                                                 break;
                                         }
                                         break;
-                                    case OBJTYP.OBJTYP_G:
+                                    case OBJTYP.OBJTYP_GRUPPE:
                                         switch (Gruppe)
                                         {
                                             case GRNR.GRNR_UNKNOWN:

@@ -160,5 +160,75 @@ namespace SYLELIA.NW
         EC_ERROR_ZDATA,
         [DisplayString("EC_REMOTE_START")]
         EC_REMOTE_START,
+        /// <summary>
+        /// Codes that Ereignis names. The code does not show their values; they follow on from
+        /// EC_REMOTE_START without one.
+        /// </summary>
+        [DisplayString("CODE_P_AL_EIN")]
+        CODE_P_AL_EIN,
+        [DisplayString("CODE_P_AL_EIN1")]
+        CODE_P_AL_EIN1,
+        [DisplayString("CODE_P_AL_AUS")]
+        CODE_P_AL_AUS,
+        [DisplayString("CODE_P_AL_AUS1")]
+        CODE_P_AL_AUS1,
+        [DisplayString("CODE_P_UB_EIN")]
+        CODE_P_UB_EIN,
+        [DisplayString("CODE_P_UB_EIN1")]
+        CODE_P_UB_EIN1,
+        [DisplayString("CODE_P_UB_AUS")]
+        CODE_P_UB_AUS,
+        [DisplayString("CODE_P_UB_AUS1")]
+        CODE_P_UB_AUS1,
+        [DisplayString("CODE_P_AUÜ_TU")]
+        CODE_P_AUÜ_TU,
+        [DisplayString("CODE_P_AUÜ_TU1")]
+        CODE_P_AUÜ_TU1,
+        [DisplayString("CODE_P_AUÜ_LÜ")]
+        CODE_P_AUÜ_LÜ,
+        [DisplayString("CODE_P_AUÜ_LÜ1")]
+        CODE_P_AUÜ_LÜ1,
+        [DisplayString("CODE_P_VARIA_U")]
+        CODE_P_VARIA_U,
+        [DisplayString("CODE_P_VARIA_O")]
+        CODE_P_VARIA_O,
+        [DisplayString("CODE_P_BW")]
+        CODE_P_BW,
+        [DisplayString("CODE_P_HV")]
+        CODE_P_HV,
+        [DisplayString("CODE_P_SV")]
+        CODE_P_SV,
+        [DisplayString("CODE_ALARM")]
+        CODE_ALARM,
+        [DisplayString("CODE_VORALARM")]
+        CODE_VORALARM,
+        [DisplayString("CODE_ABSCHALTUNG")]
+        CODE_ABSCHALTUNG,
+        [DisplayString("CODE_EINSCHALTUNG")]
+        CODE_EINSCHALTUNG,
+        [DisplayString("CODE_DRAHTBRUCH")]
+        CODE_DRAHTBRUCH,
+        [DisplayString("CODE_KURZSCHLUSS")]
+        CODE_KURZSCHLUSS,
+        [DisplayString("CODE_VERSCHMUTZUNG")]
+        CODE_VERSCHMUTZUNG,
+        [DisplayString("CODE_SABOTAGE")]
+        CODE_SABOTAGE,
+        [DisplayString("CODE_ERDSCHLUSS")]
+        CODE_ERDSCHLUSS,
+        [DisplayString("CODE_QUITTIERUNG")]
+        CODE_QUITTIERUNG,
+        [DisplayString("CODE_P_VARIA")]
+        CODE_P_VARIA,
+        [DisplayString("CODE_P_TGL")]
+        CODE_P_TGL,
+        [DisplayString("CODE_P_TGL1")]
+        CODE_P_TGL1,
+        [DisplayString("CODE_S_24V")]
+        CODE_S_24V,
+        [DisplayString("CODE_EMPTY")]
+        CODE_EMPTY,
+        [DisplayString("CODE_START")]
+        CODE_START,
     }
 }

@@ -10,9 +10,9 @@ namespace SYLELIA.NW
     [Serializable]
     internal class MemberMetaData
     {
-        public long Min;
+        public long? Min;
 
-        public ulong Max;
+        public ulong? Max;
 
         public bool Visible;
 
@@ -49,7 +49,7 @@ namespace SYLELIA.NW
             // blittable.
             GCHandle gcHandle = GCHandle.Alloc(_obj, GCHandleType.Pinned);
 
-            EndianBitConverter _endian = br.Endianness;
+            EndianBitConverter _endian = br.BitConverter;
 
             switch (_endian.Endianness)
             {
@@ -58,10 +58,8 @@ namespace SYLELIA.NW
                     for (Int32 i = 0; i < Marshal.SizeOf(typeof(T)); i++)
                     {
                         IntPtr p = gcHandle.AddrOfPinnedObject();
-                        // The pointer is cut to 32 bits, so addresses are only correct in a 32-bit
-                        // process.
-                        IntPtr p2 = (IntPtr)(p.ToInt32());
-                        IntPtr p3 = (IntPtr)(p2.ToInt32() + i);
+                        IntPtr p2 = p;
+                        IntPtr p3 = IntPtr.Add(p2, i);
                         if (lenght != 0)
                         {
                             // While lenght is at least the stream length, a zero byte is stored
@@ -92,8 +90,8 @@ namespace SYLELIA.NW
                     for (Int32 i = 0; i < Marshal.SizeOf(typeof(T)); i++)
                     {
                         IntPtr p = gcHandle.AddrOfPinnedObject();
-                        IntPtr p2 = (IntPtr)(p.ToInt32());
-                        IntPtr p3 = (IntPtr)(p2.ToInt32() + i);
+                        IntPtr p2 = p;
+                        IntPtr p3 = IntPtr.Add(p2, i);
                         if (lenght != 0)
                         {
                             Marshal.WriteByte(p3, lenght >= br.BaseStream.Length ? (byte)0x00 : bytes.ElementAt(i));

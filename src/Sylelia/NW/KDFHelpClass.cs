@@ -1,5 +1,4 @@
 using System;
-using SYLELIA.BASIS;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
@@ -23,9 +22,9 @@ namespace SYLELIA.NW
                 // The second argument sets whether the stream is writable; it does not affect
                 // reading.
                 MemoryStream s = new MemoryStream(_headerData, _headerData[0]!=0);
-                EndianBinaryReader _ebr = new EndianBinaryReader(EndianConverter.Big, s);
+                EndianBinaryReader _ebr = new EndianBinaryReader(EndianBitConverter.Big, s);
                 FixHeaderClass _header = new FixHeaderClass();
-                _header.ReadData(_ebr);
+                App2.HeaderFixer.WriteHeaderFields(_ebr, _header);
                 
                 SortedList<uint, DataFieldClass> _kdfSortedList = new SortedList<uint, DataFieldClass>();
                 

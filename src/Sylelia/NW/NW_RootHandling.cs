@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.IO.Ports;
-using SYLELIA.BASIS;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -99,21 +98,21 @@ namespace SYLELIA.NW
                 // Every item must be a Collective, otherwise the cast throws inside the
                 // collection's change notification.
                 var _tkdList = ((System.Collections.IList)sender).Cast<Collective>().ToList();
-                var _condition = _tkdList.Where(c => Convert.ToInt32(c.FieldNum) > 22).ToList();
+                var _condition = _tkdList.Where(c => Convert.ToInt32(c.GetFieldNum()) > 22).ToList();
 
                 var _tkdListCheck = ((System.Collections.IList)sender).Cast<Collective>().ToList();
-                var _conditionCheck = _tkdListCheck.Where(c => Convert.ToInt32(c.FieldNum) == 21).ToList();
+                var _conditionCheck = _tkdListCheck.Where(c => Convert.ToInt32(c.GetFieldNum()) == 21).ToList();
 
                 // Renumbering happens only when more than 2144 entries have FieldNum above 22;
                 // each entry with FieldNum 21 then takes the FieldNum of the first such entry in
                 // list order.
                 if (_condition.Count > 2144)
                 {
-                    var _offset = Convert.ToInt32(_condition.First().FieldNum);
+                    var _offset = Convert.ToInt32(_condition.First().GetFieldNum());
                     foreach (var tkd in _conditionCheck)
                     {
                         // Convert.ToUInt16 throws OverflowException for values outside 0 to 65535.
-                        tkd.FieldNum = Convert.ToUInt16(_offset);
+                        tkd.SetFieldNum(Convert.ToUInt16(_offset));
                     }
                 }
             }
@@ -131,7 +130,7 @@ namespace SYLELIA.NW
                 int fieldNum = i + 2304;
                 // The cast to UInt16 wraps without an exception once index plus 2304 exceeds
                 // 65535.
-                entry.FieldNum = (UInt16)fieldNum;
+                entry.SetFieldNum((UInt16)fieldNum);
             }
         }
 

@@ -5,11 +5,8 @@ using System;
 using System.Resources;
 using System.Xml.Serialization;
 using System.Windows;
-using SYLELIA.NW.Environment;
 using System.IO;
 using System.IO.Ports;
-using SYLELIA.Controls;
-using SYLELIA.NW.Environment.Extentions;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Data;
@@ -156,16 +153,16 @@ namespace SYLELIA.NW
             // The dictionary is static but rebuilt by every constructor call. The static
             // getMinOfMember and getMaxOfMember therefore need at least one instance to have been
             // created.
-            _Dict_Of_Member_MetaData.PushToDictionary(MemberKey.ident, new MemberMetaData() { Min = 0x0000, Max = 0xFFFF, Visible = false, Adress = Resources.ref_Ident, DenominationalNumberSystem = Resources.Systeme_Basis16 });
-            _Dict_Of_Member_MetaData.PushToDictionary(MemberKey.fieldNum, new MemberMetaData() { Min = 0x0000, Max = 0xFFFF, Visible = true, Adress = Resources.ref_FieldNum, DenominationalNumberSystem = Resources.Systeme_Basis16 });
-            _Dict_Of_Member_MetaData.PushToDictionary(MemberKey.idx, new MemberMetaData() { Min = 0x0000, Max = 0xFFFF, Visible = true, Adress = Resources.ref_Idx1, DenominationalNumberSystem = Resources.Systeme_Basis16 });
-            _Dict_Of_Member_MetaData.PushToDictionary(MemberKey.subIdx, new MemberMetaData() { Min = 0x00, Max = 0xFF, Visible = true, Adress = Resources.ref_SubIdx1, DenominationalNumberSystem = Resources.Systeme_Basis16 });
-            _Dict_Of_Member_MetaData.PushToDictionary(MemberKey.len, new MemberMetaData() { Min = 0x00, Max = 0xFF, Visible = true, Adress = Resources.ref_Len1, DenominationalNumberSystem = Resources.Systeme_Basis16 });
-            _Dict_Of_Member_MetaData.PushToDictionary(MemberKey.data, new MemberMetaData() { Min = 0x00, Max = 0xFF, Visible = true, Adress = Resources.ref_Data1, DenominationalNumberSystem = Resources.Systeme_Basis16 });
+            _Dict_Of_Member_MetaData.Add(MemberKey.ident, new MemberMetaData() { Min = 0x0000, Max = 0xFFFF, Visible = false, Adress = Resources.ref_Ident, DenominationalNumberSystem = Resources.Systeme_Basis16 });
+            _Dict_Of_Member_MetaData.Add(MemberKey.fieldNum, new MemberMetaData() { Min = 0x0000, Max = 0xFFFF, Visible = true, Adress = Resources.ref_FieldNum, DenominationalNumberSystem = Resources.Systeme_Basis16 });
+            _Dict_Of_Member_MetaData.Add(MemberKey.idx, new MemberMetaData() { Min = 0x0000, Max = 0xFFFF, Visible = true, Adress = Resources.ref_Idx1, DenominationalNumberSystem = Resources.Systeme_Basis16 });
+            _Dict_Of_Member_MetaData.Add(MemberKey.subIdx, new MemberMetaData() { Min = 0x00, Max = 0xFF, Visible = true, Adress = Resources.ref_SubIdx1, DenominationalNumberSystem = Resources.Systeme_Basis16 });
+            _Dict_Of_Member_MetaData.Add(MemberKey.len, new MemberMetaData() { Min = 0x00, Max = 0xFF, Visible = true, Adress = Resources.ref_Len1, DenominationalNumberSystem = Resources.Systeme_Basis16 });
+            _Dict_Of_Member_MetaData.Add(MemberKey.data, new MemberMetaData() { Min = 0x00, Max = 0xFF, Visible = true, Adress = Resources.ref_Data1, DenominationalNumberSystem = Resources.Systeme_Basis16 });
             // The reserve byte is limited to 0..0, so checkMember accepts only zero for it.
-            _Dict_Of_Member_MetaData.PushToDictionary(MemberKey.reserveByte_1, new MemberMetaData() { Min = 0x00, Max = 0x00, Visible = true, Adress = Resources.ref_ReserveByte_12, DenominationalNumberSystem = Resources.Systeme_Basis16 });
+            _Dict_Of_Member_MetaData.Add(MemberKey.reserveByte_1, new MemberMetaData() { Min = 0x00, Max = 0x00, Visible = true, Adress = Resources.ref_ReserveByte_12, DenominationalNumberSystem = Resources.Systeme_Basis16 });
             // The checksum has no Min or Max, since it is computed and not entered.
-            _Dict_Of_Member_MetaData.PushToDictionary(MemberKey.checkSum, new MemberMetaData() { Min = null, Max = null, Visible = true, Adress = Resources.ref_CheckSum1, DenominationalNumberSystem = Resources.Systeme_Basis16 });
+            _Dict_Of_Member_MetaData.Add(MemberKey.checkSum, new MemberMetaData() { Min = null, Max = null, Visible = true, Adress = Resources.ref_CheckSum1, DenominationalNumberSystem = Resources.Systeme_Basis16 });
 
         }
         #endregion
@@ -694,7 +691,7 @@ namespace SYLELIA.NW
                     while (lenght != 0x00)
                         unknownBytes.Add(DataClasses_Help.ReadValue<byte>(br, ref lenght));
                     if (UpdateInfoBoxEvent != null)
-                        UpdateInfoBoxEvent("Einige Byte wurde ohne verwenung gelesen: " + unknownBytes.PrintCollectiveToString(), System.Drawing.Color.Black, (byte)0x02, CreateEvents.InformationsTyp.ApplicationInformation);
+                        UpdateInfoBoxEvent("Einige Byte wurde ohne verwenung gelesen: " + unknownBytes.PrintCollectiveToString(), System.Drawing.Color.Black, (byte)0x02, CreateEvents.InformationsTyp.INFO);
                 }
                 else
                     unknownBytes.Clear();
@@ -731,7 +728,7 @@ namespace SYLELIA.NW
         /// <returns></returns>
         public static string getMinOfMember(MemberKey MemberKey)
         {
-            return _Dict_Of_Member_MetaData.Get<SYLELIA.NW.TKD_CAN_DICT_ENTRY.MemberKey, MemberMetaData>(MemberKey).Min.ToString();
+            return _Dict_Of_Member_MetaData[MemberKey].Min.ToString();
         }
         #endregion
         #region getMaxOfMember
@@ -742,7 +739,7 @@ namespace SYLELIA.NW
         /// <returns></returns>
         public static string getMaxOfMember(MemberKey MemberKey)
         {
-            return _Dict_Of_Member_MetaData.Get<SYLELIA.NW.TKD_CAN_DICT_ENTRY.MemberKey, MemberMetaData>(MemberKey).Max.ToString();
+            return _Dict_Of_Member_MetaData[MemberKey].Max.ToString();
         }
         #endregion
         #region getVisibleOfMember
@@ -753,7 +750,7 @@ namespace SYLELIA.NW
         /// <returns></returns>
         public bool getVisibleOfMember(MemberKey MemberKey)
         {
-            return _Dict_Of_Member_MetaData.Get<SYLELIA.NW.TKD_CAN_DICT_ENTRY.MemberKey, MemberMetaData>(MemberKey).Visible;
+            return _Dict_Of_Member_MetaData[MemberKey].Visible;
         }
         #endregion
         #region getAdressOfMember
@@ -764,12 +761,12 @@ namespace SYLELIA.NW
         /// <returns></returns>
         public String getAdressOfMember(MemberKey MemberKey)
         {
-            return _Dict_Of_Member_MetaData.Get<SYLELIA.NW.TKD_CAN_DICT_ENTRY.MemberKey, MemberMetaData>(MemberKey).Adress;
+            return _Dict_Of_Member_MetaData[MemberKey].Adress;
         }
 
         public string getDenominationalNumberSystemOfMember(MemberKey MemberKey)
         {
-            return _Dict_Of_Member_MetaData.Get<SYLELIA.NW.TKD_CAN_DICT_ENTRY.MemberKey, MemberMetaData>(MemberKey).DenominationalNumberSystem;
+            return _Dict_Of_Member_MetaData[MemberKey].DenominationalNumberSystem;
         }
         #endregion
         #region NotifyPropertyChanged

@@ -20,7 +20,17 @@ namespace SYLELIA.NW
         [DisplayString("SUMMER_BLINK")]
         SUMMER_BLINK = 4,
         [DisplayString("EIGENE_BMZ")]
-        EIGENE_BMZ = 8
+        EIGENE_BMZ = 8,
+        /// <summary>
+        /// Marks a behaviour step (Ereignis.FlagString). The code does not show its bit; it follows
+        /// on from EIGENE_BMZ without one.
+        /// </summary>
+        [DisplayString("EREIGNIS_FLAG_DOT")]
+        EREIGNIS_FLAG_DOT,
+        /// <summary>
+        /// A record in use is an event entry (ReadEMEM keeps only these).
+        /// </summary>
+        EREIGNIS_EINTRAG = USED
     }
 
     public enum GRNR
@@ -46,6 +56,16 @@ namespace SYLELIA.NW
         GRNR_AKKU_ALLG = 0, 
         GRNR_AKKU_LADUNG = 1, 
         GRNR_AKKU_RI = 2,   
+        /// <summary>
+        /// Groups that Ereignis names. The code does not show their values; they follow on from
+        /// GRNR_AKKU_RI without one.
+        /// </summary>
+        [DisplayString("NAC")]
+        NAC,
+        [DisplayString("BMA")]
+        BMA,
+        [DisplayString("BSK")]
+        BSK,
     }
 
     public enum LEN_TYPE : byte
@@ -84,6 +104,30 @@ namespace SYLELIA.NW
         OBJTYP_KONDENSATOR = 11,
         [DisplayString("OBJTYP_TEMP")]
         OBJTYP_TEMP=12,
+        /// <summary>
+        /// Object types that Ereignis names. The code does not show their values; they follow on
+        /// from OBJTYP_TEMP without one.
+        /// </summary>
+        [DisplayString("OBJTYP_S")]
+        OBJTYP_S,
+        [DisplayString("OBJTYP_Z")]
+        OBJTYP_Z,
+        [DisplayString("OBJTYP_CPU")]
+        OBJTYP_CPU,
+        [DisplayString("OBJTYP_N")]
+        OBJTYP_N,
+        [DisplayString("OBJTYP_B")]
+        OBJTYP_B,
+        [DisplayString("OBJTYP_A")]
+        OBJTYP_A,
+        [DisplayString("OBJTYP_E")]
+        OBJTYP_E,
+        [DisplayString("OBJTYP_T")]
+        OBJTYP_T,
+        [DisplayString("OBJTYP_K")]
+        OBJTYP_K,
+        [DisplayString("OBJTYP_L")]
+        OBJTYP_L,
     }
 
     /// <summary>
