@@ -9,6 +9,7 @@ using System.Windows;
 using System.Windows.Threading;
 using System.ComponentModel;
 using System.IO;
+using System.Runtime.InteropServices;
 
 namespace App2
 {
@@ -48,39 +49,39 @@ namespace App2
 
         protected override void DoWork(DoWorkEventArgs e)
         {
-            var transferHelper = Holder033.Invoke(this);
+            var transferHelper = this.TransferHelper;
 
-            InstanceHolder473.Invoke(this, BinaryResources.ReadInt32(8240), StaticHolder122.Invoke());
+            FireTransferProgress(BinaryResources.ReadInt32(8240), OneU3Prog.Properties.Resources.StartCommunicationReadDevState);
             bool pointerValid;
             PointerList_Basis pointerList = default(PointerList_Basis);
-            PointerListResetter.ResetPointerList(ref pointerList);
+            pointerList.Init();
             // Each step runs only if the one before it succeeded, and a failure shows the message
             // for that step alone. No later step is attempted after a failure.
-            if (Journal.Execute(transferHelper, (byte)BinaryResources.ReadInt32(8244)))
+            if (transferHelper.SwitchToDevice((byte)BinaryResources.ReadInt32(8244)))
             {
-                if (Sentinel4.Execute(transferHelper))
+                if (transferHelper.StartupCommunication())
                 {
-                    if (AmberIsle.Execute(transferHelper, out pointerList, out pointerValid))
+                    if (transferHelper.ReadPtrList_Basis(out pointerList, out pointerValid))
                     {
-                        InstanceHolder473.Invoke(this, BinaryResources.ReadInt32(8248), LumenDelta.Execute(m_mainWindow, StaticHolder46.Invoke()));
+                        FireTransferProgress(BinaryResources.ReadInt32(8248), m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadBasisDeviceInfo));
                         PointerList_Basis_FLASH flashPointers;
                         // Flash offsets are looked up from ZDReadAdr of the pointer list, so this
                         // step depends on the list filled by the previous read.
-                        if (FlashPointerReader.Execute(transferHelper, out flashPointers, (int)pointerList.ZDReadAdr))
+                        if (transferHelper.ReadPtrList_Basis_FLASH(out flashPointers, (int)pointerList.ZDReadAdr))
                         {
-                            InstanceHolder473.Invoke(this, BinaryResources.ReadInt32(8252), LumenDelta.Execute(m_mainWindow, Holder140.Invoke()));
+                            FireTransferProgress(BinaryResources.ReadInt32(8252), m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadBasisFlashDeviceInfo));
                             byte[] stateBuffer;
-                            uint devstateSize = (uint)LumenHolder.Invoke(Sentinel29.Invoke(DevstateTypeCache.HandleOfDevstate()));
+                            uint devstateSize = (uint)Marshal.SizeOf(typeof(DEVSTATE));
                             int bytesRead;
-                            if (CobaltRodHolder.Execute(transferHelper, pointerList.ZDReadAdr + flashPointers.OffsetDeviceState, devstateSize, (byte)BinaryResources.ReadInt32(8256), out stateBuffer, out bytesRead))
+                            if (transferHelper.ReceiveData(pointerList.ZDReadAdr + flashPointers.OffsetDeviceState, devstateSize, (byte)BinaryResources.ReadInt32(8256), out stateBuffer, out bytesRead))
                             {
                                 DEVSTATE devState = Sylelia.Utils.buffer_to_struct<IntelHexComm.Structures.DEVSTATE>(stateBuffer);
                                 // Both lists are replaced only once the header has been read, so
                                 // after an earlier failure they keep whatever they held before.
-                                DeviceStates = InstanceHolder642.Invoke();
-                                MasterStates = Bobbin.Invoke();
-                                uint deviceStateSize = (uint)LumenHolder.Invoke(Sentinel29.Invoke(DeviceStateTypeCache.HandleOfDeviceState()));
-                                InstanceHolder473.Invoke(this, BinaryResources.ReadInt32(8260), LumenDelta.Execute(m_mainWindow, StaticHolder64.Invoke()));
+                                DeviceStates = new List<DeviceState>();
+                                MasterStates = new List<DeviceState_Master>();
+                                uint deviceStateSize = (uint)Marshal.SizeOf(typeof(DeviceState));
+                                FireTransferProgress(BinaryResources.ReadInt32(8260), m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadDevState));
                                 // The loop bound comes from the Devices count in the header just
                                 // read, so a header with Devices of zero yields empty lists and no
                                 // further reads.
@@ -92,61 +93,61 @@ namespace App2
                                     // start directly behind the DEVSTATE header. Example: with a
                                     // header size of 16 and ByteProDevice 40, index 2 starts 96
                                     // bytes past OffsetDeviceState.
-                                    if (CobaltRodHolder.Execute(transferHelper, pointerList.ZDReadAdr + flashPointers.OffsetDeviceState + devstateSize + (uint)(deviceIndex * (int)devState.ByteProDevice), devState.ByteProDevice, (byte)BinaryResources.ReadInt32(8268), out deviceBuffer, out bytesRead))
+                                    if (transferHelper.ReceiveData(pointerList.ZDReadAdr + flashPointers.OffsetDeviceState + devstateSize + (uint)(deviceIndex * (int)devState.ByteProDevice), devState.ByteProDevice, (byte)BinaryResources.ReadInt32(8268), out deviceBuffer, out bytesRead))
                                     {
                                         // The record is copied into unmanaged memory only long
                                         // enough to marshal it into a DeviceState, so
                                         // deviceStateSize must not exceed the length of
                                         // deviceBuffer.
-                                        IntPtr nativeBuffer = Holder0784.Invoke((int)deviceStateSize);
-                                        Lantern.Invoke(deviceBuffer, BinaryResources.ReadInt32(8272), nativeBuffer, (int)deviceStateSize);
-                                        DeviceState deviceState = DeviceStateCache.CastToDeviceState(Sentinel76.Invoke(nativeBuffer, Sentinel29.Invoke(DeviceStateTypeCache.HandleOfDeviceState())));
+                                        IntPtr nativeBuffer = Marshal.AllocHGlobal((int)deviceStateSize);
+                                        Marshal.Copy(deviceBuffer, BinaryResources.ReadInt32(8272), nativeBuffer, (int)deviceStateSize);
+                                        DeviceState deviceState = (DeviceState)Marshal.PtrToStructure(nativeBuffer, typeof(DeviceState));
                                         // The native buffer is released right after marshalling
                                         // and before the lists are touched, so it is not kept
                                         // across iterations.
-                                        Tapestry.Invoke(nativeBuffer);
-                                        InstanceHolder453.Execute(DeviceStates, deviceState);
+                                        Marshal.FreeHGlobal(nativeBuffer);
+                                        DeviceStates.Add(deviceState);
                                         List<DeviceState_Master> masterList = MasterStates;
-                                        DeviceState_Master master = TimberHolder.Invoke();
-                                        Holder1273.Execute(master, deviceState);
+                                        DeviceState_Master master = new DeviceState_Master();
+                                        master.DeviceState = deviceState;
                                         // The master entry carries the loop index as its device
                                         // index, which keeps it paired with the DeviceState added
                                         // just before it.
-                                        MasterDevidxSetter.Execute(master, DevIdxCaster.UnboxDevIdx(StaticHolder84.Invoke(Sentinel29.Invoke(DevidxTypeCache.HandleOfDevidx()), Holder0604.Invoke(ref deviceIndex))));
-                                        Sentinel119.Execute(masterList, master);
-                                        InstanceHolder473.Invoke(this, BinaryResources.ReadInt32(8276), LumenDelta.Execute(m_mainWindow, Sentinel87.Invoke(XenonHolder.Invoke(), deviceIndex + BinaryResources.ReadInt32(8280))));
+                                        master.DevIdx = (DEVIDX)Enum.Parse(typeof(DEVIDX), deviceIndex.ToString());
+                                        masterList.Add(master);
+                                        FireTransferProgress(BinaryResources.ReadInt32(8276), m_mainWindow.Translate(string.Concat(OneU3Prog.Properties.Resources.ReadDevStateItem, deviceIndex + BinaryResources.ReadInt32(8280))));
                                     }
                                 }
                             }
                             else
                             {
-                                Holder0274.Invoke(this, LumenDelta.Execute(m_mainWindow, NoDataTextKey.Invoke()), BinaryResources.ReadInt32(8288) != 0);
+                                FireTransferFailed(m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadOut_Error), BinaryResources.ReadInt32(8288) != 0);
                             }
                         }
                         else
                         {
-                            Holder0274.Invoke(this, LumenDelta.Execute(m_mainWindow, StatusReporter.Invoke()), BinaryResources.ReadInt32(8292) != 0);
+                            FireTransferFailed(m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadBasisFlashDeviceInfo_Error), BinaryResources.ReadInt32(8292) != 0);
                         }
                     }
                     else
                     {
-                        Holder0274.Invoke(this, LumenDelta.Execute(m_mainWindow, JuryHolder.Invoke()), BinaryResources.ReadInt32(8296) != 0);
+                        FireTransferFailed(m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadBasisDeviceInfo_Error), BinaryResources.ReadInt32(8296) != 0);
                     }
                 }
                 else
                 {
-                    Holder0274.Invoke(this, LumenDelta.Execute(m_mainWindow, Sentinel142.Invoke()), BinaryResources.ReadInt32(8300) != 0);
+                    FireTransferFailed(m_mainWindow.Translate(OneU3Prog.Properties.Resources.ErrorSendSOC), BinaryResources.ReadInt32(8300) != 0);
                 }
             }
             else
             {
-                Holder0274.Invoke(this, LumenDelta.Execute(m_mainWindow, Holder1194.Invoke()), BinaryResources.ReadInt32(8304) != 0);
+                FireTransferFailed(m_mainWindow.Translate(OneU3Prog.Properties.Resources.SwitchTo_Error), BinaryResources.ReadInt32(8304) != 0);
             }
 
             #region SendComFinished()
             // These closing calls run on every path, whether a step failed or all succeeded.
-            InstanceHolder473.Invoke(this, BinaryResources.ReadInt32(8308), WoldHolder.Invoke());
-            Sentinel90.Invoke(this, BinaryResources.ReadInt32(8312));
+            FireTransferProgress(BinaryResources.ReadInt32(8308), OneU3Prog.Properties.Resources.EndCommunicationReadDevState);
+            FireTransferSuccess(BinaryResources.ReadInt32(8312));
             #endregion
         }        
     }

@@ -60,33 +60,33 @@ namespace App2
 
         protected override void DoWork(System.ComponentModel.DoWorkEventArgs e)
         {
-            TransferHelper transferHelper = new TransferHelper(this);
-            SendFeedback(BinaryResources.ReadInt32(9180), string.Empty);
+            TransferHelper transferHelper = this.TransferHelper;
+            FireTransferProgress(BinaryResources.ReadInt32(9180), string.Empty);
             PointerList_Basis pointerList;
             StateOrg stateOrg = new StateOrg();
-            if (transferHelper.GetPointerListAndCopyProgramm((byte)BinaryResources.ReadInt32(9184)))
+            if (transferHelper.SwitchToDevice((byte)BinaryResources.ReadInt32(9184)))
             {
-                if (transferHelper.CheckVersions())
+                if (transferHelper.StartupCommunication())
                 {
                     bool haseAlreadySearched;
-                    if (transferHelper.SearchInProgrammBuffer(out pointerList, out haseAlreadySearched))
+                    if (transferHelper.ReadPtrList_Basis(out pointerList, out haseAlreadySearched))
                     {
-                        SendFeedback(BinaryResources.ReadInt32(9188), m_mainWindow.FindResource(Properties.Resources.progressbar_composefirststate));
+                        FireTransferProgress(BinaryResources.ReadInt32(9188), m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadBasisDeviceInfo));
                         PointerList_Basis_FLASH points_FLASH;
-                        if (transferHelper.ReadZFAKOMonitor(out points_FLASH, (int)pointerList.ZDReadAdr))
+                        if (transferHelper.ReadPtrList_Basis_FLASH(out points_FLASH, (int)pointerList.ZDReadAdr))
                         {
-                            SendFeedback(BinaryResources.ReadInt32(9192), m_mainWindow.FindResource(Properties.Resources.progressbar_readstateorg));
+                            FireTransferProgress(BinaryResources.ReadInt32(9192), m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadBasisFlashDeviceInfo));
                             byte[] stateOrgArr;
                             // The first read fetches only a STATE-sized header, because its
                             // ByteProDevice field gives the length needed for the second read.
                             uint size_frame = (uint)Marshal.SizeOf(typeof(STATE));
                             int errorNummer;
                             
-                            if (transferHelper.ReadZFAKOMonitorInBuffer(pointerList.ZDReadAdr + points_FLASH.OffsetState, size_frame, (byte)BinaryResources.ReadInt32(9196), out stateOrgArr, out errorNummer))
+                            if (transferHelper.ReceiveData(pointerList.ZDReadAdr + points_FLASH.OffsetState, size_frame, (byte)BinaryResources.ReadInt32(9196), out stateOrgArr, out errorNummer))
                             {
                                 STATE state = Utils.buffer_to_struct<IntelHexComm.Structures.STATE>(stateOrgArr);
                                 uint anzahl = (uint)Marshal.SizeOf(typeof(StateOrg));
-                                SendFeedback(BinaryResources.ReadInt32(9200), m_mainWindow.FindResource(Properties.Resources.progressbar_composeorgstate));
+                                FireTransferProgress(BinaryResources.ReadInt32(9200), m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadState));
                                 // The list is replaced on each run, so StateOrgs only holds
                                 // results from the latest transfer and stays null if an earlier
                                 // step fails.
@@ -97,7 +97,7 @@ namespace App2
                                 // ByteProDevice bytes long, from the same start address the STATE
                                 // header came from, so the StateOrg record and any trailing bytes
                                 // arrive in one buffer.
-                                if (transferHelper.ReadZFAKOMonitorInBuffer(pointerList.ZDReadAdr + points_FLASH.OffsetState, state.ByteProDevice,
+                                if (transferHelper.ReceiveData(pointerList.ZDReadAdr + points_FLASH.OffsetState, state.ByteProDevice,
                                                         (byte)BinaryResources.ReadInt32(9204), out stateOrg2Block, out errorNummer))
                                 {
                                     //2 Bock ----
@@ -130,23 +130,23 @@ namespace App2
                                 }
                             }
                             else
-                                SendFeedback(m_mainWindow.FindResource(Properties.Resources.error_readstateorg), BinaryResources.ReadInt32(9212) != 0);
+                                FireTransferFailed(m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadOut_Error), BinaryResources.ReadInt32(9212) != 0);
                         }
                         else
-                            SendFeedback(m_mainWindow.FindResource(Properties.Resources.error_readmonitor), BinaryResources.ReadInt32(9216) != 0);
+                            FireTransferFailed(m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadBasisFlashDeviceInfo_Error), BinaryResources.ReadInt32(9216) != 0);
                     }
                     else
-                        SendFeedback(m_mainWindow.FindResource(Properties.Resources.error_searchprogram), BinaryResources.ReadInt32(9220) != 0);
+                        FireTransferFailed(m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadBasisDeviceInfo_Error), BinaryResources.ReadInt32(9220) != 0);
                 }
                 else
-                    SendFeedback(m_mainWindow.FindResource(Properties.Resources.error_checkversions), BinaryResources.ReadInt32(9224) != 0);
+                    FireTransferFailed(m_mainWindow.Translate(OneU3Prog.Properties.Resources.ErrorSendSOC), BinaryResources.ReadInt32(9224) != 0);
             }
             else
-                SendFeedback(m_mainWindow.FindResource(Properties.Resources.error_copyprogram), BinaryResources.ReadInt32(9228) != 0);
+                FireTransferFailed(m_mainWindow.Translate(OneU3Prog.Properties.Resources.SwitchTo_Error), BinaryResources.ReadInt32(9228) != 0);
             // Runs on every path, success or error, so the progress display always reaches its
             // final state.
-            SendFeedback(BinaryResources.ReadInt32(9232), Properties.Resources.progressbar_done);
-            ReportProgress(BinaryResources.ReadInt32(9236));
+            FireTransferProgress(BinaryResources.ReadInt32(9232), OneU3Prog.Properties.Resources.EndCommunicationReadState);
+            FireTransferSuccess(BinaryResources.ReadInt32(9236));
         }
     }
 }

@@ -58,29 +58,29 @@ namespace App2
             // value, so it must be set before any GetEvents call.
             DMEMIndexAct = BinaryResources.ReadInt32(8316);
 
-            var transferHelper = GetTransferHelper();
+            var transferHelper = TransferHelper;
 
-            ReportProgress(BinaryResources.ReadInt32(8320), "DoDataExchange");
+            FireTransferProgress(BinaryResources.ReadInt32(8320), "DoDataExchange");
 
             bool bIsKs;
             PointerList_Basis pList = default(PointerList_Basis);
-            PointerListResetter.ResetPointerList(ref pList);
+            pList.Init();
 
             // Each gate depends on the one before it. Device type, pointer list, flash pointer
             // table, MemPrt and DMEM header are read in that order because each supplies an
             // address or offset for the next.
-            if (transferHelper.IfReqMemory((byte)BinaryResources.ReadInt32(8324)))
+            if (transferHelper.SwitchToDevice((byte)BinaryResources.ReadInt32(8324)))
             {
-                if (transferHelper.IfIsKs())
+                if (transferHelper.StartupCommunication())
                 {
-                    if (transferHelper.IfDetContentPointerList(out pList, out bIsKs))
+                    if (transferHelper.ReadPtrList_Basis(out pList, out bIsKs))
                     {
-                        ReportProgress(BinaryResources.ReadInt32(8328), m_mainWindow.Translate("ReceiveMeasureValues"));
+                        FireTransferProgress(BinaryResources.ReadInt32(8328), m_mainWindow.Translate("ReceiveMeasureValues"));
 
                         PointerList_Basis_FLASH pListFlash;
-                        if (transferHelper.IfGetMemPtr(out pListFlash, (int)pList.ZDReadAdr))
+                        if (transferHelper.ReadPtrList_Basis_FLASH(out pListFlash, (int)pList.ZDReadAdr))
                         {
-                            ReportProgress(BinaryResources.ReadInt32(8332), m_mainWindow.Translate("GetMemPtrForFLASH"));
+                            FireTransferProgress(BinaryResources.ReadInt32(8332), m_mainWindow.Translate("GetMemPtrForFLASH"));
 
                             byte[] memPtrBuf;
 
@@ -90,7 +90,7 @@ namespace App2
                             uint CountMemPtr = (uint)Marshal.SizeOf(typeof(MemPrt));
                             int CountRead;
 
-                            if (transferHelper.IfRequestMemory(
+                            if (transferHelper.ReceiveData(
                                 pList.ZDReadAdr + pListFlash.OffsetMemPtr, CountMemPtr,
                                 (byte)BinaryResources.ReadInt32(8336), out memPtrBuf, out CountRead))
                             {
@@ -105,7 +105,7 @@ namespace App2
                                 // to OffsetDMEM in GetEvents, so the records start right after it.
                                 uint CountFlash = (uint)Convert.ToInt32(Marshal.SizeOf(typeof(DMEM)));
 
-                                if (transferHelper.IfRequestMemory(
+                                if (transferHelper.ReceiveData(
                                     pList.ZDReadAdr + pListFlash.OffsetDMEM, CountFlash,
                                     (byte)BinaryResources.ReadInt32(8344), out buf, out CountRead))
                                 {
@@ -117,7 +117,7 @@ namespace App2
 
                                     uint sizeEvent = (uint)Convert.ToInt32(Marshal.SizeOf(typeof(Ereignis)));
 
-                                    ReportProgress(BinaryResources.ReadInt32(8348), m_mainWindow.Translate("GetDMEM_Object"));
+                                    FireTransferProgress(BinaryResources.ReadInt32(8348), m_mainWindow.Translate("GetDMEM_Object"));
 
                                     // CountEventAct and CountEvent are positions in a ring. If the
                                     // start is below the end, the records form one straight range.
@@ -136,7 +136,7 @@ namespace App2
                                             memPtr.CountEvent,
                                             BinaryResources.ReadInt32(8360) != 0))
                                         {
-                                            DisplayMessageBoxParallel(m_mainWindow.Translate("ReadErrorGetEvent"), BinaryResources.ReadInt32(8364) != 0);
+                                            FireTransferFailed(m_mainWindow.Translate("ReadErrorGetEvent"), BinaryResources.ReadInt32(8364) != 0);
                                         }
                                     }
                                     else if (memPtr.CountEventAct > memPtr.CountEvent)
@@ -152,7 +152,7 @@ namespace App2
                                             DMEM.CountEvent,
                                             BinaryResources.ReadInt32(8376) != 0))
                                         {
-                                            DisplayMessageBoxParallel(m_mainWindow.Translate("ReadErrorGetEvent"), BinaryResources.ReadInt32(8380) != 0);
+                                            FireTransferFailed(m_mainWindow.Translate("ReadErrorGetEvent"), BinaryResources.ReadInt32(8380) != 0);
                                         }
                                         else if (!GetEvents(transferHelper, CountFlash, sizeEvent, 
                                             pList, pListFlash, 
@@ -160,48 +160,48 @@ namespace App2
                                             memPtr.CountEvent + BinaryResources.ReadInt32(8388),
                                             BinaryResources.ReadInt32(8392) != 0))
                                         {
-                                            DisplayMessageBoxParallel(m_mainWindow.Translate("ReadErrorGetEvent"), BinaryResources.ReadInt32(8396) != 0);
+                                            FireTransferFailed(m_mainWindow.Translate("ReadErrorGetEvent"), BinaryResources.ReadInt32(8396) != 0);
                                         }
                                     }
                                     else
                                     {
-                                        DisplayMessageBoxParallel(m_mainWindow.Translate("ErrorEventsEmpty"), BinaryResources.ReadInt32(8400) != 0);
+                                        FireTransferFailed(m_mainWindow.Translate("ErrorEventsEmpty"), BinaryResources.ReadInt32(8400) != 0);
                                     }
                                 }
                                 else
                                 {
-                                    DisplayMessageBoxParallel(m_mainWindow.Translate("ErrorMemDMEM"), BinaryResources.ReadInt32(8404) != 0);
+                                    FireTransferFailed(m_mainWindow.Translate("ErrorMemDMEM"), BinaryResources.ReadInt32(8404) != 0);
                                 }
                             }
                             else
                             {
-                                DisplayMessageBoxParallel(m_mainWindow.Translate("ErrorMemPtr"), BinaryResources.ReadInt32(8408) != 0);
+                                FireTransferFailed(m_mainWindow.Translate("ErrorMemPtr"), BinaryResources.ReadInt32(8408) != 0);
                             }
                         }
                         else
                         {
-                            DisplayMessageBoxParallel(m_mainWindow.Translate("ErrorMemFLASH"), BinaryResources.ReadInt32(8412) != 0);
+                            FireTransferFailed(m_mainWindow.Translate("ErrorMemFLASH"), BinaryResources.ReadInt32(8412) != 0);
                         }
                     }
                     else
                     {
-                        DisplayMessageBoxParallel(m_mainWindow.Translate("ErrorMemPointer"), BinaryResources.ReadInt32(8416) != 0);
+                        FireTransferFailed(m_mainWindow.Translate("ErrorMemPointer"), BinaryResources.ReadInt32(8416) != 0);
                     }
                 }
                 else
                 {
-                    DisplayMessageBoxParallel(m_mainWindow.Translate("ErrorWrongDeviceType"), BinaryResources.ReadInt32(8420) != 0);
+                    FireTransferFailed(m_mainWindow.Translate("ErrorWrongDeviceType"), BinaryResources.ReadInt32(8420) != 0);
                 }
             }
             else
             {
-                DisplayMessageBoxParallel(m_mainWindow.Translate("ErrorIntMemCommunication"), BinaryResources.ReadInt32(8424) != 0);
+                FireTransferFailed(m_mainWindow.Translate("ErrorIntMemCommunication"), BinaryResources.ReadInt32(8424) != 0);
             }
 
             // Both final progress reports run on every path, including all error paths.
-            ReportProgress(BinaryResources.ReadInt32(8428), "DoneWithDataExchange");
+            FireTransferProgress(BinaryResources.ReadInt32(8428), "DoneWithDataExchange");
 
-            ReportProgress(BinaryResources.ReadInt32(8432));
+            FireTransferSuccess(BinaryResources.ReadInt32(8432));
         }
 
         /// <summary>
@@ -238,14 +238,14 @@ namespace App2
                         read = stopIndexEvent - IndexStep;
                     }
 
-                    ReportProgress(DMEMIndexAct * BinaryResources.ReadInt32(8448) / DMEMIndexMax,
+                    FireTransferProgress(DMEMIndexAct * BinaryResources.ReadInt32(8448) / DMEMIndexMax,
                         m_mainWindow.Translate(string.Format("ReadEvents {0} {1}", DMEMIndexAct, read)));
 
                     // Stored records are shorter than Ereignis by a fixed count of bytes, so the
                     // stride is sizeEvent minus that count, not sizeEvent. Example: if Ereignis
                     // were 40 bytes and the stored record 39, index 3 would start 117 bytes after
                     // the first record.
-                    if (transferHelper.IfRequestMemory(
+                    if (transferHelper.ReceiveData(
                         (uint)((pList.ZDReadAdr 
                         + pListFlash.OffsetDMEM + CountFlash)
                         + IndexStep * (uint)((int)sizeEvent - BinaryResources.ReadInt32(8452))), 
@@ -267,7 +267,7 @@ namespace App2
                             byte[] buf = EventArr;
 
                             // The checksum covers the stored length, not the full struct length.
-                            if (IFA.IfCRCCheck((uint)BinaryResources.ReadInt32(8484), (uint)(Marshal.SizeOf(typeof(Ereignis)) - BinaryResources.ReadInt32(8488)), buf))
+                            if (OneU3Prog.FunctionLibrary.CheckCRC((uint)BinaryResources.ReadInt32(8484), (uint)(Marshal.SizeOf(typeof(Ereignis)) - BinaryResources.ReadInt32(8488)), buf))
                             {
                                 List<byte> Car = buf.ToList();
 
@@ -301,9 +301,8 @@ namespace App2
                                     Car = buf.ToList();
                                     Car.RemoveRange(BinaryResources.ReadInt32(8516), BinaryResources.ReadInt32(8520));
                                     // Replaces the stored bytes at this position with the running
-                                    // index. Convert.ToByte throws OverflowException once
-                                    // DMEMIndexAct exceeds 255.
-                                    Car.Insert(BinaryResources.ReadInt32(8524), Convert.ToByte(DMEMIndexAct));
+                                    // index. Only its low byte fits, so past 255 it wraps to 0.
+                                    Car.Insert(BinaryResources.ReadInt32(8524), (byte)DMEMIndexAct);
 
                                     buf = Car.ToArray();
                                     IntPtr ptrBuffer1 = Marshal.AllocHGlobal((int)sizeEvent);
@@ -318,13 +317,13 @@ namespace App2
                                 }
                                 else
                                 {
-                                    DisplayMessageBoxParallel(string.Concat(m_mainWindow.Translate(String.Format("EreignisNotWriteEndSignal {0}", DMEMIndexAct)), "EventIndexCounter"),
+                                    FireTransferFailed(string.Concat(m_mainWindow.Translate(String.Format("EreignisNotWriteEndSignal {0}", DMEMIndexAct)), "EventIndexCounter"),
                                         BinaryResources.ReadInt32(8536) != 0);
                                 }
                             }
                             else
                             {
-                                DisplayMessageBoxParallel(
+                                FireTransferFailed(
                                     m_mainWindow.Translate(String.Format("CRCCheck {0}", DMEMIndexAct)),
                                     BinaryResources.ReadInt32(8540) != 0);
                             }
@@ -332,7 +331,7 @@ namespace App2
                     }
                     else
                     {
-                        DisplayMessageBoxParallel(m_mainWindow.Translate("EventReadError"),
+                        FireTransferFailed(m_mainWindow.Translate("EventReadError"),
                             BinaryResources.ReadInt32(8544) != 0);
 
                         // A failed read repeats the same block. m_UsedCounterDMEM limits the
@@ -357,7 +356,7 @@ namespace App2
             // limit, a warning is shown and both counters are reset.
             if (bCheckLastCounter && m_LastValidCounterDMEM > BinaryResources.ReadInt32(8572))
             {
-                DisplayMessageBoxParallel(
+                FireTransferFailed(
                     m_mainWindow.Translate(string.Format("EventWrongCounting {0}", (object)m_LastValidCounterDMEM)),
                     BinaryResources.ReadInt32(8576) != 0);
 

@@ -30,32 +30,32 @@ namespace App2
         /// </summary>
         protected override void DoWork(DoWorkEventArgs e)
         {
-            TransferHelper helper = base.Helper;
-            base.ReportProgress(BinaryResources.ReadInt32(6588), Strings.readingIdentification);
+            TransferHelper helper = base.TransferHelper;
+            base.FireTransferProgress(BinaryResources.ReadInt32(6588), OneU3Prog.Properties.Resources.StartCommunicationWriteZusData);
             if (this.ZusatzDatList != null)
             {
                 // A null list or one not exceeding the stored minimum count is reported as a wrong
                 // data format.
                 if (this.ZusatzDatList.Count() > BinaryResources.ReadInt32(6592))
                 {
-                    if (helper.Connect((byte)BinaryResources.ReadInt32(6596)))
+                    if (helper.SwitchToDevice((byte)BinaryResources.ReadInt32(6596)))
                     {
-                        if (helper.ReadGlobalHeader())
+                        if (helper.StartupCommunication())
                         {
                             PointerList_Basis pointerList;
                             bool pointerListValid;
-                            if (helper.ReadPointerList(out pointerList, out pointerListValid))
+                            if (helper.ReadPtrList_Basis(out pointerList, out pointerListValid))
                             {
                                 PointerList_Basis_FLASH flashPointerList;
                                 // The flash pointer list is read at the address given by the
                                 // global pointer list, so it depends on ReadPointerList having
                                 // succeeded.
-                                if (helper.ReadFlashPointerList(out flashPointerList, ((int)pointerList.ZDReadAdr)))
+                                if (helper.ReadPtrList_Basis_FLASH(out flashPointerList, ((int)pointerList.ZDReadAdr)))
                                 {
                                     uint orderNo;
                                     if (!this.mainWindow.ReadOrderNo(helper, BinaryResources.ReadInt32(6600) != 0, out orderNo))
                                     {
-                                        base.ReportProgress(BinaryResources.ReadInt32(6604), StringResources.ReadString(4520));
+                                        base.FireTransferProgress(BinaryResources.ReadInt32(6604), StringResources.ReadString(4520));
                                     }
                                     DateTime timeStamp;
                                     // Values read earlier from the device are carried into the
@@ -114,48 +114,48 @@ namespace App2
                                         basePath = RAUReplace.GetFileName().Substring(0, RAUReplace.GetFileName().Length - 4);
                                         File.WriteAllBytes(basePath + @"_ZusatzDat.bin", zusatzBytes.ToArray());
                                     }
-                                    base.ReportProgress(BinaryResources.ReadInt32(6628), this.mainWindow.GetText(Strings.readingBootmode));
+                                    base.FireTransferProgress(BinaryResources.ReadInt32(6628), this.mainWindow.Translate(OneU3Prog.Properties.Resources.BootloaderToApplikation));
                                     // The timeout is set for the write and changed again before
                                     // StartApplication.
-                                    helper.Settings.Timeout = BinaryResources.ReadInt32(6632);
+                                    helper.IhexCommandLayer.Timeout = BinaryResources.ReadInt32(6632);
                                     int written;
                                     // The target address is the record base from the pointer list
                                     // plus the offset from the flash pointer list. A failed write
                                     // is reported but the device is still switched back below.
-                                    if (!helper.WriteAt(pointerList.ZDReadAdr + flashPointerList.OffsetZusatzDat, pointerList.ZDReadSel, writeBytes.ToArray(), out written))
+                                    if (!helper.SendData(pointerList.ZDReadAdr + flashPointerList.OffsetZusatzDat, pointerList.ZDReadSel, writeBytes.ToArray(), out written))
                                     {
-                                        base.ReportStatus(this.mainWindow.GetText(Strings.readingFailed), BinaryResources.ReadInt32(6636) != 0);
+                                        base.FireTransferFailed(this.mainWindow.Translate(OneU3Prog.Properties.Resources.WriteZusDataError), BinaryResources.ReadInt32(6636) != 0);
                                     }
-                                    helper.Settings.Timeout = BinaryResources.ReadInt32(6640);
-                                    if (!helper.StartApplication())
+                                    helper.IhexCommandLayer.Timeout = BinaryResources.ReadInt32(6640);
+                                    if (!helper.SendApplicationCommand_Basis())
                                     {
-                                        base.ReportStatus(this.mainWindow.GetText(Strings.toApplikation), BinaryResources.ReadInt32(6644) != 0);
+                                        base.FireTransferFailed(this.mainWindow.Translate(OneU3Prog.Properties.Resources.BootloaderToApplikationNW_Error), BinaryResources.ReadInt32(6644) != 0);
                                     }
                                     else
                                     {
-                                        base.ReportStatus(this.mainWindow.GetText(Strings.toBootAnwendungsmode), BinaryResources.ReadInt32(6648) != 0);
+                                        base.FireTransferFailed(this.mainWindow.Translate(OneU3Prog.Properties.Resources.BootloaderToApplikation_OK), BinaryResources.ReadInt32(6648) != 0);
                                     }
                                     // The pause gives the device time to change mode before the
                                     // final progress is reported.
                                     Thread.Sleep(BinaryResources.ReadInt32(6652));
-                                    base.ReportProgress(BinaryResources.ReadInt32(6656), Strings.progressDataView);
-                                    base.ReportProgress(BinaryResources.ReadInt32(6660));
+                                    base.FireTransferProgress(BinaryResources.ReadInt32(6656), OneU3Prog.Properties.Resources.EndCommunicationWriteZusData);
+                                    base.FireTransferSuccess(BinaryResources.ReadInt32(6660));
                                     return;
                                 }
-                                base.ReportStatus(this.mainWindow.GetText(Strings.misssingPointerlistApplpar), BinaryResources.ReadInt32(6664) != 0);
+                                base.FireTransferFailed(this.mainWindow.Translate(OneU3Prog.Properties.Resources.ReadBasisFlashDeviceInfo_Error), BinaryResources.ReadInt32(6664) != 0);
                                 return;
                             }
-                            base.ReportStatus(this.mainWindow.GetText(Strings.misssingPointerlistGlobal), BinaryResources.ReadInt32(6668) != 0);
+                            base.FireTransferFailed(this.mainWindow.Translate(OneU3Prog.Properties.Resources.ReadBasisDeviceInfo_Error), BinaryResources.ReadInt32(6668) != 0);
                             return;
                         }
-                        base.ReportStatus(this.mainWindow.GetText(Strings.noValidGlobalHeader), BinaryResources.ReadInt32(6672) != 0);
+                        base.FireTransferFailed(this.mainWindow.Translate(OneU3Prog.Properties.Resources.ErrorSendSOC), BinaryResources.ReadInt32(6672) != 0);
                         return;
                     }
-                    base.ReportStatus(this.mainWindow.GetText(Strings.noCommToTool), BinaryResources.ReadInt32(6676) != 0);
+                    base.FireTransferFailed(this.mainWindow.Translate(OneU3Prog.Properties.Resources.SwitchTo_Error), BinaryResources.ReadInt32(6676) != 0);
                     return;
                 }
             }
-            base.ReportStatus(this.mainWindow.GetText(Strings.wrongDataFormat), BinaryResources.ReadInt32(6680) != 0);
+            base.FireTransferFailed(this.mainWindow.Translate(OneU3Prog.Properties.Resources.NoZusDataToWrite), BinaryResources.ReadInt32(6680) != 0);
         }
 
         private ObservableCollection<ZusatzDat> ZusatzDatList

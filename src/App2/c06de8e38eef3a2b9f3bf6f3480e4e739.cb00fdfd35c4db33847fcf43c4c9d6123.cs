@@ -23,40 +23,40 @@ namespace App2
         /// </summary>
         protected override void DoWork(System.ComponentModel.DoWorkEventArgs e)
         {
-            TransferHelper transferHelper = Holder033.Invoke(this);
+            TransferHelper transferHelper = this.TransferHelper;
 
-            InstanceHolder473.Invoke(this, BinaryResources.ReadInt32(5888), InstanceHolder06.Invoke());
+            FireTransferProgress(BinaryResources.ReadInt32(5888), OneU3Prog.Properties.Resources.StartCommunicationDeleteEMEM);
 
             bool intelHexLoadOK;
             PointerList_Basis ReadPointer = default(PointerList_Basis);
             // Resetting gives ReadPointer a defined state before the out call fills it.
-            PointerListResetter.ResetPointerList(ref ReadPointer);
+            ReadPointer.Init();
 
-            if ((Journal.Execute(transferHelper, (byte)BinaryResources.ReadInt32(5892))))
+            if ((transferHelper.SwitchToDevice((byte)BinaryResources.ReadInt32(5892))))
             {
-                if ((Sentinel4.Execute(transferHelper)))
+                if ((transferHelper.StartupCommunication()))
                 {
                     // Lese Pointer-Struktur
-                    if ((AmberIsle.Execute(transferHelper, out ReadPointer, out intelHexLoadOK)))
+                    if ((transferHelper.ReadPtrList_Basis(out ReadPointer, out intelHexLoadOK)))
                     {
-                        InstanceHolder473.Invoke(this, BinaryResources.ReadInt32(5896), LumenDelta.Execute(this.m_mainWindow, StaticHolder46.Invoke()));
+                        FireTransferProgress(BinaryResources.ReadInt32(5896), this.m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadBasisDeviceInfo));
 
                         // Lese ZDRead FLASH
                         PointerList_Basis_FLASH flashPtrZDRead;
                         // Needs ZDReadAdr from the pointer table, so this must follow the pointer
                         // read.
-                        if ((FlashPointerReader.Execute(transferHelper, out flashPtrZDRead, (int)ReadPointer.ZDReadAdr)))
+                        if ((transferHelper.ReadPtrList_Basis_FLASH(out flashPtrZDRead, (int)ReadPointer.ZDReadAdr)))
                         {
-                            InstanceHolder473.Invoke(this, BinaryResources.ReadInt32(5900), LumenDelta.Execute(this.m_mainWindow, Holder140.Invoke()));
+                            FireTransferProgress(BinaryResources.ReadInt32(5900), this.m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadBasisFlashDeviceInfo));
 
                             int readBytes;
                             byte[] byCorrBufferComplete;
                             // Reads only the size of the EMEM header struct; the number of event
                             // records is not known until this header is parsed.
-                            uint readByteCount = (uint)LumenHolder.Invoke(Sentinel29.Invoke(EMEMTypeHandleProvider.GetEMEMTypeHandle()));
+                            uint readByteCount = (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(EMEM));
 
                             // Lese EM Bereich im ZDRead (associated event memory)
-                            if ((CobaltRodHolder.Execute(transferHelper, ReadPointer.ZDReadAdr + flashPtrZDRead.OffsetEMEM, readByteCount, (byte)BinaryResources.ReadInt32(5904), out byCorrBufferComplete, out readBytes)))
+                            if ((transferHelper.ReceiveData(ReadPointer.ZDReadAdr + flashPtrZDRead.OffsetEMEM, readByteCount, (byte)BinaryResources.ReadInt32(5904), out byCorrBufferComplete, out readBytes)))
                             {
                                 // The parsed header gives the record size and record count used to
                                 // size the event read.
@@ -64,53 +64,53 @@ namespace App2
                                 // For example, 8 bytes per event and 50 events need a 400-byte
                                 // buffer; a count of zero yields an empty buffer.
                                 int eventBytes = ememHeader.ByteProEvent * ememHeader.CountEvent;
-                                byte[] additionalBuffer = ByteArrayAllocCache.NewByteArray(eventBytes);
+                                byte[] additionalBuffer = new byte[eventBytes];
 
                                 // Uses the same address as the header read together with
                                 // KDWriteSel from the pointer table.
-                                if ((Holder1183.Execute(transferHelper, ReadPointer.ZDReadAdr + flashPtrZDRead.OffsetEMEM, ReadPointer.KDWriteSel, additionalBuffer, out readBytes)))
+                                if ((transferHelper.SendData(ReadPointer.ZDReadAdr + flashPtrZDRead.OffsetEMEM, ReadPointer.KDWriteSel, additionalBuffer, out readBytes)))
                                 {
-                                    bool ExcludeDiagnostic = EmberBeacon.Execute(transferHelper);
-                                    Holder0783.Invoke(BinaryResources.ReadInt32(5908));
+                                    bool ExcludeDiagnostic = transferHelper.SendApplicationCommand_Basis();
+                                    System.Threading.Thread.Sleep(BinaryResources.ReadInt32(5908));
                                 }
                                 else
                                 {
                                     // Failure messages differ per step so the user can see where
                                     // the transfer stopped.
-                                    Holder0274.Invoke(this, LumenDelta.Execute(this.m_mainWindow, Sentinel130.Invoke()), BinaryResources.ReadInt32(5912) != 0);
+                                    FireTransferFailed(this.m_mainWindow.Translate(OneU3Prog.Properties.Resources.Send_Error), BinaryResources.ReadInt32(5912) != 0);
                                 }
                             }
                             else
                             {
-                                Holder0274.Invoke(this, LumenDelta.Execute(this.m_mainWindow, NoDataTextKey.Invoke()), BinaryResources.ReadInt32(5916) != 0);
+                                FireTransferFailed(this.m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadOut_Error), BinaryResources.ReadInt32(5916) != 0);
                             }
                         }
                         else
                         {
-                            Holder0274.Invoke(this, LumenDelta.Execute(this.m_mainWindow, StatusReporter.Invoke()), BinaryResources.ReadInt32(5920) != 0);
+                            FireTransferFailed(this.m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadBasisFlashDeviceInfo_Error), BinaryResources.ReadInt32(5920) != 0);
                         }
                     }
                     else
                     {
-                        Holder0274.Invoke(this, LumenDelta.Execute(this.m_mainWindow, JuryHolder.Invoke()), BinaryResources.ReadInt32(5924) != 0);
+                        FireTransferFailed(this.m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadBasisDeviceInfo_Error), BinaryResources.ReadInt32(5924) != 0);
                     }
                 }
                 else
                 {
-                    Holder0274.Invoke(this, LumenDelta.Execute(this.m_mainWindow, Sentinel142.Invoke()), BinaryResources.ReadInt32(5928) != 0);
+                    FireTransferFailed(this.m_mainWindow.Translate(OneU3Prog.Properties.Resources.ErrorSendSOC), BinaryResources.ReadInt32(5928) != 0);
                 }
             }
             else
             {
-                Holder0274.Invoke(this, LumenDelta.Execute(this.m_mainWindow, Holder1194.Invoke()), BinaryResources.ReadInt32(5932) != 0);
+                FireTransferFailed(this.m_mainWindow.Translate(OneU3Prog.Properties.Resources.SwitchTo_Error), BinaryResources.ReadInt32(5932) != 0);
             }
 
-            // Unlike the diagnostic job, this job's final progress text comes from StaticHolder63;
+            // Unlike the diagnostic job, this job's final progress text is the EMEM-delete one;
             // it is sent on every path.
-            InstanceHolder473.Invoke(this, BinaryResources.ReadInt32(5936), StaticHolder63.Invoke());
+            FireTransferProgress(BinaryResources.ReadInt32(5936), OneU3Prog.Properties.Resources.EndCommunicationDeleteEMEM);
 
             // The completion signal is sent last, after the final progress report.
-            Sentinel90.Invoke(this, BinaryResources.ReadInt32(5940));
+            FireTransferSuccess(BinaryResources.ReadInt32(5940));
         }
     }
 }

@@ -9,8 +9,8 @@ using OneU3Prog;
 namespace App2
 {
     /// <summary>
-    /// Background job that reads the diagnostic memory area: pointer table, flash pointer block,
-    /// area header, then the event records the header describes.
+    /// Background job that clears the diagnostic memory area: pointer table, flash pointer block,
+    /// area header, then zeros written over the event records the header describes.
     /// </summary>
     class DmemTransfer : IntelHexComm.BaseTransfer
     {
@@ -23,41 +23,41 @@ namespace App2
         /// </summary>
         protected override void DoWork(System.ComponentModel.DoWorkEventArgs e)
         {
-            TransferHelper transferHelper = Holder033.Invoke(this);
+            TransferHelper transferHelper = this.TransferHelper;
 
-            InstanceHolder473.Invoke(this, BinaryResources.ReadInt32(5832), InstanceHolder58.Invoke());
+            FireTransferProgress(BinaryResources.ReadInt32(5832), OneU3Prog.Properties.Resources.StartCommunicationDMEM);
 
             bool intelHexLoadOK;
             PointerList_Basis ReadPointer = default(PointerList_Basis);
-            // ReadPointer is reset first so it holds a defined state even though AmberIsle
+            // ReadPointer is reset first so it holds a defined state even though ReadPtrList_Basis
             // overwrites it through its out parameter.
-            PointerListResetter.ResetPointerList(ref ReadPointer);
+            ReadPointer.Init();
 
-            if ((Journal.Execute(transferHelper, (byte)BinaryResources.ReadInt32(5836))))
+            if ((transferHelper.SwitchToDevice((byte)BinaryResources.ReadInt32(5836))))
             {
-                if ((Sentinel4.Execute(transferHelper)))
+                if ((transferHelper.StartupCommunication()))
                 {
                     // Lese Pointer-Struktur
-                    if ((AmberIsle.Execute(transferHelper, out ReadPointer, out intelHexLoadOK)))
+                    if ((transferHelper.ReadPtrList_Basis(out ReadPointer, out intelHexLoadOK)))
                     {
-                        InstanceHolder473.Invoke(this, BinaryResources.ReadInt32(5840), LumenDelta.Execute(this.m_mainWindow, StaticHolder46.Invoke()));
+                        FireTransferProgress(BinaryResources.ReadInt32(5840), this.m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadBasisDeviceInfo));
 
                         // Lese ZDRead FLASH
                         PointerList_Basis_FLASH flashPtrZDRead;
                         // The flash pointer block is read at ZDReadAdr, so the pointer table must
                         // be read first.
-                        if ((FlashPointerReader.Execute(transferHelper, out flashPtrZDRead, (int)ReadPointer.ZDReadAdr)))
+                        if ((transferHelper.ReadPtrList_Basis_FLASH(out flashPtrZDRead, (int)ReadPointer.ZDReadAdr)))
                         {
-                            InstanceHolder473.Invoke(this, BinaryResources.ReadInt32(5844), LumenDelta.Execute(this.m_mainWindow, Holder140.Invoke()));
+                            FireTransferProgress(BinaryResources.ReadInt32(5844), this.m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadBasisFlashDeviceInfo));
 
                             int readBytes;
                             byte[] byCorrBufferComplete;
                             // Only enough bytes for the DMEM header are read here; its size comes
                             // from the DMEM type, not from the device.
-                            uint readByteCount = (uint)LumenHolder.Invoke(Sentinel29.Invoke(DMEMTypeHandleProvider.GetDMEMTypeHandle()));
+                            uint readByteCount = (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(DMEM));
 
                             // Lese DM Bereich im ZDRead
-                            if ((CobaltRodHolder.Execute(transferHelper, ReadPointer.ZDReadAdr + flashPtrZDRead.OffsetDMEM, readByteCount, (byte)BinaryResources.ReadInt32(5848), out byCorrBufferComplete, out readBytes)))
+                            if ((transferHelper.ReceiveData(ReadPointer.ZDReadAdr + flashPtrZDRead.OffsetDMEM, readByteCount, (byte)BinaryResources.ReadInt32(5848), out byCorrBufferComplete, out readBytes)))
                             {
                                 // The header tells how many event records follow and how large
                                 // each one is.
@@ -66,53 +66,53 @@ namespace App2
                                 // per event and 20 events give 320 bytes. A count of zero gives an
                                 // empty buffer.
                                 int eventBytes = dmemHeader.ByteProEvent * dmemHeader.CountEvent;
-                                byte[] additionalBuffer = ByteArrayAllocCache.NewByteArray(eventBytes);
+                                byte[] additionalBuffer = new byte[eventBytes];
 
-                                // Events are read from the same start address as the header, so
+                                // Zeros are written from the same start address as the header, so
                                 // the buffer size comes from the header just parsed.
-                                if ((Holder1183.Execute(transferHelper, ReadPointer.ZDReadAdr + flashPtrZDRead.OffsetDMEM, ReadPointer.KDWriteSel, additionalBuffer, out readBytes)))
+                                if ((transferHelper.SendData(ReadPointer.ZDReadAdr + flashPtrZDRead.OffsetDMEM, ReadPointer.KDWriteSel, additionalBuffer, out readBytes)))
                                 {
-                                    bool ExcludeDiagnostic = EmberBeacon.Execute(transferHelper);
-                                    Holder0783.Invoke(BinaryResources.ReadInt32(5852));
+                                    bool ExcludeDiagnostic = transferHelper.SendApplicationCommand_Basis();
+                                    System.Threading.Thread.Sleep(BinaryResources.ReadInt32(5852));
                                 }
                                 else
                                 {
                                     // Each failure branch reports its own message text, so the
                                     // main window can tell which step failed.
-                                    Holder0274.Invoke(this, LumenDelta.Execute(this.m_mainWindow, Sentinel130.Invoke()), BinaryResources.ReadInt32(5856) != 0);
+                                    FireTransferFailed(this.m_mainWindow.Translate(OneU3Prog.Properties.Resources.Send_Error), BinaryResources.ReadInt32(5856) != 0);
                                 }
                             }
                             else
                             {
-                                Holder0274.Invoke(this, LumenDelta.Execute(this.m_mainWindow, NoDataTextKey.Invoke()), BinaryResources.ReadInt32(5860) != 0);
+                                FireTransferFailed(this.m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadOut_Error), BinaryResources.ReadInt32(5860) != 0);
                             }
                         }
                         else
                         {
-                            Holder0274.Invoke(this, LumenDelta.Execute(this.m_mainWindow, StatusReporter.Invoke()), BinaryResources.ReadInt32(5864) != 0);
+                            FireTransferFailed(this.m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadBasisFlashDeviceInfo_Error), BinaryResources.ReadInt32(5864) != 0);
                         }
                     }
                     else
                     {
-                        Holder0274.Invoke(this, LumenDelta.Execute(this.m_mainWindow, JuryHolder.Invoke()), BinaryResources.ReadInt32(5868) != 0);
+                        FireTransferFailed(this.m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadBasisDeviceInfo_Error), BinaryResources.ReadInt32(5868) != 0);
                     }
                 }
                 else
                 {
-                    Holder0274.Invoke(this, LumenDelta.Execute(this.m_mainWindow, Sentinel142.Invoke()), BinaryResources.ReadInt32(5872) != 0);
+                    FireTransferFailed(this.m_mainWindow.Translate(OneU3Prog.Properties.Resources.ErrorSendSOC), BinaryResources.ReadInt32(5872) != 0);
                 }
             }
             else
             {
-                Holder0274.Invoke(this, LumenDelta.Execute(this.m_mainWindow, Holder1194.Invoke()), BinaryResources.ReadInt32(5876) != 0);
+                FireTransferFailed(this.m_mainWindow.Translate(OneU3Prog.Properties.Resources.SwitchTo_Error), BinaryResources.ReadInt32(5876) != 0);
             }
 
             // Runs after every branch, so the final progress report is sent even when a step
             // failed.
-            InstanceHolder473.Invoke(this, BinaryResources.ReadInt32(5880), PrairieHolder.Invoke());
+            FireTransferProgress(BinaryResources.ReadInt32(5880), OneU3Prog.Properties.Resources.EndCommunicationDMEM);
 
             // Completion is signalled last, after the final progress report.
-            Sentinel90.Invoke(this, BinaryResources.ReadInt32(5884));
+            FireTransferSuccess(BinaryResources.ReadInt32(5884));
         }
     }
 }

@@ -16,7 +16,7 @@ namespace OneU3Prog
     public class ReadAMEM : BaseTransfer
     {
         /// <summary>
-        /// Rack address passed to Connect and to every BLOCK_READ.
+        /// Rack address passed to SwitchToDevice and to every ReceiveData.
         /// </summary>
         private const byte Rack = 0x20;
         private int GlobalEventActual = 0;
@@ -74,22 +74,22 @@ namespace OneU3Prog
             // Event numbering starts at 1 for each DoWork run, because it is incremented before
             // each event is added.
             AMEMIndexAct = 0;
-            AlneZo.Transfer.TransferHelper Helper = new AlneZo.Transfer.TransferHelper(this);
-            ReportProgress(0, AlneZo.Properties.Resources.TransferReadEvents);
+            AlneZo.Transfer.TransferHelper Helper = TransferHelper;
+            FireTransferProgress(0, Properties.Resources.StartCommunicationReadAMEM);
             PointerList_Basis PointerListHeader = new PointerList_Basis();
 
             MemPrt MemStatus = null;
-            if (Helper.Connect(Rack))
+            if (Helper.SwitchToDevice(Rack))
             {
-                if (Helper.AnzeigenEP2())
+                if (Helper.StartupCommunication())
                 {
-                    if (Helper.ReadPointerlist(out PointerListHeader, out _))
+                    if (Helper.ReadPtrList_Basis(out PointerListHeader, out _))
                     {
-                        ReportProgress(10, m_mainWindow.GetResourceString(AlneZo.Properties.Resources.TransferReadAMEMDetails));
+                        FireTransferProgress(10, m_mainWindow.Translate(Properties.Resources.ReadBasisDeviceInfo));
                         PointerList_Basis_FLASH PtrFLASH;
-                        if (Helper.GetPtrList_FLASH(out PtrFLASH, (int)PointerListHeader.ZDReadAdr))
+                        if (Helper.ReadPtrList_Basis_FLASH(out PtrFLASH, (int)PointerListHeader.ZDReadAdr))
                         {
-                            ReportProgress(20, m_mainWindow.GetResourceString(AlneZo.Properties.Resources.TransferReadAMEMHeader));
+                            FireTransferProgress(20, m_mainWindow.Translate(Properties.Resources.ReadBasisFlashDeviceInfo));
 									
 							byte[] Buffer;		
 							//read MemPrt and store it in buffer	
@@ -98,7 +98,7 @@ namespace OneU3Prog
 							// Reads the MemPrt status block at ZDReadAdr + OffsetMemPtr. MemStatus
 							// stays null when this read fails, and that skips the adjustment
 							// later.
-							if (Helper.BLOCK_READ(PointerListHeader.ZDReadAdr + PtrFLASH.OffsetMemPtr, size, Rack, out Buffer, out ErrorCode))
+							if (Helper.ReceiveData(PointerListHeader.ZDReadAdr + PtrFLASH.OffsetMemPtr, size, Rack, out Buffer, out ErrorCode))
                             {							
 								//Speicher anlegen und Buffer hineinkopieren
 								IntPtr pDummy1 = Marshal.AllocHGlobal((int)size);
@@ -113,7 +113,7 @@ namespace OneU3Prog
 								//hole AMEM
 								//---------------------------------------------------
 								UInt32 sizeAMEM = (uint)Marshal.SizeOf(typeof(AMEM));
-								if (Helper.BLOCK_READ(PointerListHeader.ZDReadAdr + PtrFLASH.OffsetAMEM, sizeAMEM, Rack, out Buffer, out ErrorCode))
+								if (Helper.ReceiveData(PointerListHeader.ZDReadAdr + PtrFLASH.OffsetAMEM, sizeAMEM, Rack, out Buffer, out ErrorCode))
 								{									
 									//Buffer in AMEM kopieren
 									AMEM amem1 = Sylelia.Utils.buffer_to_struct<AMEM>(Buffer);
@@ -124,7 +124,7 @@ namespace OneU3Prog
 									// This is the size of an Ereignis including its 4-byte event
 									// number. The records in device memory are 4 bytes shorter.
 									uint offsetEvents = (uint)Marshal.SizeOf(typeof(Ereignis));
-									ReportProgress(30, m_mainWindow.GetResourceString(AlneZo.Properties.Resources.TransferParsingEvents));
+									FireTransferProgress(30, m_mainWindow.Translate(Properties.Resources.ReadAMEMDoWorkRead));
 									
 									AMEMIndexMax = amem1.CountEvent;
 									GlobalEventActual = 0;
@@ -132,41 +132,41 @@ namespace OneU3Prog
 									if (!readFramWithID(Helper, sizeAMEM, offsetEvents, PointerListHeader, PtrFLASH, 0, 
 										AMEMIndexMax, false ))
 									{
-										ReportError(m_mainWindow.GetResourceString(AlneZo.Properties.Resources.TransferReadFramError), true);
+										FireTransferFailed(m_mainWindow.Translate(Properties.Resources.ReadOneEvent_Error), true);
 									}
 								}		
                                 else
 							   {
-									ReportError(m_mainWindow.GetResourceString(AlneZo.Properties.Resources.TransferReadMemError), true);
+									FireTransferFailed(m_mainWindow.Translate(Properties.Resources.ReadOut_Error), true);
 								}								
                             }
 							else
 							{
-								ReportError(m_mainWindow.GetResourceString(AlneZo.Properties.Resources.TransferInvalidResponse), true);
+								FireTransferFailed(m_mainWindow.Translate(Properties.Resources.TransmissionError), true);
 							}
                         }						
 						else				
                         {
-							ReportError(m_mainWindow.GetResourceString(AlneZo.Properties.Resources.TransferEP1Error), true);
+							FireTransferFailed(m_mainWindow.Translate(Properties.Resources.ReadBasisFlashDeviceInfo_Error), true);
                         }						
                     }
 					else				
                     {
-						ReportError(m_mainWindow.GetResourceString(AlneZo.Properties.Resources.TransferOpenEP1Error), true);
+						FireTransferFailed(m_mainWindow.Translate(Properties.Resources.ReadBasisDeviceInfo_Error), true);
                     }
                 }								
 				else
                 {
-					ReportError(m_mainWindow.GetResourceString(AlneZo.Properties.Resources.TransferOpenEP2Error), true);
+					FireTransferFailed(m_mainWindow.Translate(Properties.Resources.ErrorSendSOC), true);
                 }				
             }					
             else
             {
-				ReportError(m_mainWindow.GetResourceString(AlneZo.Properties.Resources.TransferConnectError), true);
+				FireTransferFailed(m_mainWindow.Translate(Properties.Resources.SwitchTo_Error), true);
             }			
 			// Cleanup and list post-processing run even after an error. EventList is still null if
 			// the failure came before the AMEM header was read.
-			ReportProgress(90, AlneZo.Properties.Resources.TransferCleanUp);
+			FireTransferProgress(90, Properties.Resources.EndCommunicationReadAMEM);
             
 			//set event list to parent class for display in the UI
             if (EventList != null)
@@ -220,7 +220,7 @@ namespace OneU3Prog
                     EventList.Reverse();
                 }
             }
-			ReportProgress(100);
+			FireTransferSuccess(100);
         }
 
 		/*--------------------------------------------------------------------------
@@ -256,10 +256,10 @@ namespace OneU3Prog
 
                     // Progress is AMEMIndexAct scaled by NORMALIZATION over AMEMIndexMax.
                     // AMEMIndexMax is amem1.CountEvent and is used as a divisor here.
-                    ReportProgress(AMEMIndexAct * (int)TransferStepOfProgress.NORMALIZATION / AMEMIndexMax, m_mainWindow.GetResourceString(string.Format(AlneZo.Properties.Resources.TransferReadingEvents, AMEMIndexAct, AMEM_Frame_Event_Anzahl)));
+                    FireTransferProgress(AMEMIndexAct * (int)TransferStepOfProgress.NORMALIZATION / AMEMIndexMax, m_mainWindow.Translate(string.Format(Properties.Resources.ReadEventOfEvents, AMEMIndexAct, AMEM_Frame_Event_Anzahl)));
 
                     //hole alle Ereignisse des Blocks
-                    if (helper.BLOCK_READ((uint)(PointerListHeader.ZDReadAdr + PtrFLASH.OffsetAMEM + frame_Read_Addr + eventIndex * (long)rawEventSize),
+                    if (helper.ReceiveData((uint)(PointerListHeader.ZDReadAdr + PtrFLASH.OffsetAMEM + frame_Read_Addr + eventIndex * (long)rawEventSize),
                         (uint)(rawEventSize * 10), Rack, out TempBuffer, out ErrorCode))
                     {
                         //Block in einzelne Ereignisse zerlegen
@@ -297,7 +297,7 @@ namespace OneU3Prog
                     }
                     else
                     {
-                        ReportError(m_mainWindow.GetResourceString(AlneZo.Properties.Resources.TransferReadFramError), true);
+                        FireTransferFailed(m_mainWindow.Translate(Properties.Resources.ReadOneEvent_Error), true);
 
                         repeat = true;
                         // GlobalCountEvent is never reset between blocks in this loop. So three
@@ -318,7 +318,7 @@ namespace OneU3Prog
             // passes false, so this message is not shown from there.
             if (InformUserAboutFinishedTask == true && GlobalEventActual > 0)
             {
-                ReportError(m_mainWindow.GetResourceString(string.Format(AlneZo.Properties.Resources.TransferMaximumEventOverflow, GlobalEventActual)), true);
+                FireTransferFailed(m_mainWindow.Translate(string.Format(Properties.Resources.ReadEventsToManyErrors_Error, GlobalEventActual)), true);
                 GlobalEventActual = 0;
                 GlobalCountEvent = 0;
             }

@@ -89,35 +89,35 @@ namespace OneU3Prog
 		protected override void DoWork(System.ComponentModel.DoWorkEventArgs e)
 		{
 			// Hilfsobjekt zur Transfer der Daten
-			var transfer = new AlneZo.Transfer.TransferHelper(this);
+			var transfer = TransferHelper;
 
 			// Statuszeile
-			ReportProgress(20, "BMZ-Status auslesen...");
+			FireTransferProgress(20, "BMZ-Status auslesen...");
 
 			// Pointerliste anfordern
-			if (HCA_DownloadPointer(transfer, 24))
+			if (transfer.SwitchToDevice(24))
 			{
 				// Validitätstest für Kenndaten
-				if (StartKenndatenCheck(transfer))
+				if (transfer.StartupCommunication())
 				{
 					// Pointerliste aus der Steuerung lesen
 					IntelHexComm.Structures.PointerList_Basis oPointerLister;
 					bool bPointerValid;
-					bool pointerRes = HCA_GetPointer(transfer, out oPointerLister, out bPointerValid);
+					bool pointerRes = transfer.ReadPtrList_Basis(out oPointerLister, out bPointerValid);
 					if (pointerRes)
 					{
 						// Statuszeile
-						ReportProgress(21, m_mainWindow.Translate("DistributorBlock anfordern..."));
+						FireTransferProgress(21, m_mainWindow.Translate("DistributorBlock anfordern..."));
 
 						// Pointerliste für Flash-Adressen anfordern
 						IntelHexComm.Structures.PointerList_Basis_FLASH flashList;
 						// The flash pointer list is read from ZDReadAdr. OffsetBMZState from it is
 						// relative to that same base.
-						bool flashListRes = HCA_ReadPointerList_FLASH(transfer, out flashList, (int)oPointerLister.ZDReadAdr);
+						bool flashListRes = transfer.ReadPtrList_Basis_FLASH(out flashList, (int)oPointerLister.ZDReadAdr);
 						if (flashListRes)
 						{
 							// Statuszeile
-							ReportProgress(22, m_mainWindow.Translate("BMZ-Status anfordern..."));
+							FireTransferProgress(22, m_mainWindow.Translate("BMZ-Status anfordern..."));
 
 							// Lesen der Daten aus der Steuerung
 							int actRxLen;
@@ -125,7 +125,7 @@ namespace OneU3Prog
 							// Size of the status block header. The records are stored directly
 							// after it, so this is also the offset of record 0.
 							uint iByteCnt = (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(IntelHexComm.Structures.AlarmStateBlock));
-							if (ReadBytes(transfer, oPointerLister.ZDReadAdr + flashList.OffsetBMZState, iByteCnt, 23, out pData, out actRxLen))
+							if (transfer.ReceiveData(oPointerLister.ZDReadAdr + flashList.OffsetBMZState, iByteCnt, 23, out pData, out actRxLen))
 							{
 								// Copy to structure
 								IntelHexComm.Structures.AlarmStateBlock oBMZSTATE = Sylelia.Utils.buffer_to_struct<IntelHexComm.Structures.AlarmStateBlock>(pData);
@@ -157,13 +157,13 @@ namespace OneU3Prog
 								// range shift.
 								uint iBoxByteCnt = (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(IntelHexComm.Structures.BMZState));
 
-								ReportProgress(23, m_mainWindow.Translate(Sylelia.Utils.Resource1.SID_READ_V16_BMZ_US));
+								FireTransferProgress(23, m_mainWindow.Translate(Sylelia.Utils.Resource1.SID_READ_V16_BMZ_US));
 								// Count comes from the panel's status block. Zero means no record
 								// reads are made.
 								for (int i = 0; i < oBMZSTATE.Count; i++)
 								{
 									// Hole Datensatz Box
-									if (ReadBytes(transfer, oPointerLister.ZDReadAdr + flashList.OffsetBMZState + iByteCnt + (uint)i * iBoxByteCnt, iBoxByteCnt, 64, out pData, out actRxLen))
+									if (transfer.ReceiveData(oPointerLister.ZDReadAdr + flashList.OffsetBMZState + iByteCnt + (uint)i * iBoxByteCnt, iBoxByteCnt, 64, out pData, out actRxLen))
 									{
 										// The raw bytes are marshalled through unmanaged memory
 										// into the struct. The buffer is freed right after the
@@ -187,7 +187,7 @@ namespace OneU3Prog
 												this.BMZStateBuffer.Insert(i, pData);
 												// The displayed number is i + 37, so record 0 is
 												// shown as 37.
-												ReportProgress(23, m_mainWindow.Translate(string.Format(Sylelia.Utils.Resource1.SID_READ_V16_BMZ_US, i + 37)));
+												FireTransferProgress(23, m_mainWindow.Translate(string.Format(Sylelia.Utils.Resource1.SID_READ_V16_BMZ_US, i + 37)));
 
 												// Only the first record is compared, and the result
 												// decides the read-only or writeable message.
@@ -204,14 +204,14 @@ namespace OneU3Prog
 														text = Sylelia.Utils.Resource1.SID_BMZ_WRITEABLE;
 													}
 													// Statuszeile
-													ReportProgress(23, text);
+													FireTransferProgress(23, text);
 												}
 											}
 											else
 											{
 												// Record numbers in error messages are shown as 100
 												// + i + 8, so record 0 appears as 108.
-												ReportError(m_mainWindow.Translate(string.Format(Sylelia.Utils.Resource1.SID_WRONG_CHECKSUM_BOX, 100 + i + 8)), false);
+												FireTransferFailed(m_mainWindow.Translate(string.Format(Sylelia.Utils.Resource1.SID_WRONG_CHECKSUM_BOX, 100 + i + 8)), false);
 											}
 										}
 										else if (bmzState.kenn[79] == 110 && bmzState.kenn[80] == 111 && bmzState.kenn[81] == 90)
@@ -222,7 +222,7 @@ namespace OneU3Prog
 											{
 												BMZStateList.Insert(i, bmzState);
 												this.BMZStateBuffer.Insert(i, pData);
-												ReportProgress(23, m_mainWindow.Translate(string.Format(Sylelia.Utils.Resource1.SID_V211_BMZ_US, i + 37)));
+												FireTransferProgress(23, m_mainWindow.Translate(string.Format(Sylelia.Utils.Resource1.SID_V211_BMZ_US, i + 37)));
 
 												if (i == 0)
 												{
@@ -240,19 +240,19 @@ namespace OneU3Prog
 													}
 
 													// Statuszeile
-													ReportProgress(23, text);
+													FireTransferProgress(23, text);
 												}
 											}
 											else
 											{
-												ReportError(m_mainWindow.Translate(string.Format(Sylelia.Utils.Resource1.SID_WRONG_CHECKSUM_BOX_NEW, 100 + i + 8)), false);
+												FireTransferFailed(m_mainWindow.Translate(string.Format(Sylelia.Utils.Resource1.SID_WRONG_CHECKSUM_BOX_NEW, 100 + i + 8)), false);
 											}
 										}
 										else
 										{
 											// Neither marker matched. The error is reported as
 											// non-fatal and the loop goes on with the next record.
-											ReportError(m_mainWindow.Translate(string.Format(Sylelia.Utils.Resource1.SID_ERROR_KA_BMZ_STATE_BOX, 100 + i + 8)), false);
+											FireTransferFailed(m_mainWindow.Translate(string.Format(Sylelia.Utils.Resource1.SID_ERROR_KA_BMZ_STATE_BOX, 100 + i + 8)), false);
 										}
 									}
 								}//for
@@ -261,33 +261,33 @@ namespace OneU3Prog
 							{
 								// Errors before the record loop are passed with true, while
 								// per-record errors are passed with false.
-								ReportError(m_mainWindow.Translate(Sylelia.Utils.Resource1.SID_READ_BMZ_STATE_ERROR), true);
+								FireTransferFailed(m_mainWindow.Translate(Sylelia.Utils.Resource1.SID_READ_BMZ_STATE_ERROR), true);
 							}
 						}
 						else
 						{
-							ReportError(m_mainWindow.Translate(Sylelia.Utils.Resource1.SID_ERROR_POINTER_FLASH), true);
+							FireTransferFailed(m_mainWindow.Translate(Sylelia.Utils.Resource1.SID_ERROR_POINTER_FLASH), true);
 						}
 					}
 					else
 					{
-						ReportError(m_mainWindow.Translate(Sylelia.Utils.Resource1.SID_POINTERERROR), true);
+						FireTransferFailed(m_mainWindow.Translate(Sylelia.Utils.Resource1.SID_POINTERERROR), true);
 					}
 				}
 				else
 				{
-					ReportError(m_mainWindow.Translate(Sylelia.Utils.Resource1.SID_KA_UNGULTIG), true);
+					FireTransferFailed(m_mainWindow.Translate(Sylelia.Utils.Resource1.SID_KA_UNGULTIG), true);
 				}
 			}
 			else
 			{
-				ReportError(m_mainWindow.Translate(Sylelia.Utils.Resource1.SID_DOWNLOAD_POINTERLIST_ERROR), true);
+				FireTransferFailed(m_mainWindow.Translate(Sylelia.Utils.Resource1.SID_DOWNLOAD_POINTERLIST_ERROR), true);
 			}
 
 			// Statuszeile
-			ReportProgress(0, "");
-			// Reached on every path, so the gate is always left once DoWork returns normally.
-			this.LeaveGate(33);
+			FireTransferProgress(0, "");
+			// Reached on every path, so success is always signalled once DoWork returns normally.
+			this.FireTransferSuccess(33);
 		} // DoWork
 	} // class ReadBMZState
 } // namespace OneU3Prog

@@ -39,44 +39,44 @@ public class ReadEMEM : BaseTransfer
     {
         // The counter is restarted so every run numbers entries from 1.
         this.EMEMIndexAct = 0;
-        TransferHelper helper = new TransferHelper(this);
-        this.SendStatus(10, "Warten auf Gerät...");
+        TransferHelper helper = this.TransferHelper;
+        this.FireTransferProgress(10, "Warten auf Gerät...");
         bool flag;
         IntelHexComm.Structures.PointerList_Basis pl_ba = default;
         pl_ba.Init();
-        if (!helper.WaitForDevice(0x70))
+        if (!helper.SwitchToDevice(0x70))
         {
-            this.SendError(m_mainWindow.Translate("Datei ist kein gültiger Datensatz."), true);
+            this.FireTransferFailed(m_mainWindow.Translate("Datei ist kein gültiger Datensatz."), true);
         }
-        else if (!helper.ReadBasisData())
+        else if (!helper.StartupCommunication())
         {
-            this.SendError(m_mainWindow.Translate("Datei ist kein gültiger Datensatz."), true);
+            this.FireTransferFailed(m_mainWindow.Translate("Datei ist kein gültiger Datensatz."), true);
         }
-        else if (!helper.gp_ToFlash(out pl_ba, out flag))
+        else if (!helper.ReadPtrList_Basis(out pl_ba, out flag))
         {
-            this.SendError(m_mainWindow.Translate("Basisdaten können nicht gelesen werden."), true);
+            this.FireTransferFailed(m_mainWindow.Translate("Basisdaten können nicht gelesen werden."), true);
         }
         else
         {
-            this.SendStatus(20, m_mainWindow.Translate("Basisdatendaten geladen."));
+            this.FireTransferProgress(20, m_mainWindow.Translate("Basisdatendaten geladen."));
             IntelHexComm.Structures.PointerList_Basis_FLASH basis;
-            if (!helper.GetBasisFLASH(out basis, (int) pl_ba.ZDReadAdr))
+            if (!helper.ReadPtrList_Basis_FLASH(out basis, (int) pl_ba.ZDReadAdr))
             {
-                this.SendError(m_mainWindow.Translate("Basisdaten können nicht gelesen werden (1)."), true);
+                this.FireTransferFailed(m_mainWindow.Translate("Basisdaten können nicht gelesen werden (1)."), true);
             }
             else
             {
-                this.SendStatus(30, m_mainWindow.Translate("Basisdatendaten geladen (1)."));
+                this.FireTransferProgress(30, m_mainWindow.Translate("Basisdatendaten geladen (1)."));
                 byte[] memPtrArr;
                 uint toRead_MemPtr = (uint) Marshal.SizeOf(typeof(IntelHexComm.Structures.MemPrt));
                 int iPos;
-                if (!helper.ReadPortion(
+                if (!helper.ReceiveData(
                     pl_ba.ZDReadAdr + basis.OffsetMemPtr,
                     toRead_MemPtr, 0x70,
                     out memPtrArr,
                     out iPos))
                 {
-                    this.SendError(m_mainWindow.Translate("Datei ist kein gültiger Datensatz."), true);
+                    this.FireTransferFailed(m_mainWindow.Translate("Datei ist kein gültiger Datensatz."), true);
                 }
                 else
                 {
@@ -89,20 +89,20 @@ public class ReadEMEM : BaseTransfer
                     Marshal.FreeCoTaskMem(ptr);
                     byte[] chunk;
                     uint toRead_EMEM = (uint) Marshal.SizeOf(typeof(IntelHexComm.Structures.EMEM));
-                    if (!helper.ReadPortion(
+                    if (!helper.ReceiveData(
                         pl_ba.ZDReadAdr + basis.OffsetEMEM,
                         toRead_EMEM, 0x70,
                         out chunk,
                         out iPos))
                     {
-                        this.SendError(m_mainWindow.Translate("Datei ist kein gültiger Datensatz."), true);
+                        this.FireTransferFailed(m_mainWindow.Translate("Datei ist kein gültiger Datensatz."), true);
                     }
                     else
                     {
                         IntelHexComm.Structures.EMEM ememsStruct = Sylelia.Utils.buffer_to_struct<IntelHexComm.Structures.EMEM>(chunk);
                         this.EventList = new List<Ereignis>();
                         uint ereignisSize = (uint) Marshal.SizeOf(typeof(IntelHexComm.Structures.Ereignis));
-                        this.SendStatus(40, m_mainWindow.Translate("Datensätze lesen..."));
+                        this.FireTransferProgress(40, m_mainWindow.Translate("Datensätze lesen..."));
                         if (mptrFlashMem.EventWritePtr < mptrFlashMem.EventReadPtr)
                         {
                             // Without wrap-around, the records lie between the write pointer and
@@ -112,7 +112,7 @@ public class ReadEMEM : BaseTransfer
                             this._readRetryCount = 0;
                             if (!this.ReadAsm(helper, toRead_EMEM, ereignisSize, pl_ba, basis, mptrFlashMem.EventWritePtr, mptrFlashMem.EventReadPtr, true))
                             {
-                                this.SendError(m_mainWindow.Translate("Datei ist kein gültiger Datensatz."), true);
+                                this.FireTransferFailed(m_mainWindow.Translate("Datei ist kein gültiger Datensatz."), true);
                             }
                         }
                         else if (mptrFlashMem.EventWritePtr > mptrFlashMem.EventReadPtr)
@@ -127,25 +127,25 @@ public class ReadEMEM : BaseTransfer
                             // continues across the wrap.
                             if (!this.ReadAsm(helper, toRead_EMEM, ereignisSize, pl_ba, basis, mptrFlashMem.EventWritePtr, ememsStruct.CountEvent, true))
                             {
-                                this.SendError(m_mainWindow.Translate("Datei ist kein gültiger Datensatz."), true);
+                                this.FireTransferFailed(m_mainWindow.Translate("Datei ist kein gültiger Datensatz."), true);
                             }
                             else if (!this.ReadAsm(helper, toRead_EMEM, ereignisSize, pl_ba, basis, 0, mptrFlashMem.EventReadPtr, true))
                             {
-                                this.SendError(m_mainWindow.Translate("Datei ist kein gültiger Datensatz."), true);
+                                this.FireTransferFailed(m_mainWindow.Translate("Datei ist kein gültiger Datensatz."), true);
                             }
                         }
                         else
                         {
                             // Equal pointers are treated as an empty log, so nothing is read.
-                            this.SendError(m_mainWindow.Translate("Keine Ereignisse vorhanden."), true);
+                            this.FireTransferFailed(m_mainWindow.Translate("Keine Ereignisse vorhanden."), true);
                         }
                     }
                 }
             }
         }
         // Completion is reported after every path, including the error paths.
-        this.SendStatus(100, "Fertig");
-        this.SendProgress(100);
+        this.FireTransferProgress(100, "Fertig");
+        this.FireTransferSuccess(100);
     }
 
     private bool ReadAsm(
@@ -175,14 +175,14 @@ public class ReadEMEM : BaseTransfer
                 }
                 // EMEMIndexMax cannot be zero here, because ReadAsm is only called when the two
                 // pointers differ.
-                this.SendStatus(
+                this.FireTransferProgress(
                     (this.EMEMIndexAct * 100) / this.EMEMIndexMax,
                     m_mainWindow.Translate(string.Format("Ereignis wird geladen...: {0}/{1}", this.EMEMIndexAct, peek)));
                 // Each stored record is 4 bytes shorter than Ereignis, so record i sits at i *
                 // (ereignisSize - 4) past the EMEM header. For example, with ereignisSize 20,
                 // record 32 starts 512 bytes after the header. A full batch of 32 records is
                 // always requested, even when peek is smaller.
-                if (helper.ReadPortion(
+                if (helper.ReceiveData(
                     (uint) (pl_ba.ZDReadAdr + basis.OffsetEMEM + ememSize + (i * (long) (ereignisSize - 4))),
                     (ereignisSize - 4) * EventsPerRead,
                     0x70,
@@ -216,7 +216,7 @@ public class ReadEMEM : BaseTransfer
                             Marshal.FreeCoTaskMem(ptr);
                             // Only records flagged as entries are numbered and kept; other records
                             // with a valid CRC are reported.
-                            if (FunctionLibrary.IsSet<SYLELIA.NW.EREIGNIS_FLAG>(ereignis.EreignisFlag, SYLELIA.NW.EREIGNIS_FLAG.EREIGNIS_EINTRAG))
+                            if (FunctionLibrary.IsSet<SYLELIA.NW.EREIGNIS_FLAG>(ereignis.Flag, SYLELIA.NW.EREIGNIS_FLAG.EREIGNIS_EINTRAG))
                             {
                                 if (readMore)
                                 {
@@ -239,14 +239,14 @@ public class ReadEMEM : BaseTransfer
                             }
                             else
                             {
-                                this.SendError(
+                                this.FireTransferFailed(
                                     m_mainWindow.Translate(string.Format("Fehler beim Laden der Ereignis-Datei ({0}", this.EMEMIndexAct)) + ")",
                                     true);
                             }
                         }
                         else
                         {
-                            this.SendError(
+                            this.FireTransferFailed(
                                 m_mainWindow.Translate(string.Format("Prüfsummenfehler bei Ereignis {0}", this.EMEMIndexAct)),
                                 true);
                         }
@@ -254,7 +254,7 @@ public class ReadEMEM : BaseTransfer
                 }
                 else
                 {
-                    this.SendError(m_mainWindow.Translate("Datei ist kein gültiger Datensatz."), true);
+                    this.FireTransferFailed(m_mainWindow.Translate("Datei ist kein gültiger Datensatz."), true);
                     readMore = true;
                     // The retry counter is not reset per batch. Failures add up across all batches
                     // and both ReadAsm calls, and the fourth failed read overall aborts.
@@ -271,8 +271,8 @@ public class ReadEMEM : BaseTransfer
         // Both counters are reset here only when errors were counted.
         if (bToHeader && (this._readErrorCount > 0))
         {
-            this.SendError(
-                m_mainWindow.Translate(string.Format("Fehlerhaftes Ereignis gefunden. Aktuelle Anzahl gültiger Ereignisse: {0}", this._readErrorCount)),
+            this.FireTransferFailed(
+                m_mainWindow.Translate(string.Format("Fehlerhaftes Ereignis gefunden. Aktuelle Anzahl gültiger Ereignisse: {0}", this.EMEMIndexAct)),
                 true);
             this._readErrorCount = 0;
             this._readRetryCount = 0;

@@ -39,7 +39,7 @@ namespace OneU3Prog.Transfer
         bool _NW_At_Bootloader = false;
         bool _BASIS_At_Bootloader = false;
         bool _BASIS_Connected = false;
-        IntelHexComm.Structures.PointerList_NW _PointerList_NW = null;
+        IntelHexComm.Structures.PointerList_NW _PointerList_NW = default;
         #region Eigenschaften
         public string DeviceVersionString
         {
@@ -177,24 +177,24 @@ namespace OneU3Prog.Transfer
         public bool ReadDeviceVersion(System.IO.Stream stream, MainWindow _mainWindow,out TransferHelper transfer)
         {
             transfer = new TransferHelper(stream, _mainWindow);
-            int port_timeout = transfer.PortGetTimeout(transfer.PortYield());
+            int port_timeout = transfer.IhexCommandLayer.Timeout;
             // The port timeout is dropped to 1 for the whole exchange. The value saved just above
             // is put back only at the end of this method, right before the port is closed.
-            transfer.PortSetTimeout(transfer.PortYield(), 1);
-            transfer.PortDiscard(transfer.PortYield());
+            transfer.IhexCommandLayer.Timeout = 1;
+            transfer.IhexCommandLayer.FlushReceiveBuffer();
             
             // Clears the version fields and the main unit bootloader flag first, so values from an
             // earlier device are not shown if a later step fails. The BASIS flags and ErrorString
             // are not cleared here.
             this.Reset();
-            if (!transfer.Ident((byte)MCUType.OneU3))
+            if (!transfer.SwitchToDevice((byte)MainWindow.Device.NW))
             {//Geräteversion lesen
-                this._PointerList_NW = null;
-                this.ErrorString = Transfer.Strings.ErrorReadDeviceVersion;
+                this._PointerList_NW = default;
+                this.ErrorString = Properties.Resources.ReadDeviceInfo_Error;
                 return false;
             }
             byte[] ident_buffer;//return-werte
-            if (transfer.GetDeviceidentBytes(out ident_buffer))
+            if (transfer.ReadREADSERIAL_NW(out ident_buffer))
             {
                 // Each byte takes at most five characters, "0xAB" plus ";". For example, ident
                 // bytes 0x12 and 0xAB give "0x12;0xAB". If the ident bytes cannot be read,
@@ -210,11 +210,11 @@ namespace OneU3Prog.Transfer
                 this.DeviceSerial = build.ToString();
  
             }
-            // IdentFw writes straight into the backing field, so the PointerList_NW change
+            // ReadPtrList_NW writes straight into the backing field, so the PointerList_NW change
             // notification does not fire here.
-            if (!transfer.IdentFw(out this._PointerList_NW))
+            if (!transfer.ReadPtrList_NW(out this._PointerList_NW))
             {//FW_Type Name
-                ErrorString = Transfer.Strings.ErrorReadDeviceVersion;
+                ErrorString = Properties.Resources.ReadDeviceInfo_Error;
 
                 return false;
             }
@@ -233,19 +233,19 @@ namespace OneU3Prog.Transfer
                 this.NW_At_Bootloader = false;
             }
             // The device is identified again before the base unit is queried.
-            if (!transfer.Ident((byte)MCUType.OneU3))
+            if (!transfer.SwitchToDevice((byte)MainWindow.Device.NW))
             {
-                this._PointerList_NW = null;
-                ErrorString = Transfer.Strings.ErrorReadDeviceVersion;
+                this._PointerList_NW = default;
+                ErrorString = Properties.Resources.ReadDeviceInfo_Error;
 
                 return false;
             }
-            PointerList_Basis basis_pointers;
+            IntelHexComm.Structures.PointerList_Basis basis_pointers;
             bool basis_connected;
             // If the read fails, BASIS_Connected is only ever set to true and never cleared. If it
             // succeeds, an identifier starting with "OneU3" means the base unit runs its
             // application, and any other identifier means it is in its bootloader.
-            if (!transfer.Read21WText(out basis_pointers, out basis_connected))
+            if (!transfer.ReadPtrList_Basis(out basis_pointers, out basis_connected))
             {//Basis Info
                 if (basis_connected)
                 {
@@ -275,16 +275,16 @@ namespace OneU3Prog.Transfer
             // ReceivedFirmwareVersion.
             if (!this.NW_At_Bootloader)
             {
-                if (transfer.hasFlashRead())
+                if (transfer.StartupCommunication())
                 {//Version
                     UInt32 to_read = (UInt32)Marshal.SizeOf(typeof(IntelHexComm.Structures.T_Version));
                     byte[] loader_read_buffer;
                     int read_bytes;
-                    if (transfer.FlashRead((uint)0x100, to_read,
-                         (byte)eXO3_Bootload_address.system_fw, out loader_read_buffer, out read_bytes))
+                    if (transfer.ReceiveData((uint)0x100, to_read,
+                         (byte)IntelHexCodec.MemSelector.FLASH, out loader_read_buffer, out read_bytes))
                     {
                         // After a short read nothing is parsed. ReceivedFirmwareVersion stays
-                        // false, but FlashReadFinish still runs.
+                        // false, but FinishCommunication still runs.
                         if (read_bytes >= (long)(ulong)to_read)
                         {
                             IntelHexComm.Structures.T_Version flash_version = Sylelia.Utils.buffer_to_struct<IntelHexComm.Structures.T_Version>(loader_read_buffer);
@@ -329,11 +329,11 @@ namespace OneU3Prog.Transfer
                     }
                     else
                     {
-                        this.ErrorString = Transfer.Strings.ErrorReadDeviceVersion;
+                        this.ErrorString = Properties.Resources.ReadDeviceInfo_Error;
 
                         return false;
                     }
-                    transfer.FlashReadFinish();
+                    transfer.FinishCommunication();
 
                 }
                 else
@@ -346,8 +346,8 @@ namespace OneU3Prog.Transfer
                 this.ReceivedFirmwareVersion = false;
             }
 
-            transfer.PortSetTimeout(transfer.PortYield(), port_timeout);
-            transfer.PortClose();
+            transfer.IhexCommandLayer.Timeout = port_timeout;
+            transfer.Close();
             // Returns true only when the flash version block was read and parsed.
             return this.ReceivedFirmwareVersion;
         }
@@ -360,13 +360,13 @@ namespace OneU3Prog.Transfer
 
             TransferHelper transfer = new TransferHelper(stream, _mainWindow);
             _result = "";
-            if (!transfer.Ident((byte)MCUType.OneU3))
+            if (!transfer.SwitchToDevice((byte)MainWindow.Device.NW))
             {//Geräteversion lesen
             
                 return false;
             }
             byte[] ident_buffer;//return-werte
-            if (transfer.GetDeviceidentBytes(out ident_buffer))
+            if (transfer.ReadREADSERIAL_NW(out ident_buffer))
             {
                 StringBuilder build = new StringBuilder((int)ident_buffer.Length * 5);
                 for (int i = 0; i < (int)ident_buffer.Length; i++)
