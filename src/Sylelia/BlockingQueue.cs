@@ -22,7 +22,7 @@ namespace Sylelia {
       RunLocked(() => {
         LinkedListNode<T> node = list.AddLast(_element);
         // Setting the event after adding the item lets a thread blocked in Wait retry its dequeue.
-        bool signaled = App2.TorHolder.Invoke(signal);
+        bool signaled = signal.Set();
       });
     }
 
@@ -65,7 +65,7 @@ namespace Sylelia {
         }
       }
 
-      App2.InstanceHolder672.Call(ref clock, App2.BinaryResources.ReadInt32(7128) != 0);
+      clock = new Clock(App2.BinaryResources.ReadInt32(7128) != 0);
 
       do {
         if (action == null) {
@@ -80,9 +80,9 @@ namespace Sylelia {
         } else {
           // An auto-reset event can lose a wake-up if two items arrive close together. The next
           // loop pass finds them because it checks the list again.
-          bool signaled = App2.Holder092.Invoke(signal, _timeout / App2.BinaryResources.ReadInt32(7132), App2.BinaryResources.ReadInt32(7136) != 0);
+          bool signaled = signal.WaitOne(_timeout / App2.BinaryResources.ReadInt32(7132), App2.BinaryResources.ReadInt32(7136) != 0);
         }
-      } while (App2.InstanceHolder1133.Call(ref clock) < _timeout);
+      } while (clock.TotalMilliseconds < _timeout);
 
       _element = element;
       return success;
@@ -105,7 +105,7 @@ namespace Sylelia {
 
       // The cancel handle and the queue signal are waited on together. The loop stops when the
       // wait reports index 0.
-      WaitHandle[] handles = App2.WaitHandleArrayCache.NewWaitHandleArray(App2.BinaryResources.ReadInt32(7144));
+      WaitHandle[] handles = new WaitHandle[App2.BinaryResources.ReadInt32(7144)];
       handles[App2.BinaryResources.ReadInt32(7148)] = _cancelEvent;
       handles[App2.BinaryResources.ReadInt32(7152)] = signal;
 
@@ -121,7 +121,7 @@ namespace Sylelia {
         if (success) {
           break;
         } else {
-          index = App2.HandleWaiter.Call(handles);
+          index = WaitHandle.WaitAny(handles);
         }
       } while (index != 0);
 
@@ -179,10 +179,10 @@ namespace Sylelia {
     /// </summary>
     private void RunLocked(QueueAction action) {
       try {
-        App2.EnterHolder.Invoke(optex);
+        optex.Enter();
         action();
       } finally {
-        App2.CellFormatter.Invoke(optex);
+        optex.Exit();
       }
     }
 

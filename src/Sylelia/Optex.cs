@@ -17,13 +17,13 @@ namespace Sylelia {
 
     public void Dispose() {
       if (semaphore != null) {
-        App2.Holder0993.Invoke(semaphore);
-        semaphore = App2.SemaphoreHolder.Gate;
+        semaphore.Close();
+        semaphore = null;
       }
     }
 
     public void Enter() {
-      App2.VesperHolder.Call();
+      Thread.BeginCriticalRegion();
 
       while (true) {
         // The returned value is the state before the lock bit was set. If the bit was clear in it,
@@ -41,7 +41,7 @@ namespace Sylelia {
           )) {
             // After being woken, the thread loops and competes for the lock again; it is not
             // handed the lock directly.
-            bool acquired = App2.Chisel.Invoke(semaphore);
+            bool acquired = semaphore.WaitOne();
           }
         }
       }
@@ -61,11 +61,11 @@ namespace Sylelia {
         if (CompareAndSwap(ref state,
           previous & App2.BinaryResources.ReadInt32(7192), previous - App2.BinaryResources.ReadInt32(7196)
         )) {
-          int released = App2.InstanceHolder139.Invoke(semaphore, App2.BinaryResources.ReadInt32(7200));
+          int released = semaphore.Release(App2.BinaryResources.ReadInt32(7200));
         }
       }
 
-      App2.AmberRodHolder.Call();
+      Thread.EndCriticalRegion();
     }
 
     private static int InterlockedAnd(ref int target, int mask) {
@@ -76,7 +76,7 @@ namespace Sylelia {
       // state just before the mask was applied.
       do {
         expected = current;
-        current = App2.Holder086.Call(ref target, expected & mask, expected);
+        current = Interlocked.CompareExchange(ref target, expected & mask, expected);
       } while (expected != current);
 
       return current;
@@ -88,18 +88,18 @@ namespace Sylelia {
 
       do {
         expected = current;
-        current = App2.Holder086.Call(ref target, expected | mask, expected);
+        current = Interlocked.CompareExchange(ref target, expected | mask, expected);
       } while (expected != current);
 
       return current;
     }
 
     private static bool CompareAndSwap(ref int target, int comparand, int value) {
-      return App2.Holder086.Call(ref target, value, comparand) == comparand;
+      return Interlocked.CompareExchange(ref target, value, comparand) == comparand;
     }
 
     private static bool CompareAndSwap(ref int target, int comparand, int value, out int original) {
-      original = App2.Holder086.Call(ref target, value, comparand);
+      original = Interlocked.CompareExchange(ref target, value, comparand);
       return original == comparand;
     }
   }

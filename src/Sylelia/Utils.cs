@@ -503,5 +503,48 @@ namespace Sylelia
 			return builder.ToString();
 		}
 		#endregion
+		#region Checksums of the panel's data blocks.
+		/// <summary>
+		/// The panel stores a checksum byte that brings the byte sum of the covered data to 0
+		/// modulo 256 (two's complement, as the KDF records do). True when the bytes from _start
+		/// up to _count (exclusive) sum to 0 in their low 8 bits.
+		/// </summary>
+		public static bool CheckChecksumCC( int _start, uint _count, byte[] _data )
+		{
+			int sum = 0;
+			for(int index = _start; index < _count; index += 1)
+			{ sum += _data[index]; }
+			return (sum & 0xFF) == 0;
+		}
+		#endregion
+		#region Texts.
+		/// <summary>
+		/// {0} is the record's ident as a character, {1} the record.
+		/// </summary>
+		public const string STR_UnbekanntesDatenende = "Unbekanntes Datenende bei \"{0}\" ({1}). Die Bytes werden unverändert mitgeschrieben.";
+
+		/// <summary>
+		/// Message texts of the BMZ state read and of the data class input checks. {0} is the
+		/// box number.
+		/// </summary>
+		public static class Resource1
+		{
+			public const string SID_DOWNLOAD_POINTERLIST_ERROR = "Fehler beim Herunterladen der Pointerliste!";
+			public const string SID_KA_UNGULTIG = "Kenndaten ungültig!";
+			public const string SID_POINTERERROR = "Fehler in der Pointerliste!";
+			public const string SID_ERROR_POINTER_FLASH = "Fehler beim Lesen der Flash-Pointerliste!";
+			public const string SID_READ_BMZ_STATE_ERROR = "Fehler beim Lesen des BMZ-Status!";
+			public const string SID_READ_V16_BMZ_US = "BMZ-Status (V16) lesen...";
+			public const string SID_V211_BMZ_US = "BMZ-Status (V211) Box {0} gelesen";
+			public const string SID_BMZREADONLY_STR = "BMZ-Status schreibgeschützt";
+			public const string SID_BMZ_WRITEABLE = "BMZ-Status beschreibbar";
+			public const string SID_BMZREADONLY_NEW_STR = "BMZ-Status (neu) schreibgeschützt";
+			public const string SID_BMZ_WRITEABLE_NEW = "BMZ-Status (neu) beschreibbar";
+			public const string SID_WRONG_CHECKSUM_BOX = "Falsche Prüfsumme in Box {0}!";
+			public const string SID_WRONG_CHECKSUM_BOX_NEW = "Falsche Prüfsumme in Box {0} (neu)!";
+			public const string SID_ERROR_KA_BMZ_STATE_BOX = "Kenndaten des BMZ-Status in Box {0} ungültig!";
+			public const string Fehler__zumViele = "Fehler: zu viele Werte angegeben.";
+		}
+		#endregion
 	}
 }

@@ -4,7 +4,6 @@ namespace SYLELIA.BASIS {
     using System.Collections.Generic;
     using System.Runtime.InteropServices;
     using System.Linq;
-    using System.Windows;
     using System.Reflection;
 
     [Serializable]
@@ -35,9 +34,7 @@ namespace SYLELIA.BASIS {
                     // Value in Objekt schreiben
                     for (int i = 0; i < Marshal.SizeOf(typeof(T)); i++) {
                         IntPtr pByte = pinnedPacket.AddrOfPinnedObject();
-                        // The address is truncated to 32 bits, so this only works in a 32-bit
-                        // process.
-                        Int32 pOb = pByte.ToInt32();
+                        Int64 pOb = pByte.ToInt64();
                         IntPtr pointer = new IntPtr(pOb + i);
                         if (lenght != 0)
                             Marshal.WriteByte(pointer, lenght >= br.BaseStream.Length ? (byte)0 : tempObj.ElementAt(i));
@@ -51,7 +48,7 @@ namespace SYLELIA.BASIS {
                 case Endianness.LittleEndian:
                     for (int i = 0; i < Marshal.SizeOf(typeof(T)); i++) {
                         IntPtr pByte = pinnedPacket.AddrOfPinnedObject();
-                        Int32 pOb = pByte.ToInt32();
+                        Int64 pOb = pByte.ToInt64();
                         IntPtr pointer = new IntPtr(pOb + i);
                         if (lenght != 0)
                             Marshal.WriteByte(pointer, lenght >= br.BaseStream.Length ? (byte)0 : br.ReadByte());
@@ -102,6 +99,16 @@ namespace SYLELIA.BASIS {
 
             return newArray;
         }
+
+        /// <summary>
+        /// Reads a string of binary digits into bytes, most significant byte first; the digits are
+        /// padded with zeros on the left to whole bytes, so "1" and "00000001" both give 01.
+        /// </summary>
+        public static Byte[] BinaryFormatter(String _wert) {
+            if (_wert.Length % 8 != 0)
+                _wert = _wert.PadLeft(_wert.Length + 8 - _wert.Length % 8, '0');
+            return Enumerable.Range(0, _wert.Length / 8).Select(x => Convert.ToByte(_wert.Substring(x * 8, 8), 2)).ToArray();
+        }
         #endregion
 
         #region "GetResString"
@@ -117,17 +124,17 @@ namespace SYLELIA.BASIS {
         /// </summary>
         public static void InitialGetResString() {
             // Must run before GetResString, or every lookup falls back to the plain enum name.
-            CONTROL_UNITEnumDisplayer = new EnumDisplayer(typeof(SYLELIA.BASIS.ControlUnit.Help.CONTROL_UNIT));
+            CONTROL_UNITEnumDisplayer = new EnumDisplayer(typeof(CONTROL_UNIT));
             var items_CONTROL_UNITEnumDisplayer = CONTROL_UNITEnumDisplayer.Items.Values;
-            DETEKTOREnumDisplayer = new EnumDisplayer(typeof(SYLELIA.BASIS.Detector.Help.DETEKTOR));
+            DETEKTOREnumDisplayer = new EnumDisplayer(typeof(DETEKTOR));
             var items_DETEKTOREnumDisplayer = DETEKTOREnumDisplayer.Items.Values;
-            POWER_SUPPLYEnumDisplayer = new EnumDisplayer(typeof(SYLELIA.BASIS.Power_Supply.Help.POWER_SUPPLY));
+            POWER_SUPPLYEnumDisplayer = new EnumDisplayer(typeof(POWER_SUPPLY));
             var items_POWER_SUPPLYEnumDisplayer = POWER_SUPPLYEnumDisplayer.Items.Values;
-            TANKEnumDisplayer = new EnumDisplayer(typeof(SYLELIA.BASIS.Tank.Help.TANK));
+            TANKEnumDisplayer = new EnumDisplayer(typeof(TANK));
             var items_TANKEnumDisplayer = TANKEnumDisplayer.Items.Values;
-            AEEnumDisplayer = new EnumDisplayer(typeof(SYLELIA.BASIS.AE.Help.AE));
+            AEEnumDisplayer = new EnumDisplayer(typeof(AE));
             var items_AEEnumDisplayer = AEEnumDisplayer.Items.Values;
-            NWEnumDisplayer = new EnumDisplayer(typeof(SYLELIA.BASIS.NW.Help.NW));
+            NWEnumDisplayer = new EnumDisplayer(typeof(NW));
             var items_NWEnumDisplayer = NWEnumDisplayer.Items.Values;
         }
 
@@ -147,17 +154,17 @@ namespace SYLELIA.BASIS {
             if (Enum.IsDefined(enumType, enumValue) == false)
                 throw new ArgumentException(String.Format("{0} is not a defined enum value for enum {1}", enumAsInt, enumType));
             EnumDisplayer enumDisplayer = null;
-            if (enumType == typeof(SYLELIA.BASIS.ControlUnit.Help.CONTROL_UNIT))
+            if (enumType == typeof(CONTROL_UNIT))
                 enumDisplayer = CONTROL_UNITEnumDisplayer;
-            else if (enumType == typeof(SYLELIA.BASIS.Detector.Help.DETEKTOR))
+            else if (enumType == typeof(DETEKTOR))
                 enumDisplayer = DETEKTOREnumDisplayer;
-            else if (enumType == typeof(SYLELIA.BASIS.Power_Supply.Help.POWER_SUPPLY))
+            else if (enumType == typeof(POWER_SUPPLY))
                 enumDisplayer = POWER_SUPPLYEnumDisplayer;
-            else if (enumType == typeof(SYLELIA.BASIS.Tank.Help.TANK))
+            else if (enumType == typeof(TANK))
                 enumDisplayer = TANKEnumDisplayer;
-            else if (enumType == typeof(SYLELIA.BASIS.AE.Help.AE))
+            else if (enumType == typeof(AE))
                 enumDisplayer = AEEnumDisplayer;
-            else if (enumType == typeof(SYLELIA.BASIS.NW.Help.NW))
+            else if (enumType == typeof(NW))
                 enumDisplayer = NWEnumDisplayer;
             if (enumDisplayer != null) {
                 // Items maps display text to enum value, so the match is on the value and the key

@@ -34,7 +34,7 @@ namespace SYLELIA.BASIS {
         /// </summary>
         public void Export(EndianBinaryWriter binaryWriter) {
             byte _byte;
-            byte[] bytes = GetBytes();
+            byte[] bytes = unidentified;
             for (int i = 0; i < bytes.Count(); i++) {
                 _byte = bytes[i];
                 binaryWriter.Write(_byte);
@@ -78,7 +78,7 @@ namespace SYLELIA.BASIS {
         /// Length is the byte count of the stored record, so it matches exactly what Export writes.
         /// </summary>
         public int GetLenght() {
-            return GetBytes().Count();
+            return unidentified.Count();
         }
 
         public Byte GetIdent() {

@@ -29,11 +29,11 @@ namespace SYLELIA.BASIS
                     // Counts entries already placed beyond page 1; this count decides whether
                     // unpaged entries must move.
                     List<Collective> _cList0 = TKDAllgemeinList.Cast<Collective>().ToList();
-                    var _GroupList0 = _cList0.Where(c => c.PageNumber > 1).ToList();
+                    var _GroupList0 = _cList0.Where(c => c.GetFieldNum() > 1).ToList();
 
 
                     List<Collective> _cList = TKDAllgemeinList.Cast<Collective>().ToList();
-                    var _GroupList = _cList.Where(c => c.PageNumber == 0).ToList();
+                    var _GroupList = _cList.Where(c => c.GetFieldNum() == 0).ToList();
                     // Moving starts only when more entries than CUST_HEADER_BU sit on pages above
                     // 1. On an empty list or a list with only page 0 and 1 entries, nothing moves.
                     if (_GroupList0.Count() > (int)eHeaderBlockLenght.CUST_HEADER_BU)
@@ -41,14 +41,14 @@ namespace SYLELIA.BASIS
                         // The target page comes from the first entry in list order with a page
                         // above 1, not from the highest page. If entries are out of page order,
                         // unpaged entries can land on a lower page than the last one in use.
-                        int _Page = _GroupList0.First().PageNumber;
+                        int _Page = _GroupList0.First().GetFieldNum();
                         // Only entries still at page 0 are moved. Entries that already carry a
                         // page number are never renumbered here.
                         foreach (var item in _GroupList)
                         {
                             // The cast to ushort wraps around if the page is 65535, so the moved
                             // entries would get page 0 again.
-                            item.PageNumber = (ushort)(_Page + 1);
+                            item.SetFieldNum((ushort)(_Page + 1));
                         }
 
 
@@ -61,17 +61,17 @@ namespace SYLELIA.BASIS
                 if (o.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
                 {
                     List<Collective> _cList0 = TKDTextList.Cast<Collective>().ToList();
-                    var _GroupList0 = _cList0.Where(c => c.PageNumber > 1).ToList();
+                    var _GroupList0 = _cList0.Where(c => c.GetFieldNum() > 1).ToList();
 
 
                     List<Collective> _cList = TKDTextList.Cast<Collective>().ToList();
-                    var _GroupList = _cList.Where(c => c.PageNumber == 0).ToList();
+                    var _GroupList = _cList.Where(c => c.GetFieldNum() == 0).ToList();
                     if (_GroupList0.Count() > (int)eHeaderBlockLenght.CUST_HEADER_BU)
                     {
-                        int _Page = _GroupList0.First().PageNumber;
+                        int _Page = _GroupList0.First().GetFieldNum();
                         foreach (var item in _GroupList)
                         {
-                            item.PageNumber = (ushort)(_Page + 1);
+                            item.SetFieldNum((ushort)(_Page + 1));
                         }
 
 
@@ -84,17 +84,17 @@ namespace SYLELIA.BASIS
                 if (o.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
                 {
                     List<Collective> _cList0 = TKDCharList.Cast<Collective>().ToList();
-                    var _GroupList0 = _cList0.Where(c => c.PageNumber > 1).ToList();
+                    var _GroupList0 = _cList0.Where(c => c.GetFieldNum() > 1).ToList();
 
 
                     List<Collective> _cList = TKDCharList.Cast<Collective>().ToList();
-                    var _GroupList = _cList.Where(c => c.PageNumber == 0).ToList();
+                    var _GroupList = _cList.Where(c => c.GetFieldNum() == 0).ToList();
                     if (_GroupList0.Count() > (int)eHeaderBlockLenght.CUST_HEADER_BU)
                     {
-                        int _Page = _GroupList0.First().PageNumber;
+                        int _Page = _GroupList0.First().GetFieldNum();
                         foreach (var item in _GroupList)
                         {
-                            item.PageNumber = (ushort)(_Page + 1);
+                            item.SetFieldNum((ushort)(_Page + 1));
                         }
 
 
@@ -107,17 +107,17 @@ namespace SYLELIA.BASIS
                 if (o.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
                 {
                     List<Collective> _cList0 = TKDSysTextList.Cast<Collective>().ToList();
-                    var _GroupList0 = _cList0.Where(c => c.PageNumber > 1).ToList();
+                    var _GroupList0 = _cList0.Where(c => c.GetFieldNum() > 1).ToList();
 
 
                     List<Collective> _cList = TKDSysTextList.Cast<Collective>().ToList();
-                    var _GroupList = _cList.Where(c => c.PageNumber == 0).ToList();
+                    var _GroupList = _cList.Where(c => c.GetFieldNum() == 0).ToList();
                     if (_GroupList0.Count() > (int)eHeaderBlockLenght.CUST_HEADER_BU)
                     {
-                        int _Page = _GroupList0.First().PageNumber;
+                        int _Page = _GroupList0.First().GetFieldNum();
                         foreach (var item in _GroupList)
                         {
-                            item.PageNumber = (ushort)(_Page + 1);
+                            item.SetFieldNum((ushort)(_Page + 1));
                         }
 
 
@@ -130,17 +130,17 @@ namespace SYLELIA.BASIS
                 if (o.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
                 {
                     List<Collective> _cList0 = TKDLuftSensTableList.Cast<Collective>().ToList();
-                    var _GroupList0 = _cList0.Where(c => c.PageNumber > 1).ToList();
+                    var _GroupList0 = _cList0.Where(c => c.GetFieldNum() > 1).ToList();
 
 
                     List<Collective> _cList = TKDLuftSensTableList.Cast<Collective>().ToList();
-                    var _GroupList = _cList.Where(c => c.PageNumber == 0).ToList();
+                    var _GroupList = _cList.Where(c => c.GetFieldNum() == 0).ToList();
                     if (_GroupList0.Count() > (int)eHeaderBlockLenght.CUST_HEADER_BU)
                     {
-                        int _Page = _GroupList0.First().PageNumber;
+                        int _Page = _GroupList0.First().GetFieldNum();
                         foreach (var item in _GroupList)
                         {
-                            item.PageNumber = (ushort)(_Page + 1);
+                            item.SetFieldNum((ushort)(_Page + 1));
                         }
 
 
@@ -153,17 +153,17 @@ namespace SYLELIA.BASIS
                 if (o.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
                 {
                     List<Collective> _cList0 = TKDCalibrationList.Cast<Collective>().ToList();
-                    var _GroupList0 = _cList0.Where(c => c.PageNumber > 1).ToList();
+                    var _GroupList0 = _cList0.Where(c => c.GetFieldNum() > 1).ToList();
 
 
                     List<Collective> _cList = TKDCalibrationList.Cast<Collective>().ToList();
-                    var _GroupList = _cList.Where(c => c.PageNumber == 0).ToList();
+                    var _GroupList = _cList.Where(c => c.GetFieldNum() == 0).ToList();
                     if (_GroupList0.Count() > (int)eHeaderBlockLenght.CUST_HEADER_BU)
                     {
-                        int _Page = _GroupList0.First().PageNumber;
+                        int _Page = _GroupList0.First().GetFieldNum();
                         foreach (var item in _GroupList)
                         {
-                            item.PageNumber = (ushort)(_Page + 1);
+                            item.SetFieldNum((ushort)(_Page + 1));
                         }
 
 
@@ -176,17 +176,17 @@ namespace SYLELIA.BASIS
                 if (o.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
                 {
                     List<Collective> _cList0 = TKDDescriptionList.Cast<Collective>().ToList();
-                    var _GroupList0 = _cList0.Where(c => c.PageNumber > 1).ToList();
+                    var _GroupList0 = _cList0.Where(c => c.GetFieldNum() > 1).ToList();
 
 
                     List<Collective> _cList = TKDDescriptionList.Cast<Collective>().ToList();
-                    var _GroupList = _cList.Where(c => c.PageNumber == 0).ToList();
+                    var _GroupList = _cList.Where(c => c.GetFieldNum() == 0).ToList();
                     if (_GroupList0.Count() > (int)eHeaderBlockLenght.CUST_HEADER_BU)
                     {
-                        int _Page = _GroupList0.First().PageNumber;
+                        int _Page = _GroupList0.First().GetFieldNum();
                         foreach (var item in _GroupList)
                         {
-                            item.PageNumber = (ushort)(_Page + 1);
+                            item.SetFieldNum((ushort)(_Page + 1));
                         }
 
 
@@ -199,17 +199,17 @@ namespace SYLELIA.BASIS
                 if (o.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
                 {
                     List<Collective> _cList0 = TKDADChannel1List.Cast<Collective>().ToList();
-                    var _GroupList0 = _cList0.Where(c => c.PageNumber > 1).ToList();
+                    var _GroupList0 = _cList0.Where(c => c.GetFieldNum() > 1).ToList();
 
 
                     List<Collective> _cList = TKDADChannel1List.Cast<Collective>().ToList();
-                    var _GroupList = _cList.Where(c => c.PageNumber == 0).ToList();
+                    var _GroupList = _cList.Where(c => c.GetFieldNum() == 0).ToList();
                     if (_GroupList0.Count() > (int)eHeaderBlockLenght.CUST_HEADER_BU)
                     {
-                        int _Page = _GroupList0.First().PageNumber;
+                        int _Page = _GroupList0.First().GetFieldNum();
                         foreach (var item in _GroupList)
                         {
-                            item.PageNumber = (ushort)(_Page + 1);
+                            item.SetFieldNum((ushort)(_Page + 1));
                         }
 
 
@@ -222,17 +222,17 @@ namespace SYLELIA.BASIS
                 if (o.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
                 {
                     List<Collective> _cList0 = TKDADChannel2List.Cast<Collective>().ToList();
-                    var _GroupList0 = _cList0.Where(c => c.PageNumber > 1).ToList();
+                    var _GroupList0 = _cList0.Where(c => c.GetFieldNum() > 1).ToList();
 
 
                     List<Collective> _cList = TKDADChannel2List.Cast<Collective>().ToList();
-                    var _GroupList = _cList.Where(c => c.PageNumber == 0).ToList();
+                    var _GroupList = _cList.Where(c => c.GetFieldNum() == 0).ToList();
                     if (_GroupList0.Count() > (int)eHeaderBlockLenght.CUST_HEADER_BU)
                     {
-                        int _Page = _GroupList0.First().PageNumber;
+                        int _Page = _GroupList0.First().GetFieldNum();
                         foreach (var item in _GroupList)
                         {
-                            item.PageNumber = (ushort)(_Page + 1);
+                            item.SetFieldNum((ushort)(_Page + 1));
                         }
 
 
@@ -245,17 +245,17 @@ namespace SYLELIA.BASIS
                 if (o.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
                 {
                     List<Collective> _cList0 = TKDADChannel3List.Cast<Collective>().ToList();
-                    var _GroupList0 = _cList0.Where(c => c.PageNumber > 1).ToList();
+                    var _GroupList0 = _cList0.Where(c => c.GetFieldNum() > 1).ToList();
 
 
                     List<Collective> _cList = TKDADChannel3List.Cast<Collective>().ToList();
-                    var _GroupList = _cList.Where(c => c.PageNumber == 0).ToList();
+                    var _GroupList = _cList.Where(c => c.GetFieldNum() == 0).ToList();
                     if (_GroupList0.Count() > (int)eHeaderBlockLenght.CUST_HEADER_BU)
                     {
-                        int _Page = _GroupList0.First().PageNumber;
+                        int _Page = _GroupList0.First().GetFieldNum();
                         foreach (var item in _GroupList)
                         {
-                            item.PageNumber = (ushort)(_Page + 1);
+                            item.SetFieldNum((ushort)(_Page + 1));
                         }
 
 
@@ -268,17 +268,17 @@ namespace SYLELIA.BASIS
                 if (o.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
                 {
                     List<Collective> _cList0 = TKDADChannel4List.Cast<Collective>().ToList();
-                    var _GroupList0 = _cList0.Where(c => c.PageNumber > 1).ToList();
+                    var _GroupList0 = _cList0.Where(c => c.GetFieldNum() > 1).ToList();
 
 
                     List<Collective> _cList = TKDADChannel4List.Cast<Collective>().ToList();
-                    var _GroupList = _cList.Where(c => c.PageNumber == 0).ToList();
+                    var _GroupList = _cList.Where(c => c.GetFieldNum() == 0).ToList();
                     if (_GroupList0.Count() > (int)eHeaderBlockLenght.CUST_HEADER_BU)
                     {
-                        int _Page = _GroupList0.First().PageNumber;
+                        int _Page = _GroupList0.First().GetFieldNum();
                         foreach (var item in _GroupList)
                         {
-                            item.PageNumber = (ushort)(_Page + 1);
+                            item.SetFieldNum((ushort)(_Page + 1));
                         }
 
 
@@ -291,17 +291,17 @@ namespace SYLELIA.BASIS
                 if (o.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
                 {
                     List<Collective> _cList0 = TKDPasswordList.Cast<Collective>().ToList();
-                    var _GroupList0 = _cList0.Where(c => c.PageNumber > 1).ToList();
+                    var _GroupList0 = _cList0.Where(c => c.GetFieldNum() > 1).ToList();
 
 
                     List<Collective> _cList = TKDPasswordList.Cast<Collective>().ToList();
-                    var _GroupList = _cList.Where(c => c.PageNumber == 0).ToList();
+                    var _GroupList = _cList.Where(c => c.GetFieldNum() == 0).ToList();
                     if (_GroupList0.Count() > (int)eHeaderBlockLenght.CUST_HEADER_BU)
                     {
-                        int _Page = _GroupList0.First().PageNumber;
+                        int _Page = _GroupList0.First().GetFieldNum();
                         foreach (var item in _GroupList)
                         {
-                            item.PageNumber = (ushort)(_Page + 1);
+                            item.SetFieldNum((ushort)(_Page + 1));
                         }
 
 
@@ -314,17 +314,17 @@ namespace SYLELIA.BASIS
                 if (o.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
                 {
                     List<Collective> _cList0 = TKDTimeoutsList.Cast<Collective>().ToList();
-                    var _GroupList0 = _cList0.Where(c => c.PageNumber > 1).ToList();
+                    var _GroupList0 = _cList0.Where(c => c.GetFieldNum() > 1).ToList();
 
 
                     List<Collective> _cList = TKDTimeoutsList.Cast<Collective>().ToList();
-                    var _GroupList = _cList.Where(c => c.PageNumber == 0).ToList();
+                    var _GroupList = _cList.Where(c => c.GetFieldNum() == 0).ToList();
                     if (_GroupList0.Count() > (int)eHeaderBlockLenght.CUST_HEADER_BU)
                     {
-                        int _Page = _GroupList0.First().PageNumber;
+                        int _Page = _GroupList0.First().GetFieldNum();
                         foreach (var item in _GroupList)
                         {
-                            item.PageNumber = (ushort)(_Page + 1);
+                            item.SetFieldNum((ushort)(_Page + 1));
                         }
 
 
@@ -356,49 +356,49 @@ namespace SYLELIA.BASIS
                 int _FieldNum = i + 1;
                 // The cast to byte wraps for index 255 and above. For example, index 256 would
                 // store field number 1.
-                _ElementData.FieldNum = (byte)_FieldNum;
+                _ElementData.SetFieldNum((byte)_FieldNum);
             }
 
             for (int i = 0; i < TKDTextList.Count; i += 8)
             {
                 TKDText _ElementData = TKDTextList[i];
                 int _FieldNum = i + 1;
-                _ElementData.FieldNum = (byte)_FieldNum;
+                _ElementData.SetFieldNum((byte)_FieldNum);
             }
 
             for (int i = 0; i < TKDCharList.Count; i += 3)
             {
                 TKDChar _ElementData = TKDCharList[i];
                 int _FieldNum = i + 1;
-                _ElementData.FieldNum = (byte)_FieldNum;
+                _ElementData.SetFieldNum((byte)_FieldNum);
             }
 
             for (int i = 0; i < TKDSysTextList.Count; i += 4)
             {
                 TKDSysText _ElementData = TKDSysTextList[i];
                 int _FieldNum = i + 1;
-                _ElementData.FieldNum = (byte)_FieldNum;
+                _ElementData.SetFieldNum((byte)_FieldNum);
             }
 
             for (int i = 0; i < TKDLuftSensTableList.Count; i += 4)
             {
                 TKDLuftSensTable _ElementData = TKDLuftSensTableList[i];
                 int _FieldNum = i + 1;
-                _ElementData.FieldNum = (byte)_FieldNum;
+                _ElementData.SetFieldNum((byte)_FieldNum);
             }
             
             for (int i = 0; i < TKDCalibrationList.Count; i += 3)
             {
                 TKDCalibration _ElementData = TKDCalibrationList[i];
                 int _FieldNum = i + 1;
-                _ElementData.FieldNum = (byte)_FieldNum;
+                _ElementData.SetFieldNum((byte)_FieldNum);
             }
 
             for (int i = 0; i < TKDDescriptionList.Count; i += 3)
             {
                 TKDDescription _ElementData = TKDDescriptionList[i];
                 int _FieldNum = i + 1;
-                _ElementData.FieldNum = (byte)_FieldNum;
+                _ElementData.SetFieldNum((byte)_FieldNum);
             }
 
             // With a stride of 20, entries 0, 20 and 40 of a channel list get field numbers 1, 21
@@ -407,42 +407,42 @@ namespace SYLELIA.BASIS
             {
                 TKDADChannel1 _ElementData = TKDADChannel1List[i];
                 int _FieldNum = i + 1;
-                _ElementData.FieldNum = (byte)_FieldNum;
+                _ElementData.SetFieldNum((byte)_FieldNum);
             }
 
             for (int i = 0; i < TKDADChannel2List.Count; i += 20)
             {
                 TKDADChannel2 _ElementData = TKDADChannel2List[i];
                 int _FieldNum = i + 1;
-                _ElementData.FieldNum = (byte)_FieldNum;
+                _ElementData.SetFieldNum((byte)_FieldNum);
             }
 
             for (int i = 0; i < TKDADChannel3List.Count; i += 20)
             {
                 TKDADChannel3 _ElementData = TKDADChannel3List[i];
                 int _FieldNum = i + 1;
-                _ElementData.FieldNum = (byte)_FieldNum;
+                _ElementData.SetFieldNum((byte)_FieldNum);
             }
 
             for (int i = 0; i < TKDADChannel4List.Count; i += 20)
             {
                 TKDADChannel4 _ElementData = TKDADChannel4List[i];
                 int _FieldNum = i + 1;
-                _ElementData.FieldNum = (byte)_FieldNum;
+                _ElementData.SetFieldNum((byte)_FieldNum);
             }
 
             for (int i = 0; i < TKDPasswordList.Count; i += 5)
             {
                 TKDPassword _ElementData = TKDPasswordList[i];
                 int _FieldNum = i + 1;
-                _ElementData.FieldNum = (byte)_FieldNum;
+                _ElementData.SetFieldNum((byte)_FieldNum);
             }
 
             for (int i = 0; i < TKDTimeoutsList.Count; i += 4)
             {
                 TKDTimeouts _ElementData = TKDTimeoutsList[i];
                 int _FieldNum = i + 1;
-                _ElementData.FieldNum = (byte)_FieldNum;
+                _ElementData.SetFieldNum((byte)_FieldNum);
             }
         }
 

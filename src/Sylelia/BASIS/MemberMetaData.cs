@@ -1,6 +1,5 @@
 namespace SYLELIA.BASIS {
     using System;
-    using System.Windows;
 
     /// <summary>
     /// Per-member limits and display data; Min is signed and Max unsigned so the full range of

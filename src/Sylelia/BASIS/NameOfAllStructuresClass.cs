@@ -1,14 +1,6 @@
-using MahApps.Metro;
-using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Xaml;
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Documents;
-using SYLELIA.PROG;
 using System.Xml.Serialization;
 
 namespace SYLELIA.BASIS

@@ -6,7 +6,7 @@ namespace SYLELIA.BASIS
     public class Root
     {
         public object root;
-        public List<NW.FixHeaderClass> HeaderList;
+        public List<FixHeaderClass> HeaderList;
         /// <summary>
         /// Volatile so a thread on the outer null check never sees a reference to a Root that is
         /// not fully built.
@@ -15,7 +15,7 @@ namespace SYLELIA.BASIS
 
         private Root()
         {
-            this.HeaderList = new List<NW.FixHeaderClass>();
+            this.HeaderList = new List<FixHeaderClass>();
             // root refers to the same list object as HeaderList, so changes made through either
             // are seen through both.
             this.root = HeaderList;

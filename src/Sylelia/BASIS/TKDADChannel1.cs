@@ -2,18 +2,15 @@
 #pragma warning disable RCS1110
 namespace SYLELIA.BASIS
 {
-	using icomix;
 	using System;
 	using System.Collections.Generic;
 	using System.ComponentModel;
 	using System.Drawing;
 	using System.IO;
 	using System.Linq;
-	using static icomix.CreateEvents;
-	using static SYLELIA.iComIX.Utils.L;
+	using static SYLELIA.BASIS.CreateEvents;
 	using static System.Convert;
 	using static System.Text.Encoding;
-	using static SYLELIA.iComIX.Utils.Converter;
 
 	/// <summary>
 	/// One binary record: ident, field number, four 16-bit thresholds and a five-byte message (17
@@ -98,18 +95,18 @@ namespace SYLELIA.BASIS
 					 "Beschreibung:  ")]
 		public string FieldNum
 		{
-			get { return HexConvert(_fieldNum); }
+			get { return _fieldNum.ToHexString(); }
 			set
 			{
 				// An unchanged value returns early so no change event is raised; the cast below
 				// drops bits above 16.
-				if (MonVarConvert(value) == _fieldNum)
+				if (value.HexToLong() == _fieldNum)
 				{
 					return;
 				}
 
-				_fieldNum = (ushort)MonVarConvert(value);
-				Validate(this);
+				_fieldNum = (ushort)value.HexToLong();
+				UpdateCheckSum();
 				RaisePropertyChanged("FieldNum");
 			}
 		}
@@ -145,7 +142,7 @@ namespace SYLELIA.BASIS
 					// record without raising PropertyChanged.
 					_Schwelle = value;
 				}
-				Validate(this);
+				UpdateCheckSum();
 				RaisePropertyChanged("Schwelle");
 			}
 		}
@@ -175,7 +172,7 @@ namespace SYLELIA.BASIS
 					}
 					_Message = value;
 				}
-				Validate(this);
+				UpdateCheckSum();
 				RaisePropertyChanged("Message");
 			}
 		}
@@ -189,16 +186,16 @@ namespace SYLELIA.BASIS
 					 "Beschreibung:   ")]
 		public string CheckSum
 		{
-			get { return HexConvert(_checkSum); }
+			get { return _checkSum.ToHexString(); }
 			set
 			{
-				if (MonVarConvert(value) == _checkSum)
+				if (value.HexToLong() == _checkSum)
 				{
 					return;
 				}
 
-				_checkSum = (byte)MonVarConvert(value);
-				Validate(this);
+				_checkSum = (byte)value.HexToLong();
+				UpdateCheckSum();
 				RaisePropertyChanged("CheckSum");
 			}
 		}
@@ -338,7 +335,7 @@ namespace SYLELIA.BASIS
 					}
 					if (UpdateInfoBoxEvent != null)
 					{
-						UpdateInfoBoxEvent(string.Format(Txt(31), (char)GetIdent(), GetFieldNum()), Color.Red, (byte)1, InformationsTyp.error);
+						UpdateInfoBoxEvent(string.Format("TKDADChannel1 {0}{1} gelesen mit Bytes zuviel. Werden beim exportieren unveraendert mitgeschrieben", (char)GetIdent(), GetFieldNum()), Color.Red, (byte)1, InformationsTyp.ERROR);
 					}
 				}
 				else
@@ -363,7 +360,7 @@ namespace SYLELIA.BASIS
 		public bool checkMember(string value, MemberKey MemberKey)
 		{
 			long lValue;
-			if (ElementConvert(value, out lValue))
+			if (value.ToLong(out lValue))
 			{
 				if (lValue >= ToInt64(getMinOfMember(MemberKey)))
 				{

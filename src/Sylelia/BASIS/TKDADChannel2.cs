@@ -73,15 +73,15 @@ namespace SYLELIA.BASIS
         [Browsable(true), CategoryAttribute("Struktur \"TKDADChannel2\""), ReadOnly(false)]
         public string FieldNum
         {
-            get { return SYLELIA.Convert.ToHexString(_fieldNum); }
+            get { return _fieldNum.ToHexString(); }
             set
             {
                 // The text is converted once for the comparison and again for the store. Change
                 // events fire only when the value actually changes.
-                if (SYLELIA.Convert.ToUInt16(value) != _fieldNum)
+                if (value.HexToUInt16() != _fieldNum)
                 {
-                    _fieldNum = SYLELIA.Convert.ToUInt16(value);
-                    TextInRowSwitch(this);
+                    _fieldNum = value.HexToUInt16();
+                    UpdateCheckSum();
                     NotifyPropertyChanged("FieldNum");
                 }
             }
@@ -106,7 +106,7 @@ namespace SYLELIA.BASIS
                     if (value.Length > _Schwelle.Length || value.Length < 0) { throw new ArgumentException("Elementanzahl muss zwischen 0 und 4 liegen"); }
                     _Schwelle = value;
                 }
-                TextInRowSwitch(this);
+                UpdateCheckSum();
                 NotifyPropertyChanged("Schwelle");
             }
         }
@@ -128,7 +128,7 @@ namespace SYLELIA.BASIS
                     if (value.Length > _Message.Length || value.Length < 0) { throw new ArgumentException("Elementanzahl muss zwischen 0 und 5 liegen"); }
                     _Message = value;
                 }
-                TextInRowSwitch(this);
+                UpdateCheckSum();
                 NotifyPropertyChanged("Message");
             }
         }
@@ -139,13 +139,13 @@ namespace SYLELIA.BASIS
         [Browsable(true), CategoryAttribute("Struktur \"TKDADChannel2\""), ReadOnly(true)]
         public string CheckSum
         {
-            get { return SYLELIA.Convert.ToHexString(_checkSum); }
+            get { return _checkSum.ToHexString(); }
             set
             {
-                if (SYLELIA.Convert.ToByte(value) != _checkSum)
+                if (value.HexToUInt8() != _checkSum)
                 {
-                    _checkSum = SYLELIA.Convert.ToByte(value);
-                    TextInRowSwitch(this);
+                    _checkSum = value.HexToUInt8();
+                    UpdateCheckSum();
                     NotifyPropertyChanged("CheckSum");
                 }
             }
@@ -276,14 +276,14 @@ namespace SYLELIA.BASIS
                     // the reader itself fails.
                     while (lenght != 1)
                         unknownBytes.Add(DataClasses_Help.ReadValue<byte>(br, ref lenght));
-                    if (UpdateInfoBoxEvent != null) UpdateInfoBoxEvent("Channel " + channelNo + " nicht importiert, da die Elementanzahl(49) nicht mit der eigentlichen Bytezahl(" + this + ") übereinstimmt.", System.Drawing.Color.Red, 1, CreateEvents.InformationsTyp.Error);
+                    if (UpdateInfoBoxEvent != null) UpdateInfoBoxEvent("Channel " + channelNo + " nicht importiert, da die Elementanzahl(49) nicht mit der eigentlichen Bytezahl(" + this + ") übereinstimmt.", System.Drawing.Color.Red, 1, CreateEvents.InformationsTyp.ERROR);
                 }
                 else
                 { unknownBytes.Clear(); }
 
                 // The checksum is read without passing the length counter, so the counter stays at
                 // 1 after import.
-                _checkSum = (byte)DataClasses_Help.ReadValue<byte>(br);
+                _checkSum = (byte)br.ReadByte();
             }
         }
         #endregion

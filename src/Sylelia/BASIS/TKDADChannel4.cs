@@ -1,5 +1,3 @@
-using SYLELIA.Basis.Classes;
-using SYLELIA.SinusAppCam;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -99,7 +97,7 @@ namespace SYLELIA.BASIS
         if (System.Convert.ToUInt16(value) == _fieldNum)
           return;
         _fieldNum = System.Convert.ToUInt16(value);
-        TKAddTriggerEvent.ActivateEventTrigger(this);
+        UpdateCheckSum();
         NotifyPropertyChanged(nameof(FieldNum));
       }
     }
@@ -131,7 +129,7 @@ namespace SYLELIA.BASIS
           _Schwelle = value;
         }
 
-        TKAddTriggerEvent.ActivateEventTrigger(this);
+        UpdateCheckSum();
         NotifyPropertyChanged(nameof(Schwelle));
       }
     }
@@ -163,7 +161,7 @@ namespace SYLELIA.BASIS
           _Message = value;
         }
 
-        TKAddTriggerEvent.ActivateEventTrigger(this);
+        UpdateCheckSum();
         NotifyPropertyChanged(nameof(Message));
       }
     }
@@ -186,7 +184,7 @@ namespace SYLELIA.BASIS
         if (System.Convert.ToByte(value) == _checkSum)
           return;
         _checkSum = System.Convert.ToByte(value);
-        TKAddTriggerEvent.ActivateEventTrigger(this);
+        UpdateCheckSum();
         NotifyPropertyChanged(nameof(CheckSum));
       }
     }
@@ -204,7 +202,7 @@ namespace SYLELIA.BASIS
       // value.
       ___Metadata.Add(MemberKey.ident, new MemberMetaData()
               {
-                Min = 17m,
+                Min = 17,
                 Max = 17,
                 Visible = false,
                 Adress = "nicht existierend",
@@ -212,7 +210,7 @@ namespace SYLELIA.BASIS
       });
       ___Metadata.Add(MemberKey.fieldNum, new MemberMetaData()
               {
-                Min = 0m,
+                Min = 0,
                 Max = 65535,
                 Visible = true,
                 Adress = "0x1",
@@ -220,7 +218,7 @@ namespace SYLELIA.BASIS
       });
       ___Metadata.Add(MemberKey.Schwelle, new MemberMetaData()
               {
-                Min = 0m,
+                Min = 0,
                 Max = 65535,
                 Visible = true,
                 Adress = "0x3",
@@ -228,7 +226,7 @@ namespace SYLELIA.BASIS
       });
       ___Metadata.Add(MemberKey.Message, new MemberMetaData()
               {
-                Min = 0m,
+                Min = 0,
                 Max = 255,
                 Visible = true,
                 Adress = "0xB",
@@ -236,7 +234,7 @@ namespace SYLELIA.BASIS
       });
       ___Metadata.Add(MemberKey.checkSum, new MemberMetaData()
               {
-                Min = 0m,
+                Min = 0,
                 Max = 255,
                 Visible = true,
                 Adress = "0x10",
@@ -366,15 +364,15 @@ namespace SYLELIA.BASIS
 
       if (lenght > 0)
       {
-         _ident = br.ReadValue<byte>(ref lenght);
+         _ident = DataClasses_Help.ReadValue<byte>(br, ref lenght);
 
-        _fieldNum = br.ReadValue<ushort>(ref lenght);
+        _fieldNum = DataClasses_Help.ReadValue<ushort>(br, ref lenght);
 
         int cnt = 0;
         if (cnt < _Schwelle.Length)
   do 
           { 
-            _Schwelle[cnt] = br.ReadValue<ushort>(ref lenght);
+            _Schwelle[cnt] = DataClasses_Help.ReadValue<ushort>(br, ref lenght);
 
             cnt++;
           }
@@ -384,7 +382,7 @@ namespace SYLELIA.BASIS
         if (cnt1 < _Message.Length)
   do 
           { 
-            _Message[cnt1] = br.ReadValue<byte>(ref lenght);
+            _Message[cnt1] = DataClasses_Help.ReadValue<byte>(br, ref lenght);
 
             cnt1++;
           }
@@ -395,9 +393,9 @@ namespace SYLELIA.BASIS
         if (lenght != 5)
         {
            while (lenght != 0)
-            unknownBytes.Add(br.ReadValue<byte>(ref lenght));
+            unknownBytes.Add(DataClasses_Help.ReadValue<byte>(br, ref lenght));
            if  (UpdateInfoBoxEvent != null) 
-            TKDADChannel4.InvokeUpdateInfoBoxEvent("Hinweis: Im " + this.ToString() + " mit der internen Instanznr: " + this.iInternNumberOfInstance + " wurden " + unknownBytes.Count + " überzählige Bytes gefunden, die nicht von der Struktur erfasst werden!!!", System.Drawing.Color.Fuchsia, 1, CreateEvents.InformationsTyp.OnlynotImportant);
+            TKDADChannel4.InvokeUpdateInfoBoxEvent("Hinweis: Im " + this.ToString() + " mit der internen Instanznr: " + this.iInternNumberOfInstance + " wurden " + unknownBytes.Count + " überzählige Bytes gefunden, die nicht von der Struktur erfasst werden!!!", System.Drawing.Color.Fuchsia, 1, CreateEvents.InformationsTyp.DEFAULT);
 
         }
         else
@@ -421,7 +419,7 @@ namespace SYLELIA.BASIS
       {
         if (memberValue < ___Metadata[MemberKey].Min)
           return false;
-        if (memberValue > ___Metadata[MemberKey].Max)
+        if (memberValue > (long)___Metadata[MemberKey].Max)
           return false;
       }
       else

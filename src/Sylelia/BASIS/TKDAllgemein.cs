@@ -1,10 +1,8 @@
-using SYLELIA.BASIS.Create_Defect_File;
 using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
-using System.Windows;
 
 namespace SYLELIA.BASIS
 {
@@ -139,14 +137,14 @@ namespace SYLELIA.BASIS
 			MemberDataAndMetaDictonary.Add(MemberKey.Zentralennummer, new MemberMetaData() { Min = 0x0, Max = 0xff, Visible = true, Adress = "", DenominationalNumberSystem = "Basis16" });
 			// Enum limits are taken from the first and last named members, so a value outside that
 			// span fails checkMember.
-			MemberDataAndMetaDictonary.Add(MemberKey.ControlUnit, new MemberMetaData() { Min = (UInt16)CONTROL_UNIT.BaseObj, Max = (UInt16)CONTROL_UNIT.HZ_CONFIG, Visible = true, Adress = "", DenominationalNumberSystem = "Basis16" });
-			MemberDataAndMetaDictonary.Add(MemberKey.Detector, new MemberMetaData() { Min = (UInt16)DETEKTOR.NONE, Max = (UInt16)DETEKTOR.P_MPR_DUMMY, Visible = true, Adress = "", DenominationalNumberSystem = "Basis16" });
-			MemberDataAndMetaDictonary.Add(MemberKey.PowerSupply, new MemberMetaData() { Min = (UInt16)POWER_SUPPLY.BaseObj, Max = (UInt16)POWER_SUPPLY.P_WARMWATER, Visible = true, Adress = "", DenominationalNumberSystem = "Basis16" });
-			MemberDataAndMetaDictonary.Add(MemberKey.Tank, new MemberMetaData() { Min = (UInt16)TANK.BaseObj, Max = (UInt16)TANK.P_POS_OBER, Visible = true, Adress = "", DenominationalNumberSystem = "Basis16" });
-			MemberDataAndMetaDictonary.Add(MemberKey.AE, new MemberMetaData() { Min = (UInt16)AE.BaseObj, Max = (UInt16)AE.BIT_7, Visible = true, Adress = "", DenominationalNumberSystem = "Basis16" });
+			MemberDataAndMetaDictonary.Add(MemberKey.ControlUnit, new MemberMetaData() { Min = (UInt16)CONTROL_UNIT.NON_EXISTET, Max = (UInt16)CONTROL_UNIT.NEW, Visible = true, Adress = "", DenominationalNumberSystem = "Basis16" });
+			MemberDataAndMetaDictonary.Add(MemberKey.Detector, new MemberMetaData() { Min = (UInt16)DETEKTOR.NON_EXISTET, Max = (UInt16)DETEKTOR.TWO, Visible = true, Adress = "", DenominationalNumberSystem = "Basis16" });
+			MemberDataAndMetaDictonary.Add(MemberKey.PowerSupply, new MemberMetaData() { Min = (UInt16)POWER_SUPPLY.NON_EXISTET, Max = (UInt16)POWER_SUPPLY.EXISTET, Visible = true, Adress = "", DenominationalNumberSystem = "Basis16" });
+			MemberDataAndMetaDictonary.Add(MemberKey.Tank, new MemberMetaData() { Min = (UInt16)TANK.NON_EXISTET, Max = (UInt16)TANK.EXTERN, Visible = true, Adress = "", DenominationalNumberSystem = "Basis16" });
+			MemberDataAndMetaDictonary.Add(MemberKey.AE, new MemberMetaData() { Min = (UInt16)AE.NON_EXISTET, Max = (UInt16)AE.EXISTET, Visible = true, Adress = "", DenominationalNumberSystem = "Basis16" });
 			// Slave is the only signed member; its range is the full sbyte span.
 			MemberDataAndMetaDictonary.Add(MemberKey.Slave, new MemberMetaData() { Min = -128, Max = 127, Visible = true, Adress = "-5...-1 ich bin Slave 5-1, 0 keine Slaves (ich bin Master),1 vorhanden (Verbindung ueberwachen)", DenominationalNumberSystem = "Basis16" });
-			MemberDataAndMetaDictonary.Add(MemberKey.NW, new MemberMetaData() { Min = (UInt16)NW.BaseObj, Max = (UInt16)NW.BIT_7, Visible = true, Adress = "", DenominationalNumberSystem = "Basis16" });
+			MemberDataAndMetaDictonary.Add(MemberKey.NW, new MemberMetaData() { Min = (UInt16)NW.NON_EXISTET, Max = (UInt16)NW.EXISTET, Visible = true, Adress = "", DenominationalNumberSystem = "Basis16" });
 			MemberDataAndMetaDictonary.Add(MemberKey.ProgramDate, new MemberMetaData() { Min = 0x0, Max = 0xffffffff, Visible = true, Adress = "Datum der letzten Uebertragung KDF", DenominationalNumberSystem = "Basis16" });
 			MemberDataAndMetaDictonary.Add(MemberKey.DeviceNr, new MemberMetaData() { Min = 0x0, Max = 0xff, Visible = true, Adress = "Geraetenummer", DenominationalNumberSystem = "Basis16" });
 			MemberDataAndMetaDictonary.Add(MemberKey.ExtinctionDelay, new MemberMetaData() { Min = 0x0, Max = 0xffff, Visible = true, Adress = "Loeschverzoegerung", DenominationalNumberSystem = "Basis16" });
@@ -814,7 +812,7 @@ namespace SYLELIA.BASIS
 						unknownBytes.Add(DataClasses_Help.ReadValue<byte>(br, ref lenght));
 					}
 
-					InvokeUpdateInfoBoxEvent(string.Format("Unbekannte Bytes bei \"{0}__{1}\" gefunden. Die gefundenen Bytes werden in die KDF-Datei gespeichert, sodass die KDF-Datei gleich im Aufbau bleibt.", (char)GetIdent(), GetFieldNum()), System.Drawing.Color.Red, 1, CreateEvents.InformationsTyp.Warning);
+					InvokeUpdateInfoBoxEvent(string.Format("Unbekannte Bytes bei \"{0}__{1}\" gefunden. Die gefundenen Bytes werden in die KDF-Datei gespeichert, sodass die KDF-Datei gleich im Aufbau bleibt.", (char)GetIdent(), GetFieldNum()), System.Drawing.Color.Red, 1, CreateEvents.InformationsTyp.ERROR);
 				}
 				else
 				{
@@ -825,7 +823,7 @@ namespace SYLELIA.BASIS
 
 				// The checksum is read from the stream as stored and is not compared with the
 				// recomputed value here.
-				_checkSum = DataClasses_Help.ReadValueCheckSum(br);
+				_checkSum = br.ReadByte();
 			}
 		}
 		

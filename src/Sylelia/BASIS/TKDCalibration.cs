@@ -10,7 +10,6 @@ namespace SYLELIA.BASIS
     using System.ComponentModel;
     using System.Windows.Forms.Design;
     using System.Globalization;
-    using System.Windows.Media;
 
     [Serializable]
     public class TKDCalibration : Collective, KDFExport, KDFImport, INotifyPropertyChanged
@@ -265,12 +264,12 @@ namespace SYLELIA.BASIS
         /// </summary>
         public void Export(EndianBinaryWriter binaryWriter)
         {
-            DataClasses_Help.Write(binaryWriter, (byte)(_ident & (byte)BinaryResources.ReadInt32(11440)));
-            DataClasses_Help.Write(binaryWriter, _fieldNum);
-            DataClasses_Help.Write(binaryWriter, _BatteryVoltage);
-            DataClasses_Help.Write(binaryWriter, _Temperature);
-            DataClasses_Help.Write(binaryWriter, _LuftSensOffset);
-            DataClasses_Help.Write(binaryWriter, _LuftSensFactor);
+            binaryWriter.Write((byte)(_ident & (byte)BinaryResources.ReadInt32(11440)));
+            binaryWriter.Write(_fieldNum);
+            binaryWriter.Write(_BatteryVoltage);
+            binaryWriter.Write(_Temperature);
+            binaryWriter.Write(_LuftSensOffset);
+            binaryWriter.Write(_LuftSensFactor);
 
             // Trailing bytes are written only past the count threshold, in the order they were
             // read, so the record length matches GetLenght.
@@ -355,7 +354,7 @@ namespace SYLELIA.BASIS
                 _value += _binaryWriter.BaseStream.ReadByte();
             }
 
-            DataClasses_Help.Write(binaryWriter, (byte)(-_value & BinaryResources.ReadInt32(11468)));
+            binaryWriter.Write((byte)(-_value & BinaryResources.ReadInt32(11468)));
         }
 
 
@@ -407,7 +406,7 @@ namespace SYLELIA.BASIS
                     // InvokeUpdateInfoBoxEvent.
                     if (UpdateInfoBoxEvent != null)
                         UpdateInfoBoxEvent($"Es wurde das unbekannte Objekt ({this.GetType().ToString()}) Instanz: {this.GetInternNumberOfInstance()} mit den Bytes",
-                                           System.Drawing.Color.DarkOrange, (byte)BinaryResources.ReadInt32(11504), CreateEvents.InformationsTyp.nachricht);
+                                           System.Drawing.Color.DarkOrange, (byte)BinaryResources.ReadInt32(11504), CreateEvents.InformationsTyp.INFO);
                 }
                 else
                 {
@@ -433,7 +432,7 @@ namespace SYLELIA.BASIS
         public bool checkMember(String value, MemberKey MemberKey)
         {
             long to_checkValue;
-            if (TryParseProviderNeutral(value, out to_checkValue))
+            if (long.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out to_checkValue))
             {
                 if (to_checkValue >= Convert.ToInt64(getMinOfMember(MemberKey)))
                     if (to_checkValue <= Convert.ToInt64(getMaxOfMember(MemberKey)))

@@ -96,7 +96,7 @@ namespace SYLELIA.BASIS{
             {
                 if (UInt16.Parse(value)==_fieldNum ) return;
                 _fieldNum	 = UInt16.Parse(value);
-                DataHasChanged.HasChanged(this);
+                UpdateCheckSum();
                 RaisePropertyChanged("FieldNum");
             }
         }
@@ -133,7 +133,7 @@ namespace SYLELIA.BASIS{
                 // fires.
                 if (dummy==_Code ) return;
                 _Code	 = dummy;
-                DataHasChanged.HasChanged(this);
+                UpdateCheckSum();
                 RaisePropertyChanged("Code");
             }
         }
@@ -160,7 +160,7 @@ namespace SYLELIA.BASIS{
                     // record without a notification.
                     _Bild = value;
                 }
-                DataHasChanged.HasChanged(this);
+                UpdateCheckSum();
                 RaisePropertyChanged("Bild");
             }
         }
@@ -176,7 +176,7 @@ namespace SYLELIA.BASIS{
             {
                 if (Convert.ToByte(value) == _checkSum) return;
                 _checkSum	 = Convert.ToByte(value);
-                DataHasChanged.HasChanged(this);
+                UpdateCheckSum();
                 RaisePropertyChanged("CheckSum");
             }
         }
@@ -281,7 +281,7 @@ namespace SYLELIA.BASIS{
         public void UpdateCheckSum()
         {
             MemoryStream stream = new MemoryStream();
-            EndianBinaryWriter endian = new EndianBinaryWriter(EndianBitConverter.BigEndian, stream);
+            EndianBinaryWriter endian = new EndianBinaryWriter(EndianBitConverter.Big, stream);
 
             this.Export(endian);
 
@@ -323,14 +323,14 @@ namespace SYLELIA.BASIS{
                         unknownBytes.Add(DataClasses_Help.ReadValue<byte>(br, ref lenght));
                     }
 
-                    if (UpdateInfoBoxEvent!=null) UpdateInfoBoxEvent("TKDChar ~ Die Zeichenlänge ist für diese Struktur ungewöhnlich! Möglicher Speicherbefehl!\nZeichenlänge: " + unknownBytes.Count.ToString() + "\nStartadresse: " + ((UInt64)br.Stream.Position - (UInt64)(5 + unknownBytes.Count)).ToString("X2"), System.Drawing.Color.Black, 1, CreateEvents.InformationsTyp.Error);
+                    if (UpdateInfoBoxEvent!=null) UpdateInfoBoxEvent("TKDChar ~ Die Zeichenlänge ist für diese Struktur ungewöhnlich! Möglicher Speicherbefehl!\nZeichenlänge: " + unknownBytes.Count.ToString() + "\nStartadresse: " + ((UInt64)br.BaseStream.Position - (UInt64)(5 + unknownBytes.Count)).ToString("X2"), System.Drawing.Color.Black, 1, CreateEvents.InformationsTyp.ERROR);
                 }
                 else
                 {
                     unknownBytes.Clear();
                 }
                 // The stored checksum is taken as read and not compared against a recomputed sum.
-                _checkSum = DataClasses_Help.ReadValue<byte>(br);
+                _checkSum = br.ReadByte();
             }
         }
 

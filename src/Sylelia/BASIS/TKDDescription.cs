@@ -260,7 +260,7 @@ namespace SYLELIA.BASIS
                     {
                         unknownBytes.Add(DataClasses_Help.ReadValue<byte>(br, ref lenght));
                     }
-                    if (UpdateInfoBoxEvent != null) UpdateInfoBoxEvent(String.Format(ConstHelper._UnknownStructureVersion, (char)this.Ident, this.FieldNum), System.Drawing.Color.Orange, 1, CreateEvents.InformationsTyp.Warning);
+                    if (UpdateInfoBoxEvent != null) UpdateInfoBoxEvent(String.Format(ConstHelper._UnknownStructureVersion, (char)this.Ident, this.FieldNum), System.Drawing.Color.Orange, 1, CreateEvents.InformationsTyp.ERROR);
                 }
                 else
                 {
@@ -268,7 +268,7 @@ namespace SYLELIA.BASIS
                 }
                 // Read without the length reference, so the checksum byte is not counted down from
                 // the remaining length.
-                _checkSum = DataClasses_Help.ReadValue<byte>(br);
+                _checkSum = br.ReadByte();
             }
         }
         #endregion

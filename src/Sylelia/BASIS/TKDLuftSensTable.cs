@@ -204,16 +204,16 @@ namespace SYLELIA.BASIS
                 UInt16 num;
                 // Input is first checked against the member's number format. If that fails, it is
                 // tried as text, and only then as a plain decimal number.
-                if (DataClasses_Help.MemberIsValid(value, App2.StringResources.ReadString(32455), (App2.BinaryResources.ReadInt32(11088) != 0), App2.Holder0853.Culture))
+                if (value.StartsWith(App2.StringResources.ReadString(32455), (App2.BinaryResources.ReadInt32(11088) != 0), CultureInfo.InvariantCulture))
                 {
-                    num = UInt16.Parse(DataClasses_Help.ConvertFurDecNumSystem(value, App2.BinaryResources.ReadInt32(11092), App2.BinaryResources.ReadInt32(11096)), ((System.Globalization.NumberStyles)(App2.BinaryResources.ReadInt32(11100))));
+                    num = UInt16.Parse(value.Remove(App2.BinaryResources.ReadInt32(11092), App2.BinaryResources.ReadInt32(11096)), ((System.Globalization.NumberStyles)(App2.BinaryResources.ReadInt32(11100))));
                 }
                 else
                 {
-                    if ((DataClasses_Help.IsText(value, App2.StringResources.ReadString(32460))
-                                && DataClasses_Help.CorrentLengthOfText(value, App2.StringResources.ReadString(32460))))
+                    if ((value.StartsWith(App2.StringResources.ReadString(32460))
+                                && value.EndsWith(App2.StringResources.ReadString(32460))))
                     {
-                        byte[] conv = DataClasses_Help.Encoding().GetBytes(DataClasses_Help.ConvertFurDecNumSystem(DataClasses_Help.ConvertFurDecNumSystem(value, App2.BinaryResources.ReadInt32(11104), App2.BinaryResources.ReadInt32(11108)), (value.Length - App2.BinaryResources.ReadInt32(11112)), App2.BinaryResources.ReadInt32(11116)));
+                        byte[] conv = System.Text.Encoding.ASCII.GetBytes(value.Remove(App2.BinaryResources.ReadInt32(11104), App2.BinaryResources.ReadInt32(11108)).Remove((value.Length - App2.BinaryResources.ReadInt32(11112)), App2.BinaryResources.ReadInt32(11116)));
                         // Text is accepted only if its encoded form fits within the byte limit
                         // from the resources. Only the first byte becomes the value.
                         if ((conv.Count() <= App2.BinaryResources.ReadInt32(11120)))

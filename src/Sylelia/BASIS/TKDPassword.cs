@@ -97,7 +97,7 @@ namespace SYLELIA.BASIS
 				if (value.HexToUInt16() != this._fieldNum)
 				{
 					this._fieldNum = value.HexToUInt16();
-					this.NotifyAll();
+					this.UpdateCheckSum();
 					notifyPropertyChanged("FieldNum");
 				}
 				else return;
@@ -126,7 +126,7 @@ namespace SYLELIA.BASIS
 					if(value != null) if (value.Length > this._Password.Length || value.Length < Constants.uintUI32_0) throw new ArgumentOutOfRangeException(Resources.R.OutOfRange);
 					this._Password = value;
 				}
-				this.NotifyAll();
+				this.UpdateCheckSum();
 				notifyPropertyChanged("Password");
 			}
 
@@ -144,7 +144,7 @@ namespace SYLELIA.BASIS
 				if (value.HexToUInt8() != this._checkSum)
 				{
 					this._checkSum = value.HexToUInt8();
-					this.NotifyAll();
+					this.UpdateCheckSum();
 					notifyPropertyChanged("CheckSum");
 				}
 				else return;
@@ -169,14 +169,14 @@ namespace SYLELIA.BASIS
 
 		public void Export(EndianBinaryWriter binaryWriter)
 		{
-			DataClasses_Help.WriteValue(binaryWriter, (byte)(this._ident & 0xFF));
-			DataClasses_Help.WriteValue(binaryWriter, this._fieldNum);
+			binaryWriter.Write((byte)(this._ident & 0xFF));
+			binaryWriter.Write(this._fieldNum);
 			// Writes the whole password array, with no checksum byte, so the checksum routines can
 			// reuse Export.
-			DataClasses_Help.WriteValue(binaryWriter, this._Password.Select(e => (byte)(e & 0xFF)).ToArray());
+			binaryWriter.Write(this._Password.Select(e => (byte)(e & 0xFF)).ToArray());
 			// at the Ends on unknown then write it back
 			if (unknownBytes.Count > Constants.intSI32_0)
-				DataClasses_Help.WriteValue(binaryWriter, unknownBytes.Select(e => (byte)(e & 0xFF)).ToArray());
+				binaryWriter.Write(unknownBytes.Select(e => (byte)(e & 0xFF)).ToArray());
 		}
 		public int GetLenght()
 		{
@@ -233,7 +233,7 @@ namespace SYLELIA.BASIS
 			}
 			// The written byte is the two's complement of the sum. For example, a sum of 0x1A3
 			// gives -0x1A3 & 0xFF = 0x5D.
-			DataClasses_Help.WriteValue(binaryWriter, (byte)(-_checkSum & 0xFF));
+			binaryWriter.Write((byte)(-_checkSum & 0xFF));
 		}
 		public void UpdateCheckSum()
 		{
@@ -277,7 +277,7 @@ namespace SYLELIA.BASIS
 						this.unknownBytes.Add(DataClasses_Help.ReadValue<byte>(br, ref lenght));
 					}
 					// The reported count adds one back because the loop stops with lenght at 1.
-					if(UpdateInfoBoxEvent != null) UpdateInfoBoxEvent("+NHTKDPassword.Lenght>NLenght:" + this.GetLenght().ToString() + "NByteMissmatch DataClasses_Help.BytesToRead:" + (lenght + 1).ToString() + "NCheckSum: " + CheckSum + "N", Color.Fuchsia, Constants.byteUFA8_1, CreateEvents.InformationsTyp.ERROR_LESS_DATA);
+					if(UpdateInfoBoxEvent != null) UpdateInfoBoxEvent("+NHTKDPassword.Lenght>NLenght:" + this.GetLenght().ToString() + "NByteMissmatch DataClasses_Help.BytesToRead:" + (lenght + 1).ToString() + "NCheckSum: " + CheckSum + "N", Color.Fuchsia, Constants.byteUFA8_1, CreateEvents.InformationsTyp.ERROR);
 				}
 				else
 				{

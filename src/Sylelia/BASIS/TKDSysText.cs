@@ -117,7 +117,7 @@ Beschreibung:  ")]
                 // change.
                 if (UInt16.Parse(value) == _fieldNum) return;
                 _fieldNum = UInt16.Parse(value);
-                SetDefaultValue(this);
+                UpdateCheckSum();
                 OnPropertyChanged("FieldNum");
             }
 		}
@@ -146,7 +146,7 @@ Beschreibung:  ")]
                         throw new Exception("Wertebereich versucht zu überschreiben.");
                     _Text = value;
                 }
-                SetDefaultValue(this);
+                UpdateCheckSum();
                 OnPropertyChanged("Text");
             }
 		}
@@ -167,7 +167,7 @@ Beschreibung:   ")]
                 // Parse throws on text that is not a number from 0 to 255.
                 if (Byte.Parse(value) == _checkSum) return;
                 _checkSum = Byte.Parse(value);
-                SetDefaultValue(this);
+                UpdateCheckSum();
                 OnPropertyChanged("CheckSum");
             }
 		}
@@ -294,7 +294,7 @@ Beschreibung:   ")]
                     // byte can be read as the checksum below.
                     while (lenght != 1)
                         unknownBytes.Add(DataClasses_Help.ReadValue<byte>(br, ref lenght));
-                    InvokeUpdateInfoBoxEvent($"{"Unbekannte Bytes " + (FieldNum.ToString() + " in " + this.GetType())}", System.Drawing.Color.Red, 0, CreateEvents.InformationsTyp.Error);
+                    InvokeUpdateInfoBoxEvent($"{"Unbekannte Bytes " + (FieldNum.ToString() + " in " + this.GetType())}", System.Drawing.Color.Red, 0, CreateEvents.InformationsTyp.ERROR);
                 }
                 else unknownBytes.Clear();
                 // Read directly from br, so this byte is not taken off lenght.

@@ -1,4 +1,3 @@
-using SYLELIA.BASIS.MathExtensions;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -224,7 +223,7 @@ Beschreibung:  "), Browsable(true), ReadOnly(false)]
                 // field is left unchanged.
                 if (UInt16.Parse(value) == _fieldNum) return;
                 _fieldNum = UInt16.Parse(value);
-                NotifyChildPropertyChanged(this);
+                UpdateCheckSum();
                 OnPropertyChanged("FieldNum");
             }
         }
@@ -270,7 +269,7 @@ Beschreibung:  "), Category("Struktur \"TKDText\""), Browsable(true), ReadOnly(f
                 // Only a real change raises the notifications.
                 if (tempCode == _Code) return;
                 _Code = tempCode;
-                NotifyChildPropertyChanged(this);
+                UpdateCheckSum();
                 OnPropertyChanged("Code");
             }
         }
@@ -290,7 +289,7 @@ Beschreibung:  "), Browsable(true)]
                     throw new ApplicationException("Unzulässiger Wert.");
 
                 _objekt = value;
-                NotifyChildPropertyChanged(this);
+                UpdateCheckSum();
                 OnPropertyChanged("Objekt");
             }
         }
@@ -315,7 +314,7 @@ Beschreibung:  "), Category("Struktur \"TKDText\""), Browsable(true), ReadOnly(f
                     if (value.Length > _Text.Length || value.Length < 6) throw new ApplicationException("Unzulässiger Wert.");
                     _Text = value;
                 }
-                NotifyChildPropertyChanged(this);
+                UpdateCheckSum();
                 OnPropertyChanged("Text");
             }
         }
@@ -331,7 +330,7 @@ Beschreibung:   "), Category("Struktur \"TKDText\""), Browsable(true), ReadOnly(
             {
                 if (Convert.ToByte(value) == _checkSum) return;
                 _checkSum = Convert.ToByte(value);
-                NotifyChildPropertyChanged(this);
+                UpdateCheckSum();
                 OnPropertyChanged("CheckSum");
             }
         }
@@ -347,13 +346,13 @@ Beschreibung:   "), Category("Struktur \"TKDText\""), Browsable(true), ReadOnly(
         public void Export(EndianBinaryWriter binaryWriter)
         {
             //Byte
-            binaryWriter.write((byte)(_ident & 0xFF));
+            binaryWriter.Write((byte)(_ident & 0xFF));
 
             //UInt16
-            binaryWriter.write(_fieldNum);
+            binaryWriter.Write(_fieldNum);
 
             //Byte
-            binaryWriter.write((byte)(_Code & 0xFF));
+            binaryWriter.Write((byte)(_Code & 0xFF));
 
             //T_objekt[]
             foreach (T_objekt tempValue in _objekt)
@@ -362,12 +361,12 @@ Beschreibung:   "), Category("Struktur \"TKDText\""), Browsable(true), ReadOnly(
             }
 
             //Byte[]
-            binaryWriter.write(_Text.Select(byte0 => (byte)(byte0 & 0xFF)).ToArray());
+            binaryWriter.Write(_Text.Select(byte0 => (byte)(byte0 & 0xFF)).ToArray());
 
 
             if (unknownBytes.Count > 0)
             {
-                binaryWriter.write(unknownBytes.Select(byte0 => (byte)(byte0 & 0xFF)).ToArray());
+                binaryWriter.Write(unknownBytes.Select(byte0 => (byte)(byte0 & 0xFF)).ToArray());
             }
 
 
@@ -441,7 +440,7 @@ Beschreibung:   "), Category("Struktur \"TKDText\""), Browsable(true), ReadOnly(
             // up to 0 modulo 256. Example: a byte sum of 0x1234 gives 0xCC, and 0x34 + 0xCC =
             // 0x100. Export never writes _checkSum, so the old checksum does not feed into the new
             // one.
-            binaryWriter.write((byte)(-value & 0xFF));
+            binaryWriter.Write((byte)(-value & 0xFF));
         }
 
         public void UpdateCheckSum()
@@ -499,7 +498,7 @@ Beschreibung:   "), Category("Struktur \"TKDText\""), Browsable(true), ReadOnly(
                     // The report shows the ident as a character followed by the field number, so
                     // the record carrying the unknown data can be found.
                     if (updateInfoBoxEvent != null)
-                        updateInfoBoxEvent("Bemerkung:  unbekannter Nutzdatenblock!  \r\n          " + "Datensatz: " + (char)GetIdent() + GetFieldNum(), Color.Red, 0, CreateEvents.InformationsTyp.Keine);
+                        updateInfoBoxEvent("Bemerkung:  unbekannter Nutzdatenblock!  \r\n          " + "Datensatz: " + (char)GetIdent() + GetFieldNum(), Color.Red, 0, CreateEvents.InformationsTyp.DEFAULT);
                 }
                 else
                 {
@@ -533,7 +532,7 @@ Beschreibung:   "), Category("Struktur \"TKDText\""), Browsable(true), ReadOnly(
         public bool checkMember(string value, MemberKey MemberKey)
         {
             long result;
-            if (value.Descex(out result))
+            if (value.ToLong(out result))
             {
                 // Both bounds are inclusive; the limits come from dataTypeLimits as strings and
                 // are converted back to Int64 for the comparison.

@@ -1,9 +1,6 @@
 namespace SYLELIA.BASIS
 {
-	using Wartungsprogramm;
-	using Helper;
-	using Gelber_Koffer;
-	using CodeEditControl;
+	using Sylelia;
 	using App2;
 	using System;
 	using System.Collections.Generic;
@@ -433,17 +430,17 @@ namespace SYLELIA.BASIS
 			{
 				// FieldNum goes through ConvertSYLELIA only. Unlike the time values, it has no
 				// "0x" or character-literal handling here.
-				ushort val						= ConvertSYLELIA.ToUshort( value );
+				ushort val						= Convert.ToUInt16( value );
 				if( val == _fieldNum )
 					return;
 				_fieldNum				= val;
-				Helper.ModifiedUpdate( this );
+				UpdateCheckSum();
 				NotifyPropertyChanged( "FieldNum" ); // notify
 			}
 			get
 			{
 				return
-					HelperString.FormatValue( _fieldNum );
+					Convert.ToString( _fieldNum );
 			}
 		}
 
@@ -476,7 +473,7 @@ namespace SYLELIA.BASIS
 									= Encoding.Default.GetBytes( value.Remove( 0, 1 ).Remove( value.Length - 2, 1 ) );
 						if( bytes.Count() <= 2 )
 						{
-							iVal				= HelperByte.ToUShort( bytes.First() );
+							iVal				= Convert.ToUInt16( bytes.First() );
 						}
 						else
 						{
@@ -486,10 +483,10 @@ namespace SYLELIA.BASIS
 						}
 					}
 					else
-						iVal			= ConvertSYLELIA.ToUshort( value );
+						iVal			= Convert.ToUInt16( value );
 				}
 				else
-					iVal			= ConvertSYLELIA.ToUshort( value );
+					iVal			= Convert.ToUInt16( value );
 				// An unchanged value returns early, so the record is not marked modified and no
 				// change notice goes out.
 				if( iVal == _TimeOut_Blaettern )
@@ -497,13 +494,13 @@ namespace SYLELIA.BASIS
 				_TimeOut_Blaettern		= iVal;
 				// The record is marked modified before the notice, so listeners that react to the
 				// change already see it as modified.
-				Helper.ModifiedUpdate( this );
+				UpdateCheckSum();
 				NotifyPropertyChanged( "TimeOut_Blaettern" ); // notify
 			}
 			get
 			{
 				return
-					HelperString.FormatValue( _TimeOut_Blaettern );
+					Convert.ToString( _TimeOut_Blaettern );
 			}
 		}
 
@@ -530,7 +527,7 @@ namespace SYLELIA.BASIS
 									= Encoding.Default.GetBytes( value.Remove( 0, 1 ).Remove( value.Length - 2, 1 ) );
 						if( bytes.Count() <= 2 )
 						{
-							iVal				= HelperByte.ToUShort( bytes.First() );
+							iVal				= Convert.ToUInt16( bytes.First() );
 						}
 						else
 						{
@@ -538,20 +535,20 @@ namespace SYLELIA.BASIS
 						}
 					}
 					else
-						iVal			= ConvertSYLELIA.ToUshort( value );
+						iVal			= Convert.ToUInt16( value );
 				}
 				else
-					iVal			= ConvertSYLELIA.ToUshort( value );
+					iVal			= Convert.ToUInt16( value );
 				if( iVal == _TimeOut_Menue )
 					return;
 				_TimeOut_Menue		= iVal;
-				Helper.ModifiedUpdate( this );
+				UpdateCheckSum();
 				NotifyPropertyChanged( "TimeOut_Menue" ); // notify
 			}
 			get
 			{
 				return
-					HelperString.FormatValue( _TimeOut_Menue );
+					Convert.ToString( _TimeOut_Menue );
 			}
 		}
 
@@ -578,7 +575,7 @@ namespace SYLELIA.BASIS
 									= Encoding.Default.GetBytes( value.Remove( 0, 1 ).Remove( value.Length - 2, 1 ) );
 						if( bytes.Count() <= 2 )
 						{
-							iVal				= HelperByte.ToUShort( bytes.First() );
+							iVal				= Convert.ToUInt16( bytes.First() );
 						}
 						else
 						{
@@ -586,20 +583,20 @@ namespace SYLELIA.BASIS
 						}
 					}
 					else
-						iVal			= ConvertSYLELIA.ToUshort( value );
+						iVal			= Convert.ToUInt16( value );
 				}
 				else
-					iVal			= ConvertSYLELIA.ToUshort( value );
+					iVal			= Convert.ToUInt16( value );
 				if( iVal == _TimeOut_Anzeige )
 					return;
 				_TimeOut_Anzeige		= iVal;
-				Helper.ModifiedUpdate( this );
+				UpdateCheckSum();
 				NotifyPropertyChanged( "TimeOut_Anzeige" ); // notify
 			}
 			get
 			{
 				return
-					HelperString.FormatValue( _TimeOut_Anzeige );
+					Convert.ToString( _TimeOut_Anzeige );
 			}
 		}
 
@@ -626,7 +623,7 @@ namespace SYLELIA.BASIS
 									= Encoding.Default.GetBytes( value.Remove( 0, 1 ).Remove( value.Length - 2, 1 ) );
 						if( bytes.Count() <= 2 )
 						{
-							iVal				= HelperByte.ToUShort( bytes.First() );
+							iVal				= Convert.ToUInt16( bytes.First() );
 						}
 						else
 						{
@@ -634,20 +631,20 @@ namespace SYLELIA.BASIS
 						}
 					}
 					else
-						iVal			= ConvertSYLELIA.ToUshort( value );
+						iVal			= Convert.ToUInt16( value );
 				}
 				else
-					iVal			= ConvertSYLELIA.ToUshort( value );
+					iVal			= Convert.ToUInt16( value );
 				if( iVal == _TimeOut_Programm )
 					return;
 				_TimeOut_Programm		= iVal;
-				Helper.ModifiedUpdate( this );
+				UpdateCheckSum();
 				NotifyPropertyChanged( "TimeOut_Programm" ); // notify
 			}
 			get
 			{
 				return
-					HelperString.FormatValue( _TimeOut_Programm );
+					Convert.ToString( _TimeOut_Programm );
 			}
 		}
 
@@ -674,7 +671,7 @@ namespace SYLELIA.BASIS
 									= Encoding.Default.GetBytes( value.Remove( 0, 1 ).Remove( value.Length - 2, 1 ) );
 						if( bytes.Count() <= 2 )
 						{
-							iVal				= HelperByte.ToUShort( bytes.First() );
+							iVal				= Convert.ToUInt16( bytes.First() );
 						}
 						else
 						{
@@ -682,20 +679,20 @@ namespace SYLELIA.BASIS
 						}
 					}
 					else
-						iVal			= ConvertSYLELIA.ToUshort( value );
+						iVal			= Convert.ToUInt16( value );
 				}
 				else
-					iVal			= ConvertSYLELIA.ToUshort( value );
+					iVal			= Convert.ToUInt16( value );
 				if( iVal == _TimeOut_Meldung )
 					return;
 				_TimeOut_Meldung		= iVal;
-				Helper.ModifiedUpdate( this );
+				UpdateCheckSum();
 				NotifyPropertyChanged( "TimeOut_Meldung" ); // notify
 			}
 			get
 			{
 				return
-					HelperString.FormatValue( _TimeOut_Meldung );
+					Convert.ToString( _TimeOut_Meldung );
 			}
 		}
 
@@ -722,7 +719,7 @@ namespace SYLELIA.BASIS
 									= Encoding.Default.GetBytes( value.Remove( 0, 1 ).Remove( value.Length - 2, 1 ) );
 						if( bytes.Count() <= 2 )
 						{
-							iVal				= HelperByte.ToUShort( bytes.First() );
+							iVal				= Convert.ToUInt16( bytes.First() );
 						}
 						else
 						{
@@ -730,20 +727,20 @@ namespace SYLELIA.BASIS
 						}
 					}
 					else
-						iVal			= ConvertSYLELIA.ToUshort( value );
+						iVal			= Convert.ToUInt16( value );
 				}
 				else
-					iVal			= ConvertSYLELIA.ToUshort( value );
+					iVal			= Convert.ToUInt16( value );
 				if( iVal == _TimeOut_Code )
 					return;
 				_TimeOut_Code		= iVal;
-				Helper.ModifiedUpdate( this );
+				UpdateCheckSum();
 				NotifyPropertyChanged( "TimeOut_Code" ); // notify
 			}
 			get
 			{
 				return
-					HelperString.FormatValue( _TimeOut_Code );
+					Convert.ToString( _TimeOut_Code );
 			}
 		}
 
@@ -770,7 +767,7 @@ namespace SYLELIA.BASIS
 									= Encoding.Default.GetBytes( value.Remove( 0, 1 ).Remove( value.Length - 2, 1 ) );
 						if( bytes.Count() <= 2 )
 						{
-							iVal				= HelperByte.ToUShort( bytes.First() );
+							iVal				= Convert.ToUInt16( bytes.First() );
 						}
 						else
 						{
@@ -778,20 +775,20 @@ namespace SYLELIA.BASIS
 						}
 					}
 					else
-						iVal			= ConvertSYLELIA.ToUshort( value );
+						iVal			= Convert.ToUInt16( value );
 				}
 				else
-					iVal			= ConvertSYLELIA.ToUshort( value );
+					iVal			= Convert.ToUInt16( value );
 				if( iVal == _TimeOut_Edit )
 					return;
 				_TimeOut_Edit		= iVal;
-				Helper.ModifiedUpdate( this );
+				UpdateCheckSum();
 				NotifyPropertyChanged( "TimeOut_Edit" ); // notify
 			}
 			get
 			{
 				return
-					HelperString.FormatValue( _TimeOut_Edit );
+					Convert.ToString( _TimeOut_Edit );
 			}
 		}
 
@@ -818,7 +815,7 @@ namespace SYLELIA.BASIS
 									= Encoding.Default.GetBytes( value.Remove( 0, 1 ).Remove( value.Length - 2, 1 ) );
 						if( bytes.Count() <= 2 )
 						{
-							iVal				= HelperByte.ToUShort( bytes.First() );
+							iVal				= Convert.ToUInt16( bytes.First() );
 						}
 						else
 						{
@@ -826,20 +823,20 @@ namespace SYLELIA.BASIS
 						}
 					}
 					else
-						iVal			= ConvertSYLELIA.ToUshort( value );
+						iVal			= Convert.ToUInt16( value );
 				}
 				else
-					iVal			= ConvertSYLELIA.ToUshort( value );
+					iVal			= Convert.ToUInt16( value );
 				if( iVal == _TimeOut_Test )
 					return;
 				_TimeOut_Test		= iVal;
-				Helper.ModifiedUpdate( this );
+				UpdateCheckSum();
 				NotifyPropertyChanged( "TimeOut_Test" ); // notify
 			}
 			get
 			{
 				return
-					HelperString.FormatValue( _TimeOut_Test );
+					Convert.ToString( _TimeOut_Test );
 			}
 		}
 
@@ -866,7 +863,7 @@ namespace SYLELIA.BASIS
 									= Encoding.Default.GetBytes( value.Remove( 0, 1 ).Remove( value.Length - 2, 1 ) );
 						if( bytes.Count() <= 2 )
 						{
-							iVal				= HelperByte.ToUShort( bytes.First() );
+							iVal				= Convert.ToUInt16( bytes.First() );
 						}
 						else
 						{
@@ -874,20 +871,20 @@ namespace SYLELIA.BASIS
 						}
 					}
 					else
-						iVal			= ConvertSYLELIA.ToUshort( value );
+						iVal			= Convert.ToUInt16( value );
 				}
 				else
-					iVal			= ConvertSYLELIA.ToUshort( value );
+					iVal			= Convert.ToUInt16( value );
 				if( iVal == _Time_AkkuStoer )
 					return;
 				_Time_AkkuStoer		= iVal;
-				Helper.ModifiedUpdate( this );
+				UpdateCheckSum();
 				NotifyPropertyChanged( "Time_AkkuStoer" ); // notify
 			}
 			get
 			{
 				return
-					HelperString.FormatValue( _Time_AkkuStoer );
+					Convert.ToString( _Time_AkkuStoer );
 			}
 		}
 
@@ -914,7 +911,7 @@ namespace SYLELIA.BASIS
 									= Encoding.Default.GetBytes( value.Remove( 0, 1 ).Remove( value.Length - 2, 1 ) );
 						if( bytes.Count() <= 2 )
 						{
-							iVal				= HelperByte.ToUShort( bytes.First() );
+							iVal				= Convert.ToUInt16( bytes.First() );
 						}
 						else
 						{
@@ -922,20 +919,20 @@ namespace SYLELIA.BASIS
 						}
 					}
 					else
-						iVal			= ConvertSYLELIA.ToUshort( value );
+						iVal			= Convert.ToUInt16( value );
 				}
 				else
-					iVal			= ConvertSYLELIA.ToUshort( value );
+					iVal			= Convert.ToUInt16( value );
 				if( iVal == _Time_NetzStoer )
 					return;
 				_Time_NetzStoer		= iVal;
-				Helper.ModifiedUpdate( this );
+				UpdateCheckSum();
 				NotifyPropertyChanged( "Time_NetzStoer" ); // notify
 			}
 			get
 			{
 				return
-					HelperString.FormatValue( _Time_NetzStoer );
+					Convert.ToString( _Time_NetzStoer );
 			}
 		}
 
@@ -962,7 +959,7 @@ namespace SYLELIA.BASIS
 									= Encoding.Default.GetBytes( value.Remove( 0, 1 ).Remove( value.Length - 2, 1 ) );
 						if( bytes.Count() <= 2 )
 						{
-							iVal				= HelperByte.ToUShort( bytes.First() );
+							iVal				= Convert.ToUInt16( bytes.First() );
 						}
 						else
 						{
@@ -970,20 +967,20 @@ namespace SYLELIA.BASIS
 						}
 					}
 					else
-						iVal			= ConvertSYLELIA.ToUshort( value );
+						iVal			= Convert.ToUInt16( value );
 				}
 				else
-					iVal			= ConvertSYLELIA.ToUshort( value );
+					iVal			= Convert.ToUInt16( value );
 				if( iVal == _Time_Wartung )
 					return;
 				_Time_Wartung		= iVal;
-				Helper.ModifiedUpdate( this );
+				UpdateCheckSum();
 				NotifyPropertyChanged( "Time_Wartung" ); // notify
 			}
 			get
 			{
 				return
-					HelperString.FormatValue( _Time_Wartung );
+					Convert.ToString( _Time_Wartung );
 			}
 		}
 
@@ -1010,7 +1007,7 @@ namespace SYLELIA.BASIS
 									= Encoding.Default.GetBytes( value.Remove( 0, 1 ).Remove( value.Length - 2, 1 ) );
 						if( bytes.Count() <= 2 )
 						{
-							iVal				= HelperByte.ToUShort( bytes.First() );
+							iVal				= Convert.ToUInt16( bytes.First() );
 						}
 						else
 						{
@@ -1018,20 +1015,20 @@ namespace SYLELIA.BASIS
 						}
 					}
 					else
-						iVal			= ConvertSYLELIA.ToUshort( value );
+						iVal			= Convert.ToUInt16( value );
 				}
 				else
-					iVal			= ConvertSYLELIA.ToUshort( value );
+					iVal			= Convert.ToUInt16( value );
 				if( iVal == _Time_Akkutausch )
 					return;
 				_Time_Akkutausch		= iVal;
-				Helper.ModifiedUpdate( this );
+				UpdateCheckSum();
 				NotifyPropertyChanged( "Time_Akkutausch" ); // notify
 			}
 			get
 			{
 				return
-					HelperString.FormatValue( _Time_Akkutausch );
+					Convert.ToString( _Time_Akkutausch );
 			}
 		}
 
@@ -1052,13 +1049,13 @@ namespace SYLELIA.BASIS
 				if( val == _checkSum )
 					return;
 				_checkSum				= val;
-				Helper.ModifiedUpdate( this );
+				UpdateCheckSum();
 				NotifyPropertyChanged( "CheckSum" ); // notify
 			}
 			get
 			{
 				return
-					HelperString.FormatValue( _checkSum );
+					Convert.ToString( _checkSum );
 			}
 		}
 		#region General
@@ -1316,7 +1313,7 @@ namespace SYLELIA.BASIS
 									ToString() ),
 							Color.Blue,
 							( byte )0,
-							CreateEvents.InformationsTyp.Log );
+							CreateEvents.InformationsTyp.DEFAULT );
 					}
 				}
 				else
@@ -1343,7 +1340,7 @@ namespace SYLELIA.BASIS
 			// 16-bit fields "65535" passes and "65536" fails.
 			long
 			val	= 0L;
-			if( ConvertSYLELIA.ToLongTryParse( value, out val ) )
+			if( long.TryParse( value, out val ) )
 			{
 				if( val >= Convert.ToInt64( getMinOfMember( MemberKey ) ) )
                     return ( val <= Convert.ToInt64( getMaxOfMember( MemberKey ) ) ) == true;

@@ -6,7 +6,7 @@ using System.IO;
 using System.Linq;
 using SYLELIA;
 using System.Globalization;
-using BigBear_Wartungsprogramm__API;
+using static Sylelia.Utils;
 
 namespace SYLELIA.BASIS
 {
@@ -435,7 +435,7 @@ namespace SYLELIA.BASIS
 			long num = 0;
 			// Text that does not parse as a long is reported as valid here; only parsed numbers
 			// are compared against the member's Min and Max.
-			return !value.ToLong(ref num) || (num >= Extensions.ToLong(T_objekt.getMinOfMember(MemberKey)) && num <= Extensions.ToLong(T_objekt.getMaxOfMember(MemberKey)));
+			return !value.ToLong(out num) || (num >= Extensions.ToLong(T_objekt.getMinOfMember(MemberKey)) && num <= Extensions.ToLong(T_objekt.getMaxOfMember(MemberKey)));
 		}
 
 		public static string getMinOfMember(MemberKey MemberKey)
