@@ -267,7 +267,7 @@ namespace App2
                             byte[] buf = EventArr;
 
                             // The checksum covers the stored length, not the full struct length.
-                            if (OneU3Prog.FunctionLibrary.CheckCRC((uint)BinaryResources.ReadInt32(8484), (uint)(Marshal.SizeOf(typeof(Ereignis)) - BinaryResources.ReadInt32(8488)), buf))
+                            if (Sylelia.Utils.CheckChecksumCC(BinaryResources.ReadInt32(8484), (uint)(Marshal.SizeOf(typeof(Ereignis)) - BinaryResources.ReadInt32(8488)), buf))
                             {
                                 List<byte> Car = buf.ToList();
 

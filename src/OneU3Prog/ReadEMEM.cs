@@ -201,7 +201,7 @@ public class ReadEMEM : BaseTransfer
                         byte[] eventData = dataArr;
                         // The CRC covers the stored record, which is the Ereignis size minus its
                         // 4-byte number field.
-                        if (FunctionLibrary.CheckCRC(0, (uint) (Marshal.SizeOf(typeof(IntelHexComm.Structures.Ereignis)) - 4), eventData))
+                        if (Sylelia.Utils.CheckChecksumCC(0, (uint) (Marshal.SizeOf(typeof(IntelHexComm.Structures.Ereignis)) - 4), eventData))
                         {
                             IntelHexComm.Structures.Ereignis ereignis;
                             List<byte> dataList = Enumerable.ToList<byte>(eventData);
