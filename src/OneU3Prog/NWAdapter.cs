@@ -34,22 +34,22 @@ namespace OneU3Prog
             // InvalidOperationException here.
             switch (_mode) {
                 case MainWindow.ConverterMode.ARRAY:
-                    dataBufArray = CanDictEntryList.First().RawData;
+                    dataBufArray = CanDictEntryList.First().Data;
                     break;
                 case MainWindow.ConverterMode.UINT16:
-                    dataBufUInt16 = CanDictEntryList.First ().RawData;
+                    dataBufUInt16 = CanDictEntryList.First ().Data;
                     break;
                 case MainWindow.ConverterMode.UINT32:
-                    dataBufUInt32 = CanDictEntryList.First ().RawData;
+                    dataBufUInt32 = CanDictEntryList.First ().Data;
                     break;
                 case MainWindow.ConverterMode.HIGHBYTE_MINORBYTE:
-                    dataBufHighbyteMinorbyte = CanDictEntryList.First ().RawData;
+                    dataBufHighbyteMinorbyte = CanDictEntryList.First ().Data;
                     break;
                 case MainWindow.ConverterMode.HIGHBYTE_MINORBYTE_HEX:
-                    dataBufHighbyteMinorbyteHex = CanDictEntryList.First ().RawData;
+                    dataBufHighbyteMinorbyteHex = CanDictEntryList.First ().Data;
                     break;
                 case MainWindow.ConverterMode.TWOVALUES:
-                    dataBufTwoValues = CanDictEntryList.First().RawData;
+                    dataBufTwoValues = CanDictEntryList.First().Data;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException("_mode");
@@ -75,11 +75,11 @@ namespace OneU3Prog
                 Array.Copy(ascii, 0, tmpBuf, 0, ascii.Count());
                 dataBufArray = tmpBuf;
 
-                CanDictEntryList.First().RawData = tmpBuf;
+                CanDictEntryList.First().Data = tmpBuf;
                 // NumElement is the byte count of the ASCII text with no terminator, e.g. "AB"
                 // gives 2 and an empty string gives 0.
                 var tmpCount = ascii.Count();
-                CanDictEntryList.First().NumElement = tmpCount.ToString();
+                CanDictEntryList.First().Len = tmpCount.ToString();
 
                 OnPropertyChanged ("CanDictEntryList");
             }
@@ -96,9 +96,9 @@ namespace OneU3Prog
                 Array.Copy(data16, 0, tmpBuf, 0, 2);
                 dataBufUInt16 = tmpBuf;
 
-                CanDictEntryList.First().RawData = tmpBuf;
+                CanDictEntryList.First().Data = tmpBuf;
                 var tmpCount = data16.Count();
-                CanDictEntryList.First().NumElement = tmpCount.ToString();
+                CanDictEntryList.First().Len = tmpCount.ToString();
                 OnPropertyChanged ("CanDictEntryList");
             }
         }
@@ -111,11 +111,11 @@ namespace OneU3Prog
                 Array.Copy(data32, 0, tmpBuf, 0, 4);
                 dataBufUInt32 = tmpBuf;
 
-                CanDictEntryList.First().RawData = tmpBuf;
+                CanDictEntryList.First().Data = tmpBuf;
                 // An all-zero value counts as one element instead of four, so writing "0" gives
                 // NumElement 1.
                 var tmpCount = data32.All(b => b == 0) ? 1 : data32.Count();
-                CanDictEntryList.First().NumElement = tmpCount.ToString();
+                CanDictEntryList.First().Len = tmpCount.ToString();
                 OnPropertyChanged ("CanDictEntryList");
             }
         }
@@ -140,9 +140,9 @@ namespace OneU3Prog
                 Array.Copy(tmpByteArr, 0, tmpBuf, 0, 2);
                 dataBufHighbyteMinorbyte = tmpBuf;
 
-                CanDictEntryList.First().RawData = tmpBuf;
+                CanDictEntryList.First().Data = tmpBuf;
                 var tmpCount = tmpByteArr.Count();
-                CanDictEntryList.First().NumElement = tmpCount.ToString();
+                CanDictEntryList.First().Len = tmpCount.ToString();
                 OnPropertyChanged ("CanDictEntryList");
             }
         }
@@ -165,9 +165,9 @@ namespace OneU3Prog
                 Array.Copy(tmpByteArr, 0, tmpBuf, 0, 2);
                 dataBufHighbyteMinorbyteHex = tmpBuf;
 
-                CanDictEntryList.First().RawData = tmpBuf;
+                CanDictEntryList.First().Data = tmpBuf;
                 var tmpCount = tmpByteArr.Count();
-                CanDictEntryList.First().NumElement = tmpCount.ToString();
+                CanDictEntryList.First().Len = tmpCount.ToString();
                 OnPropertyChanged ("CanDictEntryList");
             }
         }
@@ -182,12 +182,12 @@ namespace OneU3Prog
                 // Both entries get the same buffer instance, so later changes through one entry's
                 // RawData also show in the other. The list needs at least two entries, or indexing
                 // [1] throws.
-                CanDictEntryList[0].RawData  = tmpBuf;
+                CanDictEntryList[0].Data  = tmpBuf;
                 var tmpCount = tmpByteArr.Count();
-                CanDictEntryList[0].NumElement = tmpCount.ToString();
-                CanDictEntryList[1].RawData  = tmpBuf;
+                CanDictEntryList[0].Len = tmpCount.ToString();
+                CanDictEntryList[1].Data  = tmpBuf;
                 tmpCount = tmpByteArr.Count();
-                CanDictEntryList[1].NumElement = tmpCount.ToString();
+                CanDictEntryList[1].Len = tmpCount.ToString();
                 OnPropertyChanged ("CanDictEntryList");
             }
         }

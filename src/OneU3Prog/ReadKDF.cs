@@ -1,7 +1,7 @@
 using AlneZo.Transfer;
-using Ihex.Utils;
 using Sylelia;
 using IntelHexCodec;
+using IntelHexComm;
 using IntelHexComm.Structures;
 using System;
 using System.Collections.Generic;
@@ -49,29 +49,29 @@ namespace OneU3Prog
         /// <param name="e">Arguments to this function have to be passed via e.Argument</param>
         protected override void DoWork(DoWorkEventArgs e)
         {
-            TransferHelper transferHelper = new TransferHelper(this);
+            TransferHelper transferHelper = this.TransferHelper;
 
             // Stays CONTROL unless a ReadMemory call replaces it. The last value is reported at
             // the end of DoWork.
             int priority = Priorities.CONTROL;
             // Passes whether CONTROL equals DATA0. Every failure path below sets it back to false.
-            setNoneedForComm(priority == Priorities.DATA0);
+            Result = priority == Priorities.DATA0;
 
             // Only ID 0 gets the controller text. Every other ID, including unsupported ones, gets
             // the X10.U3 text.
-            Invoke(this, 0, m_deviceID == 0 ? StringTableManager.KDF_AUSLESEN_IN_REGLER() : StringTableManager.KDF_AUSLESEN_10U3());
+            FireTransferProgress(0, m_deviceID == 0 ? StringTableManager.KDF_AUSLESEN_IN_REGLER() : StringTableManager.KDF_AUSLESEN_10U3());
 
-            if (!transferHelper.OpenLowLevelComm(m_deviceID))
+            if (!transferHelper.SwitchToDevice(m_deviceID))
             {
-                Invoke(this, m_mainWindow.loadResourceString("ERROR_OPEN_COMM_PORT"), false);
+                FireTransferFailed(m_mainWindow.Translate("ERROR_OPEN_COMM_PORT"), false);
 
-                setNoneedForComm(false);
+                Result = false;
             }
-            else if (!transferHelper.CheckAndSetUSBConnectionMode())
+            else if (!transferHelper.StartupCommunication())
             {
-                Invoke(this, m_mainWindow.loadResourceString(IntelHexComm.StringTableManager.LOGICAL_WRONG_DEVICE_TYPE), false);
+                FireTransferFailed(m_mainWindow.Translate(IntelHexComm.StringTableManager.LOGICAL_WRONG_DEVICE_TYPE), false);
 
-                setNoneedForComm(false);
+                Result = false;
             }
             else
             {
@@ -79,33 +79,33 @@ namespace OneU3Prog
                 {
                     case (byte)KdfVariant.Nw: // Laden Regler
                         {
-                            Invoke(this, (int)IntelHexComm.States.STATE_SET_BOOTMODE_NW, m_mainWindow.loadResourceString("STATUS_SET_BOOTMODE_IN_REGLER"));
+                            FireTransferProgress((int)IntelHexComm.States.STATE_SET_BOOTMODE_NW, m_mainWindow.Translate("STATUS_SET_BOOTMODE_IN_REGLER"));
 
                             PointerList_NW pointerList;
                             // The pointer list gives the address, header length and selector used
                             // by both reads below.
-                            if (!transferHelper.GetPointerList_NW(out pointerList))
+                            if (!transferHelper.ReadPtrList_NW(out pointerList))
                             {
-                                Invoke(this, m_mainWindow.loadResourceString("ERROR_GET_POINTER_LIST"), false);
+                                FireTransferFailed(m_mainWindow.Translate("ERROR_GET_POINTER_LIST"), false);
 
-                                setNoneedForComm(false);
+                                Result = false;
                                 break;
                             }
 
-                            Invoke(this, (int)IntelHexComm.States.STATE_READ_KDF_IN_REGLER, m_mainWindow.loadResourceString("STATUS_READ_KDF_IN_REGLER"));
+                            FireTransferProgress((int)IntelHexComm.States.STATE_READ_KDF_IN_REGLER, m_mainWindow.Translate("STATUS_READ_KDF_IN_REGLER"));
 
                             // The first read covers only the header. The checks run in order, so a
                             // null buffer is caught before All is called. An empty array also
                             // fails here, because All returns true for an empty sequence. A block
                             // where every byte is the empty-KDF byte is treated as unread.
-                            if (!transferHelper.ReadMemory(pointerList.KDReadAdr, pointerList.KDHeaderLen, pointerList.KDReadSel, out m_kdfData, out priority)
+                            if (!transferHelper.ReceiveData(pointerList.KDReadAdr, pointerList.KDHeaderLen, pointerList.KDReadSel, out m_kdfData, out priority)
                                 || m_kdfData == null
                                 || m_kdfData.All(b => b == IntelHexComm.Consts.EMPTY_KDF_DATA_BYTE)
                                 || m_kdfData.Count() == 0)
                             {
-                                Invoke(this, m_mainWindow.loadResourceString("ERROR_READ_KDF_IN_REGLER"), false);
+                                FireTransferFailed(m_mainWindow.Translate("ERROR_READ_KDF_IN_REGLER"), false);
 
-                                setNoneedForComm(false);
+                                Result = false;
                                 break;
                             }
 
@@ -117,45 +117,45 @@ namespace OneU3Prog
                             // On failure, errorMsg holds a resource key, not a finished text.
                             if (!icheader.CalcCRC(m_kdfData, out errorMsg))
                             {
-                                Invoke(this, m_mainWindow.loadResourceString(errorMsg), false);
+                                FireTransferFailed(m_mainWindow.Translate(errorMsg), false);
 
-                                setNoneedForComm(false);
+                                Result = false;
                                 break;
                             }
 
                             // The reference buffer holds only the rate value at the rate index,
                             // with every other byte zero. Its checksum is the value the header
                             // version is compared against.
-                            byte[] bytes = TransferHelper.allocate_buffer(IntelHexComm.Sizes.CHECK_VERSION_DATA_LEN);
+                            byte[] bytes = new byte[IntelHexComm.Sizes.CHECK_VERSION_DATA_LEN];
                             bytes[IntelHexComm.Sizes.CHECK_VERSION_RATE] = (byte)IntelHexComm.Sizes.CHECK_VERSION_RATE_VALUE;
-                            int calcChecksumRate = (int)TransferHelper.calculateChecksum(bytes, IntelHexComm.Sizes.CHECK_VERSION_DATA_LEN);
+                            int calcChecksumRate = (int)Utils.crc16(bytes, IntelHexComm.Sizes.CHECK_VERSION_DATA_LEN);
                             // This buffer holds the header's R, X, Y and Z version bytes at their
                             // fixed positions. It is checksummed the same way as the reference
                             // buffer.
-                            byte[] bytes2 = TransferHelper.allocate_buffer(IntelHexComm.Sizes.CHECK_VERSION_DATA_LEN);
+                            byte[] bytes2 = new byte[IntelHexComm.Sizes.CHECK_VERSION_DATA_LEN];
                             bytes2[IntelHexComm.Sizes.CHECK_VERSION_R] = icheader.VersionR;
                             bytes2[IntelHexComm.Sizes.CHECK_VERSION_X] = icheader.VersionX;
                             bytes2[IntelHexComm.Sizes.CHECK_VERSION_Y] = icheader.VersionY;
                             bytes2[IntelHexComm.Sizes.CHECK_VERSION_Z] = icheader.VersionZ;
-                            int calcChecksum = (int)TransferHelper.calculateChecksum(bytes2, IntelHexComm.Sizes.CHECK_VERSION_DATA_LEN);
+                            int calcChecksum = (int)Utils.crc16(bytes2, IntelHexComm.Sizes.CHECK_VERSION_DATA_LEN);
 
                             // Das muss erst nach dem CheckCrc kommen
-                            Invoke(this, (int)IntelHexComm.States.STATE_GET_KDF_RATE_VERSION, m_mainWindow.loadResourceString(string.Format(StringTableManager.STATUS_GET_KDF_RATE_VERSION(), bytes[IntelHexComm.Sizes.CHECK_VERSION_X], bytes[IntelHexComm.Sizes.CHECK_VERSION_Y], bytes[IntelHexComm.Sizes.CHECK_VERSION_Z], bytes[IntelHexComm.Sizes.CHECK_VERSION_R], StringTableManager.MAJOR_VERSION_USED())));
-                            Invoke(this, (int)IntelHexComm.States.STATE_GET_KDF_RATE_VERSION, m_mainWindow.loadResourceString(string.Format(StringTableManager.STATUS_GET_KDF_RATE_VERSION(), icheader.VersionX, icheader.VersionY, icheader.VersionZ, icheader.VersionR, StringTableManager.MAJOR_VERSION_USED())));
+                            FireTransferProgress((int)IntelHexComm.States.STATE_GET_KDF_RATE_VERSION, m_mainWindow.Translate(string.Format(StringTableManager.STATUS_GET_KDF_RATE_VERSION(), bytes[IntelHexComm.Sizes.CHECK_VERSION_X], bytes[IntelHexComm.Sizes.CHECK_VERSION_Y], bytes[IntelHexComm.Sizes.CHECK_VERSION_Z], bytes[IntelHexComm.Sizes.CHECK_VERSION_R], StringTableManager.MAJOR_VERSION_USED())));
+                            FireTransferProgress((int)IntelHexComm.States.STATE_GET_KDF_RATE_VERSION, m_mainWindow.Translate(string.Format(StringTableManager.STATUS_GET_KDF_RATE_VERSION(), icheader.VersionX, icheader.VersionY, icheader.VersionZ, icheader.VersionR, StringTableManager.MAJOR_VERSION_USED())));
 
                             // Higher, lower and equal each give their own state. None of them
                             // stops the full read below.
                             if (calcChecksum > calcChecksumRate)
                             {
-                                Invoke(this, (int)IntelHexComm.States.STATE_READ_KDF_VERSION_INCORRECT_RATE, m_mainWindow.loadResourceString("ERROR_READ_KDF_VERSION_INCORRECT_RATE", StringTableManager.MAJOR_VERSION_USED()));
+                                FireTransferProgress((int)IntelHexComm.States.STATE_READ_KDF_VERSION_INCORRECT_RATE, string.Format(m_mainWindow.Translate("ERROR_READ_KDF_VERSION_INCORRECT_RATE"), StringTableManager.MAJOR_VERSION_USED()));
                             }
                             else if (calcChecksum < calcChecksumRate)
                             {
-                                Invoke(this, (int)IntelHexComm.Errors.ERR_READ_KDF_VERSION_LOW_RATE, m_mainWindow.loadResourceString("ERROR_READ_KDF_VERSION_LOW_RATE", StringTableManager.MAJOR_VERSION_USED()));
+                                FireTransferProgress((int)IntelHexComm.Errors.ERR_READ_KDF_VERSION_LOW_RATE, string.Format(m_mainWindow.Translate("ERROR_READ_KDF_VERSION_LOW_RATE"), StringTableManager.MAJOR_VERSION_USED()));
                             }
                             else
                             {
-                                Invoke(this, (int)IntelHexComm.States.STATE_READ_KDF_VERSION_CORRECT_RATE, m_mainWindow.loadResourceString("ERROR_READ_KDF_VERSION_CORRECT_RATE", StringTableManager.MAJOR_VERSION_USED()));
+                                FireTransferProgress((int)IntelHexComm.States.STATE_READ_KDF_VERSION_CORRECT_RATE, string.Format(m_mainWindow.Translate("ERROR_READ_KDF_VERSION_CORRECT_RATE"), StringTableManager.MAJOR_VERSION_USED()));
                             }
 
                             SortedList<uint, NW.HelpClass_NW.Datafield> dictAddrToField = new SortedList<uint, NW.HelpClass_NW.Datafield>();
@@ -180,12 +180,12 @@ namespace OneU3Prog
                                     // gives 0x100 + 32 = 0x120.
                                     uint addr = dictAddrToField.Last().Value.Adr;
                                     ushort fieldCount = dictAddrToField.Last().Value.FieldNum;
-                                    ushort numOfFieldElems = dictAddrToField.Last().Value.Len;
+                                    uint numOfFieldElems = dictAddrToField.Last().Value.Len;
                                     uint endAddr = addr + (uint)(fieldCount * numOfFieldElems);
                                     // endAddr is passed where the first read passed a length.
                                     // Field addresses therefore count from KDReadAdr. This read
                                     // overwrites m_kdfData with the whole block.
-                                    if (transferHelper.ReadMemory(pointerList.KDReadAdr, endAddr, pointerList.KDReadSel, out m_kdfData, out priority))
+                                    if (transferHelper.ReceiveData(pointerList.KDReadAdr, endAddr, pointerList.KDReadSel, out m_kdfData, out priority))
                                     {
                                         // The CRC is checked again on the full buffer. A failure
                                         // here leaves the full buffer in KdfData.
@@ -194,46 +194,46 @@ namespace OneU3Prog
                                         string errorMsgCrc;
                                         if (!icheader2.CalcCRC(m_kdfData, out errorMsgCrc))
                                         {
-                                            Invoke(this, m_mainWindow.loadResourceString(errorMsgCrc), false);
+                                            FireTransferFailed(m_mainWindow.Translate(errorMsgCrc), false);
 
-                                            setNoneedForComm(false);
+                                            Result = false;
                                         }
                                     }
                                     else
                                     {
-                                        Invoke(this, m_mainWindow.loadResourceString("ERROR_READ_KDF_IN_REGLER"), false);
+                                        FireTransferFailed(m_mainWindow.Translate("ERROR_READ_KDF_IN_REGLER"), false);
 
-                                        setNoneedForComm(false);
+                                        Result = false;
                                     }
                                 }
                                 else
                                 {
-                                    Invoke(this, (int)IntelHexComm.Errors.ERR_READ_KDF_VERSION, m_mainWindow.loadResourceString("ERROR_READ_KDF_VERSION"));
+                                    FireTransferProgress((int)IntelHexComm.Errors.ERR_READ_KDF_VERSION, m_mainWindow.Translate("ERROR_READ_KDF_VERSION"));
 
-                                    setNoneedForComm(false);
+                                    Result = false;
                                 }
                             }
                             else
                             {
-                                Invoke(this, m_mainWindow.loadResourceString(IntelHexComm.StringTableManager.ERROR_WRONG_IDENT_ARRAY), false);
+                                FireTransferFailed(m_mainWindow.Translate(IntelHexComm.StringTableManager.ERROR_WRONG_IDENT_ARRAY), false);
 
                                 // Set to an empty array, not null, so callers can read Length.
                                 m_kdfData = new byte[0];
-                                setNoneedForComm(false);
+                                Result = false;
                             }
                         }
                         break;
                     case (byte)KdfVariant.Basis: // Laden X10.U3
                         {
-                            Invoke(this, (int)IntelHexComm.States.STATE_SET_BOOTMODE_NW, m_mainWindow.loadResourceString("STATUS_SET_BOOTMODE_IN_REGLER"));
+                            FireTransferProgress((int)IntelHexComm.States.STATE_SET_BOOTMODE_NW, m_mainWindow.Translate("STATUS_SET_BOOTMODE_IN_REGLER"));
 
                             PointerList_Basis pointerList;
                             bool isUsb;
-                            if (!transferHelper.GetPointerList_Basis(out pointerList, out isUsb))
+                            if (!transferHelper.ReadPtrList_Basis(out pointerList, out isUsb))
                             {
-                                Invoke(this, m_mainWindow.loadResourceString("ERROR_GET_POINTER_LIST"), false);
+                                FireTransferFailed(m_mainWindow.Translate("ERROR_GET_POINTER_LIST"), false);
 
-                                setNoneedForComm(false);
+                                Result = false;
                                 break;
                             }
 
@@ -241,20 +241,20 @@ namespace OneU3Prog
                             // hold a header, so it is rejected before any read.
                             if (pointerList.KDFLen <= (uint)(IntelHexComm.Sizes.BOOT_KDF_IDENT_LEN_NW))
                             {
-                                Invoke(this, m_mainWindow.loadResourceString("ERROR_KDF_ADDRESS_INVALID"), false);
+                                FireTransferFailed(m_mainWindow.Translate("ERROR_KDF_ADDRESS_INVALID"), false);
 
                                 m_kdfData = new byte[0];
-                                setNoneedForComm(false);
+                                Result = false;
                                 break;
                             }
 
                             // Basis reads the whole block in one step, sized by KDFLen from the
                             // pointer list. There is no header-only first read.
-                            if (!transferHelper.ReadMemory(pointerList.KDReadAdr, pointerList.KDFLen, pointerList.KDReadSel, out m_kdfData, out priority))
+                            if (!transferHelper.ReceiveData(pointerList.KDReadAdr, pointerList.KDFLen, pointerList.KDReadSel, out m_kdfData, out priority))
                             {
-                                Invoke(this, m_mainWindow.loadResourceString("ERROR_READ_KDF_IN_REGLER"), false);
+                                FireTransferFailed(m_mainWindow.Translate("ERROR_READ_KDF_IN_REGLER"), false);
 
-                                setNoneedForComm(false);
+                                Result = false;
                                 break;
                             }
 
@@ -262,10 +262,10 @@ namespace OneU3Prog
                             // rejected buffer is also replaced by an empty array.
                             if (m_kdfData == null || m_kdfData.All(b => b == IntelHexComm.Consts.EMPTY_KDF_DATA_BYTE) || m_kdfData.Count() == 0)
                             {
-                                Invoke(this, m_mainWindow.loadResourceString("ERROR_READ_KDF_IN_REGLER"), false);
+                                FireTransferFailed(m_mainWindow.Translate("ERROR_READ_KDF_IN_REGLER"), false);
 
                                 m_kdfData = new byte[0];
-                                setNoneedForComm(false);
+                                Result = false;
                                 break;
                             }
 
@@ -275,9 +275,9 @@ namespace OneU3Prog
                             // On a CRC failure, the Basis path keeps the read data in m_kdfData.
                             if (!icheader.CalcCRC(m_kdfData, out errorMsg))
                             {
-                                Invoke(this, m_mainWindow.loadResourceString(errorMsg), false);
+                                FireTransferFailed(m_mainWindow.Translate(errorMsg), false);
 
-                                setNoneedForComm(false);
+                                Result = false;
                             }
                         }
                         break;
@@ -287,12 +287,12 @@ namespace OneU3Prog
             }
             // This runs on every path, including failures and unknown IDs. Progress always ends at
             // 100 and the link is always closed.
-            Invoke(this, 100, (m_deviceID == 0 ? StringTableManager.FINISHED_KDF_READING_REGLER() : StringTableManager.FINISHED_KDF_READING_10U3()));
-            transferHelper.CloseLowLevelComm();
+            FireTransferProgress(100, (m_deviceID == 0 ? StringTableManager.FINISHED_KDF_READING_REGLER() : StringTableManager.FINISHED_KDF_READING_10U3()));
+            transferHelper.FinishCommunication();
 
             // Reports the priority from the last successful ReadMemory, or CONTROL if no read
             // happened.
-            Invoke(this, priority);
+            FireTransferSuccess(priority);
         }
 
         /// <summary>

@@ -47,7 +47,7 @@ namespace OneU3Prog
             _statusIst = Status.NONE;
             PointerList_NW pl_nw;
 
-            if (_transfer.GetPointerList_NW(out pl_nw))
+            if (_transfer.ReadPtrList_NW(out pl_nw))
             {
                 // Identifiers are formatted and trimmed of spaces and NUL padding before the
                 // prefix checks. The checks ignore case.
@@ -103,7 +103,7 @@ namespace OneU3Prog
                 PointerList_Basis pl;
                 bool neuePointerList;
 
-                if (_transfer.GetPointerList(out pl, out neuePointerList))
+                if (_transfer.ReadPtrList_Basis(out pl, out neuePointerList))
                 {
                     string sourceDevice = String.Format(Properties.Resources.TextModulBasisKennung, pl.Device).Trim(new char[] { ' ', '\0' });
                     if (sourceDevice.StartsWith(StringResources.ReadString(44249), true, CultureInfo.CurrentCulture))
@@ -134,25 +134,25 @@ namespace OneU3Prog
         /// </summary>
         protected override void DoWork(DoWorkEventArgs e)
         {
-            TransferHelper wsTransfer = new TransferHelper(this);
+            TransferHelper wsTransfer = this.TransferHelper;
             int timeout = 0;
 
             try
             {
                 // Angeben, dass wir beginnen ...
-                CommUpdateEvents.StatusChanged(this, 0, Properties.Resources.TextStatusFirmwareUpdatingStart);
+                FireTransferProgress(0, Properties.Resources.StartCommunicationWriteFirmware);
 
                 StreamReader streamReader = new StreamReader(m_sourceStream);
 
                 // Wenn die Datei leer ist, dann brauchen wir nicht weiter zu machen.
                 if (streamReader.BaseStream.Length <= 0L)
                 {
-                    CommUpdateEvents.Abort(this, m_mainWindow.Translate(Properties.Resources.TextErrorFileEmpty), false);
+                    FireTransferFailed(m_mainWindow.Translate(Properties.Resources.FileNoData_Error), false);
                     return;
                 }
                 // Data lines are sent with the status codec. Device queries switch to the receive
                 // codec temporarily.
-                wsTransfer.SetCodec(m_codecStatus);
+                wsTransfer.IhexCodec = m_codecStatus;
 
                 bool verifyScript = true;
                 int idxCode = 0;
@@ -182,12 +182,12 @@ namespace OneU3Prog
                         // makes Thread.Sleep throw.
                         if (int.TryParse(line, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.CurrentCulture, out timeout))
                         {
-                            CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(String.Format(Properties.Resources.TextStatusFirmwareWait, timeout)));
+                            FireTransferProgress(0, m_mainWindow.Translate(String.Format(Properties.Resources.TextStatusFirmwareWait, timeout)));
                             System.Threading.Thread.Sleep(timeout);
                         }
                         else
                         {
-                            CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(String.Format(StringResources.ReadString(44304), line)));
+                            FireTransferProgress(0, m_mainWindow.Translate(String.Format(StringResources.ReadString(44304), line)));
                         }
                     }
 
@@ -212,37 +212,37 @@ namespace OneU3Prog
                             bAdrSoll = (byte)0;
                             statusSoll = line.StartsWith(StringResources.ReadString(44401)) ? Status.BOOT : Status.APPL;
                             string meldung = line.StartsWith(StringResources.ReadString(44401)) ? StringResources.ReadString(44484) : StringResources.ReadString(44461);
-                            CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(String.Format(Properties.Resources.TextStatusFirmwareModuleNw, meldung)));
+                            FireTransferProgress(0, m_mainWindow.Translate(String.Format(Properties.Resources.SwitchNWTo, meldung)));
                         }
                         else if (line.StartsWith(StringResources.ReadString(44416)) || line.StartsWith(StringResources.ReadString(44446)))
                         {
                             bAdrSoll = (byte)1;
                             statusSoll = line.StartsWith(StringResources.ReadString(44416)) ? Status.BOOT : Status.APPL;
                             string meldung = line.StartsWith(StringResources.ReadString(44416)) ? StringResources.ReadString(44484) : StringResources.ReadString(44461);
-                            CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(String.Format(Properties.Resources.TextStatusFirmwareModuleBasis, meldung)));
+                            FireTransferProgress(0, m_mainWindow.Translate(String.Format(Properties.Resources.SwitchBasisTo, meldung)));
                         }
 
                         // Device queries use the receive codec. The status codec is restored after
                         // this block, before any data lines are sent.
-                        wsTransfer.SetCodec(m_codecReceive);
+                        wsTransfer.IhexCodec = m_codecReceive;
 
                         GetDeviceInfo(wsTransfer, out bAdrIst, out statusIst);
                         if ((statusIst == statusSoll) && (bAdrIst == bAdrSoll))
                         {
                             test = true;
-                            CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(Properties.Resources.TextStatusFileStart));
+                            FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.DeviceModus_OK));
                         }
                         else if ((statusIst == Status.NONE) && (bAdrIst == 0))
                         {
                             if ((statusSoll == Status.BOOT) && (bAdrSoll == 0))
                             {
                                 test = true;
-                                CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(Properties.Resources.TextStatusFileStart));
+                                FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.DeviceModus_OK));
                             }
-                            else if (wsTransfer.GetPointerList_NW(out pl_nw))
+                            else if (wsTransfer.ReadPtrList_NW(out pl_nw))
                             {
-                                CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(Properties.Resources.TextStatusFileMatchEcho));
-                                if (wsTransfer.StartAppl(pl_nw.ApplStartAdr))
+                                FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.NWSwitchStatus));
+                                if (wsTransfer.SendApplicationCommand_NW(pl_nw.ApplStartAdr))
                                 {
                                     GetDeviceInfo(wsTransfer, out bAdrIst, out statusIst);
                                     if ((statusIst == Status.BOOT) && (bAdrIst == 0))
@@ -252,13 +252,13 @@ namespace OneU3Prog
                                         // aborted instead of continuing to retry.
                                         if ((statusSoll == Status.APPL) && (bAdrSoll == 0))
                                         {
-                                            CommUpdateEvents.Abort(this, m_mainWindow.Translate(Properties.Resources.TextMsgErrorFirmwareDevice), false);
+                                            FireTransferFailed(m_mainWindow.Translate(Properties.Resources.NWAtBootloader_Error), false);
                                             return;
                                         }
                                     }
                                     else if ((statusIst == Status.APPL) && (bAdrIst == 0))
                                     {
-                                        CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(Properties.Resources.TextMsgProgrammerStartAppl));
+                                        FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.StartNW_OK));
                                     }
                                 }
                             }
@@ -275,16 +275,16 @@ namespace OneU3Prog
                                 // If SelectDevice fails, nothing is aborted here. The mode check
                                 // below reads the device again and only acts when the address
                                 // matches.
-                                if (wsTransfer.SelectDevice(bAdrSoll))
+                                if (wsTransfer.SwitchToDevice(bAdrSoll))
                                 {
                                     GetDeviceInfo(wsTransfer, out bAdrIst, out statusIst);
                                     if (bAdrIst == bAdrSoll)
                                     {
-                                        CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(Properties.Resources.TextStatusDeviceSelected));
+                                        FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.SwitchDevice_OK));
                                     }
                                     else
                                     {
-                                        CommUpdateEvents.Abort(this, m_mainWindow.Translate(String.Format(Properties.Resources.TextMsgErrorFirmwareProgrammer, (object)bAdrSoll)), false);
+                                        FireTransferFailed(m_mainWindow.Translate(String.Format(Properties.Resources.SwitchTo_Error, (object)bAdrSoll)), false);
                                         return;
                                     }
                                 }
@@ -298,7 +298,7 @@ namespace OneU3Prog
                             {
                                 if (statusIst == statusSoll)
                                 {
-                                    CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(Properties.Resources.TextStatusOk));
+                                    FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.OK));
                                 }
                                 else
                                 {
@@ -307,56 +307,56 @@ namespace OneU3Prog
                                     switch (bAdrSoll)
                                     {
                                         case 0:
-                                            CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(Properties.Resources.TextStatusFileMatchEcho));
-                                            if (wsTransfer.GetPointerList_NW(out pl_nw))
+                                            FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.NWSwitchStatus));
+                                            if (wsTransfer.ReadPtrList_NW(out pl_nw))
                                             {
                                                 switch (statusSoll)
                                                 {
                                                     case Status.BOOT:
-                                                        CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(Properties.Resources.TextStatusFirmwareModuleBootMessage));
-                                                        if (!wsTransfer.StartBoot(pl_nw.BootStartAdr))
+                                                        FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.ApplikationToBootloader));
+                                                        if (!wsTransfer.SendBootloaderCommand_NW(pl_nw.BootStartAdr))
                                                         {
-                                                            CommUpdateEvents.Abort(this, m_mainWindow.Translate(Properties.Resources.TextMsgErrorFirmwareToBoot), false);
+                                                            FireTransferFailed(m_mainWindow.Translate(Properties.Resources.ApplikationToBootloaderNW_Error), false);
                                                             return;
                                                         }
-                                                        CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(Properties.Resources.TextMsgFirmwareRestartBoot));
+                                                        FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.ApplikationToBootloader_OK));
                                                         break;
 
                                                     case Status.APPL:
-                                                        CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(Properties.Resources.TextStatusFirmwareModuleApplMessage));
-                                                        if (!wsTransfer.StartAppl(pl_nw.ApplStartAdr))
+                                                        FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.BootloaderToApplikation));
+                                                        if (!wsTransfer.SendApplicationCommand_NW(pl_nw.ApplStartAdr))
                                                         {
-                                                            CommUpdateEvents.Abort(this, m_mainWindow.Translate(Properties.Resources.TextMsgErrorFirmwareToAppl), false);
+                                                            FireTransferFailed(m_mainWindow.Translate(Properties.Resources.BootloaderToApplikationNW_Error), false);
                                                             return;
                                                         }
                                                         GetDeviceInfo(wsTransfer, out bAdrIst, out statusIst);
-                                                        CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(Properties.Resources.TextMsgFirmwareRestartAppl));
+                                                        FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.BootloaderToApplikation_OK));
                                                         break;
                                                 }
                                             }
                                             break;
 
                                         case 1:
-                                            CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(Properties.Resources.TextStatusFirmwareOldModule));
-                                            if (wsTransfer.GetPointerList(out pl, out neuePointerList))
+                                            FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.BasisSwitchStatus));
+                                            if (wsTransfer.ReadPtrList_Basis(out pl, out neuePointerList))
                                             {
-                                                CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(Properties.Resources.TextStatusFirmwareModuleBootMessage));
-                                                if (!wsTransfer.StartBootBasis())
+                                                FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.ApplikationToBootloader));
+                                                if (!wsTransfer.SendBootloaderCommand_Basis())
                                                 {
-                                                    CommUpdateEvents.Abort(this, m_mainWindow.Translate(Properties.Resources.TextMsgErrorFirmwareOldToBoot), false);
+                                                    FireTransferFailed(m_mainWindow.Translate(Properties.Resources.ApplikationToBootloaderBasis_Error), false);
                                                     return;
                                                 }
-                                                CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(Properties.Resources.TextMsgFirmwareRestartBoot));
+                                                FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.ApplikationToBootloader_OK));
                                             }
                                             else
                                             {
-                                                CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(Properties.Resources.TextStatusFirmwareModuleApplMessage));
-                                                wsTransfer.StartApplBasis();
-                                                CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(Properties.Resources.TextMsgFirmwareRestartAppl));
+                                                FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.BootloaderToApplikation));
+                                                wsTransfer.SendApplicationCommand_Basis();
+                                                FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.BootloaderToApplikation_OK));
                                             }
                                             break;
                                     }
-                                    CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(Properties.Resources.TextStatusFirmwareWaitRestart));
+                                    FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.WaitPlease));
                                     // Gives the device one second to restart before its state is
                                     // read again. If the state still differs from the requested
                                     // one, the whole run is aborted with the script line.
@@ -364,17 +364,17 @@ namespace OneU3Prog
                                     GetDeviceInfo(wsTransfer, out bAdrIst, out statusIst);
                                     if ((statusIst == statusSoll) && (bAdrIst == bAdrSoll))
                                     {
-                                        CommUpdateEvents.StatusChanged(this, 0, m_mainWindow.Translate(Properties.Resources.TextStatusOk));
+                                        FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.OK));
                                     }
                                     else
                                     {
-                                        CommUpdateEvents.Abort(this, m_mainWindow.Translate(String.Format(Properties.Resources.TextMsgErrorFirmwareStatus, line)), false);
+                                        FireTransferFailed(m_mainWindow.Translate(String.Format(Properties.Resources.TextMsgErrorFirmwareStatus, line)), false);
                                         return;
                                     }
                                 }
                             }
                         }
-                        wsTransfer.SetCodec(m_codecStatus);
+                        wsTransfer.IhexCodec = m_codecStatus;
                     }
                     else if (line.StartsWith(StringResources.ReadString(44505)))
                     {
@@ -391,21 +391,21 @@ namespace OneU3Prog
                         // Substring(3, 4) needs every data line to have at least 7 characters. A
                         // shorter line throws here before anything is sent. In Intel HEX these
                         // four characters are the record address, shown as the progress position.
-                        CommUpdateEvents.StatusChanged(this, percent, String.Format(String.Concat(m_mainWindow.Translate(Properties.Resources.TextStatusFirmwareUpdatingPercent), StringResources.ReadString(44522)), line.Substring(3, 4)));
+                        FireTransferProgress(percent, String.Format(String.Concat(m_mainWindow.Translate(Properties.Resources.WriteFirmwareWriteAdress), StringResources.ReadString(44522)), line.Substring(3, 4)));
                         // Counts bytes by taking the line length minus one leading character and
                         // halving it. For example, a 43-character line adds 21. The total is
                         // reported by FinishPercentage at the end.
                         idxCode += (line.Length - 1) / 2;
-                        if (!wsTransfer.TransferAnwServi(String.Concat(line, StringResources.ReadString(44533)), ohneEchoPruefung))
+                        if (!wsTransfer.SendHexString(String.Concat(line, StringResources.ReadString(44533)), ohneEchoPruefung))
                         {
-                            CommUpdateEvents.Abort(this, m_mainWindow.Translate(Properties.Resources.TextMsgErrorFirmwareTransfer), false);
+                            FireTransferFailed(m_mainWindow.Translate(Properties.Resources.WriteFirmwareSendData_Error), false);
                             return;
                         }
                         // Refills the transmit FIFO only once, after the first data line has been
                         // sent successfully. Later lines do not repeat this.
                         if (verifyScript)
                         {
-                            wsTransfer.TransferRefillTxFifo((byte)0);
+                            wsTransfer.CommStream.Flush();
                             verifyScript = false;
                         }
                         // The no-echo flag set by a marker line applies only to the next data line
@@ -414,9 +414,9 @@ namespace OneU3Prog
                     }
                 }
 
-                wsTransfer.SetCodec(m_codecReceive);
-                CommUpdateEvents.StatusChanged(this, 100, m_mainWindow.Translate(Properties.Resources.TextStatusFirmwareUpdatingOk));
-                CommUpdateEvents.FinishPercentage(this, idxCode);
+                wsTransfer.IhexCodec = m_codecReceive;
+                FireTransferProgress(100, m_mainWindow.Translate(Properties.Resources.EndCommunicationWriteFirmware));
+                FireTransferSuccess(idxCode);
             }
             finally
             {
