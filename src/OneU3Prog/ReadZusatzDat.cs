@@ -9,7 +9,6 @@ using System.Windows.Threading;
 using IntelHexComm;
 using AlneZo.Transfer;
 
-using AlneZo.Sylelia;
 using Sylelia;
 
 using System.ComponentModel;
@@ -40,7 +39,7 @@ namespace OneU3Prog
 
 		#region Properties
 		private ObservableCollection<ZusatzDat> _ZusatzDatList;
-		private ObservableCollection<ZusatzDat> ZusatzDatList { get { return _ZusatzDatList; } set { this._ZusatzDatList = value; } }
+		public ObservableCollection<ZusatzDat> ZusatzDatList { get { return _ZusatzDatList; } set { this._ZusatzDatList = value; } }
 
         private ObservableCollection<ZusatzDat> _ZusatzDatListNoImport;
 		public ObservableCollection<ZusatzDat> ZusatzDatListNoImport { get { return _ZusatzDatListNoImport; } set { this._ZusatzDatListNoImport = value; } }
@@ -56,44 +55,44 @@ namespace OneU3Prog
 		protected override void DoWork(DoWorkEventArgs e)
 		{
 			#region Check Type
-			TransferHelper th = hc.TH;
+			TransferHelper th = this.TransferHelper;
 
-			PrepareRead(BS.BS_Tact_Daten, typecode_tact_anzeige);
+			FireTransferProgress(0, Properties.Resources.StartCommunicationReadZusData);
 			bool verifyCancel;
 			PointerList_Basis PtrList = default(PointerList_Basis);
-			InitPtrList(ref PtrList);
-			if (!th.CheckADTyp((byte)ADTYP_Codes.ZKWZDaten))
-				m_spWriter.Terminate(AbstractMessageWindow.MessageEntry.General_FalscherDatentyp);
-			else if (!hc.ZKWZReadDat(th))
-				m_spWriter.Terminate(AbstractMessageWindow.MessageEntry.General_FalscherDatentyp);
-			else if (!hc.readBasicData(th, out PtrList, out verifyCancel))
-				m_spWriter.Terminate(AbstractMessageWindow.MessageEntry.General_DatenTransferError);
+			PtrList.Init();
+			if (!th.SwitchToDevice((byte)MainWindow.Device.BASIS))
+				FireTransferFailed(Properties.Resources.ReadZusData_Error, true);
+			else if (!th.StartupCommunication())
+				FireTransferFailed(Properties.Resources.ReadZusData_Error, true);
+			else if (!th.ReadPtrList_Basis(out PtrList, out verifyCancel))
+				FireTransferFailed(Properties.Resources.TransmissionError, true);
 			else
 			{
-				m_spWriter.UpdateTransferStateProgress(AbstractMessageWindow.MessageEntry.TRANSFER_ReadData, Resources.Strings.Transfer_ZusatzDatenCode);
+				FireTransferProgress(0, Properties.Resources.ReadZusData);
 				
 				PointerList_Basis_FLASH Flashpointer;
-				if (!(th.PointerFLASH_Lesen(out Flashpointer, (int)PtrList.ZDReadAdr)))
-					m_spWriter.Terminate(AbstractMessageWindow.MessageEntry.General_DatenTransferError);
+				if (!(th.ReadPtrList_Basis_FLASH(out Flashpointer, (int)PtrList.ZDReadAdr)))
+					FireTransferFailed(Properties.Resources.TransmissionError, true);
 				else
 				{
 					
-					m_spWriter.UpdateTransferStateProgress(AbstractMessageWindow.MessageEntry.TRANSFER_ReadData, Resources.Strings.Transfer_ZusatzDaten);
+					FireTransferProgress(0, Properties.Resources.ReadZusData);
 					// The header size comes from the marshalled layout of ExtraDataBlock, so
 					// changing that struct moves every record offset below.
 					uint datainheader = (uint)Marshal.SizeOf(typeof(ExtraDataBlock));
 					byte[] read;
 					int length;
-					if (th.ReadFlashData(PtrList.ZDReadAdr + Flashpointer.OffsetZusatzDat, datainheader, (byte)typecode_tact_anzeige, out read, out length))
+					if (th.ReceiveData(PtrList.ZDReadAdr + Flashpointer.OffsetZusatzDat, datainheader, PtrList.ZDReadSel, out read, out length))
 					{
 						// The raw header bytes are kept so that they can be sent again in front of
 						// each record when it is confirmed.
 						HeaderBytesList.AddRange(read);
-						ExtraDataBlock zusatzdat = read.buffer_to_struct<ExtraDataBlock>();
+						ExtraDataBlock zusatzdat = Utils.buffer_to_struct<ExtraDataBlock>(read);
 						
 
 						
-						m_spWriter.UpdateTransferStateProgress(AbstractMessageWindow.MessageEntry.TRANSFER_ReadData, Resources.Strings.Transfer_ZusatzDatenPufferInfo);
+						FireTransferProgress(0, Properties.Resources.ReadZusData);
 						
 						// The index advances by two, so with Count = 6 the records read are at i =
 						// 0, 2 and 4 and the odd positions are skipped. A failed record is
@@ -105,13 +104,13 @@ namespace OneU3Prog
 							// header, Länge 200 and i = 2 the read starts 464 bytes past the area
 							// start. Each read takes Länge minus the header size, so Länge must
 							// exceed the header size.
-							if (th.ReadFlashData((uint)(PtrList.ZDReadAdr + Flashpointer.OffsetZusatzDat + datainheader + i * zusatzdat.Länge),
-								zusatzdat.Länge - datainheader, (byte)typecode_tact_anzeige, out bytes, out length))
+							if (th.ReceiveData((uint)(PtrList.ZDReadAdr + Flashpointer.OffsetZusatzDat + datainheader + i * zusatzdat.Länge),
+								zusatzdat.Länge - datainheader, PtrList.ZDReadSel, out bytes, out length))
 							{
 								if (MainWindow.WRITE_TEST_AND_LOG_FILES)
 								{
-									string d = LogFilePath;
-									File.WriteAllBytes(string.Concat(d, Resources.Strings.LogFile_DownloadDataBin), bytes);
+									string d = th.IhexCommandLayer.m_logFileFolder;
+									File.WriteAllBytes(Path.Combine(d, MainWindow.FileName_ZUSDAT), bytes);
 								}
 								ZusatzDat zd = GetZusDatClass(bytes);
 								// Only the first record (i == 0) is marked as checkMember; errors
@@ -132,7 +131,7 @@ namespace OneU3Prog
 									ushort address = (ushort)(zd.Länge * 2);
 									sendlist.AddRange(BitConverter.GetBytes(address));
 									sendlist.Add(zd.iHintKenn);
-									if (th.DoCmdWithComCheck((uint)typecode_tact_anzeige, (uint)sendlist.Count, sendlist.ToArray()))
+									if (th.DoCmdWithComCheck((uint)PtrList.ZDReadSel, (uint)sendlist.Count, sendlist.ToArray()))
 									{
 										// A record is added to a list only after both device
 										// commands succeed, so a list never holds a record the
@@ -149,21 +148,21 @@ namespace OneU3Prog
 											}
 										}
 										else
-											m_mainWindow.UpdateTransferStateProgress(AbstractMessageWindow.MessageEntry.General_CheckSumError, (i == 0) ? true : false);
+											FireTransferFailed(Properties.Resources.ReadZusDataChecksum_Error, (i == 0) ? true : false);
 									}
 									else
-										m_mainWindow.UpdateTransferStateProgress(AbstractMessageWindow.MessageEntry.General_HintNrError, (i == 0) ? true : false);
+										FireTransferFailed(Properties.Resources.ReadZusData_Error, (i == 0) ? true : false);
 
 								}
 								else
-									m_mainWindow.UpdateTransferStateProgress(AbstractMessageWindow.MessageEntry.General_DatenTransferError, (i == 0) ? true : false);
+									FireTransferFailed(Properties.Resources.TransmissionError, (i == 0) ? true : false);
 							}
 							else
-								m_mainWindow.UpdateTransferStateProgress(AbstractMessageWindow.MessageEntry.General_ReadingErrror, (i == 0) ? true : false);
+								FireTransferFailed(Properties.Resources.ReadOut_Error, (i == 0) ? true : false);
 						}
 					}
 					else
-						m_mainWindow.UpdateTransferStateProgress(AbstractMessageWindow.MessageEntry.General_FalscherDatentyp, false);
+						FireTransferFailed(Properties.Resources.ReadZusData_Error, false);
 
 				}
 
@@ -173,8 +172,8 @@ namespace OneU3Prog
 			
 			// This runs on every path, including after Terminate, so the result window and the
 			// finish step always follow the transfer.
-			m_spWriter.UpdateTransferStateProgress(AbstractMessageWindow.MessageEntry.General_ShowResultWindow, m_transferOK);
-			m_spWriter.MarkTransferToBeFinished();
+			FireTransferProgress(100, Properties.Resources.EndCommunicationReadZusData);
+			FireTransferSuccess(HeaderBytesList.Count);
 		}
 
 		#endregion
@@ -211,22 +210,22 @@ namespace OneU3Prog
             ZusatzDat zd = new ZusatzDat();
             // Offsets and widths here differ from the field order that GetZusDatArray writes, so
             // the two methods are not a round trip of each other.
-            zd.uiAnzeigeLaenge = (ushort)_data.getUShort_LSBfirst(0);
-            zd.uiCrc = (ushort)_data.getUShort_LSBfirst(2);
-            zd._aDDruckFilterZeit = (ushort)_data.getUShort_LSBfirst(6);
-            zd._aDOUTSpannung = (uint)_data.getUInt(8);
-            zd._aDOUTHysterese = (uint)_data.getUInt(12);
-            zd.pPTSMNPMax = (uint)_data.getUInt(16);
-            zd.pPTSMNPMin = (uint)_data.getUInt(20);
-            zd.pPBSMNPMin = (ushort)_data.getUShort_LSBfirst(24);
-            zd.pPBSMNPMax = (ushort)_data.getUShort_LSBfirst(28);
-            zd.pPTSMANAmpl = (uint)_data.getUInt(32);
-            zd.pPTSMANCntr = (ushort)_data.getUShort_LSBfirst(36);
+            zd.uiAnzeigeLaenge = (ushort)BitConverter.ToUInt16(_data, 0);
+            zd.uiCrc = (ushort)BitConverter.ToUInt16(_data, 2);
+            zd._aDDruckFilterZeit = (ushort)BitConverter.ToUInt16(_data, 6);
+            zd._aDOUTSpannung = (uint)BitConverter.ToUInt32(_data, 8);
+            zd._aDOUTHysterese = (uint)BitConverter.ToUInt32(_data, 12);
+            zd.pPTSMNPMax = (uint)BitConverter.ToUInt32(_data, 16);
+            zd.pPTSMNPMin = (uint)BitConverter.ToUInt32(_data, 20);
+            zd.pPBSMNPMin = (ushort)BitConverter.ToUInt16(_data, 24);
+            zd.pPBSMNPMax = (ushort)BitConverter.ToUInt16(_data, 28);
+            zd.pPTSMANAmpl = (uint)BitConverter.ToUInt32(_data, 32);
+            zd.pPTSMANCntr = (ushort)BitConverter.ToUInt16(_data, 36);
             zd.pMoTDefValue = _data[40];
             zd.Length = (byte)_data[48];
-            zd.CorrectionEventTime = (ushort)_data.getUShort_LSBfirst(49);
-            zd._aDextTankSchwelle0= (ushort)_data.getUShort_LSBfirst(51);
-            zd._aDextTankSchwelle1 = (ushort)_data.getUShort_LSBfirst(53);
+            zd.CorrectionEventTime = (ushort)BitConverter.ToUInt16(_data, 49);
+            zd._aDextTankSchwelle0= (ushort)BitConverter.ToUInt16(_data, 51);
+            zd._aDextTankSchwelle1 = (ushort)BitConverter.ToUInt16(_data, 53);
             // Everything from offset 55 up to the end of the buffer goes into DynamikBytes,
             // including the last byte, which is also taken as Crc below. The buffer must be at
             // least 55 bytes long, or GetRange throws.
