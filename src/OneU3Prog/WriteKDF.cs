@@ -72,33 +72,33 @@ namespace OneU3Prog
         }
 
         /// <summary>
-        /// Result starts true and each failing step clears it. ReturnValue takes the code of the
-        /// last read or write that set returnValue.
+        /// Result starts true and each failing step clears it. The closing success event carries
+        /// the byte count of the last read or write that set returnValue.
         /// </summary>
         protected override void DoWork(DoWorkEventArgs e)
         {
-            TransferHelper target = new TransferHelper(this);
+            TransferHelper target = this.TransferHelper;
             int returnValue = Errors.ERR_COM_KEINE_FEHLER;
             Result = true;
             switch(devSel)
             {
-                case (byte)MainWindow.Device.OneU3:
-                    LogMessage("> Keine Daten bei DSP löschen?", Resources.OneProg_Win.MessageLevel.ML_USER_INT);
+                case (byte)MainWindow.Device.NW:
+                    FireTransferProgress(0, "> Keine Daten bei DSP löschen?");
                     break;
-                case (byte)MainWindow.Device.T3:
-                    LogMessage("> Sollen die KD-Version und das Merkmal ins EEProm geschrieben werden?", Resources.OneProg_Win.MessageLevel.ML_USER_INT);
+                case (byte)MainWindow.Device.BASIS:
+                    FireTransferProgress(0, "> Sollen die KD-Version und das Merkmal ins EEProm geschrieben werden?");
                     break;
             }
 
             // Nothing is read or written unless the unit answers this opening message.
-            if (MessageToTCM(target, devSel))
+            if (target.SwitchToDevice(devSel))
             {
-                if (CommGetKDF(target))
+                if (target.StartupCommunication())
                 {
                     switch (devSel)
                     {
-                        case (byte)MainWindow.Device.OneU3:
-                            LogMessage(m_mainWindow.Translate(Translations.Texts.LogInfo_ReadPointers), Resources.OneProg_Win.MessageLevel.ML_USER_INT);
+                        case (byte)MainWindow.Device.NW:
+                            FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.ReadDeviceInfo));
                             bool bTransfer = false;
                             IntelHexComm.Structures.PointerList_NW p;
                             bool doWriteBootloader = false;
@@ -106,18 +106,18 @@ namespace OneU3Prog
                             uint sReceived;
                             byte[] dataReceived, headerReceived;
 
-                            if (GetNWPointerForTarget(target, out p))
+                            if (target.ReadPtrList_NW(out p))
                             {
                                 // The serialized set is compared with this limit before any write,
                                 // so a set larger than KDMaxSize is never sent.
                                 maxAdr = (int)p.KDMaxSize;
                                 doWriteBootloader = false;
-                                // Stays a zero-filled buffer of DataReceiveLen bytes unless the
+                                // Stays a zero-filled buffer of maxAdr (KDMaxSize) bytes unless the
                                 // second read below replaces it.
-                                dataReceived = new byte[DataReceiveLen];
+                                dataReceived = new byte[maxAdr];
                                 // The first read fetches only KDHeaderLen bytes, enough to list
                                 // the unit's data fields before the full block is read.
-                                if (GetKDReceivedData(target, p.KDReadAdr, p.KDHeaderLen, p.KDReadSel, out headerReceived, out returnValue))
+                                if (target.ReceiveData(p.KDReadAdr, p.KDHeaderLen, p.KDReadSel, out headerReceived, out returnValue))
                                 {
                                     if (headerReceived.Length > 0)
                                     {
@@ -128,17 +128,17 @@ namespace OneU3Prog
                                         // below. It yields the unit's fields with no match in the
                                         // new set by name and size, and repeats within the unit's
                                         // list count once.
-                                        IEnumerable<DataFieldClass> dataFieldsToKeep = receivedDeviceFixHeaderClass.DataFields.Except(NWFixHeaderClass.DataFields, new ProductComparerNW());
-                                        LogMessage(m_mainWindow.Translate(Translations.Texts.LogInfo_ReadingConstants), Resources.OneProg_Win.MessageLevel.ML_USER_INT);
+                                        IEnumerable<DataFieldClass> dataFieldsToKeep = receivedDeviceFixHeaderClass.DataFieldClassList.Except(NWFixHeaderClass.DataFieldClassList, new ProductComparerNW());
+                                        FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.ReadKDFHeader));
                                         SortedList<UInt32, DataFieldClass> dataFieldsToPreserve = new SortedList<uint, DataFieldClass>();
-                                        if (receivedDeviceFixHeaderClass.DataFields.Count > 0)
+                                        if (receivedDeviceFixHeaderClass.DataFieldClassList.Count > 0)
                                         {
                                             // Fields at index 0 or with zero length are left out,
                                             // so they never set the read length below. Add throws
                                             // if two fields share an index.
-                                            foreach (var t in receivedDeviceFixHeaderClass.DataFields.Where(t => t.DataFieldIndex != 0 && t.DataFieldDataLength != 0))
+                                            foreach (var t in receivedDeviceFixHeaderClass.DataFieldClassList.Where(t => t.Adr != 0 && t.FieldNum != 0))
                                             {
-                                                dataFieldsToPreserve.Add(t.DataFieldIndex, t);
+                                                dataFieldsToPreserve.Add(t.Adr, t);
                                             }
                                             if (dataFieldsToPreserve.Any())
                                             {
@@ -146,13 +146,13 @@ namespace OneU3Prog
                                                 // highest index: index + length * size. Example: a
                                                 // last field at index 200 with length 4 and size 2
                                                 // gives 200 + 8 = 208 bytes.
-                                                sReceived = dataFieldsToPreserve[dataFieldsToPreserve.Keys.Last()].DataFieldIndex + dataFieldsToPreserve[dataFieldsToPreserve.Keys.Last()].DataFieldDataLength * dataFieldsToPreserve[dataFieldsToPreserve.Keys.Last()].DataFieldSize;
+                                                sReceived = dataFieldsToPreserve[dataFieldsToPreserve.Keys.Last()].Adr + dataFieldsToPreserve[dataFieldsToPreserve.Keys.Last()].FieldNum * dataFieldsToPreserve[dataFieldsToPreserve.Keys.Last()].Len;
                                                 // The full block is read only when the unit holds a
                                                 // field the new set lacks. Otherwise the new set is
                                                 // written as it is.
                                                 if (dataFieldsToKeep.Any())
                                                 {
-                                                    if (receivedDeviceFixHeaderClass.DataFields.Count > 0)
+                                                    if (receivedDeviceFixHeaderClass.DataFieldClassList.Count > 0)
                                                     {
                                                         if (dataFieldsToPreserve.Any())
                                                         {
@@ -161,22 +161,22 @@ namespace OneU3Prog
                                                     }
                                                     else
                                                     {
-                                                        LogError(m_mainWindow.Translate(Translations.Texts.LogError_NoConstants), true);
+                                                        FireTransferFailed(m_mainWindow.Translate(Properties.Resources.ReadKdfHeader_Error), true);
                                                         Result = false;
                                                     }
                                                 }
                                                 else
                                                 {
-                                                    LogMessage(m_mainWindow.Translate(Translations.Texts.LogError_ConstantsEmpty), Resources.OneProg_Win.MessageLevel.ML_USER_INT);
+                                                    FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.MergeKdfDataOff));
                                                 }
                                                 if (doWriteBootloader)
                                                 {
                                                     // This reads from the same KDReadAdr as the header,
                                                     // but sReceived bytes long, so the header is read
                                                     // again as part of the block.
-                                                    if (!GetKDReceivedData(target, p.KDReadAdr, sReceived, p.KDReadSel, out dataReceived, out returnValue))
+                                                    if (!target.ReceiveData(p.KDReadAdr, sReceived, p.KDReadSel, out dataReceived, out returnValue))
                                                     {
-                                                        LogError(m_mainWindow.Translate(Translations.Texts.LogError_KDToTCM), true);
+                                                        FireTransferFailed(m_mainWindow.Translate(Properties.Resources.SendKDFDataError), true);
                                                         Result = false;
                                                     }
                                                 }
@@ -187,17 +187,17 @@ namespace OneU3Prog
                                             // The shared data set is emptied and then holds only
                                             // the header parsed from the unit. UI code reading
                                             // HeaderList sees the unit's data from here on.
-                                            MainWindow.NwDataSet.HeaderList.Clear();
+                                            SYLELIA.NW.Root.getInstance().HeaderList.Clear();
                                             binaryReader = new EndianBinaryReader(EndianBitConverter.Little, new MemoryStream(dataReceived, false));
                                             FixHeaderClass returningBSKDinOne = new FixHeaderClass();
-                                            MainWindow.NwDataSet.HeaderList.Add(returningBSKDinOne);
+                                            SYLELIA.NW.Root.getInstance().HeaderList.Add(returningBSKDinOne);
                                             if (HeaderFixer.GetInstance().FixHeader(binaryReader, returningBSKDinOne))
                                             {
                                                 // The unit's constants are merged into the set that
                                                 // is about to be written, so they are kept on the
                                                 // unit.
                                                 returningBSKDinOne.MergeConstantsInto(NWFixHeaderClass);
-                                                LogMessage(m_mainWindow.Translate(Translations.Texts.LogInfo_ConstantsMerged), Resources.OneProg_Win.MessageLevel.ML_USER_INT);
+                                                FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.MergeKdfDataOn));
                                             }
                                         }
                                     }
@@ -209,7 +209,7 @@ namespace OneU3Prog
                                 {
                                     bTransfer = true;
                                 }
-                                else if (m_mainWindow.m_EditorMergeState == MainWindow.EditorMergeState.ValidEditorData)
+                                else if (m_mainWindow.m_EditorMergeState == MainWindow.EDITOR_MERGE_STATE.DONT_MERGE)
                                 {
                                     bTransfer = true;
                                 }
@@ -236,42 +236,42 @@ namespace OneU3Prog
                                     {
                                         // The address and the maximum size are set first. The
                                         // write below runs only if this succeeds.
-                                        if (SetKdfData(target, p.KDWriteAdr, maxAdr, MainWindow.Device.OneU3))
+                                        if (target.ClearFlashPages(p.KDWriteAdr, maxAdr, MainWindow.Device.NW))
                                         {
                                             // The progress markers placed around the write show
                                             // its start and end, whether or not the readback
                                             // passes.
-                                            WriteBlocking(target.StreamWriter, (int)TInitFileConstants.StatusMessage.LOG_PROGRESS_integration);
+                                            FireTransferProgress(0, Properties.Resources.SendAllKDFData);
                                             // Each block is read back after it is written. A
                                             // mismatch or a failed write is logged as a transfer
                                             // error and clears Result.
-                                            if (!PutKDWriteDataWithReadback(target, p.KDWriteAdr, p.KDWriteSel, dataToWrite, out returnValue))
+                                            if (!target.SendData(p.KDWriteAdr, p.KDWriteSel, dataToWrite, out returnValue))
                                             {
-                                                LogError(m_mainWindow.Translate(Translations.Texts.LogError_KDToTCM), true);
+                                                FireTransferFailed(m_mainWindow.Translate(Properties.Resources.SendKDFDataError), true);
                                                 Result = false;
                                             }
-                                            WriteBlocking(target.StreamWriter, (int)TInitFileConstants.StatusMessage.LOG_PROGRESS_Finished);
+                                            FireTransferProgress(100, Properties.Resources.Finish);
                                         }
                                         else
                                         {
-                                            LogError(m_mainWindow.Translate(Translations.Texts.LogError_KDAddress), true);
+                                            FireTransferFailed(m_mainWindow.Translate(Properties.Resources.DeleteFlashPage_Error), true);
                                             Result = false;
                                         }
                                     }
                                     else
                                     {
-                                        LogError(m_mainWindow.Translate(Translations.Texts.LogError_KDTooBig), true);
+                                        FireTransferFailed(m_mainWindow.Translate(Properties.Resources.WriteKDF_Error), true);
                                         Result = false;
                                     }
                                 }
                                 else
                                 {
-                                    LogMessage(m_mainWindow.Translate("> Daten sind nicht aktuell."), Resources.OneProg_Win.MessageLevel.ML_USER_ERROR);
+                                    FireTransferProgress(0, m_mainWindow.Translate("> Daten sind nicht aktuell."));
                                 }
                             }
                             else
                             {
-                                LogError(m_mainWindow.Translate(Translations.Texts.LogError_Data), true);
+                                FireTransferFailed(m_mainWindow.Translate(Properties.Resources.ReadDeviceInfo_Error), true);
                                 Result = false;
                             }
                             // The unit is restarted only if a transfer was tried, even one that
@@ -279,30 +279,30 @@ namespace OneU3Prog
                             // false.
                             if (bTransfer)
                             {
-                                if (!target.RestartTarget())
+                                if (!target.SendKaltstartCommand())
                                 {
-                                    LogError(m_mainWindow.Translate(Translations.Texts.LogError_Restart), true);
+                                    FireTransferFailed(m_mainWindow.Translate(Properties.Resources.SendKaltstartError), true);
                                     Result = false;
                                 }
                                 else
                                 {
-                                    LogMessage(m_mainWindow.Translate(Translations.Texts.LogInfo_Restarted), Resources.OneProg_Win.MessageLevel.ML_USER_INT);
+                                    FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.SendKaltstartOK));
                                 }
-                                MainWindow.SetProgressStatus((int)TInitFileConstants.StatusMessage.LOG_Ende);
+                                FireTransferProgress(100, Properties.Resources.Finish);
                             }
                             else
                             {
                                 Result = false;
                             }
-                            LogMessage(m_mainWindow.Translate(Translations.Texts.LogInfo_Finished), Resources.OneProg_Win.MessageLevel.ML_USER_INT);
+                            FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.EndCommunicationWriteKdfNW));
                             break;
-                        case (byte)MainWindow.Device.T3:
-                            LogMessage(m_mainWindow.Translate(Translations.Texts.LogInfo_ReadPointers), Resources.OneProg_Win.MessageLevel.ML_USER_INT);
+                        case (byte)MainWindow.Device.BASIS:
+                            FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.ReadDeviceInfo));
                             IntelHexComm.Structures.PointerList_Basis pBasis;
                             bool doWriteBootloaderBasis;
                             int maxAdrBasis;
                             byte[] dataReceivedBasis, headerReceivedBasis;
-                            if (GetBasisPointerForTarget(target, out pBasis, out doWriteBootloaderBasis))
+                            if (target.ReadPtrList_Basis(out pBasis, out doWriteBootloaderBasis))
                             {
                                 // With KDMaxLenType 0 the length is doubled before it is compared
                                 // with the byte count. Example: KDMaxLen 1024 gives 2048 bytes.
@@ -315,10 +315,10 @@ namespace OneU3Prog
                                 {
                                     maxAdrBasis = pBasis.KDMaxLen;
                                 }
-                                dataReceivedBasis = new byte[DataReceiveLen];
+                                dataReceivedBasis = new byte[maxAdrBasis];
                                 // The header is read first, as on the NW path, to list the unit's
                                 // fields.
-                                if (GetKDReceivedData(target, pBasis.KDReadAdr, pBasis.KDHeaderLen, pBasis.KDReadSel, out headerReceivedBasis, out returnValue))
+                                if (target.ReceiveData(pBasis.KDReadAdr, pBasis.KDHeaderLen, pBasis.KDReadSel, out headerReceivedBasis, out returnValue))
                                 {
                                     if (headerReceivedBasis.Length > 0)
                                     {
@@ -332,41 +332,41 @@ namespace OneU3Prog
                                             TableSerializer.WriteHeader(binaryReaderBasis, receivedBasisDeviceFixHeaderClass);
                                             // This is also deferred and matches fields by name and
                                             // size through ProductComparerBASIS.
-                                            IEnumerable<SYLELIA.BASIS.DataFieldClass> dataFieldsToKeepBasis = receivedBasisDeviceFixHeaderClass.DataFields.Except(BasisFixHeaderClass.DataFields, new ProductComparerBASIS());
-                                            LogMessage(m_mainWindow.Translate(Translations.Texts.LogInfo_ReadingConstants), Resources.OneProg_Win.MessageLevel.ML_USER_INT);
+                                            IEnumerable<SYLELIA.BASIS.DataFieldClass> dataFieldsToKeepBasis = receivedBasisDeviceFixHeaderClass.DataFieldClassList.Except(BasisFixHeaderClass.DataFieldClassList, new ProductComparerBASIS());
+                                            FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.ReadKDFHeader));
                                             // Unlike the NW path, the full KDFLen block is always
                                             // read once the header is readable. It is needed for
                                             // the merge and for mergeVersions below.
-                                            if (!GetKDReceivedData(target, pBasis.KDReadAdr, pBasis.KDFLen, pBasis.KDReadSel, out dataReceivedBasis, out returnValue))
+                                            if (!target.ReceiveData(pBasis.KDReadAdr, pBasis.KDFLen, pBasis.KDReadSel, out dataReceivedBasis, out returnValue))
                                             {
-                                                LogError(m_mainWindow.Translate(Translations.Texts.LogError_KDToTCM), true);
+                                                FireTransferFailed(m_mainWindow.Translate(Properties.Resources.SendKDFDataError), true);
                                                 Result = false;
                                             }
                                             if (dataFieldsToKeepBasis.Any())
                                             {
-                                                if (receivedBasisDeviceFixHeaderClass.DataFields.Count > 0)
+                                                if (receivedBasisDeviceFixHeaderClass.DataFieldClassList.Count > 0)
                                                 {
                                                     // The shared BASIS data set now holds the header
                                                     // parsed from the unit's block.
-                                                    MainWindow.BasisDataSet.HeaderList.Clear();
+                                                    SYLELIA.BASIS.Root.getInstance().HeaderList.Clear();
                                                     var binaryReaderTCM = new EndianBinaryReader(EndianBitConverter.Little, new MemoryStream(dataReceivedBasis, false));
                                                     SYLELIA.BASIS.FixHeaderClass fixHeaderTCMExceptConstants = new SYLELIA.BASIS.FixHeaderClass();
-                                                    MainWindow.BasisDataSet.HeaderList.Add(fixHeaderTCMExceptConstants);
+                                                    SYLELIA.BASIS.Root.getInstance().HeaderList.Add(fixHeaderTCMExceptConstants);
                                                     if (TableSerializer.GetInstance().ReadTables(binaryReaderTCM, fixHeaderTCMExceptConstants))
                                                     {
                                                         fixHeaderTCMExceptConstants.MergeConstantsInto(BasisFixHeaderClass);
-                                                        LogMessage(m_mainWindow.Translate(Translations.Texts.LogInfo_ConstantsMerged), Resources.OneProg_Win.MessageLevel.ML_USER_INT);
+                                                        FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.MergeKdfDataOn));
                                                     }
                                                 }
                                                 else
                                                 {
-                                                    LogError(m_mainWindow.Translate(Translations.Texts.LogError_NoConstants), true);
+                                                    FireTransferFailed(m_mainWindow.Translate(Properties.Resources.ReadKdfHeader_Error), true);
                                                     Result = false;
                                                 }
                                             }
                                             else
                                             {
-                                                LogMessage(m_mainWindow.Translate(Translations.Texts.LogError_ConstantsEmpty), Resources.OneProg_Win.MessageLevel.ML_USER_INT);
+                                                FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.MergeKdfDataOff));
                                             }
                                         }
                                     }
@@ -381,14 +381,14 @@ namespace OneU3Prog
                                 {
                                     // Valid editor data is written as it is, with no version
                                     // merge.
-                                    if (m_mainWindow.m_EditorMergeState != MainWindow.EditorMergeState.ValidEditorData)
+                                    if (m_mainWindow.m_EditorMergeState != MainWindow.EDITOR_MERGE_STATE.DONT_MERGE)
                                     {
                                         // Parses the block read from the unit. If the header was
                                         // skipped, this parses the zero-filled buffer.
                                         EndianBinaryReader binaryReader = new EndianBinaryReader(EndianBitConverter.Little, new MemoryStream(dataReceivedBasis, false));
-                                        MainWindow.BasisDataSet.HeaderList.Clear();
+                                        SYLELIA.BASIS.Root.getInstance().HeaderList.Clear();
                                         SYLELIA.BASIS.FixHeaderClass receivedBasisFromTCM = new SYLELIA.BASIS.FixHeaderClass();
-                                        MainWindow.BasisDataSet.HeaderList.Add(receivedBasisFromTCM);
+                                        SYLELIA.BASIS.Root.getInstance().HeaderList.Add(receivedBasisFromTCM);
                                         if (TableSerializer.GetInstance().ReadTables(binaryReader, receivedBasisFromTCM))
                                         {
                                             // The card set is serialized and parsed again, so the
@@ -397,9 +397,9 @@ namespace OneU3Prog
                                             // mergeVersions.
                                             byte[] memoryCardData = ConfigSerializer.Instance().Serialize(BasisFixHeaderClass, EndianBitConverter.Little);
                                             binaryReader = new EndianBinaryReader(EndianBitConverter.Little, new MemoryStream(memoryCardData, false));
-                                            MainWindow.BasisDataSet.HeaderList.Clear();
+                                            SYLELIA.BASIS.Root.getInstance().HeaderList.Clear();
                                             SYLELIA.BASIS.FixHeaderClass receivedBasisMemoryCard = new SYLELIA.BASIS.FixHeaderClass();
-                                            MainWindow.BasisDataSet.HeaderList.Add(receivedBasisMemoryCard);
+                                            SYLELIA.BASIS.Root.getInstance().HeaderList.Add(receivedBasisMemoryCard);
                                             if (TableSerializer.GetInstance().ReadTables(binaryReader, receivedBasisMemoryCard))
                                             {
                                                 // This takes the unit's channel tables, sensor table
@@ -423,41 +423,41 @@ namespace OneU3Prog
                                     // logged, Result is not cleared here, and nothing is written.
                                     if (target.IsKDWriteAllowed())
                                     {
-                                        LogMessage(m_mainWindow.Translate(Translations.Texts.LogInfo_TransferConstantsToTCM), Resources.OneProg_Win.MessageLevel.ML_USER_INT);
-                                        if (SetKdfData(target, pBasis.KDWriteAdr, maxAdrBasis, MainWindow.Device.T3))
+                                        FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.SendAllKDFData));
+                                        if (target.ClearFlashPages(pBasis.KDWriteAdr, maxAdrBasis, MainWindow.Device.BASIS))
                                         {
-                                            WriteBlocking(target.StreamWriter, (int)TInitFileConstants.StatusMessage.LOG_PROGRESS_integration);
-                                            if (!PutKDWriteDataWithReadback(target, pBasis.KDWriteAdr, pBasis.KDWriteSel, dataToWriteBasis, out returnValue))
+                                            FireTransferProgress(0, Properties.Resources.SendAllKDFData);
+                                            if (!target.SendData(pBasis.KDWriteAdr, pBasis.KDWriteSel, dataToWriteBasis, out returnValue))
                                             {
-                                                LogError(m_mainWindow.Translate(Translations.Texts.LogError_KDToTCM), true);
+                                                FireTransferFailed(m_mainWindow.Translate(Properties.Resources.SendKDFDataError), true);
                                                 Result = false;
                                             }
-                                            WriteBlocking(target.StreamWriter, (int)TInitFileConstants.StatusMessage.LOG_PROGRESS_Finished);
+                                            FireTransferProgress(100, Properties.Resources.Finish);
                                         }
                                         else
                                         {
-                                            LogError(m_mainWindow.Translate(Translations.Texts.LogError_KDAddress), true);
+                                            FireTransferFailed(m_mainWindow.Translate(Properties.Resources.DeleteFlashPage_Error), true);
                                             Result = false;
                                         }
                                     }
                                     else
                                     {
-                                        LogError(m_mainWindow.Translate(Translations.Texts.LogError_KDWriteDisabled), true);
+                                        FireTransferFailed(m_mainWindow.Translate(Properties.Resources.WriteKDF_Error), true);
                                     }
                                 }
                                 else
                                 {
-                                    LogError(m_mainWindow.Translate(Translations.Texts.LogError_KDTooBig), true);
+                                    FireTransferFailed(m_mainWindow.Translate(Properties.Resources.WriteKDF_Error), true);
                                     Result = false;
                                 }
                             }
                             else
                             {
-                                LogError(m_mainWindow.Translate(Translations.Texts.LogError_Data), true);
+                                FireTransferFailed(m_mainWindow.Translate(Properties.Resources.ReadDeviceInfo_Error), true);
                                 Result = false;
                             }
-                            MainWindow.SetProgressStatus((int)TInitFileConstants.StatusMessage.LOG_Ende);
-                            LogMessage(m_mainWindow.Translate(Translations.Texts.LogInfo_KDTransferFinished), Resources.OneProg_Win.MessageLevel.ML_USER_INT);
+                            FireTransferProgress(100, Properties.Resources.Finish);
+                            FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.EndCommunicationWriteKdfBasis));
                             // The T3 path always ends with Result set to true, whatever the
                             // earlier steps did.
                             Result = true;
@@ -467,16 +467,16 @@ namespace OneU3Prog
                 }
                 else
                 {
-                    LogError(m_mainWindow.Translate(Translations.Texts.LogError_NoKDF), true);
+                    FireTransferFailed(m_mainWindow.Translate(Properties.Resources.ErrorSendSOC), true);
                     Result = false;
                 }
             }
             else
             {
-                LogError(m_mainWindow.Translate(Translations.Texts.LogError_DataReadFromTCM), true);
+                FireTransferFailed(m_mainWindow.Translate(Properties.Resources.SwitchToDeviceItem_Error), true);
                 Result = false;
             }
-            ReturnValue = returnValue;
+            FireTransferSuccess(returnValue);
         }
 
         /// <summary>
@@ -487,57 +487,57 @@ namespace OneU3Prog
         {
             // The unit's tables replace the card's tables completely. If the unit has no entries,
             // the card ends with no entries.
-            receivedBasisMemoryCard.adChannel1KD.Clear();
-            foreach (var item in receivedBasisFromTCM.adChannel1KD)
+            receivedBasisMemoryCard.TKDADChannel1List.Clear();
+            foreach (var item in receivedBasisFromTCM.TKDADChannel1List)
             {
-                receivedBasisMemoryCard.adChannel1KD.Add(item);
+                receivedBasisMemoryCard.TKDADChannel1List.Add(item);
             }
 
-            receivedBasisMemoryCard.adChannel2KD.Clear();
-            foreach (var item in receivedBasisFromTCM.adChannel2KD)
+            receivedBasisMemoryCard.TKDADChannel2List.Clear();
+            foreach (var item in receivedBasisFromTCM.TKDADChannel2List)
             {
-                receivedBasisMemoryCard.adChannel2KD.Add(item);
+                receivedBasisMemoryCard.TKDADChannel2List.Add(item);
             }
 
-            receivedBasisMemoryCard.adChannel3KD.Clear();
-            foreach (var item in receivedBasisFromTCM.adChannel3KD)
+            receivedBasisMemoryCard.TKDADChannel3List.Clear();
+            foreach (var item in receivedBasisFromTCM.TKDADChannel3List)
             {
-                receivedBasisMemoryCard.adChannel3KD.Add(item);
+                receivedBasisMemoryCard.TKDADChannel3List.Add(item);
             }
 
-            receivedBasisMemoryCard.adChannel4KD.Clear();
-            foreach (var item in receivedBasisFromTCM.adChannel4KD)
+            receivedBasisMemoryCard.TKDADChannel4List.Clear();
+            foreach (var item in receivedBasisFromTCM.TKDADChannel4List)
             {
-                receivedBasisMemoryCard.adChannel4KD.Add(item);
+                receivedBasisMemoryCard.TKDADChannel4List.Add(item);
             }
 
             // If the unit has no general record, all card version fields stay as they are. If the
             // card has none, First() throws.
-            if (receivedBasisFromTCM.allgemeinKD.Any())
+            if (receivedBasisFromTCM.TKDAllgemeinList.Any())
             {
-                SYLELIA.BASIS.TKDAllgemein versionAddon = receivedBasisFromTCM.allgemeinKD.First();
+                SYLELIA.BASIS.TKDAllgemein versionAddon = receivedBasisFromTCM.TKDAllgemeinList.First();
                 // The version number and addon come from the unit only when neither version-digit
                 // flag is set. With either flag set, the card's version is written.
                 if (!MainWindow.m_sixDigitKMVersion)
                 {
                     if (!MainWindow.m_eightDigitKMVersion)
                     {
-                        receivedBasisMemoryCard.allgemeinKD.First().kmVersion = versionAddon.kmVersion;
-                        receivedBasisMemoryCard.allgemeinKD.First().kmVersionAddon = versionAddon.kmVersionAddon;
+                        receivedBasisMemoryCard.TKDAllgemeinList.First().kmVersion = versionAddon.kmVersion;
+                        receivedBasisMemoryCard.TKDAllgemeinList.First().kmVersionAddon = versionAddon.kmVersionAddon;
                     }
                 }
                 // Sensor firmware version and the reset counters always come from the unit, so a
                 // new calibration does not reset them.
-                receivedBasisMemoryCard.allgemeinKD.First().versionLuftSensFwV = versionAddon.versionLuftSensFwV;
-                receivedBasisMemoryCard.allgemeinKD.First().versionResetCounterRollLong = versionAddon.versionResetCounterRollLong;
-                receivedBasisMemoryCard.allgemeinKD.First().versionResetCounterKM = versionAddon.versionResetCounterKM;
-                receivedBasisMemoryCard.allgemeinKD.First().versionResetCounterHours = versionAddon.versionResetCounterHours;
+                receivedBasisMemoryCard.TKDAllgemeinList.First().versionLuftSensFwV = versionAddon.versionLuftSensFwV;
+                receivedBasisMemoryCard.TKDAllgemeinList.First().versionResetCounterRollLong = versionAddon.versionResetCounterRollLong;
+                receivedBasisMemoryCard.TKDAllgemeinList.First().versionResetCounterKM = versionAddon.versionResetCounterKM;
+                receivedBasisMemoryCard.TKDAllgemeinList.First().versionResetCounterHours = versionAddon.versionResetCounterHours;
             }
 
-            receivedBasisMemoryCard.rolLuftTableLuftSensKD.Clear();
-            foreach (var item in receivedBasisFromTCM.rolLuftTableLuftSensKD)
+            receivedBasisMemoryCard.TKDLuftSensTableList.Clear();
+            foreach (var item in receivedBasisFromTCM.TKDLuftSensTableList)
             {
-                receivedBasisMemoryCard.rolLuftTableLuftSensKD.Add(item);
+                receivedBasisMemoryCard.TKDLuftSensTableList.Add(item);
             }
             return ConfigSerializer.Instance().Serialize(receivedBasisMemoryCard, EndianBitConverter.Little);
         }
@@ -550,9 +550,9 @@ namespace OneU3Prog
         {
             public bool Equals(SYLELIA.BASIS.DataFieldClass x, SYLELIA.BASIS.DataFieldClass y)
             {
-                if (x.DataFieldName == y.DataFieldName)
+                if (x.Name == y.Name)
                 {
-                    if (x.DataFieldSize == y.DataFieldSize)
+                    if (x.Len == y.Len)
                     {
                         return true;
                     }
@@ -577,9 +577,9 @@ namespace OneU3Prog
         {
             public bool Equals(SYLELIA.NW.DataFieldClass x, SYLELIA.NW.DataFieldClass y)
             {
-                if (x.DataFieldName == y.DataFieldName)
+                if (x.Name == y.Name)
                 {
-                    if (x.DataFieldSize == y.DataFieldSize)
+                    if (x.Len == y.Len)
                     {
                         return true;
                     }
