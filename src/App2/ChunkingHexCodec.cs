@@ -7,16 +7,16 @@ namespace App2 {
     /// Payloads at or below the length threshold are not passed on to the encoder.
     /// </summary>
     public override void Encode(int _job, byte[] _data) {
-      int length = (int)ByteLengthReader.GetLength(_data);
+      int length = _data.Length;
 
       if (length > BinaryResources.ReadInt32(7092)) {
         // The data is copied into a fresh buffer so the encoder works on its own array, not on the
         // caller's.
-        byte[] buffer = ByteArrayAllocCache.NewByteArray(length);
+        byte[] buffer = new byte[length];
 
-        StaticHolder096.Call(_data, BinaryResources.ReadInt32(7096), buffer, BinaryResources.ReadInt32(7100), length);
+        System.Array.Copy(_data, BinaryResources.ReadInt32(7096), buffer, BinaryResources.ReadInt32(7100), length);
 
-        Holder0333.Call(this, BinaryResources.ReadInt32(7104), buffer);
+        callFrameEncoded(BinaryResources.ReadInt32(7104), buffer);
       }
     }
   }

@@ -147,8 +147,8 @@ namespace IntelHexCodec
 
 			byte data= _input;
 
-			if(decoder.AcceptValue(_input) == true) {
-				_input= decoder.GetValue();
+			if(decoder.Feed(_input) == true) {
+				_input= decoder.Next();
 			}
 			else {
 				return decoded;
@@ -220,7 +220,7 @@ namespace IntelHexCodec
 						// Marshals the count, address and type bytes collected so far.
 						// Record.Length then sets how many data bytes follow; zero skips straight
 						// to the checksum.
-						var record= (IhexRecord)StructMarshaller.FromBytes(typeof(IhexRecord), getInputBuf());
+						var record= (IhexRecord)new IhexRecord().FromBuffer(getInputBuf());
 
 						if(record.Length > 0) {
 							decodeState= ParseState.Data;
@@ -345,11 +345,11 @@ namespace IntelHexCodec
 			checksumCalc= (byte)BinaryResources.ReadInt32(6976);
 			decodeState= ParseState.Start;
 			recCnt= BinaryResources.ReadInt32(6984);
-			decoder.Reset();
+			decoder.reset();
 		}
 
 		protected virtual bool checkInFrame(byte _input) {
-			var accepted= encoder.CheckInFrame(_input);
+			var accepted= Decoder.ishex(_input);
 
 			if(accepted == false) {
 				callFrameError(BinaryResources.ReadInt32(6988), getInputBuf());
@@ -397,20 +397,20 @@ namespace IntelHexCodec
 
 			cs= this.getChecksum(_data, _data.Length);
 
-			encoder.Reset();
+			encoder.reset();
 			_buffer[idx++]= (byte)(':');
 			{
 				int i;
 				for(i= 0; i < _data.Length; i+= sizeof(byte)) {
-					encoder.EncodeValue(_data[i]);
-					_buffer[idx++]= encoder.GetValue();
-					_buffer[idx++]= encoder.GetValue();
+					encoder.Feed(_data[i]);
+					_buffer[idx++]= encoder.Next();
+					_buffer[idx++]= encoder.Next();
 				}
 			}
 			{
-				encoder.EncodeValue(cs);
-				_buffer[idx++]= encoder.GetValue();
-				_buffer[idx++]= encoder.GetValue();
+				encoder.Feed(cs);
+				_buffer[idx++]= encoder.Next();
+				_buffer[idx++]= encoder.Next();
 			}
 			_buffer[idx++]= (byte)'\n';
 

@@ -14,12 +14,12 @@ namespace IntelHexCodec
 
         public ICommand CreateSOCCommand()
         {
-            return new DefaultIhexCommand(1, CommandCode.CUSTOMSTX, new byte[] { 0 });  //Start of communication
+            return new IhexRecord(1, CommandCode.SOC, new byte[] { 0 });  //Start of communication
         }
 
         public ICommand CreateEOCCommand()
         {
-            return new DefaultIhexCommand(1, CommandCode.CUSTOMENDOFCOM, new byte[] { 0 });  //End of communication
+            return new IhexRecord(1, CommandCode.EOC, new byte[] { 0 });  //End of communication
         }
 
         public ICommand CreateSWITCHDEVICECommand(byte _decAdr)
@@ -28,7 +28,7 @@ namespace IntelHexCodec
             int command = 0xAA;
             byte[] data = new byte[1];
             data[0] = _decAdr;
-            return new DefaultIhexCommand((ushort)address, (CommandCode)command, data);  //switch device
+            return new IhexRecord((ushort)address, (CommandCode)command, data);  //switch device
         }
 
         public ICommand CreateREADSERIALCommand(byte _decAdr)
@@ -37,7 +37,7 @@ namespace IntelHexCodec
             int command = 0xAB;
             byte[] data = new byte[1];
             data[0] = _decAdr;
-            return new DefaultIhexCommand((ushort)address, (CommandCode)command, data);
+            return new IhexRecord((ushort)address, (CommandCode)command, data);
         }
 
         public ICommand CreateReadCommand(byte _device, uint _address, uint _length, byte _memSelector)
@@ -52,17 +52,17 @@ namespace IntelHexCodec
             Array.Copy(ByteArrayUtils.get(aAddress), 0, data, 2, 4);  //start address
             // Only two bytes of the length are copied, so the upper part of _length is dropped.
             Array.Copy(ByteArrayUtils.get(aLength), 0, data, 6, 2);  //length of data
-            return new DefaultIhexCommand(address, CommandCode.CUSTOMSTARTADDRESS, data);  //target read address
+            return new IhexRecord(address, CommandCode.READ32, data);  //target read address
         }
 
         public ICommand CreateWriteCommand(ushort _address, byte[] _data)
         {
-            return new DefaultIhexCommand(_address, CommandCode.CUSTOMWRITE, _data);  //write page with data
+            return new IhexRecord(_address, CommandCode.WRITE, _data);  //write page with data
         }
 
         public ICommand CreateEOFCommand()
         {
-            return new DefaultIhexCommand(1, CommandCode.EOF, new byte[] { 0 });  //End of File record
+            return new IhexRecord(1, CommandCode.EOF, new byte[] { 0 });  //End of File record
         }
 
         public ICommand CreateJumpCommand(uint _address)
@@ -71,20 +71,20 @@ namespace IntelHexCodec
             // Same layout as the read command: address in bytes 2-5, with 0-1 left at zero.
             Array.Copy(ByteArrayUtils.get(ByteArrayUtils.getSwap(_address)), 0, data, 2, 4);  //address
             data[6] = (byte)(0);  //verify flag at position 6
-            return new DefaultIhexCommand(1, CommandCode.CUSTOMJUMPADDRESS, data);
+            return new IhexRecord(1, CommandCode.JUMP, data);
         }
 
         public ICommand CreateJumpCommand()
         {
             // The one-byte form carries no address and so uses the jump address already set on the
             // device.
-            return new DefaultIhexCommand(1, CommandCode.CUSTOMJUMPADDRESS, new byte[] { 0 });  //to the (pre-set) jump address
+            return new IhexRecord(1, CommandCode.JUMP, new byte[] { 0 });  //to the (pre-set) jump address
         }
 
         public ICommand CreateMemSelectorCommand(DeviceCode _device, MemSelector _memSelector)
         {
             ushort address = ByteArrayUtils.get((byte)_device, (byte)_memSelector);
-            return new DefaultIhexCommand(address, CommandCode.CUSTOMSELECTOR, new byte[] { 0 });
+            return new IhexRecord(address, CommandCode.MEMSEL, new byte[] { 0 });
         }
 
         public ICommand CreateBaseAddressCommand(DeviceCode _device, ushort _addressHi)
@@ -95,7 +95,7 @@ namespace IntelHexCodec
             //swap the two bytes to LE
             ushort aAddress = ByteArrayUtils.getSwap(_addressHi);
             byte[] data = ByteArrayUtils.get(aAddress);
-            return new DefaultIhexCommand(address, CommandCode.CUSTOMKDBASEADDRESS, data); //target base address
+            return new IhexRecord(address, CommandCode.BADR, data); //target base address
         }
 
         public ICommand CreateClearFlashCommand(DeviceCode _device, MemSelector _memSelector, uint _address)
@@ -105,40 +105,40 @@ namespace IntelHexCodec
             uint aAddress = ByteArrayUtils.getSwap(_address);
             // Four address bytes after getSwap form the data of the clear record.
             byte[] data = ByteArrayUtils.get(aAddress);
-            return new DefaultIhexCommand(address, CommandCode.CUSTOMCLEARFLASH, data); //clears K-Data flash of the selected device
+            return new IhexRecord(address, CommandCode.CLEAR, data); //clears K-Data flash of the selected device
         }
 
         public ICommand CreateReadPtrListCommand()
         {
             // These pointer-list commands go to address 2, not 1.
-            return new DefaultIhexCommand(2, CommandCode.CUSTOMREADPTRLIST, new byte[] { 0 });
+            return new IhexRecord(2, CommandCode.READPTRNEW, new byte[] { 0 });
         }
 
         public ICommand CreateDeleteKdPointerCommand()
         {
-            return new DefaultIhexCommand(2, CommandCode.CUSTOMCRDELETEPTR, new byte[] { 0 });
+            return new IhexRecord(2, CommandCode.DELETE_KD_POINTER, new byte[] { 0 });
         }
 
         public ICommand CreateHexLineCommand(String _hexLine)
         {
             // Sends a prepared hex text line as it stands, without building the record here.
-            return new LineIhexCommand(_hexLine);
+            return new HexLineRecord(_hexLine);
         }
         public ICommand CreateLampentestCommand(byte[] _bytes)
         {
-            return new DefaultIhexCommand(1, CommandCode.CUSTOMLAMPENTEST, _bytes);
+            return new IhexRecord(1, CommandCode.CUSTOMLAMPENTEST, _bytes);
         }
         public ICommand CreateRevisionCommand(byte[] _bytes)
         {
-            return new DefaultIhexCommand(1, CommandCode.CUSTOMREVISION, _bytes);
+            return new IhexRecord(1, CommandCode.READVERSION, _bytes);
         }
         public ICommand CreateAkkutauschCommand()
         {
-            return new DefaultIhexCommand(1, CommandCode.CUSTOMPREPARENEWBATTERY, new byte[] { 0 });
+            return new IhexRecord(1, (CommandCode)(byte)'N', new byte[] { 0 });
         }
         public ICommand CreateWartungCommand()
         {
-            return new DefaultIhexCommand(1, CommandCode.CUSTOMREADYFORMAINTAIN, new byte[] { 0 });
+            return new IhexRecord(1, (CommandCode)(byte)'W', new byte[] { 0 });
         }
         public ICommand CreateRedADKanalCommand(byte _ADKanal)
         {
@@ -148,18 +148,18 @@ namespace IntelHexCodec
             int command = 0xAC;
             byte[] data = new byte[1];
             data[0] = _ADKanal;
-            return new DefaultIhexCommand((ushort)address, (CommandCode)command, data);
+            return new IhexRecord((ushort)address, (CommandCode)command, data);
         }
 
         public ICommand CreateLevel4Command()
         {
-            return new DefaultIhexCommand(1, CommandCode.CUSTOMTURNTOLEVEL4, new byte[] { 0 });
+            return new IhexRecord(1, (CommandCode)(byte)'*', new byte[] { 0 });
         }
         public ICommand CreateSendClockTimeCommand(uint _data)
         {
             // The clock value goes in without getSwap, unlike the addresses above, so its byte
             // order is whatever get gives.
-            return new DefaultIhexCommand(1, CommandCode.CUSTOMADJUSTTIMING, ByteArrayUtils.get(_data));
+            return new IhexRecord(1, CommandCode.CUSTOMADJUSTTIMING, ByteArrayUtils.get(_data));
         }
     }
 

@@ -5,7 +5,6 @@ namespace IntelHexCodec
     using System.IO;
     using System.Text;
     using System.Threading;
-    using System.Windows.Forms;
 
     public class IhexCommandLayer
     {
@@ -147,11 +146,11 @@ namespace IntelHexCodec
         {
             if (c != null)
             {
-                c.RegisterHandlePositiveIdentification(new FrameCallback(this.ByteArrayVersionFeedback));
-                c.RegisterHandleGetDeviceData(new FrameCallback(this.ByteArrayCapabilitiesFeedback));
-                c.RegisterAcceptCommand(new AckCallback(this.CmdTrue));
-                c.RegisterIdentifyCommand(new NakCallback(this.ByteCmdFalse));
-                c.RegisterConfirmIsProgramming(new FrameCallback(this.OirProgressReceived));
+                c.FrameDecoded += new FrameCallback(this.ByteArrayVersionFeedback);
+                c.FrameEncoded += new FrameCallback(this.ByteArrayCapabilitiesFeedback);
+                c.FrameAck += new AckCallback(this.CmdTrue);
+                c.FrameNak += new NakCallback(this.ByteCmdFalse);
+                c.FrameError += new FrameCallback(this.OirProgressReceived);
             }
         }
 
@@ -159,11 +158,11 @@ namespace IntelHexCodec
         {
             if (c != null)
             {
-                c.UnregisterHandlePositiveIdentification(new FrameCallback(this.ByteArrayVersionFeedback));
-                c.UnregisterHandleGetDeviceData(new FrameCallback(this.ByteArrayCapabilitiesFeedback));
-                c.UnregisterAcceptCommand(new AckCallback(this.CmdTrue));
-                c.UnregisterIdentifyCommand(new NakCallback(this.ByteCmdFalse));
-                c.UnregisterConfirmIsProgramming(new FrameCallback(this.OirProgressReceived));
+                c.FrameDecoded -= new FrameCallback(this.ByteArrayVersionFeedback);
+                c.FrameEncoded -= new FrameCallback(this.ByteArrayCapabilitiesFeedback);
+                c.FrameAck -= new AckCallback(this.CmdTrue);
+                c.FrameNak -= new NakCallback(this.ByteCmdFalse);
+                c.FrameError -= new FrameCallback(this.OirProgressReceived);
             }
         }
 
@@ -224,9 +223,9 @@ namespace IntelHexCodec
 
             do
             {
-                this._codec.Send(
+                this._codec.Encode(
                     300,
-                    _command.CmdToByteArray());
+                    _command.ToBuffer());
                 // Send only encodes; the frame to write arrives through
                 // ByteArrayCapabilitiesFeedback. If it did not arrive, this try is skipped.
                 if (this.receiveResults.DataReceived)
@@ -238,18 +237,18 @@ namespace IntelHexCodec
                     {
                         if (this.receiveResults.HasResponse)
                         {
-                            _receivedRecord = (IhexRecord)_receivedRecord.FromByteArray(
+                            _receivedRecord = (IhexRecord)_receivedRecord.FromBuffer(
                                 this.receiveResults.ResponseData);
 
                             // Records are keyed by address, so a record whose address repeats
                             // throws ArgumentException and the call ends with an exception.
-                            _receivedRecords.Add(_receivedRecord._addr, _receivedRecord);
+                            _receivedRecords.Add(_receivedRecord.Address, _receivedRecord);
 
                             // A response that came with the acknowledgement is acked here before
                             // the remaining records are read.
                             this.receiveResults.ResetState();
                             this._codec.Reset();
-                            this._codec.SendAck();
+                            this._codec.SendACK();
                             if (this.receiveResults.DataReceived)
                             {
                                 bool isDone = this.WaitForACK(
@@ -265,13 +264,13 @@ namespace IntelHexCodec
                                 _failed = true;
                                 break;
                             }
-                            if (_receivedRecord._type == IhexRecord.RecordType.EndOfFile)
+                            if (_receivedRecord.Type == (byte)CommandCode.EOF)
                             {
                                 _failed = false;
                                 break;
                             }
 
-                            _receivedRecords.Add(_receivedRecord._addr, _receivedRecord);
+                            _receivedRecords.Add(_receivedRecord.Address, _receivedRecord);
                         }
 
                         if (!_failed)
@@ -286,12 +285,12 @@ namespace IntelHexCodec
                                 // dropped silently, and once the buffer is full every later count
                                 // is 0.
                                 int _restRFIDBytes = _receiveBuffer.Length - _totalReceivedBytes;
-                                int _numOfBytesToRead = Math.Min(_restRFIDBytes, rec.DataLength);
+                                int _numOfBytesToRead = Math.Min(_restRFIDBytes, rec.Length);
 
-                                // The first 4 bytes of _segments are skipped; only the payload
-                                // after them is copied.
+                                // The first 4 bytes of the record buffer (count, address,
+                                // type) are skipped; only the payload after them is copied.
                                 Buffer.BlockCopy(
-                                    rec._segments,
+                                    rec.ToBuffer(),
                                     4,
                                     _receiveBuffer,
                                     _totalReceivedBytes,
@@ -317,9 +316,9 @@ namespace IntelHexCodec
             this._codec.Reset();
             this._userCancel = false;
 
-            this._codec.Send(
+            this._codec.Encode(
                 300,
-                _command.CmdToByteArray());
+                _command.ToBuffer());
             if (this.receiveResults.DataReceived)
             {
                 return this.WaitForCmdTrueOrResend(
@@ -336,9 +335,9 @@ namespace IntelHexCodec
             this._codec.Reset();
             this._userCancel = false;
 
-            this._codec.Send(
+            this._codec.Encode(
                 300,
-                _command.CmdToByteArray());
+                _command.ToBuffer());
             if (this.receiveResults.DataReceived)
             {
                 return this.WaitForACK(
@@ -435,7 +434,7 @@ namespace IntelHexCodec
                     // State is cleared before each chunk so that AckReceived and NakReceived
                     // describe only the bytes just fed to the codec.
                     this.receiveResults.ResetState();
-                    bool isDone = this._codec.ReceiveBytes(buffer, rtrn);
+                    bool isDone = this._codec.Decode(buffer, rtrn);
 
                     if (this.receiveResults.AckReceived)
                     {
@@ -482,13 +481,13 @@ namespace IntelHexCodec
                     }
 
                     this.receiveResults.ResetState();
-                    bool isDone = this._codec.ReceiveBytes(buffer, rtrn);
+                    bool isDone = this._codec.Decode(buffer, rtrn);
                 } while (!this.receiveResults.HasResponse);
 
                 if (!timedOut)
                 {
-                    _receivedRecord = (IhexRecord)_receivedRecord.FromByteArray(this.receiveResults.ResponseData);
-                    this.SendProgressReport(_receivedRecord._addr, _receivedRecord.DataLength);
+                    _receivedRecord = (IhexRecord)_receivedRecord.FromBuffer(this.receiveResults.ResponseData);
+                    this.SendProgressReport(_receivedRecord.Address, _receivedRecord.Length);
 
                     // The codec sets DataReceived when it hands back an acknowledgement frame to
                     // send; that frame is written back to acknowledge the record.
