@@ -20,6 +20,12 @@ namespace USBCS
         private FTDIWrapper m_ftdi;
 
         /// <summary>
+        /// Switches the trace log of the streams GetStream makes (was read from
+        /// MainWindow.WRITE_LOG_FILES, its only reader, so USBCS does not need the window).
+        /// </summary>
+        public static bool WRITE_LOG_FILES = false;
+
+        /// <summary>
         /// Create a FTDI Connection object on the given device description. 
         /// </summary>
         /// <param name="_description">Text description of the device to find</param>
@@ -167,7 +173,7 @@ namespace USBCS
             {
                 // Each call makes a new stream on the same wrapper. Closing any returned stream
                 // closes the shared device.
-                return new FtdiUsbStream(m_ftdi, OneU3Prog.MainWindow.WRITE_LOG_FILES);
+                return new FtdiUsbStream(m_ftdi, WRITE_LOG_FILES);
             }
             return null;
         }

@@ -234,9 +234,9 @@ namespace USBCS
 			{
 				ReadDeviceInfoEventArgs eArgs = new ReadDeviceInfoEventArgs(_stream, _info);
 				ReadDeviceInfo(this, eArgs);
-				// Handlers may replace Info on the event args. The final value is copied back to
+				// Handlers may replace VersionInfo on the event args. The final value is copied back to
 				// the caller through the ref parameter.
-				_info = eArgs.Info;
+				_info = eArgs.VersionInfo;
 			}
 		}
 
@@ -309,10 +309,10 @@ namespace USBCS
 				case WorkerState.Connect:
 					// ConnectedDevice is not null-checked here. A null device passed to
 					// ConnectDevice reaches this line.
-					client = new FtdiUsbSerialClient(ConnectedDevice.Description, ConnectedDevice.SerialNumber);
+					client = new FtdiUsbSerialClient(ConnectedDevice.Description, ConnectedDevice.Serial);
 					if (client.Open(115200, 8, 1, 0))
 					{
-						UsbStream = client.UsbStream;
+						UsbStream = client.GetStream();
 						SetWorkingState(WorkerState.ReadInfo);
 						return;
 					}
@@ -325,7 +325,7 @@ namespace USBCS
 						// Subscribers read from the open stream and set Info. If Info stays null,
 						// the connection counts as failed.
 						OnReadDeviceInfo(UsbStream, ref info);
-						ConnectedDevice.Info = info;
+						ConnectedDevice.Information = info;
 						if (info != null)
 							SetWorkingState(WorkerState.Connected);
 						else
@@ -365,7 +365,7 @@ namespace USBCS
 						SetWorkingState(WorkerState.ReadInfo);
 						return;
 					}
-					else if (ConnectedDevice.Info == null)
+					else if (ConnectedDevice.Information == null)
 					{
 						SetWorkingState(WorkerState.ReadInfo);
 						return;
@@ -398,7 +398,7 @@ namespace USBCS
 						// Connected.
 						object info = null;
 						OnReadDeviceInfo(UsbStream, ref info);
-						ConnectedDevice.Info = info;
+						ConnectedDevice.Information = info;
 						if (info != null)
 						{
 							SetWorkingState(WorkerState.Connected);
@@ -445,7 +445,7 @@ namespace USBCS
 				DeviceFilter filter = new DeviceFilter();
 				UsbDeviceInfo[] previousDevices = Utils.snapshot<UsbDeviceInfo>(DeviceList);
 				filter.descriptions = GetSupportedDescriptions();
-				List<UsbDeviceInfo> allDevices = usbClient.DevicesInfo();
+				List<UsbDeviceInfo> allDevices = usbClient.DeviceInformation;
 				List<UsbDeviceInfo> supportedDevices = allDevices.FindAll(filter.MatchesDescription);
 				// The device in use is left out, matching its removal when connecting. Otherwise
 				// it would appear as a new device on every rescan.
