@@ -44,5 +44,8 @@ namespace IntelHexCodec {
 	{
 		RAM = 0,
 		FLASH = 5,
+		// The selector/device byte the transfer helper sends for its NOR reads and writes; its
+		// value shows nowhere in the code and is left open (it follows on from FLASH).
+		NORID,
 	}
 }

@@ -78,6 +78,16 @@ namespace IntelHexCodec
             set { this._cancelEvent = value; }
         }
 
+        /// <summary>
+        /// State the transfer helper puts the layer in after a read; nothing in the layer reads it.
+        /// </summary>
+        public enum CommLayerState
+        {
+            WAIT_UNTIL_REC_END,
+        }
+
+        public CommLayerState CommandLayerState { get; set; }
+
         private ManualResetEvent DataReceivedEvent;
         private int numOfByteRead = 0;
         private bool firstRead = false;
@@ -542,6 +552,19 @@ namespace IntelHexCodec
             {
                 return -1;
             }
+        }
+
+        /// <summary>
+        /// Reads with short 10 ms waits until nothing more arrives, dropping what was read.
+        /// </summary>
+        public void FlushReceiveBuffer()
+        {
+            byte[] buffer = new byte[4096];
+            int numRead;
+            do
+            {
+                numRead = this.ReadFromComPort(buffer, _cancelEvent, 10);
+            } while (numRead > 0);
         }
 
         private void SetupLogFolder()

@@ -3,7 +3,6 @@ using IntelHexCodec;
 using System.ComponentModel;
 using System.IO;
 using System.Windows.Threading;
-using StandardCommLib;
 using AlneZo.Transfer;
 using OneU3Prog;
 
@@ -84,21 +83,21 @@ namespace IntelHexComm
         /// </summary>
         private void m_transferHelper_TransferSuccess(object _sender, TransferSuccessEventArgs _e)
         {
-            FireTransferSuccess(_e.m_bytesTransfered);
+            FireTransferSuccess(_e.BytesTransfered);
         }
         /// <summary>
         /// eventhandler fired by the transfer helper to indicate transfer failure
         /// </summary>
         private void m_transferHelper_TransferFailed(object _sender, TransferFailedEventArgs _e)
         {
-            FireTransferFailed(_e.m_reason, _e.m_showInMessageBox);
+            FireTransferFailed(_e.Reason, _e.ShowInMessageBox);
         }
         /// <summary>
         /// eventhandler fired by the transfer helper to indicate transfer progress
         /// </summary>
         private void m_transferHelper_TransferProgress(object _sender, TransferProgressEventArgs _e)
         {
-            FireTransferProgress(_e.m_progress, _e.m_description);
+            FireTransferProgress(_e.Progress, _e.Description);
         }
         #endregion
 
@@ -143,7 +142,7 @@ namespace IntelHexComm
             // Cancellation goes through the helper, not through the worker.
             // WorkerSupportsCancellation is never set here, so the worker's CancellationPending is
             // never true, and DoWork must check the helper to stop.
-            m_transferHelper.Cancel();
+            m_transferHelper.CancelTransfer();
         }
 
         /// <summary>
@@ -189,7 +188,7 @@ namespace IntelHexComm
         {
             if (m_transferHelper.IsCanceled)
             {
-                string sss = Properties.Resources.TransferCancelled;
+                string sss = OneU3Prog.Properties.Resources.CancelByUser;
             }
 
             FireAsync(TransferFailed, this, new TransferFailedEventArgs(_reason, _showInMessageBox));

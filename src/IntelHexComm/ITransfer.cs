@@ -1,5 +1,4 @@
 using System;
-using SYLELIA.NW;
 
 namespace IntelHexComm {
 

@@ -1,16 +1,11 @@
 using System;
-using System.Linq;
-using System.Text;
 using IntelHexCodec;
 using IntelHexComm;
 using IntelHexComm.Structures;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
-using System.Timers;
-using System.Windows;
 using OneU3Prog;
-using Sylelia;
 
 
 namespace AlneZo.Transfer
@@ -74,7 +69,7 @@ namespace AlneZo.Transfer
 			set
 			{
 				m_ihexCodec = value;
-				IhexCommandFactory.InjectIhexRecordCodec( m_iHexCommandLayer, m_ihexCodec );
+				m_iHexCommandLayer.Codec = m_ihexCodec;
 			}
 			get
 			{
@@ -134,7 +129,16 @@ namespace AlneZo.Transfer
         /// </summary>
         public void CancelTransfer()
         {
-            m_iHexCommandLayer.CancelCommTransfer();
+            m_iHexCommandLayer.Abort();
+        }
+
+        /// <summary>
+        /// True once the communication transfer was cancelled (the command layer's cancel event is
+        /// set).
+        /// </summary>
+        public bool IsCanceled
+        {
+            get { return !WaitOrCancel(0); }
         }
         public void Close()
         {
@@ -151,10 +155,10 @@ namespace AlneZo.Transfer
         {
             Trace.trace(this, (int)Trace.info.ENTER);
 
-            ICommand cmd = m_ihexCommandFactory.CreateAdressSwitchCommand(_devAdr);
+            ICommand cmd = m_ihexCommandFactory.CreateSWITCHDEVICECommand(_devAdr);
             // The address switch expects no query byte back, so success depends only on the send
             // itself.
-            bool ret = m_iHexCommandLayer.SendCommandWithoutQueryByte(cmd, Constants.QUERYBYTE_TIMEOUT);
+            bool ret = m_iHexCommandLayer.SendCommandWithoutAck(cmd);
             
             Trace.trace(this, (int)Trace.info.LEAVE);
             return ret;
@@ -167,10 +171,10 @@ namespace AlneZo.Transfer
         {
             Trace.trace(this, (int)Trace.info.ENTER);
 
-            ICommand cmd = m_ihexCommandFactory.CreateCommunicationStartupCommand();
-            // Unlike the address switch, the startup command waits for a query byte within
-            // QUERYBYTE_TIMEOUT.
-            bool ret = m_iHexCommandLayer.SendCommandWithQueryByte(cmd, Constants.QUERYBYTE_TIMEOUT);
+            ICommand cmd = m_ihexCommandFactory.CreateSOCCommand();
+            // Unlike the address switch, the startup command waits for a query byte (with the
+            // command layer's own fixed wait times).
+            bool ret = m_iHexCommandLayer.SendCommandReceiveAck(cmd, false);
             
             Trace.trace(this, (int)Trace.info.LEAVE);
             return ret;
@@ -183,9 +187,9 @@ namespace AlneZo.Transfer
         {
             Trace.trace(this, (int)Trace.info.ENTER);
             
-            ICommand cmd = m_ihexCommandFactory.CreateCommunicationFinishCommand();
+            ICommand cmd = m_ihexCommandFactory.CreateEOCCommand();
             // The result of the finish command is not passed on to the caller.
-            bool ret = m_iHexCommandLayer.SendCommandWithoutQueryByte( cmd, Constants.QUERYBYTE_TIMEOUT);
+            bool ret = m_iHexCommandLayer.SendCommandWithoutAck( cmd);
 
             Trace.trace(this, (int)Trace.info.LEAVE);
         }
@@ -199,12 +203,12 @@ namespace AlneZo.Transfer
         {
             Trace.trace(this, (int)Trace.info.ENTER);
             
-            ICommand cmd = m_ihexCommandFactory.CreateCommand_READSERIAL_NW((byte)MemSelector.NORID);
+            ICommand cmd = m_ihexCommandFactory.CreateREADSERIALCommand((byte)MemSelector.NORID);
             // The caller always gets a buffer of READSERIAL_NW_SIZE, even when the read fails. In
             // that case its contents are whatever was received, if anything.
             _buffer = new byte[Constants.READSERIAL_NW_SIZE];
             int _bytesTransfered = 0;
-            bool ret = m_iHexCommandLayer.SendCommandWithQueryBytes( cmd, _buffer, out _bytesTransfered );
+            bool ret = m_iHexCommandLayer.SendCommandReceiveData( cmd, _buffer, out _bytesTransfered );
             
             Trace.trace(this, (int)Trace.info.LEAVE, ret);
             return ret;
@@ -221,10 +225,10 @@ namespace AlneZo.Transfer
             Trace.trace( this, (int)Trace.info.ENTER );
             
             _sendCommandReceiveDataError = false;
-            ICommand cmd = m_ihexCommandFactory.CreateCommand_READ_PTR_LIST_BASIS();
+            ICommand cmd = m_ihexCommandFactory.CreateReadPtrListCommand();
             byte[] buffer = new byte[Constants.PTR_LIST_BASIS_LENGTH];
             int _bytesTransfered = 0;
-            if ( m_iHexCommandLayer.SendCommandWithQueryBytes( cmd, buffer, out _bytesTransfered ) == false )
+            if ( m_iHexCommandLayer.SendCommandReceiveData( cmd, buffer, out _bytesTransfered ) == false )
             {
                 _sendCommandReceiveDataError = true;
                 _ptrList = new PointerList_Basis(); 
@@ -258,10 +262,10 @@ namespace AlneZo.Transfer
         {
             Trace.trace(this, (int)Trace.info.ENTER);
             
-            ICommand cmd = m_ihexCommandFactory.CreateCommand_READ_PTR_LIST_NW();
+            ICommand cmd = m_ihexCommandFactory.CreateReadPtrListCommand();
             byte[] buffer = new byte[Constants.PTR_LIST_NW_LENGTH];
             int bytesTransfered;
-            if ( m_iHexCommandLayer.SendCommandWithQueryBytes( cmd, buffer, out bytesTransfered ) == false )
+            if ( m_iHexCommandLayer.SendCommandReceiveData( cmd, buffer, out bytesTransfered ) == false )
             {
                 _ptrList = new PointerList_NW(); ;
                 Trace.trace(this, (int)Trace.info.LEAVE, false);
@@ -295,12 +299,12 @@ namespace AlneZo.Transfer
             // Asks to read exactly the size of PointerList_Basis_FLASH from the flash base
             // address, into a buffer of FLASH_PTR_LIST_KDF_BLOCK_LENGTH. The _ZDReadAdr parameter
             // is not used in building the request.
-            ICommand cmd = m_ihexCommandFactory.CreateCommand_READ_PTR_LIST_BASIS_FLASH( (byte)MemSelector.NORID,  (uint)Constants.FLASH_BASE_ADDRESS,  (uint)Marshal.SizeOf(typeof(PointerList_Basis_FLASH)), (byte)Constants.TIM1_VALUE);
+            ICommand cmd = m_ihexCommandFactory.CreateReadCommand( (byte)MemSelector.NORID,  (uint)Constants.FLASH_BASE_ADDRESS,  (uint)Marshal.SizeOf(typeof(PointerList_Basis_FLASH)), (byte)Constants.TIM1_VALUE);
 
             byte[] buffer = new byte[Constants.FLASH_PTR_LIST_KDF_BLOCK_LENGTH];
             int bytesTransfered;
             
-            if ( m_iHexCommandLayer.SendCommandWithQueryBytes( cmd, buffer, out bytesTransfered ) == false )
+            if ( m_iHexCommandLayer.SendCommandReceiveData( cmd, buffer, out bytesTransfered ) == false )
             {
                 _ptrList = new PointerList_Basis_FLASH(); 
                 Trace.trace(this, (int)Trace.info.LEAVE, false);
@@ -341,9 +345,9 @@ namespace AlneZo.Transfer
         {
             // The device has to be switched into flash mode before it accepts any erase-page
             // command. If that switch is not acknowledged, nothing is erased.
-            ICommand cmd = m_ihexCommandFactory.CreateCommandSwitchToFLASH((DeviceCode)(byte)DevAdrBCodes.ADR_ID3,(MemSelector)(byte)MemSelector.NORID);
+            ICommand cmd = m_ihexCommandFactory.CreateMemSelectorCommand((DeviceCode)(byte)DevAdrBCodes.ADR_ID3,(MemSelector)(byte)MemSelector.NORID);
 
-            if ( m_iHexCommandLayer.SendCommandWithQueryByte( cmd, 10000 ) == false )
+            if ( m_iHexCommandLayer.SendCommandReceiveAck( cmd, false ) == false )
                 return false;
             byte EraseByte = (byte)Constants.BASIS_EXPLD;
 
@@ -379,8 +383,8 @@ namespace AlneZo.Transfer
                 // the first and the last page.
                 this.OnTransferProgress((int)((float)100 / ((uint)(endAdress - _kdfAddress)) * ((uint)(i - _kdfAddress))) , String.Format("Lade Erase-Kommando für Page an Adresse: 0x{0:X4}", (uint)(i << ((int)EraseByte)) ) );
                 
-                cmd = m_ihexCommandFactory.CreateCommandErasePAGE((DeviceCode)(byte)DevAdrBCodes.ADR_ID3, (MemSelector)(byte)MemSelector.NORID, (uint)(i << ((int)EraseByte) ) );
-                if ( m_iHexCommandLayer.SendCommandWithQueryByte( cmd, 10000 ) == false )
+                cmd = m_ihexCommandFactory.CreateClearFlashCommand((DeviceCode)(byte)DevAdrBCodes.ADR_ID3, (MemSelector)(byte)MemSelector.NORID, (uint)(i << ((int)EraseByte) ) );
+                if ( m_iHexCommandLayer.SendCommandReceiveAck( cmd, false ) == false )
                     return false;
             }
 
@@ -402,10 +406,10 @@ namespace AlneZo.Transfer
 
             // The selector passed in picks the memory for the switch to flash. The address and
             // store commands that follow always use NORID.
-            ICommand ICommandSelectFLASH = m_ihexCommandFactory.CreateCommandSwitchToFLASH((DeviceCode)(byte)DevAdrBCodes.ADR_ID3,(MemSelector)_memSelector);
+            ICommand ICommandSelectFLASH = m_ihexCommandFactory.CreateMemSelectorCommand((DeviceCode)(byte)DevAdrBCodes.ADR_ID3,(MemSelector)_memSelector);
 
             // Sendet das Flash Kommando zur Bootloader Applikation um die Adresse für das Senden zu bekommen
-            if ( m_iHexCommandLayer.SendCommandWithQueryByte( ICommandSelectFLASH, 10000 ) == false )
+            if ( m_iHexCommandLayer.SendCommandReceiveAck( ICommandSelectFLASH, false ) == false )
                 return false;
   
             int lengthToTransfer = _data.Length;
@@ -424,9 +428,9 @@ namespace AlneZo.Transfer
                     uint adress1 = (uint)(_address + _bytesTransfered);
                     this.OnTransferProgress(progress, String.Format("Lade Programmieradresse: 0x{0:X4}", adress1));
                     
-                    ICommand cmd = m_ihexCommandFactory.CreateCommandSelectAddress((byte)DevAdrBCodes.ADR_ID3, (byte)MemSelector.NORID, adress1);
+                    ICommand cmd = m_ihexCommandFactory.CreateBaseAddressCommand((DeviceCode)(byte)DevAdrBCodes.ADR_ID3, (ushort)(adress1 >> 16));
 
-                    if (m_iHexCommandLayer.SendCommandWithoutQueryByte(cmd, 10000) == false)
+                    if (m_iHexCommandLayer.SendCommandWithoutAck(cmd) == false)
                         return false;
 
                     if ((adress1 >= 0x1f800)&&(adress1 < 0x1ffff))
@@ -465,10 +469,10 @@ namespace AlneZo.Transfer
 
                 Array.Copy( _data, _bytesTransfered, tmpData, 0, lengthBackup );
 
-                // The 16-bit value combines the upper half of _address (_address >> 16) with the
-                // running byte offset. It appears only in progress and failure messages, and the
-                // store command builds the same value itself.
-                ushort lowAdress = (ushort)(ushort)( ((uint)_address >> 16) + _bytesTransfered);
+                // The 16-bit value combines the lower half of _address (the base address command
+                // carries the upper half) with the running byte offset. It appears in progress and
+                // failure messages, and the store command builds the same value itself.
+                ushort lowAdress = (ushort)(ushort)( ((uint)_address & 0xffff) + _bytesTransfered);
 
                 String msgBytesTransfered = "";
                 if ( _bytesTransfered > 0 )
@@ -478,9 +482,9 @@ namespace AlneZo.Transfer
                 
                 for ( int j = 0; j < lengthBackup; j++ )
                 {
-                    ICommand cmd = m_ihexCommandFactory.CreateCommandStoreCode((ushort)((ushort)((uint)_address >> 16) + _bytesTransfered), tmpData);
+                    ICommand cmd = m_ihexCommandFactory.CreateWriteCommand((ushort)((ushort)((uint)_address & 0xffff) + _bytesTransfered), tmpData);
 
-                    if ( m_iHexCommandLayer.SendCommandWithQueryByte( cmd, 10000 ) == false )
+                    if ( m_iHexCommandLayer.SendCommandReceiveAck( cmd, false ) == false )
                     {
                         _bytesTransfered += j;
                         this.OnTransferFailed(String.Format("Der Bootloader bestätigt Programmierbytes zwischen Adresse {0} - {1} nicht." + "\n\n" + "               => Bootloadersendevorgang unterbrochen !",
@@ -504,10 +508,10 @@ namespace AlneZo.Transfer
 
             //Alle Datenbytes geschrieben und bestätigt.
 
-            ICommand irec = m_ihexCommandFactory.CreateCommandWriteFinish();
+            ICommand irec = m_ihexCommandFactory.CreateEOFCommand();
 
             // Schicke das Komando und erhalte eine Bestätigung.
-            if (m_iHexCommandLayer.SendCommandWithQueryByte(irec, 10000) == false)
+            if (m_iHexCommandLayer.SendCommandReceiveAck(irec, false) == false)
                  return false;
 
             return true;
@@ -534,8 +538,8 @@ namespace AlneZo.Transfer
 
             uint adress1 = 0;
             
-            ICommand cmd = this.CommandFactory.CreateCommandSwitchToFLASH((DeviceCode)(byte)DevAdrBCodes.ADR_ID3,(MemSelector)_memSelector);
-            if ( m_iHexCommandLayer.SendCommandWithoutQueryByte( cmd, 10000 ) == false )
+            ICommand cmd = this.CommandFactory.CreateMemSelectorCommand((DeviceCode)(byte)DevAdrBCodes.ADR_ID3,(MemSelector)_memSelector);
+            if ( m_iHexCommandLayer.SendCommandWithoutAck( cmd ) == false )
             {
                 // Only the format text is shown. The address arguments given here do not appear in
                 // it, because the format has no placeholders.
@@ -554,7 +558,8 @@ namespace AlneZo.Transfer
 
             int loop_packets = (int)((long)lengthTransfer + lengthRest);
 
-            byte[] tmpData = new byte[Constants.RECEIVE_DATA_PIECES_LENGTH];
+            // One byte more than a piece: each reply carries a first byte ahead of its data.
+            byte[] tmpData = new byte[Constants.RECEIVE_DATA_PIECES_LENGTH + 1];
 
             int count = 0;
             for ( int i = 0; i < loop_packets; i++ )
@@ -568,7 +573,7 @@ namespace AlneZo.Transfer
                 uint tmpAdresslength = (uint)Math.Min(_dataSize - (i * Constants.RECEIVE_DATA_PIECES_LENGTH), Constants.RECEIVE_DATA_PIECES_LENGTH);
                 
                 
-                ICommand cmdSelectAdress = CommandFactory.CreateCommand_SELECT_ADDRESS_START_COUNT(
+                ICommand cmdSelectAdress = CommandFactory.CreateReadCommand(
                     (byte)MemSelector.NORID,
                     adress1,
                     tmpAdresslength,
@@ -576,14 +581,14 @@ namespace AlneZo.Transfer
 
                 int bytesReceived;
                 
-                if ( this.m_iHexCommandLayer.SendCommandWithQueryBytes( cmdSelectAdress, tmpData, out bytesReceived ) == false )
+                if ( this.m_iHexCommandLayer.SendCommandReceiveData( cmdSelectAdress, tmpData, out bytesReceived ) == false )
                 {
                     return false;
                 }
 
                 // The copy is capped to the space left in _data, so a long reply cannot overrun
-                // the output buffer.
-                int tmpBytesReceived = (int)Math.Min(bytesReceived, _data.Length - count);
+                // the output buffer. The skipped first byte is not counted as data.
+                int tmpBytesReceived = (int)Math.Min(Math.Max(bytesReceived - 1, 0), _data.Length - count);
                 bytesReceived = tmpBytesReceived;
 
                 // The copy starts at index 1: the first byte of each reply is skipped and only
@@ -614,14 +619,14 @@ namespace AlneZo.Transfer
         {
             // The record is built with the static factory method, not the injected factory
             // instance, with 'B' as its command code.
-            IhexRecord irec = IhexCommandFactory.CreateIhexQueryRecord((ushort)MCHAR.ALPHA_B, (CommandCode)(byte)'B', Constants.QUERYBYTE_TIMEOUT);
-            return this.m_iHexCommandLayer.SendCommandWithQueryByte( irec, Constants.QUERYBYTE_TIMEOUT );
+            IhexRecord irec = new IhexRecord((ushort)MCHAR.ALPHA_B, (CommandCode)(byte)'B', new byte[] { 0 });
+            return this.m_iHexCommandLayer.SendCommandReceiveAck( irec, false );
         }
 
         public bool SendApplicationCommand_Basis()
         {
-            IhexRecord irec = IhexCommandFactory.CreateIhexQueryRecord((ushort)MCHAR.ALPHA_A, (CommandCode)(byte)'A', Constants.QUERYBYTE_TIMEOUT);
-            return this.m_iHexCommandLayer.SendCommandWithQueryByte( irec, Constants.QUERYBYTE_TIMEOUT );
+            IhexRecord irec = new IhexRecord((ushort)MCHAR.ALPHA_A, (CommandCode)(byte)'A', new byte[] { 0 });
+            return this.m_iHexCommandLayer.SendCommandReceiveAck( irec, false );
         }
 
         /// <summary>
@@ -631,10 +636,10 @@ namespace AlneZo.Transfer
         /// <returns>'true' if switching is successful, 'false' otherwise.</returns>
         public bool SendBootloaderCommand_NW( uint _bootloaderAdress )
         {
-            ICommand irec = m_ihexCommandFactory.CreateAddressQueryCommand( _bootloaderAdress );
+            ICommand irec = m_ihexCommandFactory.CreateJumpCommand( _bootloaderAdress );
             // A one-byte buffer is enough, because only whether the device answers is checked
             // here, not what it answers.
-            if (this.m_iHexCommandLayer.SendCommandWithQueryBytes( irec, new byte[1] ) == false)
+            if (this.m_iHexCommandLayer.SendCommandReceiveData( irec, new byte[1], out _ ) == false)
             {
                 return false;
             }
@@ -648,8 +653,8 @@ namespace AlneZo.Transfer
         /// <returns>'true' if adress is send successfully, 'false' otherwise.</returns>
         public bool SendApplicationCommand_NW( uint _applicationAdress )
         {
-            ICommand irec = m_ihexCommandFactory.CreateAddressQueryCommand( _applicationAdress );
-            if (this.m_iHexCommandLayer.SendCommandWithQueryBytes( irec, new byte[1] ) == false)
+            ICommand irec = m_ihexCommandFactory.CreateJumpCommand( _applicationAdress );
+            if (this.m_iHexCommandLayer.SendCommandReceiveData( irec, new byte[1], out _ ) == false)
             {
                 return false;
             }
@@ -663,8 +668,8 @@ namespace AlneZo.Transfer
         /// <returns>'true' if the command is send without error, 'false' otherwise.</returns>
         public bool SendResetCommand()
         {
-            ICommand irec = m_ihexCommandFactory.CreateNewCommunicationStartupCommand();
-            return this.m_iHexCommandLayer.SendCommandWithoutQueryByte( irec );
+            ICommand irec = m_ihexCommandFactory.CreateSOCCommand();
+            return this.m_iHexCommandLayer.SendCommandWithoutAck( irec );
         }
 
         /// <summary>
@@ -673,10 +678,10 @@ namespace AlneZo.Transfer
         /// <returns>'true' if the command is send without error, 'false' otherwise.</returns>
         public bool SendF2Command()
         {
-            IhexRecord irec = IhexCommandFactory.CreateIhexQueryRecord((ushort)MCHAR.WRITE_OPERATION, (CommandCode)(byte)'F', Constants.QUERYBYTE_TIMEOUT);
-            // Erasing the whole flash may take longer, so the wait for the acknowledgement is
-            // twice the normal timeout.
-            return this.m_iHexCommandLayer.SendCommandWithQueryByte( irec, Constants.QUERYBYTE_TIMEOUT*2 );
+            IhexRecord irec = new IhexRecord((ushort)MCHAR.WRITE_OPERATION, (CommandCode)(byte)'F', new byte[] { 0 });
+            // Erasing the whole flash may take longer; the command layer waits for the
+            // acknowledgement with its own fixed times.
+            return this.m_iHexCommandLayer.SendCommandReceiveAck( irec, false );
         }
 
         /// <summary>
@@ -685,9 +690,9 @@ namespace AlneZo.Transfer
         /// <returns>'true' if the command is send without error, 'false' otherwise.</returns>
         public bool SendDeleteKdfPointerCommand()
         {
-            ICommand irec = CommandFactory.CreateCommandDeleteKDFPtr();
+            ICommand irec = CommandFactory.CreateDeleteKdPointerCommand();
 
-            return this.m_iHexCommandLayer.SendCommandWithQueryByte( irec, Constants.QUERYBYTE_TIMEOUT );
+            return this.m_iHexCommandLayer.SendCommandReceiveAck( irec, false );
         }
 
         /// <summary>
@@ -696,8 +701,8 @@ namespace AlneZo.Transfer
         /// <returns>'true' if the command is send without error, 'false' otherwise.</returns>
         public bool SendKaltstartCommand()
         {
-            IhexRecord irec = IhexCommandFactory.CreateIhexQueryRecord((ushort)MCHAR.WRITE_OPERATION, (CommandCode)(byte)'R', Constants.QUERYBYTE_TIMEOUT);
-            return this.m_iHexCommandLayer.SendCommandWithQueryByte( irec, Constants.QUERYBYTE_TIMEOUT );
+            IhexRecord irec = new IhexRecord((ushort)MCHAR.WRITE_OPERATION, (CommandCode)(byte)'R', new byte[] { 0 });
+            return this.m_iHexCommandLayer.SendCommandReceiveAck( irec, false );
         }
 
         /// <summary>
@@ -707,9 +712,9 @@ namespace AlneZo.Transfer
         /// <returns>'true' if the command is send without error, 'false' otherwise.</returns>
         public bool SendLampentestCommand(byte _data)
         {
-            ICommand irec = CommandFactory.CreateCommandLampentest(new byte[1] { _data });
+            ICommand irec = CommandFactory.CreateLampentestCommand(new byte[1] { _data });
 
-            return this.m_iHexCommandLayer.SendCommandWithQueryByte( irec, Constants.QUERYBYTE_TIMEOUT );
+            return this.m_iHexCommandLayer.SendCommandReceiveAck( irec, false );
         }
 
         /// <summary>
@@ -719,9 +724,9 @@ namespace AlneZo.Transfer
         /// <returns>'true' if the command is send without error, 'false' otherwise.</returns>
         public bool SendRevisionCommand(byte _data)
         {
-            ICommand irec = CommandFactory.CreateCommandRevision(new byte[1] { _data });
+            ICommand irec = CommandFactory.CreateRevisionCommand(new byte[1] { _data });
 
-            return this.m_iHexCommandLayer.SendCommandWithQueryByte( irec, Constants.QUERYBYTE_TIMEOUT ); 
+            return this.m_iHexCommandLayer.SendCommandReceiveAck( irec, false ); 
         }
 
         /// <summary>
@@ -730,9 +735,9 @@ namespace AlneZo.Transfer
         /// <returns>'true' if the command is send without error, 'false' otherwise.</returns>
         public bool SendAkkutauschCommand()
         {
-            IhexRecord irec = IhexCommandFactory.CreateIhexQueryRecord((ushort)MCHAR.WRITE_OPERATION, (CommandCode)(byte)'N', Constants.QUERYBYTE_TIMEOUT);
+            IhexRecord irec = new IhexRecord((ushort)MCHAR.WRITE_OPERATION, (CommandCode)(byte)'N', new byte[] { 0 });
             
-            return this.m_iHexCommandLayer.SendCommandWithQueryByte( irec, Constants.QUERYBYTE_TIMEOUT ); 
+            return this.m_iHexCommandLayer.SendCommandReceiveAck( irec, false ); 
         }
 
         /// <summary>
@@ -741,16 +746,16 @@ namespace AlneZo.Transfer
         /// <returns>'true' if the command is send without error, 'false' otherwise.</returns>
         public bool SendWartungCommand()
         {
-            IhexRecord irec = IhexCommandFactory.CreateIhexQueryRecord((ushort)MCHAR.WRITE_OPERATION, (CommandCode)(byte)'W', Constants.QUERYBYTE_TIMEOUT);
+            IhexRecord irec = new IhexRecord((ushort)MCHAR.WRITE_OPERATION, (CommandCode)(byte)'W', new byte[] { 0 });
             
-            return this.m_iHexCommandLayer.SendCommandWithQueryByte( irec, Constants.QUERYBYTE_TIMEOUT ); 
+            return this.m_iHexCommandLayer.SendCommandReceiveAck( irec, false ); 
         }
 
         public bool SendLevel4Command()
         {
-            IhexRecord irec = IhexCommandFactory.CreateIhexQueryRecord((ushort)MCHAR.WRITE_OPERATION, (CommandCode)(byte)'*', Constants.QUERYBYTE_TIMEOUT);
+            IhexRecord irec = new IhexRecord((ushort)MCHAR.WRITE_OPERATION, (CommandCode)(byte)'*', new byte[] { 0 });
 
-            return this.m_iHexCommandLayer.SendCommandWithQueryByte(irec, Constants.QUERYBYTE_TIMEOUT);
+            return this.m_iHexCommandLayer.SendCommandReceiveAck(irec, false);
         }
 
         /// <summary>
@@ -759,9 +764,9 @@ namespace AlneZo.Transfer
         /// <returns>'true' if the command is send without error, 'false' otherwise.</returns>
         public bool SendClockTimeCommand(uint _data)
         {
-            ICommand irec = CommandFactory.CreateCommandClockTime(_data);
+            ICommand irec = CommandFactory.CreateSendClockTimeCommand(_data);
             
-            return this.m_iHexCommandLayer.SendCommandWithQueryByte( irec, Constants.QUERYBYTE_TIMEOUT );
+            return this.m_iHexCommandLayer.SendCommandReceiveAck( irec, false );
         }
 
         /// <summary>
@@ -785,10 +790,10 @@ namespace AlneZo.Transfer
         {
             Trace.trace(this, (int)Trace.info.ENTER);
             
-            ICommand irec = CommandFactory.CreateHexStringCommand( _recordAsString );
+            ICommand irec = CommandFactory.CreateHexLineCommand( _recordAsString );
             // The flag is passed to the command layer, which decides whether the device's answer
             // is awaited or ignored.
-            bool ret = this.m_iHexCommandLayer.SendCommandWithQueryByte( irec, _igoriereAnwort );
+            bool ret = this.m_iHexCommandLayer.SendCommandReceiveAck( irec, _igoriereAnwort );
 
             Trace.trace(this, (int)Trace.info.LEAVE);
             return ret;
@@ -805,7 +810,7 @@ namespace AlneZo.Transfer
         {
             // The only handle is the command layer's cancel event, so the wait ends early only on
             // cancellation.
-            WaitHandle[] waitHandles = new WaitHandle[] { m_iHexCommandLayer.CancelCommunicationTransferEventWaitHandle };
+            WaitHandle[] waitHandles = new WaitHandle[] { m_iHexCommandLayer.CancelEvent };
             // WaitAny returns WaitTimeout when the delay passes with no cancel, so true means the
             // time ran out and false means cancelled. With a delay of 0 it only checks whether
             // cancellation has already been signalled.

@@ -109,4 +109,28 @@ namespace IntelHexComm.Structures {
 
 	#endregion DEVSTATE
 
+	#region DeviceState
+
+	/// <summary>
+	/// One device entry of the device state table, typed by the two enums above; the order and
+	/// widths of the device record are not shown in the code (open).
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, Pack = 1)]
+	public struct DeviceState
+	{
+		public DEVICESTATE_FLAG Flag;
+		public DEVICESTATE_STATE State;
+	}
+
+	/// <summary>
+	/// A device entry together with the slot index it was read from.
+	/// </summary>
+	public class DeviceState_Master
+	{
+		public DEVIDX DevIdx { get; set; }
+		public DeviceState DeviceState { get; set; }
+	}
+
+	#endregion DeviceState
+
 }

@@ -16,4 +16,23 @@ namespace IntelHexComm.Structures {
 
 	#endregion MEMPRT
 
+	#region MemPrt
+
+	/// <summary>
+	/// Ring pointers of the event memories, read at OffsetMemPtr: write and read position of the
+	/// EMEM ring, current and end position of the DMEM ring. A class, so a caller can hold null
+	/// until it is read. Widths follow the 16-bit counts of the EMEM/DMEM headers they are compared
+	/// with; the order and widths of the device block are not shown in the code (open).
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, Pack = 1)]
+	public class MemPrt
+	{
+		public UInt16 EventWritePtr;
+		public UInt16 EventReadPtr;
+		public UInt16 CountEventAct;
+		public UInt16 CountEvent;
+	}
+
+	#endregion MemPrt
+
 }

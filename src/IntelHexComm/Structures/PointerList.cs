@@ -33,6 +33,16 @@ namespace IntelHexComm.Structures {
 		public byte KDMaxLenType;
 		public UInt16 KDMaxLen;
 		public UInt32 KDFLen;
+
+		/// <summary>
+		/// Gives the arrays their marshalled lengths, so a default list can be marshalled.
+		/// </summary>
+		public void Init()
+		{
+			PVersion = new byte[4];
+			Device = new byte[4];
+			AVersion = new byte[4];
+		}
     };
 
     /// <summary>

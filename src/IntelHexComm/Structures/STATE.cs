@@ -17,6 +17,25 @@ namespace IntelHexComm.Structures {
 
 	#endregion STATE
 
+	#region StateOrg
+
+	/// <summary>
+	/// State organisation record at the start of the per-device block behind STATE. The length of
+	/// ConfigPage is not shown in the code (open); CONFIG_PAGE_LENGTH holds one byte until it is
+	/// known, the rest of the block stays in the reader's tail bytes. A class: the window tests a
+	/// shown record with 'as'.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, Pack = 1)]
+	public class StateOrg
+	{
+		public const int CONFIG_PAGE_LENGTH = 1;
+
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = CONFIG_PAGE_LENGTH)]
+		public byte[] ConfigPage;
+	}
+
+	#endregion StateOrg
+
 	#region StoerSumState
 
 	/// <summary>

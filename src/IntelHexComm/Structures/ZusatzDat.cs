@@ -503,6 +503,56 @@ namespace IntelHexComm.Structures
         /// </summary>
         public Byte AdditionalDataChecksum { get; set; }
 
+        // Record fields the transfers and the window set and read. The device record layout
+        // (GetZusDatClass/GetZusDatArray in ReadZusatzDat) fixes the widths where it casts; the
+        // others are taken as 16 bits like the _aD fields above.
+        public UInt16 _aDSwitchTime { get; set; }
+        public UInt16 _aDThreshold { get; set; }
+        public UInt16 _aDLineDrive { get; set; }
+        public UInt16 _dPTSLowNormal { get; set; }
+        public UInt16 _dPTSHighNormal { get; set; }
+        public UInt16 _ptsNWA { get; set; }
+        public UInt16 _dPBSHighNormal { get; set; }
+        public UInt16 _dPBSHighNWA { get; set; }
+        public UInt16 _pkwIncrease { get; set; }
+        public UInt16 uiAnzeigeLaenge { get; set; }
+        public UInt16 uiCrc { get; set; }
+        public UInt32 _aDOUTSpannung { get; set; }
+        public UInt32 _aDOUTHysterese { get; set; }
+        public UInt32 pPTSMNPMax { get; set; }
+        public UInt32 pPTSMNPMin { get; set; }
+        public UInt16 pPBSMNPMin { get; set; }
+        public UInt16 pPBSMNPMax { get; set; }
+        public UInt32 pPTSMANAmpl { get; set; }
+        public UInt16 pPTSMANCntr { get; set; }
+        public byte pMoTDefValue { get; set; }
+
+        /// <summary>
+        /// Identifier of a valid record (ReadZusatzDat.IdentifierCode).
+        /// </summary>
+        public UInt32 ApsMinMaxA6 { get; set; }
+        public byte iHintKenn { get; set; }
+        public byte Length { get; set; }
+        public UInt16 Länge { get; set; }
+        public UInt16 CorrectionEventTime { get; set; }
+        public byte Crc { get; set; }
+
+        public uint OrderNo { get; set; }
+        public uint OrderNoDisplay { get; set; }
+        public uint ReadNo { get; set; }
+        public byte Decimal { get; set; }
+        /// <summary>
+        /// Whether TimeStampCreate holds a date.
+        /// </summary>
+        public bool TimeStamp { get; set; }
+        public string TimeStampCreate { get; set; }
+        public List<Byte> ApplBytesList = new List<byte>();
+        public UInt16 Rau_AssemblyId { get; set; }
+        public UInt32 ZusatzDatVersion { get; set; }
+        public UInt16 DiagAddresses { get; set; }
+        public string Role { get; set; }
+        public string Description { get; set; }
+
 
         #region IDataErrorInfo Members
 

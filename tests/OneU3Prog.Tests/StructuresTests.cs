@@ -1,0 +1,63 @@
+using System;
+using System.Runtime.InteropServices;
+using IntelHexComm.Structures;
+using Xunit;
+
+namespace OneU3Prog.Tests
+{
+    public class StructuresTests
+    {
+        [Fact]
+        public void PointerListBasisReadsItsPackedFields()
+        {
+            byte[] bytes = new byte[36];
+            bytes[12] = 0x40;                                   // KDHeaderLen
+            BitConverter.GetBytes(0x00012345u).CopyTo(bytes, 20); // KDReadAdr
+            bytes[24] = 5;                                      // ZDReadSel
+            BitConverter.GetBytes(0x0001F800u).CopyTo(bytes, 25); // ZDReadAdr
+            BitConverter.GetBytes(0x00000400u).CopyTo(bytes, 32); // KDFLen
+
+            var list = Sylelia.Utils.buffer_to_struct<PointerList_Basis>(bytes);
+
+            Assert.Equal(36, Marshal.SizeOf(typeof(PointerList_Basis)));
+            Assert.Equal(0x40, list.KDHeaderLen);
+            Assert.Equal(0x00012345u, list.KDReadAdr);
+            Assert.Equal(5, list.ZDReadSel);
+            Assert.Equal(0x0001F800u, list.ZDReadAdr);
+            Assert.Equal(0x400u, list.KDFLen);
+        }
+
+        [Fact]
+        public void EmemHeaderGivesEventSizeAndCount()
+        {
+            var header = Sylelia.Utils.buffer_to_struct<EMEM>(new byte[] { 0x10, 0x00, 0x64, 0x00 });
+            Assert.Equal(16, header.ByteProEvent);
+            Assert.Equal(100, header.CountEvent);
+        }
+
+        [Fact]
+        public void ZusatzDatAreaHeaderGivesRecordLengthAndCount()
+        {
+            var header = Sylelia.Utils.buffer_to_struct<ExtraDataBlock>(new byte[] { 0xC8, 0x00, 0x06, 0x00 });
+            Assert.Equal(200, header.Länge);
+            Assert.Equal(6, header.Count);
+        }
+
+        [Fact]
+        public void ZusatzDatShowsTheExtinguishantFilterTimeInMinutes()
+        {
+            var zd = new ZusatzDat { _aDLoeschmittelFilterZeit = 299 };
+            Assert.Equal(4, zd._ADLoeschmittelFilterZeit);
+            zd._ADLoeschmittelFilterZeit = 5;
+            Assert.Equal(300, zd._aDLoeschmittelFilterZeit);
+        }
+
+        [Fact]
+        public void ZusatzDatReplacesAnAesThresholdBelowTheOtherOutsideTheDateWindow()
+        {
+            var zd = new ZusatzDat { AesThreshold0 = 20, checkMember = true };
+            zd.AesThreshold1 = 10;
+            Assert.Equal(6, zd.AesThreshold1);
+        }
+    }
+}
