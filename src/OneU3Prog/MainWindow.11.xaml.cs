@@ -70,7 +70,7 @@ namespace OneU3Prog
                 // Reset must come before the transfer starts, or a Set left over from an earlier
                 // step would let WaitOne return at once.
                 m_ReadOneU3All_ARE.Reset();
-                this.readDMEM(this, StaticHolder030.LastEvent);
+                this.ReadDMEM_Command_Executed(this, null);
                 // WaitOne returns only once the matching success handler has called Set, so the
                 // next area is not requested while this one is still transferring.
                 m_ReadOneU3All_ARE.WaitOne();
@@ -80,7 +80,7 @@ namespace OneU3Prog
             {
                 this.LogMessage(StringResources.ReadString(3376));
                 m_ReadOneU3All_ARE.Reset();
-                this.readEMEM(this, StaticHolder030.LastEvent);
+                this.ReadEMEM_Command_Executed(this, null);
                 m_ReadOneU3All_ARE.WaitOne();
             }
 
@@ -88,7 +88,7 @@ namespace OneU3Prog
             {
                 this.LogMessage(StringResources.ReadString(3383));
                 m_ReadOneU3All_ARE.Reset();
-                this.readAMEM(this, StaticHolder030.LastEvent);
+                this.ReadAMEM_Command_Executed(this, null);
                 m_ReadOneU3All_ARE.WaitOne();
             }
 
@@ -96,7 +96,7 @@ namespace OneU3Prog
             {
                 this.LogMessage(StringResources.ReadString(3390));
                 m_ReadOneU3All_ARE.Reset();
-                this.readOneU3Block1(this, StaticHolder030.LastEvent);
+                this.ShowDevState_Command_Executed(this, null);
                 m_ReadOneU3All_ARE.WaitOne();
             }
 
@@ -104,7 +104,7 @@ namespace OneU3Prog
             {
                 this.LogMessage(StringResources.ReadString(3397));
                 m_ReadOneU3All_ARE.Reset();
-                this.readOneU3Block2(this, StaticHolder030.LastEvent);
+                this.ShowBMZState_Command_Executed(this, null);
                 m_ReadOneU3All_ARE.WaitOne();
             }
 
@@ -112,7 +112,7 @@ namespace OneU3Prog
             {
                 this.LogMessage(StringResources.ReadString(3404));
                 m_ReadOneU3All_ARE.Reset();
-                this.readOneU3Block3(this, StaticHolder030.LastEvent);
+                this.ShowState_Command_Executed(this, null);
                 m_ReadOneU3All_ARE.WaitOne();
             }
 
@@ -123,7 +123,7 @@ namespace OneU3Prog
                 // The flag is set before the call so that readKdfAndZusDat already sees it when it
                 // starts.
                 m_RedZusDataNoImport = BinaryResources.ReadInt32(4196) != 0;
-                this.readKdfAndZusDat(this, StaticHolder030.LastEvent);
+                this.ShowZusatzDat_Command_Executed(this, null);
                 m_ReadOneU3All_ARE.WaitOne();
             }
 
@@ -139,7 +139,7 @@ namespace OneU3Prog
             {
                 this.LogMessage(StringResources.ReadString(3425));
                 m_ReadOneU3All_ARE.Reset();
-                this.readOneU3Dat(this, StaticHolder030.LastEvent);
+                this.ShowZusatzDat_Command_Executed(this, null);
                 m_ReadOneU3All_ARE.WaitOne();
             }
 
@@ -149,8 +149,8 @@ namespace OneU3Prog
 
         private void readOneU3AllWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
-            this.HandleReadSuccess((EDITOR_MERGE_STATE)BinaryResources.ReadInt32(4208));
-            this.HandleReadMergeGridRefresh(BinaryResources.ReadInt32(4212) != 0);
+            this.SetEditorMergeState((EDITOR_MERGE_STATE)BinaryResources.ReadInt32(4208));
+            this.IsKDFLoad = BinaryResources.ReadInt32(4212) != 0;
         }
 
         private void readKdfAndZusDatWorker_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
@@ -168,7 +168,7 @@ namespace OneU3Prog
                 this.LogMessage(StringResources.ReadString(3439));
                 m_ReadOneU3All_ARE.Reset();
                 m_RedZusDataNoImport = BinaryResources.ReadInt32(4224) != 0;
-                this.readKdfAndZusDat(this, StaticHolder030.LastEvent);
+                this.ShowZusatzDat_Command_Executed(this, null);
                 m_ReadOneU3All_ARE.WaitOne();
             }
 
@@ -177,8 +177,8 @@ namespace OneU3Prog
 
         private void readKdfAndZusDatWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
-            this.HandleReadSuccess((EDITOR_MERGE_STATE)BinaryResources.ReadInt32(4228));
-            this.HandleReadMergeGridRefresh(BinaryResources.ReadInt32(4232) != 0);
+            this.SetEditorMergeState((EDITOR_MERGE_STATE)BinaryResources.ReadInt32(4228));
+            this.IsKDFLoad = BinaryResources.ReadInt32(4232) != 0;
         }
 
         // Write proto-typ
@@ -188,18 +188,18 @@ namespace OneU3Prog
             // them; writeMME is reassigned only when both headers and the supplementary data all
             // match.
             bool writeMME = (byte)BinaryResources.ReadInt32(4236) != 0;
-            byte[] fileHeader = FixHeaderSerializer.GetInstance().Serialize(this.FixHeader, EndianProvider.GetConverter());
-            byte[] fileHeader_1 = ConfigSerializer.Instance().Serialize(this.ConfigHeader, EndianProvider.GetConverter());
+            byte[] fileHeader = FixHeaderSerializer.GetInstance().Serialize(this.KDFContent_NW, SYLELIA.EndianBitConverter.Little);
+            byte[] fileHeader_1 = ConfigSerializer.Instance().Serialize(this.KDFContent_BASIS, SYLELIA.EndianBitConverter.Little);
 
-            if (fileHeader.SequenceEqual(this.FixHeaderBytes))
+            if (fileHeader.SequenceEqual(this.KDFContent_NW_Shadow))
             {
-                if (fileHeader_1.SequenceEqual(this.ConfigHeaderBytes))
+                if (fileHeader_1.SequenceEqual(this.KDFContent_BASIS_Shadow))
                 {
-                    if (this.ZusatzData_OneU3 != null)
+                    if (this.ZusatzDatListAct_Shadow != null)
                     {
-                        // First throws if ZusatzData is empty; only ZusatzData_OneU3 is checked
+                        // First throws if ZusatzDatListAct is empty; only ZusatzDatListAct_Shadow is checked
                         // for null before this line.
-                        if (this.ZusatzData.First().Bytes.SequenceEqual(this.ZusatzData_OneU3))
+                        if (ReadZusatzDat.GetZusDatArray(this.ZusatzDatListAct.First()).SequenceEqual(this.ZusatzDatListAct_Shadow))
                         {
                             writeMME = (byte)BinaryResources.ReadInt32(4240) != 0;
                         }
@@ -223,7 +223,7 @@ namespace OneU3Prog
                 this.LogMessage(StringResources.ReadString(1360));
                 m_ReadOneU3All_ARE.Reset();
                 m_RedZusDataNoImport = BinaryResources.ReadInt32(4256) != 0;
-                this.readKdfAndZusDat(this, StaticHolder030.LastEvent);
+                this.ShowZusatzDat_Command_Executed(this, null);
                 m_ReadOneU3All_ARE.WaitOne();
             }
             if (!(kdfWorker.CancellationPending == true))
@@ -231,7 +231,7 @@ namespace OneU3Prog
                 this.LogMessage(StringResources.ReadString(1367));
                 m_ReadOneU3All_ARE.Reset();
                 // Reading back after writing refreshes the shown data from the device.
-                this.readAfterWrite(this, StaticHolder030.LastEvent);
+                this.StartReadKdf(this.device, false);
                 m_ReadOneU3All_ARE.WaitOne();
             }
 
@@ -265,14 +265,14 @@ namespace OneU3Prog
         {
             // An empty message or a zero percentage is skipped, so a progress-only event does not
             // blank the status and a message-only event does not reset the bar.
-            if (e.StatusMessage != "")
+            if (e.Description != "")
             {
-                this.PostToDispatcher(e.StatusMessage);
+                this.PostToDispatcher(e.Description);
             }
 
-            if (e.PercentComplete != 0)
+            if (e.Progress != 0)
             {
-                this.SetProgressBarValue(e.PercentComplete);
+                this.SetProgressBarValue(e.Progress);
             }
  
         }
@@ -280,11 +280,11 @@ namespace OneU3Prog
         // Event für Statusbar
         private void TransferFailed(object sender, TransferFailedEventArgs e)
         {
-            this.PostToDispatcher(e.ErrorMessage);
+            this.PostToDispatcher(e.Reason);
 
-            // Only when ErrorTransferSucceeded is true are the running workers cancelled and the
+            // Only when ShowInMessageBox is true are the running workers cancelled and the
             // error box shown; otherwise only the message goes to the status line.
-            if (e.ErrorTransferSucceeded == true)
+            if (e.ShowInMessageBox == true)
             {
 
                 // Vermutlichen Fehler
@@ -307,7 +307,7 @@ namespace OneU3Prog
                 this.LogMessage("");
                 this.SetWarningText("");
 
-                MetroMessageBox.METROMESSAGEBOX_RESULT result = MetroMessageBox.Show(BinaryResources.ReadInt32(4272) != 0, BinaryResources.ReadInt32(4276) != 0, BinaryResources.ReadInt32(4280) != 0, BinaryResources.ReadInt32(4284) != 0, e.ErrorMessage, ProgramTitle);
+                MetroMessageBox.METROMESSAGEBOX_RESULT result = ShowMessageBox(BinaryResources.ReadInt32(4272) != 0, BinaryResources.ReadInt32(4276) != 0, BinaryResources.ReadInt32(4280) != 0, BinaryResources.ReadInt32(4284) != 0, e.Reason, ProgramTitle);
             }
         }
 
@@ -320,9 +320,9 @@ namespace OneU3Prog
             {
                 // The list is only replaced when a result is present, so a missing result leaves
                 // the previous contents on screen.
-                if (amemReadResult.VariableDataGridSource != null)
+                if (amemReadResult.EventList != null)
                 {
-                    this.AmemListView.ItemsSource = amemReadResult.VariableDataGridSource;
+                    this.AmemListView.ItemsSource = amemReadResult.EventList;
                 }
             }
             this.SetProgressBarValue(BinaryResources.ReadInt32(4288));
@@ -337,7 +337,7 @@ namespace OneU3Prog
         {
             this.ShowLocalizedStatus();
             if (ememReadResult != null)
-                this.EmemListView.ItemsSource = ememReadResult.ConfigDataGridSource;
+                this.EmemListView.ItemsSource = ememReadResult.EventList;
             this.SetProgressBarValue(BinaryResources.ReadInt32(4292));
             m_ReadOneU3All_ARE.Set();
         }
@@ -355,7 +355,7 @@ namespace OneU3Prog
         {
             this.ShowLocalizedStatus();
             if (amemStore != null)
-                this.DmemListView.ItemsSource = amemStore.DeviceDataGridSource;
+                this.DmemListView.ItemsSource = amemStore.EventList;
             this.SetProgressBarValue(BinaryResources.ReadInt32(4300));
             m_ReadOneU3All_ARE.Set();
         }

@@ -7,10 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using AlneZo.Transfer;
 using MahApps.Metro.Controls;
-using OneU.File;
-using OneU3Prog.Par;
-using OneU3Prog.Par.Data;
-using OneU3Prog.Par.File;
 using OneU3Prog.Properties;
 using USBCS;
 
@@ -32,7 +28,7 @@ namespace OneU3Prog
             var attribute = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyFileVersionAttribute), false).FirstOrDefault() as AssemblyFileVersionAttribute;
             if (attribute != null)
             {
-                MetroMessageBox.Show(false, false, false, false, string.Format("Alnezo(GUI) Ver. {0}", attribute.Version), MetroMessageBox.MSGBOX_STYLE_INFORMATION);
+                ShowMessageBox(false, false, false, false, string.Format("Alnezo(GUI) Ver. {0}", attribute.Version), Properties.Resources.Info);
             }
         }
 
@@ -56,32 +52,32 @@ namespace OneU3Prog
                     // asks for identification before the real request, so a reply left over from
                     // an earlier command cannot be read as this one's answer.
                     TransferHelper connection = this.EstablishConnection();
-                    this.usbConnection.ClearAllMessages(connection);
-                    this.usbConnection.RequestIdentifyWithStatus(connection);
+                    connection.IhexCommandLayer.FlushReceiveBuffer();
+                    bool identified = connection.StartupCommunication();
                     TransferHelper transferHelper = connection;
                     // Only when the identify request got its status reply does the handler go on;
                     // otherwise the device is reported as not answering, and the "ready" message
                     // still follows.
-                    if (this.usbConnection.IsSuccessful(transferHelper, (byte)12))
+                    if (identified)
                     {
                         byte command;
-                        // The handset type decides the request byte: 83 for this type, 82
-                        // otherwise; the same check then picks the status text and the level-2
-                        // flag below.
-                        if (this.IsRuclick())
+                        // The lamp test is switched on and off in turn: LampeOn decides the request
+                        // byte, 0xfe (on) while it is off, 0xff (off) otherwise; the same check then
+                        // picks the status text and the new LampeOn state below.
+                        if (!this.LampeOn)
                         {
-                            command = (byte)83;
+                            command = (byte)0xfe;
                         }
                         else
                         {
-                            command = (byte)82;
+                            command = (byte)0xff;
                         }
-                        if (this.usbConnection.IsMessageOK(transferHelper, command))
+                        if (transferHelper.SendLampentestCommand(command))
                         {
-                            this.PostToDispatcher(this.IsRuclick() ? Settings.Default.StatusmeldungLampentest : Settings.Default.StatusmeldungRotlampentest);
-                            // Passes true only when IsRuclick() holds; the comparison with 1 adds
+                            this.PostToDispatcher(!this.LampeOn ? Settings.Default.StatusmeldungLampentest : Settings.Default.StatusmeldungRotlampentest);
+                            // Sets true only when the lamp test was off; the comparison with 1 adds
                             // nothing to that.
-                            this.EnableApplicationLev2Level((this.IsRuclick() ? 1 : 0) == 1);
+                            this.LampeOn = (!this.LampeOn ? 1 : 0) == 1;
                         }
                         else
                         {
@@ -105,6 +101,11 @@ namespace OneU3Prog
             }
         }
 
+        private void Revision_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = CanCloseWindow();
+        }
+
         private void Revision_Command_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             try
@@ -113,15 +114,15 @@ namespace OneU3Prog
                 {
                     this.PostToDispatcher(Settings.Default.StatusmeldungKabelPruefen);
                     TransferHelper connection = this.EstablishConnection();
-                    this.usbConnection.ClearAllMessages(connection);
-                    this.usbConnection.RequestIdentifyWithStatus(connection);
+                    connection.IhexCommandLayer.FlushReceiveBuffer();
+                    bool identified = connection.StartupCommunication();
                     TransferHelper transferHelper = connection;
-                    if (this.usbConnection.IsSuccessful(transferHelper, (byte)12))
+                    if (identified)
                     {
                         byte command;
-                        // The revision variant selects the request byte: 86 for the support check,
-                        // 73 for the plain revision query.
-                        if (this.IsRevidStuetzenPruefung())
+                        // Revision is switched on and off in turn: RevisionOn selects the request
+                        // byte, 86 while it is off, 73 otherwise.
+                        if (!this.RevisionOn)
                         {
                             command = (byte)86;
                         }
@@ -129,12 +130,12 @@ namespace OneU3Prog
                         {
                             command = (byte)73;
                         }
-                        if (this.usbConnection.IsMessageOK(transferHelper, command))
+                        if (transferHelper.SendRevisionCommand(command))
                         {
-                            this.PostToDispatcher(this.IsRevidStuetzenPruefung() ? Settings.Default.StatusmeldungStuetzenPruefungLimit : Settings.Default.StatusmeldungGreenLightInfo);
-                            // Level-2 functions are enabled only after a successful support check,
-                            // never after the plain revision query.
-                            this.EnableApplicationLev2Level((this.IsRevidStuetzenPruefung() ? 1 : 0) == 1);
+                            this.PostToDispatcher(!this.RevisionOn ? Settings.Default.StatusmeldungStuetzenPruefungLimit : Settings.Default.StatusmeldungGreenLightInfo);
+                            // RevisionOn becomes true only after switching on, never after switching
+                            // off.
+                            this.RevisionOn = (!this.RevisionOn ? 1 : 0) == 1;
                         }
                         else
                         {
@@ -154,6 +155,11 @@ namespace OneU3Prog
             }
         }
 
+        private void Akkutausch_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = CanCloseWindow();
+        }
+
         private void Akkutausch_Command_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             try
@@ -162,14 +168,14 @@ namespace OneU3Prog
                 {
                     this.PostToDispatcher(Settings.Default.StatusmeldungKabelPruefen);
                     TransferHelper connection = this.EstablishConnection();
-                    this.usbConnection.ClearAllMessages(connection);
-                    this.usbConnection.RequestIdentifyWithStatus(connection);
+                    connection.IhexCommandLayer.FlushReceiveBuffer();
+                    bool identified = connection.StartupCommunication();
                     TransferHelper transferHelper1 = connection;
-                    if (this.usbConnection.IsSuccessful(transferHelper1, (byte)12))
+                    if (identified)
                     {
-                        // The battery-exchange check sends no extra command byte; the SROB reply
+                        // The battery-exchange command sends no extra command byte; its acknowledgement
                         // alone decides between "memory OK" and the refusal message.
-                        this.PostToDispatcher(this.usbConnection.Request_SROB(transferHelper1) ? Settings.Default.StatusmeldungSpeicherOK : Settings.Default.StatusmeldungVLOK);
+                        this.PostToDispatcher(transferHelper1.SendAkkutauschCommand() ? Settings.Default.StatusmeldungSpeicherOK : Settings.Default.StatusmeldungVLOK);
                     }
                     else
                     {
@@ -197,14 +203,14 @@ namespace OneU3Prog
                 {
                     this.PostToDispatcher(Settings.Default.StatusmeldungKabelPruefen);
                     TransferHelper connection = this.EstablishConnection();
-                    this.usbConnection.ClearAllMessages(connection);
-                    this.usbConnection.RequestIdentifyWithStatus(connection);
+                    connection.IhexCommandLayer.FlushReceiveBuffer();
+                    bool identified = connection.StartupCommunication();
                     TransferHelper transferHelper = connection;
-                    if (this.usbConnection.IsSuccessful(transferHelper, (byte)12))
+                    if (identified)
                     {
-                        // Maintenance mode is reported only for devices that IsVersion2 accepts;
-                        // others get the refusal message.
-                        this.PostToDispatcher(this.usbConnection.IsVersion2(transferHelper) ? Settings.Default.StatusmeldungWartungsmodusBefehl : Settings.Default.StatusmeldungVLOK);
+                        // Maintenance mode is reported only when the device acknowledges the command;
+                        // otherwise the refusal message follows.
+                        this.PostToDispatcher(transferHelper.SendWartungCommand() ? Settings.Default.StatusmeldungWartungsmodusBefehl : Settings.Default.StatusmeldungVLOK);
                     }
                     else
                     {
@@ -222,6 +228,15 @@ namespace OneU3Prog
         private void Rücksetzen_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
         {
             e.CanExecute = CanCloseWindow();
+        }
+
+        /// <summary>
+        /// A new TransferHelper on the stream of the current USB connection; the service commands
+        /// each take their own.
+        /// </summary>
+        private TransferHelper EstablishConnection()
+        {
+            return new TransferHelper(this.usbConnection.UsbStream, this);
         }
     }
 }

@@ -14,8 +14,6 @@ using System.Xml.Serialization;
 
 using OneU3Prog;
 using USBCS;
-using OneU3ProgUser;
-using MahApps.Metro.Controls.Dialogs;
 using System.ComponentModel;
 using System.Diagnostics.Contracts;
 using IntelHexComm.Structures;
@@ -45,34 +43,35 @@ namespace OneU3Prog
                 // The ref overload sets lockTaken only once the lock is really held, so the
                 // finally block never releases a lock it did not take.
                 Monitor.Enter(syncRoot,ref lockTaken);
-                PostToDispatcher(string.Format(Logerror.SetTimeAndDate));
-                TransferHelper transferHelper = new TransferHelper(usbConnection, this);
-                // Forces the helper to re-check the connection, so CurrentLanguage and
-                // DevicePresent are fresh before they are tested.
-                transferHelper.OnUsbConnectionStateChanged(ConnectionState.Reconnected);
-                if (transferHelper.CurrentLanguage != Language.None)
+                PostToDispatcher(string.Format(Properties.Resources.StartCommunicationSetDateTime));
+                TransferHelper transferHelper = new TransferHelper(usbConnection.UsbStream, this);
+                // Starts the communication first, so whether the device answers is known before
+                // it is tested below.
+                bool devicePresent = transferHelper.StartupCommunication();
+                if (usbConnection.IsConnected())
                 {
-                    if(transferHelper.DevicePresent)
+                    if(devicePresent)
                     {
-                        var thread =new Action(() => TransferForm.Execute(transferHelper.CurrentLanguage, this));
-                        // The transfer form is queued on the UI dispatcher and not awaited.
+                        uint clockTimeSeconds = GetClockTimeSeconds();
+                        var thread =new Action(() => PostToDispatcher(transferHelper.SendClockTimeCommand(clockTimeSeconds) ? Properties.Resources.SetDateTimeOK : Properties.Resources.SetDateTime_Error));
+                        // The clock command is queued on the UI dispatcher and not awaited.
                         // syncRoot is released before it runs, so the lock covers only setup and
                         // the checks.
                         var dispatcherOperation = Application.Current.Dispatcher.BeginInvoke(thread, DispatcherPriority.Normal);
                     }
                     else
                     {
-                        PostToDispatcher(Logerror.DeviceNotPresent);
+                        PostToDispatcher(Properties.Resources.ErrorSendSOC);
                     }
                 }
                 else
                 {
-                    PostToDispatcher(Logerror.ErrorSettingTimeAndDate);
+                    PostToDispatcher(Properties.Resources.SetDateTime_Error);
                 }
             }
             catch (Exception)
             {
-               PostToDispatcher(Logerror.ErrorSettingTimeAndDate);
+               PostToDispatcher(Properties.Resources.SetDateTimeMassiv_Error);
             }
             finally
             {
@@ -80,6 +79,18 @@ namespace OneU3Prog
                     Monitor.Exit(syncRoot);
             }
         }
+        /// <summary>
+        /// The date of DateInput plus the time of ClockTimePicker, as seconds from the panel's
+        /// time origin. Throws when no date is chosen.
+        /// </summary>
+        private uint GetClockTimeSeconds()
+        {
+            DateTime origin;
+            SYLELIA.NW.GLOBAL_ZEIT.init(out origin);
+            DateTime clockTime = DateInput.SelectedDate.Value.Date + ClockTimePicker.SelectedTime;
+            return (uint)(clockTime - origin).TotalSeconds;
+        }
+
         #region file save and load
 
         /// <summary>
@@ -104,7 +115,7 @@ namespace OneU3Prog
                     // disposes an already closed stream, which FileStream allows.
                     using (StreamReader sr = new StreamReader(file))
                     {
-                        _md5 = Utilities.CalculateMD5(sr.ReadToEnd());
+                        _md5 = CalculateMD5(sr.ReadToEnd());
                     }
                 }
                 return true;
@@ -139,19 +150,19 @@ namespace OneU3Prog
                         // buffered, so the text hashed here may not be the whole file.
                         reader.BaseStream.Seek(0, SeekOrigin.Begin);
 
-                        _md5 = Utilities.CalculateMD5(reader.ReadToEnd());
+                        _md5 = CalculateMD5(reader.ReadToEnd());
 
                         reader.Close();
-                        PostToDispatcher(Logerror.FileRead + _fileName);
+                        PostToDispatcher(Properties.Resources.OpenAmemFileAndImportData_OK + _fileName);
                         return true;
                     }
                 }
-                PostToDispatcher(Logerror.FileNotGood + _fileName);
+                PostToDispatcher(Properties.Resources.OpenAmemFileAndImportData_Error + _fileName);
                 return false;
             }
             catch (Exception)
             {
-                PostToDispatcher(Logerror.FileNotGood + _fileName);
+                PostToDispatcher(Properties.Resources.OpenAmemFileAndImportData_Error + _fileName);
                 return false;
             }
         }
@@ -173,7 +184,7 @@ namespace OneU3Prog
                     file.Seek(0, SeekOrigin.Begin);
                     using (StreamReader sr = new StreamReader(file))
                     {
-                        _md5 = Utilities.CalculateMD5(sr.ReadToEnd());
+                        _md5 = CalculateMD5(sr.ReadToEnd());
                     }
                 }
                 return true;
@@ -197,20 +208,20 @@ namespace OneU3Prog
                         List<Ereignis> readEreignis = (List<Ereignis>)serializer.Deserialize(reader);
                         EmemListView.ItemsSource = readEreignis;
                         reader.BaseStream.Seek(0, SeekOrigin.Begin);
-                        _md5 = Utilities.CalculateMD5(reader.ReadToEnd());
+                        _md5 = CalculateMD5(reader.ReadToEnd());
 
                         reader.Close();
 
-                        PostToDispatcher(Logerror.FileRead + _fileName);
+                        PostToDispatcher(Properties.Resources.OpenEmemFileAndImportData_OK + _fileName);
                         return true;
                     }
                 }
-                PostToDispatcher(Logerror.FileNotGood + _fileName);
+                PostToDispatcher(Properties.Resources.OpenEmemFileAndImportData_Error + _fileName);
                 return false;
             }
             catch (Exception)
             {
-                PostToDispatcher(Logerror.FileNotGood + _fileName);
+                PostToDispatcher(Properties.Resources.OpenEmemFileAndImportData_Error + _fileName);
                 return false;
             }
         }
@@ -232,20 +243,20 @@ namespace OneU3Prog
                         List<Ereignis> readEreignis = (List<Ereignis>)serializer.Deserialize(reader);
                         DmemListView.ItemsSource = readEreignis;
                         reader.BaseStream.Seek(0, SeekOrigin.Begin);
-                        _md5 = Utilities.CalculateMD5(reader.ReadToEnd());
+                        _md5 = CalculateMD5(reader.ReadToEnd());
 
                         reader.Close();
 
-                        PostToDispatcher(Logerror.FileRead + _fileName);
+                        PostToDispatcher(Properties.Resources.OpenDmemFileAndImportData_OK + _fileName);
                         return true;
                     }
                 }
-                PostToDispatcher(Logerror.FileNotGood + _fileName);
+                PostToDispatcher(Properties.Resources.OpenDmemFileAndImportData_Error + _fileName);
                 return false;
             }
             catch (Exception)
             {
-                PostToDispatcher(Logerror.FileNotGood + _fileName);
+                PostToDispatcher(Properties.Resources.OpenDmemFileAndImportData_Error + _fileName);
                 return false;
             }
         }
@@ -268,11 +279,20 @@ namespace OneU3Prog
                     file.Seek(0, SeekOrigin.Begin);
                     using (StreamReader sr = new StreamReader(file))
                     {
-                        _md5 = Utilities.CalculateMD5(sr.ReadToEnd());
+                        _md5 = CalculateMD5(sr.ReadToEnd());
                     }
                 }
                 return true;
             }
+        }
+
+        /// <summary>
+        /// The text is encoded as UTF-8 and hashed; the 16 bytes come back as dash-separated hex
+        /// pairs.
+        /// </summary>
+        private static string CalculateMD5(string _text)
+        {
+            return BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(_text)));
         }
        #endregion
     }

@@ -11,7 +11,7 @@ using SYLELIA.BASIS;
 using IntelHexComm;
 using IntelHexComm.Structures;
 using MahApps.Metro.Controls;
-using OneU3;
+using OneU3Prog.Properties;
 using USBCS;
 
 namespace OneU3Prog
@@ -36,40 +36,39 @@ namespace OneU3Prog
 
 			lock (syncRoot)
 			{
-				// Only an NW or SK unit can start a read. Checking the connection and entering
-				// bootloader mode happen under one lock, so the connected device can't change in
+				// Only a connected unit can start a read. Checking the connection and starting
+				// the transfer happen under one lock, so the connection can't change in
 				// between.
-				if (usbConnection.ConnectedDevice == USBConnectionManagement.USBDEVICE.NW
-				    || usbConnection.ConnectedDevice == USBConnectionManagement.USBDEVICE.SK)
+				if (usbConnection.IsConnected())
 				{
-					// A _device other than NW or BASIS leaves port at UNKNOWN, but the reader is
-					// still created with it.
-					var port = USBConnectionManagement.USBDEVICE.UNKNOWN;
+					// A _device other than NW or BASIS keeps its own number as port, and the reader
+					// is still created with it.
+					var port = (byte)_device;
 
 					switch (_device)
 					{
 						//1U4_AC
 						case Device.NW:
-							port = USBConnectionManagement.USBDEVICE.NW;
+							port = (byte)Device.NW;
 							device = Device.NW;
 							break;
 						//1U3
 						case Device.BASIS:
-							port = USBConnectionManagement.USBDEVICE.SK;
+							port = (byte)Device.BASIS;
 							device = Device.BASIS;
 							break;
 					}
 
-					readKdf = new ReadKDF(this, usbConnection.ConnectedDevice, this, port);
+					readKdf = new ReadKDF(this, usbConnection.UsbStream, this, port);
 
 					m_currentTransfer = readKdf;
 
-					usbConnection.EnterBootloaderMode(m_currentTransfer);
+					m_currentTransfer.Transfer();
 				}
 			}
 
-			// The event handlers are attached only after EnterBootloaderMode has been called
-			// inside the lock.
+			// The event handlers are attached only after Transfer has been called inside the
+			// lock.
 			if (readKdf != null)
 			{
 				readKdf.TransferSuccess += readKdf_TransferSuccess;
@@ -77,12 +76,12 @@ namespace OneU3Prog
 				readKdf.TransferProgress += TransferProgress;
 			}
 			else
-				MetroMessageBox.Show(_readStored == true,
+				ShowMessageBox(_readStored == true,
 					_readStored == false,
 					_readStored == false,
-					(_readStored == false || (_readStored == true && usbConnection.ConnectedDevice == USBConnectionManagement.USBDEVICE.UNKNOWN)),
-					usbConnection.ConnectedDevice,
-					device);
+					(_readStored == false || (_readStored == true && !usbConnection.IsConnected())),
+					Properties.Resources.NoDiveConnected,
+					device.ToString());
 		}
 
 		private void StartWriteKdf(Device _device, bool _writeStored)
@@ -91,64 +90,60 @@ namespace OneU3Prog
 
 			// The hex data is taken before the lock and the switch, so the test file and the
 			// transfer use the same snapshot.
-			var writtenHexRawData = m_AC1C_WrittenHexRawData;
+			var writtenHexRawData = KDFContent_BASIS_Shadow;
 
 			importPending = _writeStored;
 
 			lock (syncRoot)
 			{
-				var port = USBConnectionManagement.USBDEVICE.UNKNOWN;
+				var port = (byte)_device;
 
 				switch (_device)
 				{
 					//1U4_AC
 					case Device.NW:
 						device = Device.NW;
-						port = USBConnectionManagement.USBDEVICE.NW;
+						port = (byte)Device.NW;
 						// Logged before the connection check, so a log entry is written even when
-						// no NW unit is attached.
-						MainHelper.Log(this.Title, Settings.Default.NW1U4Identifier);
-						if (usbConnection.ConnectedDevice == USBConnectionManagement.USBDEVICE.NW)
+						// no unit is attached.
+						App2.FileLogger.GetInstance().WriteLog(this.Title + " " + Settings.Default.NW1U4Identifier);
+						if (usbConnection.IsConnected())
 						{
-							writeKdf = new WriteKDF(this, usbConnection.ConnectedDevice, this, port);
+							writeKdf = new WriteKDF(this.KDFContent_NW, this, usbConnection.UsbStream, this, port);
 							m_currentTransfer = writeKdf;
-							usbConnection.EnterBootloaderMode(m_currentTransfer);
+							m_currentTransfer.Transfer();
 						}
 						break;
 
 					//1U3
 					case Device.BASIS:
 						// With no TKDAllgemein entry, isAE stays false and the "new" identifier is
-						// logged.
+						// logged. Only the first entry's AE is looked at.
 						var isAE = false;
-						if (BASIS_ViewModel.TKDAllgemein.Any())
+						if (KDFContent_BASIS.TKDAllgemeinList.Any())
 						{
-							var tkd = BASIS_ViewModel.TKDAllgemein.First();
-							var ks = tkd.GueltigAbJahr;
-							var kw = DateTime.Now.KW();
-							isAE = WkUeAe.IsAE(ks, kw);
-							// Only the first entry is marked; any others keep their Ae value.
-							tkd.Ae = WkUeAe.IsAE(ks, kw);
+							var tkd = KDFContent_BASIS.TKDAllgemeinList.First();
+							isAE = tkd.AE == AE.EXISTET;
 						}
-						MainHelper.Log(this.Title, isAE ? Settings.Default.BASIS1U3IdentifierAE : Settings.Default.BASIS1U3IdentifierNew);
+						App2.FileLogger.GetInstance().WriteLog(this.Title + " " + (isAE ? Settings.Default.BASIS1U3IdentifierAE : Settings.Default.BASIS1U3IdentifierNew));
 						if (WRITE_TEST_AND_LOG_FILES)
 						{
 							// "hh" is a 12-hour clock, so runs at 01:00 and 13:00 in the same
 							// minute and second get the same name and the later file overwrites
 							// the earlier one.
 							var path = System.IO.Path.Combine(Environment.CurrentDirectory, DateTime.Now.ToString("yyyyMMdd_hhmmss", System.Globalization.CultureInfo.InvariantCulture));
-							File.WriteAllText(path + Settings.Default.BASIS1U3IdentifierNewTestHexFileExtension, writtenHexRawData);
+							File.WriteAllBytes(path + Settings.Default.BASIS1U3IdentifierNewTestHexFileExtension, writtenHexRawData);
 						}
-						port = USBConnectionManagement.USBDEVICE.SK;
+						port = (byte)Device.BASIS;
 						device = Device.BASIS;
 
 						// A write starts only if the connected unit matches the requested one.
 						// Otherwise writeKdf stays null and no message is shown.
-						if (usbConnection.ConnectedDevice == USBConnectionManagement.USBDEVICE.SK)
+						if (usbConnection.IsConnected())
 						{
-							writeKdf = new WriteKDF(this, usbConnection.ConnectedDevice, this, port);
+							writeKdf = new WriteKDF(this.KDFContent_BASIS, this, usbConnection.UsbStream, this, port);
 							m_currentTransfer = writeKdf;
-							usbConnection.EnterBootloaderMode(m_currentTransfer);
+							m_currentTransfer.Transfer();
 						}
 						break;
 				}
@@ -204,7 +199,7 @@ namespace OneU3Prog
 				// is read.
 				if (!Settings.Default.LogFileExtensions.Contains(Path.GetExtension(_fileName)))
 				{
-					ShowMessageBOX(METROMESSAGEBOX_TYPE.WRONG_FILE_EXT);
+					ShowMessageBox(true, false, false, false, Properties.Resources.LoadFileError, Properties.Resources.Error);
 					return false;
 				}
 
@@ -217,13 +212,13 @@ namespace OneU3Prog
 				_md5 = BitConverter.ToString(MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(streamI.ReadToEnd())));
 				streamI.Close();
 
-				LogLoadedFile(_fileName);
+				PostToDispatcher(Properties.Resources.OpenDevStateFileAndImportData_OK + _fileName);
 
 				return true;
 			}
 			catch (Exception)
 			{
-				LogLoadedFile(TypeContainer.GetString(Properties.Resources.filenotcorrect));
+				PostToDispatcher(Properties.Resources.OpenDevStateFileAndImportData_Error);
 				return false;
 			}
 		}
@@ -239,7 +234,7 @@ namespace OneU3Prog
 
 				if (!Settings.Default.LogFileExtensions.Contains(Path.GetExtension(_fileName)))
 				{
-					ShowMessageBOX(METROMESSAGEBOX_TYPE.WRONG_FILE_EXT);
+					ShowMessageBox(true, false, false, false, Properties.Resources.LoadFileError, Properties.Resources.Error);
 					return false;
 				}
 
@@ -260,13 +255,13 @@ namespace OneU3Prog
 				_md5 = BitConverter.ToString(MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(streamI.ReadToEnd())));
 				streamI.Close();
 
-				LogLoadedFile(_fileName);
+				PostToDispatcher(Properties.Resources.OpenBmzStateFileAndImportData_OK + _fileName);
 
 				return true;
 			}
 			catch (Exception)
 			{
-				LogLoadedFile(TypeContainer.GetString(Properties.Resources.filenotcorrect));
+				PostToDispatcher(Properties.Resources.OpenBmzStateFileAndImportData_Error);
 				return false;
 			}
 		}

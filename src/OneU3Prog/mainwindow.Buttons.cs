@@ -2,16 +2,10 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using InitialParams;
-using AlneZo.Aufzeichnung;
 using AlneZo.Transfer;
-using RS232Lib;
-using RS232Lib.RS232Data;
 using USBCS;
 using AlneZo;
-using OneU3Prog.UMemory;
 using System.Windows.Threading;
-using OneU3Prog.Dialog_userinput;
 using System.Resources;
 using System.Windows.Shell;
 using App2;
@@ -27,45 +21,38 @@ namespace OneU3Prog
                 lock (this.syncRoot)
                 {
                     // Everything below runs under syncRoot, so device commands never overlap.
-                    this.PostToDispatcher(StringHelper.GetReplacedString(StringHelper.RESET6_ASYNC_STARTED_MSG101));
+                    this.PostToDispatcher(Properties.Resources.StartCommunicationRücksetzen);
 
-                    TransferHelper transfer = TransferHelper.GetInstance(this.usbConnection, this);
-                    transfer.ModemStatusChangedHandle += this.Handle_ModemStatusChanged;
-                    transfer.RxMessageHandle += this.OneU3_MessageReceived;
+                    TransferHelper transfer = this.EstablishConnection();
 
-                    // Rs232_Connect has to succeed before IsOpen is checked. The two failures post
-                    // different messages.
-                    if (this.Rs232_Connect(transfer.Port))
+                    // The USB connection has to be up before the device is asked to start the
+                    // communication. The two failures post different messages.
+                    if (this.usbConnection.IsConnected())
                     {
-                        if (transfer.IsOpen)
+                        if (transfer.StartupCommunication())
                         {
-                            // The serial number and modification status from the config go to the
-                            // device before the reset command.
-                            ChunkingHexCodec sendData = new ChunkingHexCodec(MainWindow.MyConfig.SerialNumber, MainWindow.MyConfig.ModificationStatus);
-                            transfer.TransferMessage(sendData);
-
-                            // The result of SendCommand alone picks between the failure and
+                            // The result of the reset command alone picks between the failure and
                             // success message.
-                            this.PostToDispatcher(!transfer.SendCommand(OneU3Funcs.CMD_RESET_UF_SAVE, true) ? StringHelper.SEND_FAILED_MSG : StringHelper.RESET6_MSG76);
+                            this.PostToDispatcher(!transfer.SendResetCommand() ? Properties.Resources.SendError : Properties.Resources.RücksetzenOn);
                         }
                         else
                         {
-                            this.PostToDispatcher(StringHelper.NOT_CONNECTED_MSG);
+                            this.PostToDispatcher(Properties.Resources.ErrorSendSOC);
                         }
                     }
                     else
                     {
-                        this.PostToDispatcher(StringHelper.GetReplacedString(StringHelper.PORT_OPEN_FAILED_MSG));
+                        this.PostToDispatcher(Properties.Resources.NoDiveConnected);
                     }
 
                     // Posted whether or not the port opened. An exception skips it and posts only
                     // the error message.
-                    this.PostToDispatcher(StringHelper.GetReplacedString(StringHelper.RESET6_ASYNC_COMPLETED_MSG106));
+                    this.PostToDispatcher(Properties.Resources.EndCommunicationRücksetzen);
                 }
             }
             catch (Exception)
             {
-                this.PostToDispatcher(StringHelper.GetReplacedString(StringHelper.ASYNC_ERROR_MSG10395));
+                this.PostToDispatcher(Properties.Resources.RücksetzenMassiv_Error);
             }
         }
 
@@ -81,43 +68,36 @@ namespace OneU3Prog
             {
                 lock (this.syncRoot)
                 {
-                    this.PostToDispatcher(StringHelper.GetReplacedString(StringHelper.RESETEV4_ASYNC_STARTED_MSG107));
+                    this.PostToDispatcher(Properties.Resources.StartCommunicationRücksetzenEV);
 
-                    TransferHelper transfer = TransferHelper.GetInstance(this.usbConnection, this);
-                    transfer.ModemStatusChangedHandle += this.Handle_ModemStatusChanged;
-                    transfer.RxMessageHandle += this.OneU3_MessageReceived;
+                    TransferHelper transfer = this.EstablishConnection();
 
-                    if (this.Rs232_Connect(transfer.Port))
+                    if (this.usbConnection.IsConnected())
                     {
-                        if (transfer.IsOpen)
+                        if (transfer.StartupCommunication())
                         {
-                            // The serial number and modification status from the config go to the
-                            // device before the reset command.
-                            ChunkingHexCodec sendData = new ChunkingHexCodec(MainWindow.MyConfig.SerialNumber, MainWindow.MyConfig.ModificationStatus);
-                            transfer.TransferMessage(sendData);
-
-                            // The result of SendCommand alone picks between the failure and
+                            // The result of the reset command alone picks between the failure and
                             // success message.
-                            this.PostToDispatcher(!transfer.SendCommand(OneU3Funcs.CMD_RESETEV_UF_SAVE, true) ? StringHelper.SEND_FAILED_MSG : StringHelper.GetReplacedString(StringHelper.RESETEV4_MSG82));
+                            this.PostToDispatcher(!transfer.SendKaltstartCommand() ? Properties.Resources.SendError : Properties.Resources.RücksetzenEVOn);
                         }
                         else
                         {
-                            this.PostToDispatcher(StringHelper.NOT_CONNECTED_MSG);
+                            this.PostToDispatcher(Properties.Resources.ErrorSendSOC);
                         }
                     }
                     else
                     {
-                        this.PostToDispatcher(StringHelper.GetReplacedString(StringHelper.PORT_OPEN_FAILED_MSG));
+                        this.PostToDispatcher(Properties.Resources.NoDiveConnected);
                     }
 
                     // Posted whether or not the port opened. An exception skips it and posts only
                     // the error message.
-                    this.PostToDispatcher(StringHelper.GetReplacedString(StringHelper.RESETEV4_ASYNC_COMPLETED_MSG112));
+                    this.PostToDispatcher(Properties.Resources.EndCommunicationRücksetzenEV);
                 }
             }
             catch (Exception)
             {
-                this.PostToDispatcher(StringHelper.GetReplacedString(StringHelper.ASYNC_ERROR_MSG113));
+                this.PostToDispatcher(Properties.Resources.RücksetzenEVMassiv_Error);
             }
         }
 
@@ -149,40 +129,34 @@ namespace OneU3Prog
             {
                 lock (this.syncRoot)
                 {
-                    this.PostToDispatcher(StringHelper.GetReplacedString(StringHelper.READREALTIME6_ASYNC_STARTED_MSG114));
+                    this.PostToDispatcher(Properties.Resources.StartCommunicationGetDateTime);
 
-                    TransferHelper transfer = TransferHelper.GetInstance(this.usbConnection, this);
-                    transfer.ModemStatusChangedHandle += this.Handle_ModemStatusChanged;
-                    transfer.RxMessageHandle += this.OneU3_MessageReceived;
+                    TransferHelper transfer = this.EstablishConnection();
 
-                    if (this.Rs232_Connect(transfer.Port))
+                    if (this.usbConnection.IsConnected())
                     {
-                        if (transfer.IsOpen)
+                        if (transfer.StartupCommunication())
                         {
                             uint range;
                             // The device time is read with _updateTime true, so TimeOf6Label is
                             // also refreshed on success.
-                            this.PostToDispatcher(this.GetTimeSeconds(transfer, true, out range) ? StringHelper.READREALTIME6_MSG142 : StringHelper.READREALTIME6_FAILED_MSG);
-                            this.PostToDispatcher(StringHelper.GetReplacedString(StringHelper.READREALTIME6_ASYNC_COMPLETED_MSG143));
-                            // Blocks while still holding syncRoot until m_ReadOneU3All_ARE is
-                            // signalled, so any other command that locks syncRoot waits until
-                            // then.
-                            m_ReadOneU3All_ARE.WaitOne();
+                            this.PostToDispatcher(this.GetTimeSeconds(transfer, true, out range) ? Properties.Resources.GetDateTimeOn : Properties.Resources.ReadTimeError);
+                            this.PostToDispatcher(Properties.Resources.EndCommunicationGSetDateTime);
                         }
                         else
                         {
-                            this.PostToDispatcher(StringHelper.NOT_CONNECTED_MSG);
+                            this.PostToDispatcher(Properties.Resources.ErrorSendSOC);
                         }
                     }
                     else
                     {
-                        this.PostToDispatcher(StringHelper.GetReplacedString(StringHelper.PORT_OPEN_FAILED_MSG));
+                        this.PostToDispatcher(Properties.Resources.NoDiveConnected);
                     }
                 }
             }
             catch (Exception)
             {
-                this.PostToDispatcher(StringHelper.GetReplacedString(StringHelper.ASYNC_ERROR_MSG117));
+                this.PostToDispatcher(Properties.Resources.GetDateTimeMassiv_Error);
             }
         }
 
@@ -192,8 +166,9 @@ namespace OneU3Prog
             _seconds = 0;
             byte[] data;
             int length;
-            // Returns false without touching the UI, and _seconds stays 0.
-            if (!_transfer.GetOneU3Data(1u, 2, 12, out data, out length))
+            // Returns false without touching the UI, and _seconds stays 0. Twelve bytes from
+            // address 1 of memory 2 are read, enough for the four bytes taken at offset 3.
+            if (!_transfer.ReceiveData(1u, 12, 2, out data, out length))
             {
                 return false;
             }
@@ -201,7 +176,7 @@ namespace OneU3Prog
             // Reads four bytes starting at offset 3 of the reply, in the machine's byte order. On
             // a little-endian PC, bytes 10 0E 00 00 give 3600.
             _seconds = BitConverter.ToUInt32(data, 3);
-            string text = OneU3Funcs.SecondsTohms(_seconds, out timeText);
+            string text = SecondsTohms(_seconds, out timeText);
             if ("G".Equals(timeText))
             {
                 _seconds = Convert.ToUInt32(timeText);
@@ -215,7 +190,7 @@ namespace OneU3Prog
                 _seconds = Convert.ToUInt32(timeText);
             }
             // Formats the adjusted seconds again, so the label shows the final value.
-            text = OneU3Funcs.SecondsTohms(_seconds, out timeText);
+            text = SecondsTohms(_seconds, out timeText);
             if (_updateTime)
             {
                 Action act = delegate
@@ -228,6 +203,17 @@ namespace OneU3Prog
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(act, DispatcherPriority.Normal);
             }
             return true;
+        }
+
+        /// <summary>
+        /// Returns the seconds as hours:minutes:seconds; _timeText gets the same seconds as
+        /// decimal digits, which the caller converts back and shows.
+        /// </summary>
+        private static string SecondsTohms(uint _seconds, out string _timeText)
+        {
+            _timeText = _seconds.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            TimeSpan span = TimeSpan.FromSeconds(_seconds);
+            return string.Format("{0}:{1:00}:{2:00}", (int)span.TotalHours, span.Minutes, span.Seconds);
         }
 
         private void SetTimeAndDate_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
