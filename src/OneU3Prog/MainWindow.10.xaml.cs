@@ -36,11 +36,11 @@ namespace OneU3Prog
                             // Only the first entry of the file is shown and dumped. Any further
                             // entries are ignored.
                             StateGrid.DataContext = stateOrgs.First();
-                            var stateOrgAsByte = IntelHexComm.Calc.CRCbit8.StateOrgToStruct
+                            var stateOrgAsByte = Sylelia.Utils.struct_to_buffer
                                 (stateOrgs[0]);
                             // Each byte of the packed StateOrg becomes one hex dump line through
-                            // BuildMessage.
-                            var numberAsString = stateOrgAsByte.Select<byte, string>(BuildMessage).ToList();
+                            // FormatByteEntry.
+                            var numberAsString = stateOrgAsByte.Select<byte, string>(FormatByteEntry).ToList();
                             HexDumpListBox.ItemsSource = numberAsString;
                         }
                         
@@ -49,24 +49,24 @@ namespace OneU3Prog
                         // the rewind ReadToEnd returns nothing useful.
                         hndl5.BaseStream.Position = 0;
 
-                        _md5 = IntelHexComm.Calc.FileOperations.MD5CheckSum(hndl5.ReadToEnd());
+                        _md5 = CalculateMD5(hndl5.ReadToEnd());
                         hndl5.Close();
                         
-                        PostToDispatcher(Properties.Resources.StateOrgLoaded + _fileName);
+                        PostToDispatcher(Properties.Resources.OpenStateOrgFileAndImportData_OK + _fileName);
                         
                         return true;
                     }
                 }
                 // This message is also posted for a null or empty file name, not only for a file
                 // that does not exist.
-                PostToDispatcher(Properties.Resources.StateOrgFileNotFound + _fileName);
+                PostToDispatcher(Properties.Resources.OpenStateOrgFileAndImportData_Error + _fileName);
 
                 return false;
             }
             catch (Exception) {
                 // Any read or deserialization error is reported as a load error and yields false
                 // with an empty checksum.
-                PostToDispatcher(Properties.Resources.FileLoadError + _fileName);
+                PostToDispatcher(Properties.Resources.LoadFileError + _fileName);
                 return false;
             }
         }
@@ -99,14 +99,14 @@ namespace OneU3Prog
                 {
                     if (currentData.TailBytes.Any())
                     {
-                        var theWriter = new CSVWriter(_fileNameOfZusData);
+                        var theWriter = new StreamWriter(_fileNameOfZusData);
                         // The first CSV row carries the start address as 8 hex digits, e.g. 0x1A2B
                         // becomes "0001A2B".
-                        theWriter.WriteRow(new object[] { "DatPos " + currentData.StartAddress.ToString("X8") });
+                        theWriter.WriteLine("DatPos " + currentData.SpezialZusStartAdress.ToString("X8"));
                         int count = 0;
                         while (count < currentData.TailBytes.Count)
                         {
-                            theWriter.WriteRow(new object[] { string.Format("{0},{1}", count, currentData.TailBytes[count].ToString("X2")) });
+                            theWriter.WriteLine(string.Format("{0},{1}", count, currentData.TailBytes[count].ToString("X2")));
                             // The CSV gets one row per fourth tail byte. Each row holds the byte
                             // index and that byte in hex, e.g. 10 tail bytes give rows for indices
                             // 0, 4 and 8.
@@ -122,7 +122,7 @@ namespace OneU3Prog
             thefile.Position = 0;
 
             StreamReader hndl = new StreamReader(thefile);
-            _md5 = IntelHexComm.Calc.FileOperations.MD5CheckSum(hndl.ReadToEnd());
+            _md5 = CalculateMD5(hndl.ReadToEnd());
             hndl.Dispose();
             thefile.Close();
 
@@ -146,13 +146,13 @@ namespace OneU3Prog
             thefile.Position = 0;
 
             StreamReader hndl = new StreamReader(thefile);
-            _md5 = IntelHexComm.Calc.FileOperations.MD5CheckSum(hndl.ReadToEnd());
+            _md5 = CalculateMD5(hndl.ReadToEnd());
             hndl.Dispose();
             thefile.Close();
 
             // The project file is updated from the first entry's checksum only after the XML is
             // written and hashed.
-            this.writeProjektFile(this.ZusatzDatListAct.First().makeCheckSum());
+            this.writeProjektFile(this.ZusatzDatListAct.First().AdditionalDataChecksum);
 
             return true;
         }
@@ -184,25 +184,25 @@ namespace OneU3Prog
                             this.ZusatzDatListAct.Add(_zusatzDat.First());
                             // The project file is rewritten from the checksum of the loaded entry,
                             // so it always follows the entry now shown.
-                            this.writeProjektFile(this.ZusatzDatListAct.First().makeCheckSum());
+                            this.writeProjektFile(this.ZusatzDatListAct.First().AdditionalDataChecksum);
                         }
 
                         r5.BaseStream.Position = 0;
 
-                        _md5 = IntelHexComm.Calc.FileOperations.MD5CheckSum(r5.ReadToEnd());
+                        _md5 = CalculateMD5(r5.ReadToEnd());
                         r5.Close();
 
-                        PostToDispatcher(Properties.Resources.ZusDatLoaded + _fileName);
+                        PostToDispatcher(Properties.Resources.OpenZusDatFileAndImportData_OK + _fileName);
 
                         return true;
                     }
                 }
-                PostToDispatcher(Properties.Resources.ZusDatFileNotFound + _fileName);
+                PostToDispatcher(Properties.Resources.OpenZusDatFileAndImportData_Error + _fileName);
                 return false;
             }
             catch (Exception)
             {
-                PostToDispatcher(Properties.Resources.FileLoadError + _fileName);
+                PostToDispatcher(Properties.Resources.LoadFileError + _fileName);
                 return false;
             }
         }
@@ -220,7 +220,7 @@ namespace OneU3Prog
                         FileStream thefile = new FileStream(_fileName, FileMode.Open, FileAccess.Read);
                         StreamReader hndl = new StreamReader(thefile);
 
-                        _md5 = IntelHexComm.Calc.FileOperations.MD5CheckSum(hndl.ReadToEnd());
+                        _md5 = CalculateMD5(hndl.ReadToEnd());
                         thefile.Close();
                         hndl.Close();
 
@@ -237,7 +237,7 @@ namespace OneU3Prog
             }
             catch (Exception)
             {
-                PostToDispatcher(Properties.Resources.FileLoadError + _fileName);
+                PostToDispatcher(Properties.Resources.LoadFileError + _fileName);
                 return false;
             }
         }

@@ -53,7 +53,7 @@ namespace OneU3Prog
 
             // The loading indicator is stopped and the wait handle released only after the table
             // is filled, so a thread waiting on m_ReadOneU3All_ARE sees the new data.
-            LoadingInformer.stop(this);
+            SetProgressBarValue(0);
 
             // Signalled even when no state data arrived, so a waiting reader is never left
             // blocked.
@@ -69,11 +69,11 @@ namespace OneU3Prog
             {
                 case EDITOR_MERGE_STATE.EDITORVIEW:
                     m_EditorMergeState = EDITOR_MERGE_STATE.EDITORVIEW;
-                    PostToDispatcher(Properties.Resources.main_window_info_state_editing);
+                    PostToDispatcher(Properties.Resources.MergeKdfDataOff);
                     break;
                 case EDITOR_MERGE_STATE.MERGEVIEW:
                     m_EditorMergeState = EDITOR_MERGE_STATE.MERGEVIEW;
-                    PostToDispatcher(Properties.Resources.main_window_info_state_merging);
+                    PostToDispatcher(Properties.Resources.MergeKdfDataOn);
                     break;
                 default:
                     throw new ApplicationException("SetEditorMergeState");
@@ -84,7 +84,7 @@ namespace OneU3Prog
         {
             // Always rebuilt from the version string so repeated calls do not stack titles; a null
             // or empty argument leaves just the version.
-            Title = VersionInfo.VersionString;
+            Title = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
             if (!string.IsNullOrEmpty(_titel))
                 Title += " " + _titel;
         }
@@ -111,34 +111,34 @@ namespace OneU3Prog
                     // the file is not held open while the header is processed.
                     int _lenghtRead = _state.Read(_b, 0, _b.Length);
                     _state.Close();
-                    SYLELIA.EndianBinaryReader _reader = new SYLELIA.EndianBinaryReader(SYLELIA.EndianBitConverter.nw_LittleEndian, new System.IO.MemoryStream(_b, false));
+                    SYLELIA.EndianBinaryReader _reader = new SYLELIA.EndianBinaryReader(SYLELIA.EndianBitConverter.Little, new System.IO.MemoryStream(_b, false));
 
                     // The header list is reset and the fresh header registered before parsing; if
-                    // parsing fails, the list still holds that new header while m_nwFixHeader
+                    // parsing fails, the list still holds that new header while KDFContent_NW
                     // keeps the previous one.
-                    TestClass.HeaderList.Clear();
+                    SYLELIA.NW.Root.getInstance().HeaderList.Clear();
                     SYLELIA.NW.FixHeaderClass _freshhFixHeader = new SYLELIA.NW.FixHeaderClass();
-                    TestClass.HeaderList.Update(_freshhFixHeader);
+                    SYLELIA.NW.Root.getInstance().HeaderList.Add(_freshhFixHeader);
 
                     if (HeaderFixer.GetInstance().FixHeader(_reader,
                         _freshhFixHeader))
                     {
                         // The field is replaced only on a successful parse, so a bad file leaves
                         // the earlier configuration in place.
-                        m_nwFixHeader = _freshhFixHeader;
+                        KDFContent_NW = _freshhFixHeader;
                     }
                 }
                 else
                 {
-                    MetroMessageBox.Show(false, true, true, true,
-                        Properties.Resources.main_window_KdfFileNotFound,
+                    ShowMessageBox(false, true, true, true,
+                        Properties.Resources.KdfNWImport_Error,
                         Properties.Resources.main_window_UnChangedConfiguration);
                 }
             }
             else
             {
-                MetroMessageBox.Show(false, true, true, true,
-                    Properties.Resources.main_window_KdfPathInvalid,
+                ShowMessageBox(false, true, true, true,
+                    Properties.Resources.KdfNWImport_Error,
                     Properties.Resources.main_window_UnChangedConfiguration);
             }
 
@@ -155,31 +155,31 @@ namespace OneU3Prog
                     byte[] _basisBytes = new byte[_basisState.Length];
                     int _basisLengthRead = _basisState.Read(_basisBytes, 0, _basisBytes.Length);
                     _basisState.Close();
-                    SYLELIA.EndianBinaryReader _basisReader = new SYLELIA.EndianBinaryReader(SYLELIA.EndianBitConverter.nw_LittleEndian, new System.IO.MemoryStream(_basisBytes, false));
+                    SYLELIA.EndianBinaryReader _basisReader = new SYLELIA.EndianBinaryReader(SYLELIA.EndianBitConverter.Little, new System.IO.MemoryStream(_basisBytes, false));
 
-                    BasisClass.HeaderList.Clear();
+                    SYLELIA.BASIS.Root.getInstance().HeaderList.Clear();
                     SYLELIA.BASIS.FixHeaderClass _basisFixHeader = new SYLELIA.BASIS.FixHeaderClass();
-                    BasisClass.HeaderList.Update(_basisFixHeader);
+                    SYLELIA.BASIS.Root.getInstance().HeaderList.Add(_basisFixHeader);
 
                     if (TableSerializer.GetInstance().ReadTables(_basisReader, _basisFixHeader))
                     {
-                        m_basisFixHeader = _basisFixHeader;
+                        KDFContent_BASIS = _basisFixHeader;
                         // Binding to the grid happens only on success; a failed read leaves the
                         // grid on the old header.
-                        MainGrid.DataContext = m_basisFixHeader;
+                        MainGrid.DataContext = KDFContent_BASIS;
                     }
                 }
                 else
                 {
-                    MetroMessageBox.Show(false, true, true, true,
-                        Properties.Resources.main_window_BasisFileNotFound,
+                    ShowMessageBox(false, true, true, true,
+                        Properties.Resources.KdfBasisImport_Error,
                         Properties.Resources.main_window_UnChangedConfiguration);
                 }
             }
             else
             {
-                MetroMessageBox.Show(false, true, true, true,
-                    Properties.Resources.main_window_BasisPathInvalid,
+                ShowMessageBox(false, true, true, true,
+                    Properties.Resources.KdfBasisImport_Error,
                     Properties.Resources.main_window_UnChangedConfiguration);
             }
         }
@@ -191,18 +191,18 @@ namespace OneU3Prog
         /// </summary>
         public bool IsKDFsModified()
         {
-            if (m_nwFixHeaderBytes != null &&
-                m_basisFixHeaderBytes != null)
+            if (KDFContent_NW_Shadow != null &&
+                KDFContent_BASIS_Shadow != null)
             {
-                byte[] _nwBytes = FixHeaderSerializer.GetInstance().Serialize(m_nwFixHeader, SYLELIA.EndianBitConverter.nw_LittleEndian);
-                byte[] _basisBytes = ConfigSerializer.Instance().Serialize(m_basisFixHeader, SYLELIA.EndianBitConverter.nw_LittleEndian);
+                byte[] _nwBytes = FixHeaderSerializer.GetInstance().Serialize(KDFContent_NW, SYLELIA.EndianBitConverter.Little);
+                byte[] _basisBytes = ConfigSerializer.Instance().Serialize(KDFContent_BASIS, SYLELIA.EndianBitConverter.Little);
 
-                // An empty m_zusatzDatList makes First() throw here, so the list must hold at
+                // An empty ZusatzDatListAct makes First() throw here, so the list must hold at
                 // least one entry whenever both header snapshots are set.
-                if (_nwBytes.SequenceEqual(m_nwFixHeaderBytes) &&
-                    _basisBytes.SequenceEqual(m_basisFixHeaderBytes) &&
-                    m_zusatzDatBytes != null &&
-                    m_zusatzDatList.First().Data.SequenceEqual(m_zusatzDatBytes))
+                if (_nwBytes.SequenceEqual(KDFContent_NW_Shadow) &&
+                    _basisBytes.SequenceEqual(KDFContent_BASIS_Shadow) &&
+                    ZusatzDatListAct_Shadow != null &&
+                    ReadZusatzDat.GetZusDatArray(ZusatzDatListAct.First()).SequenceEqual(ZusatzDatListAct_Shadow))
                 {
                     return false;
                 }
@@ -226,18 +226,18 @@ namespace OneU3Prog
             {
 
                 MetroMessageBox.METROMESSAGEBOX_RESULT _msgBoxResult =
-                              MetroMessageBox.Show(false, true, true, true,
-                                  Properties.Resources.main_window_saveProjectBevorContinue,
+                              ShowMessageBox(false, true, true, true,
+                                  Properties.Resources.SaveModification2,
                                   Properties.Resources.main_window_UnChangedConfiguration);
 
-                if (_msgBoxResult == MetroMessageBox.METROMESSAGEBOX_RESULT.Yes)
+                if (_msgBoxResult == MetroMessageBox.METROMESSAGEBOX_RESULT.YES)
                 {
-                    // The save target comes from the settings, but existence is checked on the
-                    // path stored in m_configLines; when that file is missing the Save As dialog
+                    // A last project file must be named in the settings, and the project folder
+                    // kept in slot 3 of m_configLines must exist; otherwise the Save As dialog
                     // is shown instead.
-                    if (!string.IsNullOrEmpty(Properties.Settings.Default.LastPrjFile) && (System.IO.File.Exists(m_configLines[(int)CONFIG_INHALT.LastPrjPath])))
+                    if (!string.IsNullOrEmpty(Properties.Settings.Default.LastPrjFile) && (System.IO.Directory.Exists(m_configLines[3])))
                     {
-                        SaveProjektWindow.saveProject(Properties.Settings.Default.LastPrjFile, this, false);
+                        Save_SaveAs_OneU3Project(m_configLines[3], m_ProjektName, false);
                         isCheckRunning = false;
                     }
                     else
@@ -257,11 +257,11 @@ namespace OneU3Prog
                     _askforSave)
             {
                 MetroMessageBox.METROMESSAGEBOX_RESULT _msgBoxResult =
-                       MetroMessageBox.Show(false, true, true, true,
+                       ShowMessageBox(false, true, true, true,
                            Properties.Resources.main_window_WriteKDFBevorContinue,
                            Properties.Resources.main_window_UnChangedConfiguration);
 
-                if (_msgBoxResult == MetroMessageBox.METROMESSAGEBOX_RESULT.Yes)
+                if (_msgBoxResult == MetroMessageBox.METROMESSAGEBOX_RESULT.YES)
                 {
                     if (CanCloseWindow())
                     {
@@ -279,7 +279,7 @@ namespace OneU3Prog
                                     // The worker is stored in kdfWorker before starting so the
                                     // completion handler can find the running write; both out
                                     // flags are set before it finishes.
-                                    BackgroundWorker _writeWorker = MainWindowFunctions.writeKDF_Background();
+                                    BackgroundWorker _writeWorker = new BackgroundWorker { WorkerSupportsCancellation = true };
                                     _writeWorker.WorkerReportsProgress = true;
 
                                     this.kdfWorker = _writeWorker;
@@ -300,7 +300,7 @@ namespace OneU3Prog
                     {
                         // When CanCloseWindow refuses, nothing is written and only a warning is
                         // shown; the result of that box is not used further.
-                        _msgBoxResult = MetroMessageBox.Show(false, true, true, true,
+                        _msgBoxResult = ShowMessageBox(false, true, true, true,
                                     Properties.Resources.main_properties_temperature_warning,
                                     Properties.Resources.main_window_UnChangedConfiguration);
                     }

@@ -32,7 +32,7 @@ namespace OneU3Prog
                     base.Close();
                     return;
                 case CHECK_KDF_STATE.LOAD_PROJECT:
-                    this.mi_load_project();
+                    this.View_LoadProjektWindow();
                     return;
                 case CHECK_KDF_STATE.NEW_PROJECT:
                     this.InitializeNewProject();
@@ -47,13 +47,26 @@ namespace OneU3Prog
         {
             this.SelectedEditorMergeState = MainWindow.EDITOR_MERGE_STATE.NONE;
             this.setNewControlValues();
-            this.AnwenderDVW = false;
-            this.IstKodierungsDatei = false;
-            this.ModBahnwinkelFile = "";
-            this.A9LFile = "";
             // The path text points at the root of the drive that holds My Documents, joined with
             // the not-set marker, until a project path is chosen.
             this.PostToDispatcher(Path.Combine(Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments)), GlobalResources.GetString("String_PathInfo_not_set", CultureInfo.InstalledUICulture)));
+        }
+
+        /// <summary>
+        /// Empties what the window shows of a project: the event lists, the device and BMZ
+        /// states, the state org and the extra data.
+        /// </summary>
+        private void setNewControlValues()
+        {
+            this.AmemListView.ItemsSource = null;
+            this.EmemListView.ItemsSource = null;
+            this.DmemListView.ItemsSource = null;
+            this.deviceStateView.ItemsSource = null;
+            this.bmzPrimaryBox.Text = "";
+            this.bmzSecondaryBox.Text = "";
+            this.StateGrid.DataContext = null;
+            this.HexDumpListBox.ItemsSource = null;
+            this.ZusatzDatListAct.Clear();
         }
 
         public static void UpdateConfigFile()
@@ -128,26 +141,22 @@ namespace OneU3Prog
 
         private bool CanCloseWindow()
         {
-            // A close is only held back for an IO device that is not both O2 and a control unit,
-            // and only while a known device type is selected.
-            if (this.deviceVersionHelper.IsIO && (!this.deviceVersionHelper.IsO2 || !this.deviceVersionHelper.IsControlUnit))
+            // Device work can start only while a device is connected.
+            if (this.usbConnection.IsConnected())
             {
-                if (this.usbConnection.SelectedDeviceType != UsbDeviceType.Unknown)
+                // m_currentTransfer may be null or some other transfer type; either case gives
+                // null here.
+                BaseTransfer baseTransfer = this.m_currentTransfer as BaseTransfer;
+                if (baseTransfer != null)
                 {
-                    // m_currentTransfer may be null or some other transfer type; either case gives
-                    // null here.
-                    BaseTransfer baseTransfer = this.m_currentTransfer as BaseTransfer;
-                    if (baseTransfer != null)
-                    {
-                        // The warning text is cleared when the worker is idle, so a warning from
-                        // an earlier check does not linger.
-                        this.SetWarningText(baseTransfer.m_worker.IsBusy ? GlobalResources.GetString("String_Trans_Check_4_Kdf", CultureInfo.CurrentUICulture) : "");
-                        // Returns true while the transfer worker is busy. A current transfer that
-                        // is not a BaseTransfer never blocks closing.
-                        return baseTransfer.m_worker.IsBusy;
-                    }
-                    return false;
+                    // The warning text is cleared when the worker is idle, so a warning from
+                    // an earlier check does not linger.
+                    this.SetWarningText(baseTransfer.m_worker.IsBusy ? GlobalResources.GetString("String_Trans_Check_4_Kdf", CultureInfo.CurrentUICulture) : "");
+                    // Returns true while the transfer worker is idle. A current transfer that
+                    // is not a BaseTransfer never blocks.
+                    return !baseTransfer.m_worker.IsBusy;
                 }
+                return true;
             }
             return false;
         }
@@ -158,24 +167,24 @@ namespace OneU3Prog
             StringBuilder stringBuilder2 = new StringBuilder();
             // Without a connection or a selected device, the status bar shows only the no-device
             // text and the self-test label is cleared.
-            if (this.usbConnection == null || this.usbConnection.SelectedUsbDevice == null)
+            if (this.usbConnection == null || this.usbConnection.ConnectedDevice == null)
             {
                 stringBuilder.Append(GlobalResources.GetString("String_GUI_PathInfo_NoDeviceFound", CultureInfo.CurrentUICulture));
                 stringBuilder2.Append("");
             }
             else
             {
-                UsbDeviceInfo selectedUsbDevice = this.usbConnection.SelectedUsbDevice;
-                PointerList_NW hexFile = this.deviceVersionHelper.HexFile;
+                UsbDeviceInfo selectedUsbDevice = this.usbConnection.ConnectedDevice;
+                PointerList_NW hexFile = this.deviceVersionHelper.PointerList_NW;
                 stringBuilder.Append(GlobalResources.GetString("String_GUI_PathInfo_File", CultureInfo.CurrentUICulture) + " ");
                 // The serial number is shown only when the USB device reports one and the helper
                 // also holds a value that is not empty.
-                if (selectedUsbDevice.SerialNumber.Length > 0)
+                if (selectedUsbDevice.Serial.Length > 0)
                 {
-                    if (!TransferHelper.IsEmpty(this.deviceVersionHelper.SerialNumber))
+                    if (!string.IsNullOrEmpty(this.deviceVersionHelper.DeviceSerial))
                     {
                         stringBuilder.Append(GlobalResources.GetString("String_GUI_PathInfo_SerNr", CultureInfo.CurrentUICulture) + " ");
-                        stringBuilder.Append(this.deviceVersionHelper.SerialNumber + ", ");
+                        stringBuilder.Append(this.deviceVersionHelper.DeviceSerial + ", ");
                     }
                 }
                 // The hardware and file part is built only when the hex file has a version.
@@ -189,10 +198,10 @@ namespace OneU3Prog
                     versionArgs[2] = hexFile.AVersion[2];
                     versionArgs[3] = hexFile.AVersion[3];
                     stringBuilder.Append(", " + string.Format(hardwareFormat, versionArgs));
-                    stringBuilder.Append(this.deviceVersionHelper.IsControlUnit ? string.Format(GlobalResources.GetString("String_GUI_PathInfo_File_Control_Unit", CultureInfo.CurrentUICulture), new object[0]) : string.Format(GlobalResources.GetString("String_GUI_PathInfo_SelectedHardware", CultureInfo.CurrentUICulture), new object[0]));
-                    // With no valid transfer, only the not-set marker is shown, whatever file path
+                    stringBuilder.Append(this.deviceVersionHelper.BASIS_Connected ? string.Format(GlobalResources.GetString("String_GUI_PathInfo_File_Control_Unit", CultureInfo.CurrentUICulture), new object[0]) : string.Format(GlobalResources.GetString("String_GUI_PathInfo_SelectedHardware", CultureInfo.CurrentUICulture), new object[0]));
+                    // With no firmware version received, only the not-set marker is shown, whatever file path
                     // or device name the helper holds.
-                    if (!this.deviceVersionHelper.HasValidTransfer)
+                    if (!this.deviceVersionHelper.ReceivedFirmwareVersion)
                     {
                         stringBuilder2.Append(GlobalResources.GetString("String_GUI_PathInfo_Hexfile", CultureInfo.CurrentUICulture) + GlobalResources.GetString("String_PathInfo_not_set", CultureInfo.CurrentUICulture));
                     }
@@ -204,10 +213,10 @@ namespace OneU3Prog
                             stringBuilder2.Append(GlobalResources.GetString("String_GUI_PathInfo_FilePath", CultureInfo.CurrentUICulture));
                             stringBuilder2.Append(this.deviceVersionHelper.FilePath);
                         }
-                        if (this.deviceVersionHelper.DeviceName.Length > 0)
+                        if (this.deviceVersionHelper.DeviceNameString.Length > 0)
                         {
                             stringBuilder2.Append(" (");
-                            stringBuilder2.Append(this.deviceVersionHelper.DeviceName);
+                            stringBuilder2.Append(this.deviceVersionHelper.DeviceNameString);
                             stringBuilder2.Append(")");
                         }
                         if (this.deviceVersionHelper.IsO2)
@@ -247,6 +256,11 @@ namespace OneU3Prog
             System.Windows.Application.Current.Dispatcher.Invoke(thread_action, DispatcherPriority.Normal, new object[0]);
         }
 
+        private void SetProgressBarValue(int _value)
+        {
+            this.ProgressValue = _value;
+        }
+
         private void LogMessage(string text)
         {
             base.Title = text;
@@ -284,15 +298,10 @@ namespace OneU3Prog
 
         private void AddAdditionalDataEntry()
         {
-            ObservableCollection<ZusatzDat> clusterSets = this.ClusterSets;
+            ObservableCollection<ZusatzDat> clusterSets = this.ZusatzDatListAct;
             ZusatzDat item = new ZusatzDat();
-            // A new entry starts with zeroed numbers and empty texts and is added at the end of
-            // ClusterSets.
-            item.ZusatzDatVersion = 0u;
-            item.DiagAddresses = 0;
+            // A new entry starts unwatched and is added at the end of ZusatzDatListAct.
             item.checkMember = false;
-            item.Role = "";
-            item.Description = "";
             clusterSets.Add(item);
         }
 
@@ -309,7 +318,7 @@ namespace OneU3Prog
             };
             // ShowDialog blocks until the box closes, so Result is final when it is read.
             messageBox.ShowDialog();
-            return messageBox.Result;
+            return messageBox.ResultValue;
         }
 
         public void UpdateLuftSensTable(MainWindow.LuftSensTableObjekt _newObjekt)
@@ -317,7 +326,7 @@ namespace OneU3Prog
             // Only _newObjekt.Values is used, and only while the grid exists.
             if (this.dgLuftsens != null)
             {
-                this.drawLuftsensGraph(_newObjekt.Values);
+                this.dgLuftsens.ItemsSource = _newObjekt.Values;
             }
         }
     }
