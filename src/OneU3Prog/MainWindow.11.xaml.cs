@@ -309,6 +309,10 @@ namespace OneU3Prog
 
                 MetroMessageBox.METROMESSAGEBOX_RESULT result = ShowMessageBox(BinaryResources.ReadInt32(4272) != 0, BinaryResources.ReadInt32(4276) != 0, BinaryResources.ReadInt32(4280) != 0, BinaryResources.ReadInt32(4284) != 0, e.Reason, ProgramTitle);
             }
+
+            // Releases a read or write sequence waiting on this step; after a cancel it stops at
+            // its next check, otherwise it goes on with the next step.
+            m_ReadOneU3All_ARE.Set();
         }
 
         // AMEM Events

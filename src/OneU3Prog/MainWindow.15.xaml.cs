@@ -15,7 +15,6 @@ using System.Windows.Threading;
 using SYLELIA.BASIS;
 using IntelHexComm;
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using OneU3Prog.Properties;
 using USBCS;
 
@@ -62,7 +61,7 @@ namespace OneU3Prog
 			bool isMatch = true;
 			_tableObjekts = new List<LuftSensTableObjekt>();
 			LuftSensTableObjekt luftSensTableObjekt = new LuftSensTableObjekt();
-			string luSeFaFileFolder = LuSeFaHelper.GetLuSeFaFileFolder(MTDiagnose.Instance.ECUPart);
+			string luSeFaFileFolder = AppDomain.CurrentDomain.BaseDirectory;
 			string path = Path.Combine(luSeFaFileFolder, "OBJEKT_LISTE");
 			DirectoryInfo directoryInfo = new DirectoryInfo(path);
 			if (directoryInfo.Exists)
@@ -72,7 +71,7 @@ namespace OneU3Prog
 				{
 					FileInfo fileInfo = files[i];
 					isMatch = true;
-					string sensorName = LuSeFaHelper.GetSensorNumber(fileInfo.Name);
+					string sensorName = Path.GetFileNameWithoutExtension(fileInfo.Name);
 					if (!fileInfo.Name.Equals("SensorTableEUValues.txt"))
 					{
 						if (fileInfo.Name.Contains("Table"))
@@ -98,7 +97,7 @@ namespace OneU3Prog
 									// exists for this check.
 									if (row[0] == "SensorTypeWrite")
 									{
-										string typeText = BASISHelper.RemoveCharactersAbhängigkeit(BASISHelper.RemoveCharactersAbhängigkeit(row[1]));
+										string typeText = row[1];
 										int sensorType;
 										// The sensor type is parsed as hex. The table object later
 										// writes it back as four hex digits, so for example type
@@ -128,7 +127,7 @@ namespace OneU3Prog
 												TKDLuftSensTable sensTable = new TKDLuftSensTable();
 												TKDLuftSensTable targetTable = sensTable;
 												int sensorNumber = item.Number;
-												targetTable.SetDataSensorTyp(sensorNumber.ToString("X4"));
+												targetTable.LuftSens = sensorNumber.ToString("X4");
 												targetObjekt.SetSensorTypeWrite(sensTable);
 												newObjekt.Path = fileInfo.FullName;
 												newObjekt.EUValues = item;
@@ -144,8 +143,8 @@ namespace OneU3Prog
 										{
 											if (index < luftSensTableObjekt.SReference.Count<ushort>())
 											{
-												luftSensTableObjekt.SReference[index] = BASISHelper.ConvertStringToU16(row[0], 16);
-												luftSensTableObjekt.SActual[index] = BASISHelper.ConvertStringToU16(row[1], 16);
+												luftSensTableObjekt.SReference[index] = Convert.ToUInt16(row[0], 16);
+												luftSensTableObjekt.SActual[index] = Convert.ToUInt16(row[1], 16);
 												// Advances by two, so only every other slot of
 												// SReference and SActual is filled. The bounds check
 												// above stops the loop at the array length.
@@ -171,22 +170,28 @@ namespace OneU3Prog
 		}
 		private void ApplyConfigEntry(string[] fields, string key)
 		{
-			if (Functions.CheckType())
+			// Only rows with exactly 20 fields are applied. The key is matched in field 15,
+			// and the value is taken from field 1.
+			if (fields.Count<string>() == 20)
 			{
-				// Only rows with exactly 20 fields are applied. The key is matched in field 15,
-				// and the value is taken from field 1.
-				if (fields.Count<string>() == 20)
+				if (fields[15] == key)
 				{
-					if (fields[15] == key)
-					{
-						PostToDispatcher(BASISHelper.RemoveCharactersAbhängigkeit(fields[1]));
-					}
+					PostToDispatcher(fields[1]);
 				}
 			}
 		}
 		private void MetroWindow_Loaded(object sender, RoutedEventArgs e)
 		{
 			InitializeAfterLoad();
+		}
+		/// <summary>
+		/// Fills LuftSensorList, which comboBoxG shows, from the sensor table files once the window
+		/// is loaded.
+		/// </summary>
+		private void InitializeAfterLoad()
+		{
+			List<LuftSensTableObjekt> tableObjekts;
+			GetLuftSensTable(null, out tableObjekts, true);
 		}
 		private void MetroWindow_Closing(object sender, CancelEventArgs e)
 		{
@@ -196,16 +201,17 @@ namespace OneU3Prog
 				return;
 			}
 			isClosing = true;
-			// The window position is written into the config lines before settings are saved, so
-			// it is kept even if the close is later cancelled.
-			m_configLines[0] = Top.ToString();
-			m_configLines[1] = Left.ToString();
+			// The window size is written into the config lines (line 0 width, line 1 height, as
+			// RestoreWindowPlacement reads them) before settings are saved, so it is kept even if
+			// the close is later cancelled.
+			m_configLines[0] = Width.ToString();
+			m_configLines[1] = Height.ToString();
 			Settings.Default.Save();
 			bool checkResult;
 
 			// If the check fails, closing is cancelled. If it succeeds, the flag is reset, so a
 			// later close attempt runs the checks again.
-			if (CheckXMLState(out checkResult, true, CHECK_KDF_STATE.IGNORE))
+			if (CheckSaveAndWriteKDFs(out checkResult, true, CHECK_KDF_STATE.IGNORE))
 			{
 				if (isClosing)
 				{
@@ -220,24 +226,22 @@ namespace OneU3Prog
 		}
 		private void MetroWindow_Closed(object sender, EventArgs e)
 		{
-			// Errors while stopping USB work or sending the shutdown message are ignored, so the
-			// API and the USB device are always shut down afterwards.
+			// Errors while closing the USB connection or cancelling the current transfer are
+			// ignored.
 			try
 			{
 				if (usbConnection != null)
 				{
-					USBConnectionManagement.StopWork(usbConnection);
+					usbConnection.Close();
 				}
 				if (m_currentTransfer != null)
 				{
-					MTDiagnose.SendMessageShutdown(m_currentTransfer);
+					m_currentTransfer.CancelTransfer();
 				}
 			}
 			catch (Exception)
 			{
 			}
-			Use_SYLELIA_API.StopProgram();
-			USB_Device.Shutdown();
 		}
 		private void tbKDFBasisDescription_TextChanged(object sender, TextChangedEventArgs e)
 		{
@@ -247,23 +251,23 @@ namespace OneU3Prog
 			{
 				if (basisFixHeader != null)
 				{
-					if (!DataContext.TREObjektKDFBasisDescriptionObjekt.Any<TKDDescription>())
+					if (!KDFContent_BASIS.TKDDescriptionList.Any<TKDDescription>())
 					{
-						DataContext.TREObjektKDFBasisDescriptionObjekt.Add(new TKDDescription
+						KDFContent_BASIS.TKDDescriptionList.Add(new TKDDescription
 						{
-							Value = tbKDFBasisDescription.Text
+							Description = tbKDFBasisDescription.Text
 						});
 						return;
 					}
-					DataContext.TREObjektKDFBasisDescriptionObjekt.First<TKDDescription>().Value = tbKDFBasisDescription.Text;
+					KDFContent_BASIS.TKDDescriptionList.First<TKDDescription>().Description = tbKDFBasisDescription.Text;
 					return;
 				}
 			}
 			else if (basisFixHeader != null)
 			{
-				if (DataContext.TREObjektKDFBasisDescriptionObjekt.Any<TKDDescription>())
+				if (KDFContent_BASIS.TKDDescriptionList.Any<TKDDescription>())
 				{
-					DataContext.TREObjektKDFBasisDescriptionObjekt.Clear();
+					KDFContent_BASIS.TKDDescriptionList.Clear();
 				}
 			}
 		}
@@ -305,22 +309,14 @@ namespace OneU3Prog
 							if (comboBox.SelectedItem.ToString().Equals(entry.Value.ToString()))
 							{
 								object key = entry.Key;
-								NW nw;
-								if (Enum.TryParse<NW>(key.ToString(), out nw))
+								SYLELIA.BASIS.NW nw;
+								if (Enum.TryParse<SYLELIA.BASIS.NW>(key.ToString(), out nw))
 								{
-									if (Enum.IsDefined(typeof(NW), nw))
+									if (Enum.IsDefined(typeof(SYLELIA.BASIS.NW), nw))
 									{
-										if (Functions.CheckTalesMux() || Functions.CheckType())
-										{
-											// For these device types, network _01 collapses the
-											// sensor group. Any other device type hides it but
-											// keeps its layout space.
-											SensorGroupBox.Visibility = ((nw == NW._01) ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible);
-										}
-										else
-										{
-											SensorGroupBox.Visibility = System.Windows.Visibility.Hidden;
-										}
+										// An existing network (_01, value 1) collapses the sensor group;
+										// otherwise it is shown.
+										SensorGroupBox.Visibility = ((nw == SYLELIA.BASIS.NW.EXISTET) ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible);
 									}
 								}
 							}
