@@ -1,9 +1,6 @@
 using SYLELIA;
 using SYLELIA.BASIS;
-using SYLELIA.GUI;
-using SYLELIA.GUI.UserControl;
 using MahApps.Metro.Controls;
-using OneU3Prog.dataset;
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -79,12 +76,12 @@ namespace OneU3Prog
                                 if (Enum.IsDefined(typeof(AE), ae))
                                 {
                                     // If either grid is already hidden, the chosen entry decides:
-                                    // AE6 shows PrimaryGrid, AE5 shows SecondaryGrid, any other
+                                    // EXISTET shows PrimaryGrid, NON_EXISTET shows SecondaryGrid, any other
                                     // value hides both. If both were visible, both get hidden.
                                     if (PrimaryGrid.Visibility == Visibility.Hidden || SecondaryGrid.Visibility == Visibility.Hidden)
                                     {
-                                        PrimaryGrid.Visibility = ae == AE.AE6 ? Visibility.Visible : Visibility.Hidden;
-                                        SecondaryGrid.Visibility = ae == AE.AE5 ? Visibility.Visible : Visibility.Hidden;
+                                        PrimaryGrid.Visibility = ae == AE.EXISTET ? Visibility.Visible : Visibility.Hidden;
+                                        SecondaryGrid.Visibility = ae == AE.NON_EXISTET ? Visibility.Visible : Visibility.Hidden;
                                     }
                                     else
                                     {
@@ -99,22 +96,5 @@ namespace OneU3Prog
             }
         }
         #endregion
-
-        public event PropertyChangedEventHandler PropertyChanged
-        {
-            // Handlers are kept in propertyChangedHandler so OnPropertyChanged can raise the
-            // event.
-            add { propertyChangedHandler += value; }
-            remove { propertyChangedHandler -= value; }
-        }
-
-        protected void OnPropertyChanged(string name)
-        {
-            // The local copy keeps a handler removed on another thread from turning into a null
-            // call between the check and the call.
-            PropertyChangedEventHandler handler = propertyChangedHandler;
-            if (handler != null)
-                handler(this, new PropertyChangedEventArgs(name));
-        }
     }
 }

@@ -11,12 +11,5 @@ namespace OneU3Prog {
     /// Interaction logic for MainWindow.xaml
     /// </summary>
     public partial class MainWindow : MetroWindow, INotifyPropertyChanged {
-
-        /// <summary>
-        /// Leaves e.Cancel unchanged, so every close request proceeds; setting e.Cancel to true
-        /// here would keep the window open.
-        /// </summary>
-        private void MainMetroWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
-        }
     }
 }
