@@ -231,7 +231,7 @@ namespace OneU3Prog
                 this.LogMessage(StringResources.ReadString(1367));
                 m_ReadOneU3All_ARE.Reset();
                 // Reading back after writing refreshes the shown data from the device.
-                this.StartReadKdf(this.device, false);
+                this.StartReadKdf((Device)this.device, false);
                 m_ReadOneU3All_ARE.WaitOne();
             }
 

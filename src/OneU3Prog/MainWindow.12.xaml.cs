@@ -28,10 +28,10 @@ namespace OneU3Prog
 		private void firmwareSender_TransferSuccess(object sender, TransferSuccessEventArgs e)
 		{
 			TransferHelper transferHelper;
-			Holder1284.Call(this.deviceVersionHelper, Holder0283.Call(this.usbConnection), this, out transferHelper);
+			this.deviceVersionHelper.ReadDeviceVersion(this.usbConnection.UsbStream, this, out transferHelper);
 			this.UpdateDeviceInfo();
 			this.ShowLocalizedStatus();
-			Dispatch.Invoke(this, BinaryResources.ReadInt32(4308));
+			this.SetProgressBarValue(BinaryResources.ReadInt32(4308));
 		}
 
 		/// <summary>
@@ -46,94 +46,94 @@ namespace OneU3Prog
 			{
 				// Parsing runs only for a successful read. Otherwise the method skips straight to
 				// the import check and the final dispatch.
-				if (ReadSuccessHolder.Call(this.readKdf))
+				if (this.readKdf.Result)
 				{
-					byte[] measuremenByte = Trellis.Call(this.readKdf);
+					byte[] measuremenByte = this.readKdf.KdfData;
 					// One reader over the received bytes serves both device branches. Each branch
 					// then fills its own header type from it.
-					EndianBinaryReader headerReader = ReaderFactoryHolder.Invoke(EndianProvider.Invoke(), Oriel.Invoke(measuremenByte, BinaryResources.ReadInt32(4312) != 0));
+					EndianBinaryReader headerReader = new EndianBinaryReader(EndianBitConverter.Little, new System.IO.MemoryStream(measuremenByte, BinaryResources.ReadInt32(4312) != 0));
 					switch (this.device)
 					{
 					case MainWindow.Device.NW:
 					{
 						// The header list is cleared before the fresh header is added, so it holds
 						// only the header from this read.
-						GorgeHolder.Call(StaticHolder082.Invoke().HeaderList);
-						SYLELIA.NW.FixHeaderClass headerFromReader = Holder0364.Invoke();
-						BasilHolder.Call(StaticHolder082.Invoke().HeaderList, headerFromReader);
+						SYLELIA.NW.Root.getInstance().HeaderList.Clear();
+						SYLELIA.NW.FixHeaderClass headerFromReader = new SYLELIA.NW.FixHeaderClass();
+						SYLELIA.NW.Root.getInstance().HeaderList.Add(headerFromReader);
 						// The byte count is reported and the text boxes are filled only when the
 						// header could be fixed from the reader. The header is still serialized
 						// and stored when this fails.
 						if (HeaderFixer.GetInstance().FixHeader(headerReader, headerFromReader))
 						{
-							this.PostToDispatcher(HexLineWriter.Invoke(NwFormatHolder.Invoke(), (int)ByteLengthReader.GetLength(measuremenByte)));
-							InstanceHolder792.Invoke(this, headerFromReader);
+							this.PostToDispatcher(string.Format(Properties.Resources.KdfNWImportBytes, measuremenByte.Length));
+							this.KDFContent_NW = headerFromReader;
 							this.FillDictionaryTextBoxes();
 						}
-						Holder0983.Invoke(this, FixHeaderSerializer.GetInstance().Serialize(headerFromReader, EndianProvider.Invoke()));
-						Ballot.Invoke(this, BinaryResources.ReadInt32(4316) != 0);
+						this.KDFContent_NW_Shadow = FixHeaderSerializer.GetInstance().Serialize(headerFromReader, EndianBitConverter.Little);
+						this.IsKDFWriteToDevice_NW = BinaryResources.ReadInt32(4316) != 0;
 						break;
 					}
 					case MainWindow.Device.BASIS:
-						CoralDomeHolder.Call(QuartersHolder.Invoke().HeaderList);
-						SYLELIA.BASIS.FixHeaderClass basisHeader = Holder1224.Invoke();
-						StaticHolder017.Call(QuartersHolder.Invoke().HeaderList, basisHeader);
+						SYLELIA.BASIS.Root.getInstance().HeaderList.Clear();
+						SYLELIA.BASIS.FixHeaderClass basisHeader = new SYLELIA.BASIS.FixHeaderClass();
+						SYLELIA.BASIS.Root.getInstance().HeaderList.Add(basisHeader);
 						// A copy of the raw received bytes is written only when test and log files
 						// are enabled.
 						if (MainWindow.WRITE_TEST_AND_LOG_FILES)
 						{
-							string directory = DirectoryHolder.Call(HarborCanyon.Invoke());
-							BasaltForge.Invoke(InstanceHolder582.Invoke(directory, StringResources.ReadString(3446)), measuremenByte);
+							string directory = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
+							System.IO.File.WriteAllBytes(string.Concat(directory, StringResources.ReadString(3446)), measuremenByte);
 						}
 						if (TableSerializer.GetInstance().ReadTables(headerReader, basisHeader))
 						{
-							BasisHeaderHolder.Invoke(this, basisHeader);
-							Holder0212.Call(this.MainGrid, basisHeader);
-							InstanceHolder872.Invoke(this, ConfigSerializer.Instance().Serialize(basisHeader, EndianProvider.Invoke()));
-							EnableStateHolder.Invoke(this, BinaryResources.ReadInt32(4320) != 0);
-							InstanceHolder92.Invoke(this, BinaryResources.ReadInt32(4324) != 0);
+							this.KDFContent_BASIS = basisHeader;
+							this.MainGrid.DataContext = basisHeader;
+							this.KDFContent_BASIS_Shadow = ConfigSerializer.Instance().Serialize(basisHeader, EndianBitConverter.Little);
+							this.IsKDFWriteToDevice_BASIS = BinaryResources.ReadInt32(4320) != 0;
+							this.IsKDFLoad = BinaryResources.ReadInt32(4324) != 0;
 							bool sensorFound;
 							// sensorFound is set through the out argument. flag compares the
 							// call's result, as 0 or 1, with a stored number.
-							bool flag = (Holder0014.Invoke(this, out sensorFound) ? 1 : 0) == BinaryResources.ReadInt32(4328);
+							bool flag = (this.FindLuftSensTable(out sensorFound) ? 1 : 0) == BinaryResources.ReadInt32(4328);
 							if (sensorFound)
 							{
 								// Picks the first sensor whose two key values match the current
 								// air sensor table entry. If none matches, the selection stays as
 								// it was.
-								foreach (MainWindow.Sensor sensor in AmberSpireHolder.Invoke(this))
+								foreach (MainWindow.Sensor sensor in this.LuftSensorList)
 								{
-									if (AmberWedgeHolder.Call(Sentinel25.Call(this.luftSensTable)) == AmberWedgeHolder.Call(sensor) && Holder0432.Invoke(SensorTypeHolder.Call(Sentinel25.Call(this.luftSensTable)), SensorTypeHolder.Call(sensor)))
+									if (this.luftSensTable.SensorObject.Key == sensor.Key && string.Equals(this.luftSensTable.SensorObject._Value, sensor._Value))
 									{
-										InstanceHolder50.Invoke(this, sensor);
+										this.LuftSensor = sensor;
 										break;
 									}
 								}
 								if (flag)
 								{
-									Holder1362.Call(Sentinel23.Call(InstanceHolder1110.Invoke(this)));
-									GlacierHolder.Call(Sentinel23.Call(InstanceHolder1110.Invoke(this)), Holder1214.Call(this.luftSensTable));
-									this.PostToDispatcher(ReportBuilder.Invoke());
+									this.KDFContent_BASIS.TKDLuftSensTableList.Clear();
+									this.KDFContent_BASIS.TKDLuftSensTableList.Add(this.luftSensTable.Table);
+									this.PostToDispatcher(Properties.Resources.MainWindowUpdateLuftSensTable);
 								}
 								else
 								{
 									// When flag is false, the configuration is serialized again
 									// after the sensor search, so the stored copy follows the
 									// current header.
-									InstanceHolder872.Invoke(this, ConfigSerializer.Instance().Serialize(basisHeader, EndianProvider.Invoke()));
+									this.KDFContent_BASIS_Shadow = ConfigSerializer.Instance().Serialize(basisHeader, EndianBitConverter.Little);
 								}
 							}
 							else
 							{
 								// Takes the first table entry. This throws if the sensor table is
 								// empty.
-								ushort sensorNumber = IrisForge.Invoke(Sentinel18.Call(Sentinel23.Call(InstanceHolder1110.Invoke(this)).First<SYLELIA.BASIS.TKDLuftSensTable>()));
-								BoolArrayCombiner.Invoke(BinaryResources.ReadInt32(4332) != 0, BinaryResources.ReadInt32(4336) != 0, BinaryResources.ReadInt32(4340) != 0, BinaryResources.ReadInt32(4344) != 0, InstanceHolder743.Invoke(StringResources.ReadString(1564), sensorNumber, StringResources.ReadString(1651)), IndigoHolder.Invoke());
+								ushort sensorNumber = Convert.ToUInt16(this.KDFContent_BASIS.TKDLuftSensTableList.First<SYLELIA.BASIS.TKDLuftSensTable>().LuftSens);
+								ShowMessageBox(BinaryResources.ReadInt32(4332) != 0, BinaryResources.ReadInt32(4336) != 0, BinaryResources.ReadInt32(4340) != 0, BinaryResources.ReadInt32(4344) != 0, string.Concat(StringResources.ReadString(1564), sensorNumber, StringResources.ReadString(1651)), Properties.Resources.LuftSensTableLoad_Error);
 								// With no sensor found, the selection is cleared after the message
 								// is shown.
-								InstanceHolder50.Invoke(this, null);
+								this.LuftSensor = null;
 							}
-							this.PostToDispatcher(HexLineWriter.Invoke(EmeraldTileHolder.Invoke(), (int)ByteLengthReader.GetLength(measuremenByte)));
+							this.PostToDispatcher(string.Format(Properties.Resources.KdfBasisImportBytes, measuremenByte.Length));
 							this.SaveSettings();
 							this.ApplyFirstSetting();
 							this.ApplySecondSetting();
@@ -142,7 +142,7 @@ namespace OneU3Prog
 					// Only NW and BASIS can be parsed. Any other device value throws before the
 					// waiting reader is released.
 					default:
-						throw Holder0833.Invoke();
+						throw new InvalidOperationException();
 					}
 				}
 			}
@@ -150,14 +150,14 @@ namespace OneU3Prog
 			// reset first and another read starts with the new flag value.
 			if (!this.importPending)
 			{
-				TorHolder.Call(MainWindow.m_ReadOneU3All_ARE);
+				MainWindow.m_ReadOneU3All_ARE.Set();
 			}
 			else
 			{
 				this.importPending = BinaryResources.ReadInt32(4348) != 0;
 				this.StartReadKdf((MainWindow.Device)BinaryResources.ReadInt32(4352), this.importPending);
 			}
-			Dispatch.Invoke(this, BinaryResources.ReadInt32(4356));
+			this.SetProgressBarValue(BinaryResources.ReadInt32(4356));
 		}
 
 		/// <summary>
@@ -170,25 +170,25 @@ namespace OneU3Prog
 			this.ShowLocalizedStatus();
 			if (this.writeKdf != null)
 			{
-				if (EmbassyHolder.Call(this.writeKdf))
+				if (this.writeKdf.Result)
 				{
-					this.PostToDispatcher(MessageFormatter.Invoke(ExchangeHolder.Invoke(), ObjectArrayFactory.CreateObjectArray(BinaryResources.ReadInt32(4360))));
+					this.PostToDispatcher(string.Format(Properties.Resources.MainWindowWriteKDFTransferSuccess, new object[BinaryResources.ReadInt32(4360)]));
 				}
 			}
 			if (this.importPending)
 			{
-				Ballot.Invoke(this, BinaryResources.ReadInt32(4364) != 0);
+				this.IsKDFWriteToDevice_NW = BinaryResources.ReadInt32(4364) != 0;
 				this.importPending = BinaryResources.ReadInt32(4368) != 0;
-				Holder0983.Invoke(this, FixHeaderSerializer.GetInstance().Serialize(Holder0553.Invoke(this), EndianProvider.Invoke()));
+				this.KDFContent_NW_Shadow = FixHeaderSerializer.GetInstance().Serialize(this.KDFContent_NW, EndianBitConverter.Little);
 				this.StartWriteKdf((MainWindow.Device)BinaryResources.ReadInt32(4372), this.importPending);
 			}
 			else
 			{
-				EnableStateHolder.Invoke(this, BinaryResources.ReadInt32(4376) != 0);
-				InstanceHolder872.Invoke(this, ConfigSerializer.Instance().Serialize(this.basisFixHeader, EndianProvider.Invoke()));
-				TorHolder.Call(MainWindow.m_ReadOneU3All_ARE);
+				this.IsKDFWriteToDevice_BASIS = BinaryResources.ReadInt32(4376) != 0;
+				this.KDFContent_BASIS_Shadow = ConfigSerializer.Instance().Serialize(this.basisFixHeader, EndianBitConverter.Little);
+				MainWindow.m_ReadOneU3All_ARE.Set();
 			}
-			Dispatch.Invoke(this, BinaryResources.ReadInt32(4380));
+			this.SetProgressBarValue(BinaryResources.ReadInt32(4380));
 		}
 
 		/// <summary>
@@ -200,38 +200,38 @@ namespace OneU3Prog
 			this.ShowLocalizedStatus();
 			if (this.devStateReader != null)
 			{
-				CobaltCubeHolder.Call(this.deviceStateView, this.devStateReader.MasterStates);
+				this.deviceStateView.ItemsSource = this.devStateReader.MasterStates;
 			}
-			Dispatch.Invoke(this, BinaryResources.ReadInt32(4384));
-			TorHolder.Call(MainWindow.m_ReadOneU3All_ARE);
+			this.SetProgressBarValue(BinaryResources.ReadInt32(4384));
+			MainWindow.m_ReadOneU3All_ARE.Set();
 		}
 
 		private void m_ReadZusatzDat_TransferSuccess(object sender, TransferSuccessEventArgs e)
 		{
 			this.ShowLocalizedStatus();
-			if (this.m_ReadZusatzDat != null && ZusatzDataHolder.Invoke(this) != null)
+			if (this.m_ReadZusatzDat != null && this.ZusatzDatListAct != null)
 			{
 				// Takes the first entry only when the count is above the stored threshold and
 				// importing was not turned off.
-				if (InstanceHolder533.Call(ZusatzDataHolder.Invoke(this)) > BinaryResources.ReadInt32(4388) && !this.m_RedZusDataNoImport)
+				if (this.ZusatzDatListAct.Count > BinaryResources.ReadInt32(4388) && !this.m_RedZusDataNoImport)
 				{
-					HeathHolder.Invoke(this, Holder064.Invoke(ZusatzDataHolder.Invoke(this).First<ZusatzDat>()));
-					Holder067.Invoke(this, BinaryResources.ReadInt32(4392) != 0);
+					this.ZusatzDatListAct_Shadow = ReadZusatzDat.GetZusDatArray(this.ZusatzDatListAct.First<ZusatzDat>());
+					this.IsKDFWriteToDevice_ZUSDATA = BinaryResources.ReadInt32(4392) != 0;
 				}
 			}
-			Dispatch.Invoke(this, BinaryResources.ReadInt32(4396));
-			TorHolder.Call(MainWindow.m_ReadOneU3All_ARE);
+			this.SetProgressBarValue(BinaryResources.ReadInt32(4396));
+			MainWindow.m_ReadOneU3All_ARE.Set();
 		}
 
 		private void m_WriteZusatzDat_TransferSuccess(object sender, TransferSuccessEventArgs e)
 		{
 			this.ShowLocalizedStatus();
-			Dispatch.Invoke(this, BinaryResources.ReadInt32(4400));
-			Holder067.Invoke(this, BinaryResources.ReadInt32(4404) != 0);
+			this.SetProgressBarValue(BinaryResources.ReadInt32(4400));
+			this.IsKDFWriteToDevice_ZUSDATA = BinaryResources.ReadInt32(4404) != 0;
 			// First() throws if there is no data, so this handler expects at least one entry to be
 			// present.
-			HeathHolder.Invoke(this, Holder064.Invoke(ZusatzDataHolder.Invoke(this).First<ZusatzDat>()));
-			TorHolder.Call(MainWindow.m_ReadOneU3All_ARE);
+			this.ZusatzDatListAct_Shadow = ReadZusatzDat.GetZusDatArray(this.ZusatzDatListAct.First<ZusatzDat>());
+			MainWindow.m_ReadOneU3All_ARE.Set();
 		}
 
 		/// <summary>
@@ -242,28 +242,28 @@ namespace OneU3Prog
 		{
 			if (this.bmzStateTransfer != null)
 			{
-				if (!InstanceHolder213.Call(this.bmzStateTransfer))
+				if (!this.bmzStateTransfer.BMZStateValid)
 				{
-					if (!Sentinel67.Call(this.bmzStateTransfer))
+					if (!this.bmzStateTransfer.BMZStateZValid)
 					{
-						BoolArrayCombiner.Invoke(BinaryResources.ReadInt32(4408) != 0, BinaryResources.ReadInt32(4412) != 0, BinaryResources.ReadInt32(4416) != 0, BinaryResources.ReadInt32(4420) != 0, StaticHolder107.Invoke(), IndigoHolder.Invoke());
+						ShowMessageBox(BinaryResources.ReadInt32(4408) != 0, BinaryResources.ReadInt32(4412) != 0, BinaryResources.ReadInt32(4416) != 0, BinaryResources.ReadInt32(4420) != 0, Properties.Resources.MainWindowReadBMZStateTransferSuccess1, Properties.Resources.LuftSensTableLoad_Error);
 					}
 					else
 					{
-						Holder0212.Call(this.bmzPrimaryBox, Holder1134.Call(ChecksumTable.Call(this.bmzStateTransfer), BinaryResources.ReadInt32(4424)));
-						Holder0212.Call(this.bmzSecondaryBox, Holder1134.Call(ChecksumTable.Call(this.bmzStateTransfer), BinaryResources.ReadInt32(4428)));
-						BoolArrayCombiner.Invoke(BinaryResources.ReadInt32(4432) != 0, BinaryResources.ReadInt32(4436) != 0, BinaryResources.ReadInt32(4440) != 0, BinaryResources.ReadInt32(4444) != 0, StaticHolder90.Invoke(), MessageStyleHolder.Invoke());
+						this.bmzPrimaryBox.Text = this.bmzStateTransfer.BMZStateList[BinaryResources.ReadInt32(4424)].ToString();
+						this.bmzSecondaryBox.Text = this.bmzStateTransfer.BMZStateList[BinaryResources.ReadInt32(4428)].ToString();
+						ShowMessageBox(BinaryResources.ReadInt32(4432) != 0, BinaryResources.ReadInt32(4436) != 0, BinaryResources.ReadInt32(4440) != 0, BinaryResources.ReadInt32(4444) != 0, Properties.Resources.MainWindowReadBMZStateTransferSuccess3, Properties.Resources.Info);
 					}
 				}
 				else
 				{
-					Holder0212.Call(this.bmzPrimaryBox, Holder1134.Call(ChecksumTable.Call(this.bmzStateTransfer), BinaryResources.ReadInt32(4448)));
-					Holder0212.Call(this.bmzSecondaryBox, Holder1134.Call(ChecksumTable.Call(this.bmzStateTransfer), BinaryResources.ReadInt32(4452)));
+					this.bmzPrimaryBox.Text = this.bmzStateTransfer.BMZStateList[BinaryResources.ReadInt32(4448)].ToString();
+					this.bmzSecondaryBox.Text = this.bmzStateTransfer.BMZStateList[BinaryResources.ReadInt32(4452)].ToString();
 				}
 			}
 			this.ShowLocalizedStatus();
-			Dispatch.Invoke(this, BinaryResources.ReadInt32(4456));
-			TorHolder.Call(MainWindow.m_ReadOneU3All_ARE);
+			this.SetProgressBarValue(BinaryResources.ReadInt32(4456));
+			MainWindow.m_ReadOneU3All_ARE.Set();
 		}
 	}
 }

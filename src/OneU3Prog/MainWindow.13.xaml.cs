@@ -11,20 +11,6 @@ namespace OneU3Prog
     /// </summary>
     public partial class MainWindow : MahApps.Metro.Controls.MetroWindow, INotifyPropertyChanged
     {
-        public enum CHECK_KDF_STATE
-        {
-            NONE,
-            LOAD_PROJECT,
-            NEW_PROJECT,
-            CLOSE_WINDOW
-        };
-
-        public enum EDITOR_MERGE_STATE
-        {
-            EDITORVIEW,
-            MERGEVIEW
-        };
-
         private void m_readState_TransferSuccess(object sender, IntelHexComm.TransferSuccessEventArgs e)
         {
             // writeStateInfos
