@@ -207,6 +207,25 @@ namespace OneU3Prog
             }
         }
 
+        // Writes the checksum line of the extra data into the main project file
+        /// <summary>
+        /// The line is LogCheckSumIdent followed by the checksum as two hex digits and replaces an
+        /// earlier checksum line; the other lines of the file stay. The file is the main project
+        /// file in the project folder kept in slot 3 of m_configLines; without a project folder
+        /// nothing is written.
+        /// </summary>
+        private void writeProjektFile(byte _checkSum)
+        {
+            if (String.IsNullOrEmpty(m_configLines[3]))
+            {
+                return;
+            }
+            string projektFile = Path.Combine(m_configLines[3], FileName_MAINPROJEKT);
+            List<string> lines = File.Exists(projektFile) ? File.ReadAllLines(projektFile).Where(line => !line.StartsWith(LogCheckSumIdent)).ToList() : new List<string>();
+            lines.Add(LogCheckSumIdent + _checkSum.ToString("X2"));
+            File.WriteAllLines(projektFile, lines);
+        }
+
         // Computes the checksum of a file
         private bool ComputeFileMd5(string _fileName, out string _md5)
         {
