@@ -298,7 +298,7 @@ namespace OneU3Prog
 			{
 				if (comboBox.SelectedItem != null)
 				{
-					IDictionaryEnumerator enumerator = enumDisplayer_NW.GetEnumerator();
+					IDictionaryEnumerator enumerator = enumDisplayer_NW.Items.GetEnumerator();
 					try
 					{
 						while (enumerator.MoveNext())

@@ -63,7 +63,7 @@ namespace OneU3Prog
             {
                 if (combo.SelectedValue != null)
                 {
-                    foreach (DictionaryEntry item in enumDisplayer_AE.Keys)
+                    foreach (DictionaryEntry item in enumDisplayer_AE.Items)
                     {
                         // Matching uses Contains, not equality, so a selected value that is part
                         // of several keys triggers the body once for each of them.
