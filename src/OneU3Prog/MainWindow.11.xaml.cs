@@ -197,8 +197,8 @@ namespace OneU3Prog
                 {
                     if (this.ZusatzDatListAct_Shadow != null)
                     {
-                        // First throws if ZusatzDatListAct is empty; only ZusatzDatListAct_Shadow is checked
-                        // for null before this line.
+                        // First throws if ZusatzDatListAct is empty; only ZusatzDatListAct_Shadow
+                        // is checked for null before this line.
                         if (ReadZusatzDat.GetZusDatArray(this.ZusatzDatListAct.First()).SequenceEqual(this.ZusatzDatListAct_Shadow))
                         {
                             writeMME = (byte)BinaryResources.ReadInt32(4240) != 0;

@@ -253,13 +253,15 @@ namespace OneU3Prog
                     {
                         switch (_state)
                         {
-                            // NONE only records the state and starts no write, so the method then
-                            // returns false and leaves _saveAfterLoad false.
+                            // NONE and IGNORE only record the state and start no write, so the
+                            // method then returns true and leaves _saveAfterLoad false.
                             case CHECK_KDF_STATE.NONE:
+                            case CHECK_KDF_STATE.IGNORE:
 
                                 break;
                             case CHECK_KDF_STATE.LOAD_PROJECT:
                             case CHECK_KDF_STATE.NEW_PROJECT:
+                            case CHECK_KDF_STATE.SAVE_PROJECT:
                             case CHECK_KDF_STATE.CLOSE_WINDOW:
                                 {
                                     // The worker is stored in kdfWorker before starting so the
@@ -293,7 +295,9 @@ namespace OneU3Prog
                 }
             }
 
-            return _new_project_created;
+            // True means the caller may go on now; after a started write the action is resumed
+            // by writeKdfAndZusDatWorker_RunWorkerCompleted2 instead.
+            return !_new_project_created;
         }
     }
 }

@@ -37,6 +37,9 @@ namespace OneU3Prog
                 case CHECK_KDF_STATE.NEW_PROJECT:
                     this.InitializeNewProject();
                     return;
+                case CHECK_KDF_STATE.SAVE_PROJECT:
+                    this.Save_SaveAs_OneU3Project(m_configLines[3], m_ProjektName, false);
+                    return;
                 case CHECK_KDF_STATE.NONE:
                     return;
             }

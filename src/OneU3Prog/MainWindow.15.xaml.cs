@@ -209,9 +209,10 @@ namespace OneU3Prog
 			Settings.Default.Save();
 			bool checkResult;
 
-			// If the check fails, closing is cancelled. If it succeeds, the flag is reset, so a
-			// later close attempt runs the checks again.
-			if (CheckSaveAndWriteKDFs(out checkResult, true, CHECK_KDF_STATE.IGNORE))
+			// If a write to the device was started, closing is cancelled; the write's completion
+			// closes the window (CLOSE_WINDOW). Otherwise the flag is reset, so a later close
+			// attempt runs the checks again.
+			if (CheckSaveAndWriteKDFs(out checkResult, true, CHECK_KDF_STATE.CLOSE_WINDOW))
 			{
 				if (isClosing)
 				{
