@@ -202,19 +202,19 @@ namespace OneU3Prog
                     versionArgs[3] = hexFile.AVersion[3];
                     stringBuilder.Append(", " + string.Format(hardwareFormat, versionArgs));
                     stringBuilder.Append(this.deviceVersionHelper.BASIS_Connected ? string.Format(GlobalResources.GetString("String_GUI_PathInfo_File_Control_Unit", CultureInfo.CurrentUICulture), new object[0]) : string.Format(GlobalResources.GetString("String_GUI_PathInfo_SelectedHardware", CultureInfo.CurrentUICulture), new object[0]));
-                    // With no firmware version received, only the not-set marker is shown, whatever file path
-                    // or device name the helper holds.
+                    // With no firmware version received, only the not-set marker is shown, whatever
+                    // version string or device name the helper holds.
                     if (!this.deviceVersionHelper.ReceivedFirmwareVersion)
                     {
                         stringBuilder2.Append(GlobalResources.GetString("String_GUI_PathInfo_Hexfile", CultureInfo.CurrentUICulture) + GlobalResources.GetString("String_PathInfo_not_set", CultureInfo.CurrentUICulture));
                     }
                     else
                     {
-                        if (this.deviceVersionHelper.FilePath.Length > 0)
+                        if (this.deviceVersionHelper.DeviceVersionString.Length > 0)
                         {
                             stringBuilder2.Append(GlobalResources.GetString("String_GUI_PathInfo_Hexfile", CultureInfo.CurrentUICulture) + " ");
                             stringBuilder2.Append(GlobalResources.GetString("String_GUI_PathInfo_FilePath", CultureInfo.CurrentUICulture));
-                            stringBuilder2.Append(this.deviceVersionHelper.FilePath);
+                            stringBuilder2.Append(this.deviceVersionHelper.DeviceVersionString);
                         }
                         if (this.deviceVersionHelper.DeviceNameString.Length > 0)
                         {
@@ -222,7 +222,7 @@ namespace OneU3Prog
                             stringBuilder2.Append(this.deviceVersionHelper.DeviceNameString);
                             stringBuilder2.Append(")");
                         }
-                        if (this.deviceVersionHelper.IsO2)
+                        if (this.deviceVersionHelper.NW_At_Bootloader)
                         {
                             stringBuilder2.Append(GlobalResources.GetString("String_GUI_PathInfo_Hexfile", CultureInfo.CurrentUICulture) + " ");
                             stringBuilder2.Append(GlobalResources.GetString("String_GUI_PathInfo_Software_Bahnwinkel", CultureInfo.CurrentUICulture));
