@@ -60,7 +60,7 @@ namespace OneU3Prog
 			// even when the object comes from an earlier file.
 			bool isMatch = true;
 			_tableObjekts = new List<LuftSensTableObjekt>();
-			LuftSensTableObjekt luftSensTableObjekt = new LuftSensTableObjekt();
+			LuftSensTableObjekt luftSensTableObjekt = new LuftSensTableObjekt { Table = new TKDLuftSensTable() };
 			string luSeFaFileFolder = AppDomain.CurrentDomain.BaseDirectory;
 			string path = Path.Combine(luSeFaFileFolder, "OBJEKT_LISTE");
 			DirectoryInfo directoryInfo = new DirectoryInfo(path);
@@ -105,17 +105,18 @@ namespace OneU3Prog
 										if (int.TryParse(typeText, NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out sensorType))
 										{
 											Sensor sensor = new Sensor();
-											sensor.Number = sensorType;
-											sensor.Name = sensorName;
+											sensor.Key = sensorType;
+											sensor._Value = sensorName;
 											Sensor item = sensor;
 											if (_init)
 											{
 												LuftSensorList.Add(item);
 											}
-											if (item != _sensor)
+											if (_sensor != null && item.Key != _sensor.Key)
 											{
-												// A file whose sensor is not _sensor stops its row
-												// loop here. isMatch stays true, so that file's rows
+												// A file whose sensor type is not that of _sensor
+												// stops its row loop here (without _sensor every file
+												// counts). isMatch stays true, so that file's rows
 												// are still added to the current table object.
 												break;
 											}
@@ -126,28 +127,32 @@ namespace OneU3Prog
 												LuftSensTableObjekt targetObjekt = newObjekt;
 												TKDLuftSensTable sensTable = new TKDLuftSensTable();
 												TKDLuftSensTable targetTable = sensTable;
-												int sensorNumber = item.Number;
+												int sensorNumber = item.Key;
 												targetTable.LuftSens = sensorNumber.ToString("X4");
-												targetObjekt.SetSensorTypeWrite(sensTable);
-												newObjekt.Path = fileInfo.FullName;
-												newObjekt.EUValues = item;
+												targetObjekt.Table = sensTable;
+												newObjekt.FilePath = fileInfo.FullName;
+												newObjekt.SensorObject = item;
 												luftSensTableObjekt = newObjekt;
 											}
 										}
 									}
 									if (isMatch)
 									{
-										// Reference and actual values are taken from rows with a
-										// non-empty second field, read as 16-bit hex.
+										// Reference (AD) and actual (norm flow) values are taken
+										// from rows with a non-empty second field whose two fields
+										// read as 16-bit hex; other rows, such as SensorTypeWrite,
+										// add no values.
+										ushort reference;
+										ushort actual;
 										if (row.Count<string>() >= 2 && row[1] != "")
 										{
-											if (index < luftSensTableObjekt.SReference.Count<ushort>())
+											if (index < luftSensTableObjekt.Table.ADWert.Count<ushort>() && ushort.TryParse(row[0], NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out reference) && ushort.TryParse(row[1], NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out actual))
 											{
-												luftSensTableObjekt.SReference[index] = Convert.ToUInt16(row[0], 16);
-												luftSensTableObjekt.SActual[index] = Convert.ToUInt16(row[1], 16);
+												luftSensTableObjekt.Table.ADWert[index] = reference;
+												luftSensTableObjekt.Table.NormVolStromMitFaktor[index] = actual;
 												// Advances by two, so only every other slot of
-												// SReference and SActual is filled. The bounds check
-												// above stops the loop at the array length.
+												// ADWert and NormVolStromMitFaktor is filled. The bounds
+												// check above stops the loop at the array length.
 												index += 2;
 											}
 										}
@@ -183,15 +188,6 @@ namespace OneU3Prog
 		private void MetroWindow_Loaded(object sender, RoutedEventArgs e)
 		{
 			InitializeAfterLoad();
-		}
-		/// <summary>
-		/// Fills LuftSensorList, which comboBoxG shows, from the sensor table files once the window
-		/// is loaded.
-		/// </summary>
-		private void InitializeAfterLoad()
-		{
-			List<LuftSensTableObjekt> tableObjekts;
-			GetLuftSensTable(null, out tableObjekts, true);
 		}
 		private void MetroWindow_Closing(object sender, CancelEventArgs e)
 		{

@@ -101,11 +101,6 @@ namespace OneU3Prog
             }
         }
 
-        private void Revision_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
-        {
-            e.CanExecute = CanCloseWindow();
-        }
-
         private void Revision_Command_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             try
@@ -153,11 +148,6 @@ namespace OneU3Prog
             {
                 this.PostToDispatcher(Settings.Default.StatusmeldungGeratGetrennt);
             }
-        }
-
-        private void Akkutausch_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
-        {
-            e.CanExecute = CanCloseWindow();
         }
 
         private void Akkutausch_Command_Executed(object sender, ExecutedRoutedEventArgs e)
