@@ -36,8 +36,8 @@ namespace OneU3Prog
                             // Only the first entry of the file is shown and dumped. Any further
                             // entries are ignored.
                             StateGrid.DataContext = stateOrgs.First();
-                            var stateOrgAsByte = Sylelia.Utils.struct_to_buffer
-                                (stateOrgs[0]);
+                            // The packed StateOrg record is its ConfigPage.
+                            var stateOrgAsByte = stateOrgs[0].ConfigPage;
                             // Each byte of the packed StateOrg becomes one hex dump line through
                             // FormatByteEntry.
                             var numberAsString = stateOrgAsByte.Select<byte, string>(FormatByteEntry).ToList();

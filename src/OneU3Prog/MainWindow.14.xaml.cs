@@ -326,10 +326,10 @@ namespace OneU3Prog
 
         public void UpdateLuftSensTable(MainWindow.LuftSensTableObjekt _newObjekt)
         {
-            // Only _newObjekt.Values is used, and only while the grid exists.
+            // Only the AD values of _newObjekt's table are used, and only while the grid exists.
             if (this.dgLuftsens != null)
             {
-                this.dgLuftsens.ItemsSource = _newObjekt.Values;
+                this.dgLuftsens.ItemsSource = _newObjekt.Table.ADWert;
             }
         }
     }
