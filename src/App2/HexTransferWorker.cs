@@ -89,8 +89,8 @@ namespace App2
                                     // The checksum is the two's complement of the byte sum plus
                                     // the seed, masked to one byte, so the bytes plus the checksum
                                     // sum back to a fixed value.
-                                    zusatzDat.CalulateChecksum = (byte)(-checksumSource.Aggregate<byte, int>(checksumSeed, (sum, value) => sum + value) & BinaryResources.ReadInt32(6612));
-                                    List<byte> zusatzBytes = this.ZusatzDatList.First<ZusatzDat>().GetBytes().ToList<byte>();
+                                    zusatzDat.Crc = (byte)(-checksumSource.Aggregate<byte, int>(checksumSeed, (sum, value) => sum + value) & BinaryResources.ReadInt32(6612));
+                                    List<byte> zusatzBytes = OneU3Prog.ReadZusatzDat.GetZusDatArray(this.ZusatzDatList.First<ZusatzDat>()).ToList<byte>();
                                     // The last byte of the serialized record is dropped before
                                     // concatenation, because a new checksum over header and record
                                     // is appended below instead.
@@ -111,7 +111,7 @@ namespace App2
                                     {
                                         // The test file name is the current file name without its
                                         // last four characters, an extension of that length.
-                                        basePath = RAUReplace.GetFileName().Substring(0, RAUReplace.GetFileName().Length - 4);
+                                        basePath = OneU3Prog.Properties.Settings.Default.LastPrjFile.Substring(0, OneU3Prog.Properties.Settings.Default.LastPrjFile.Length - 4);
                                         File.WriteAllBytes(basePath + @"_ZusatzDat.bin", zusatzBytes.ToArray());
                                     }
                                     base.FireTransferProgress(BinaryResources.ReadInt32(6628), this.mainWindow.Translate(OneU3Prog.Properties.Resources.BootloaderToApplikation));

@@ -182,7 +182,7 @@ namespace OneU3Prog
                         // makes Thread.Sleep throw.
                         if (int.TryParse(line, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.CurrentCulture, out timeout))
                         {
-                            FireTransferProgress(0, m_mainWindow.Translate(String.Format(Properties.Resources.TextStatusFirmwareWait, timeout)));
+                            FireTransferProgress(0, m_mainWindow.Translate(String.Format(Properties.Resources.WaitXSec, timeout)));
                             System.Threading.Thread.Sleep(timeout);
                         }
                         else
@@ -368,7 +368,7 @@ namespace OneU3Prog
                                     }
                                     else
                                     {
-                                        FireTransferFailed(m_mainWindow.Translate(String.Format(Properties.Resources.TextMsgErrorFirmwareStatus, line)), false);
+                                        FireTransferFailed(m_mainWindow.Translate(String.Format(Properties.Resources.WriteFirmwareKommando_Error, line)), false);
                                         return;
                                     }
                                 }

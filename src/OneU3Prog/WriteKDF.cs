@@ -419,9 +419,9 @@ namespace OneU3Prog
                                 // what must fit.
                                 if (maxAdrBasis >= dataToWriteBasis.Length)
                                 {
-                                    // The unit can refuse the write. In that case an error is
+                                    // The unit can refuse to drop its KDF pointer, and so the write. In that case an error is
                                     // logged, Result is not cleared here, and nothing is written.
-                                    if (target.IsKDWriteAllowed())
+                                    if (target.SendDeleteKdfPointerCommand())
                                     {
                                         FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.SendAllKDFData));
                                         if (target.ClearFlashPages(pBasis.KDWriteAdr, maxAdrBasis, MainWindow.Device.BASIS))
@@ -511,28 +511,8 @@ namespace OneU3Prog
                 receivedBasisMemoryCard.TKDADChannel4List.Add(item);
             }
 
-            // If the unit has no general record, all card version fields stay as they are. If the
-            // card has none, First() throws.
-            if (receivedBasisFromTCM.TKDAllgemeinList.Any())
-            {
-                SYLELIA.BASIS.TKDAllgemein versionAddon = receivedBasisFromTCM.TKDAllgemeinList.First();
-                // The version number and addon come from the unit only when neither version-digit
-                // flag is set. With either flag set, the card's version is written.
-                if (!MainWindow.m_sixDigitKMVersion)
-                {
-                    if (!MainWindow.m_eightDigitKMVersion)
-                    {
-                        receivedBasisMemoryCard.TKDAllgemeinList.First().kmVersion = versionAddon.kmVersion;
-                        receivedBasisMemoryCard.TKDAllgemeinList.First().kmVersionAddon = versionAddon.kmVersionAddon;
-                    }
-                }
-                // Sensor firmware version and the reset counters always come from the unit, so a
-                // new calibration does not reset them.
-                receivedBasisMemoryCard.TKDAllgemeinList.First().versionLuftSensFwV = versionAddon.versionLuftSensFwV;
-                receivedBasisMemoryCard.TKDAllgemeinList.First().versionResetCounterRollLong = versionAddon.versionResetCounterRollLong;
-                receivedBasisMemoryCard.TKDAllgemeinList.First().versionResetCounterKM = versionAddon.versionResetCounterKM;
-                receivedBasisMemoryCard.TKDAllgemeinList.First().versionResetCounterHours = versionAddon.versionResetCounterHours;
-            }
+            // The general record of this KDF model (TKDAllgemein) holds no version number, sensor
+            // firmware version or reset counters of the unit, so the card's record is written as it is.
 
             receivedBasisMemoryCard.TKDLuftSensTableList.Clear();
             foreach (var item in receivedBasisFromTCM.TKDLuftSensTableList)

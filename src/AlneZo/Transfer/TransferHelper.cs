@@ -685,6 +685,20 @@ namespace AlneZo.Transfer
         }
 
         /// <summary>
+        /// Sends a command with the first _length bytes of _data and waits for the unit's
+        /// acknowledgement.
+        /// </summary>
+        /// <returns>'true' if the unit acknowledged the command, 'false' otherwise.</returns>
+        public bool DoCmdWithComCheck(uint _command, uint _length, byte[] _data)
+        {
+            byte[] data = new byte[_length];
+            Array.Copy(_data, data, _length);
+            IhexRecord irec = new IhexRecord((ushort)MCHAR.WRITE_OPERATION, (CommandCode)_command, data);
+
+            return this.m_iHexCommandLayer.SendCommandReceiveAck( irec, false );
+        }
+
+        /// <summary>
         /// Sendet den Befehl <see cref="IhexCommandFactory.CreateCommandDeleteKDFPtr"/>
         /// </summary>
         /// <returns>'true' if the command is send without error, 'false' otherwise.</returns>

@@ -615,5 +615,14 @@ namespace OneU3Prog.Properties {
                 return ResourceManager.GetString("VersionsinformationImage.ToolTip", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die {0} ähnelt.
+        /// </summary>
+        public static string TextModulBasisKennung {
+            get {
+                return ResourceManager.GetString("TextModulBasisKennung", resourceCulture);
+            }
+        }
     }
 }

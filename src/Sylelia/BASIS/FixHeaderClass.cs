@@ -582,5 +582,40 @@ namespace SYLELIA.BASIS
         /// </summary>
         public ObservableCollection<ObservableCollection<DefaultClass>> DefaultClassList { get; set; }
         #endregion        
+
+        /// <summary>
+        /// Adds this set's data fields that the target lacks (a field with the same name and size
+        /// counts as present), with their records, so a write of the target keeps them.
+        /// </summary>
+        public void MergeConstantsInto(FixHeaderClass target)
+        {
+            foreach (DataFieldClass field in DataFieldClassList.Where(f => !target.DataFieldClassList.Any(t => t.Name == f.Name && t.Len == f.Len)).ToList())
+            {
+                byte ident = (byte)field.Ident;
+                target.DataFieldClassList.Add(field);
+                MergeRecords(TKDAllgemeinList, target.TKDAllgemeinList, r => r.GetIdent() == ident);
+                MergeRecords(TKDTextList, target.TKDTextList, r => r.GetIdent() == ident);
+                MergeRecords(TKDCharList, target.TKDCharList, r => r.GetIdent() == ident);
+                MergeRecords(TKDSysTextList, target.TKDSysTextList, r => r.GetIdent() == ident);
+                MergeRecords(TKDLuftSensTableList, target.TKDLuftSensTableList, r => r.GetIdent() == ident);
+                MergeRecords(TKDCalibrationList, target.TKDCalibrationList, r => r.GetIdent() == ident);
+                MergeRecords(TKDDescriptionList, target.TKDDescriptionList, r => r.GetIdent() == ident);
+                MergeRecords(TKDADChannel1List, target.TKDADChannel1List, r => r.GetIdent() == ident);
+                MergeRecords(TKDADChannel2List, target.TKDADChannel2List, r => r.GetIdent() == ident);
+                MergeRecords(TKDADChannel3List, target.TKDADChannel3List, r => r.GetIdent() == ident);
+                MergeRecords(TKDADChannel4List, target.TKDADChannel4List, r => r.GetIdent() == ident);
+                MergeRecords(TKDPasswordList, target.TKDPasswordList, r => r.GetIdent() == ident);
+                MergeRecords(TKDTimeoutsList, target.TKDTimeoutsList, r => r.GetIdent() == ident);
+                MergeRecords(DefaultClassList, target.DefaultClassList, t => t.Any(d => d.Ident == ident));
+            }
+        }
+
+        private static void MergeRecords<T>(IEnumerable<T> from, ICollection<T> to, Func<T, bool> ofField)
+        {
+            foreach (T record in from.Where(ofField))
+            {
+                to.Add(record);
+            }
+        }
     }
 }

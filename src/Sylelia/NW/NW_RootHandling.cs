@@ -264,6 +264,26 @@ namespace SYLELIA.NW
         /// </summary>
         [CategoryAttribute("Header"), ReadOnly(true)]
         public byte HeaderCheckSum { get; set; }
+
+        /// <summary>
+        /// Adds this set's data fields that the target lacks (a field with the same name and size
+        /// counts as present), with their records, so a write of the target keeps them.
+        /// </summary>
+        public void MergeConstantsInto(FixHeaderClass target)
+        {
+            foreach (DataFieldClass field in DataFieldClassList.Where(f => !target.DataFieldClassList.Any(t => t.Name == f.Name && t.Len == f.Len)).ToList())
+            {
+                target.DataFieldClassList.Add(field);
+                foreach (TKD_CAN_DICT_ENTRY entry in TKD_CAN_DICT_ENTRYList.Where(e => e.GetIdent() == field.Ident))
+                {
+                    target.TKD_CAN_DICT_ENTRYList.Add(entry);
+                }
+                foreach (ObservableCollection<DefaultClass> table in DefaultClassList.Where(t => t.Any(d => d.Ident == field.Ident)))
+                {
+                    target.DefaultClassList.Add(table);
+                }
+            }
+        }
     }
 
     public class NameOfAllStructuresClass
