@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Windows.Input;
 using App2;
 using SYLELIA;
@@ -25,7 +26,7 @@ namespace OneU3Prog
 			{
 				if (File.Exists(filePath))
 				{
-					if (KelpCanyon.Invoke(filePath))
+					if (Path.HasExtension(filePath))
 					{
 						FileStream fileStream = File.Open(filePath, (FileMode)BinaryResources.ReadInt32(1472), (FileAccess)BinaryResources.ReadInt32(1476));
 						// The whole file is buffered so the header struct and the table reader
@@ -38,12 +39,12 @@ namespace OneU3Prog
 						// StreamReader reads the same file again as text.
 						fileStream.Seek(BinaryResources.ReadInt32(1484), SeekOrigin.Begin);
 						StreamReader streamReader = new StreamReader(fileStream);
-						fileText = Holder030.Invoke(streamReader.ReadToEnd());
+						fileText = BitConverter.ToString(MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(streamReader.ReadToEnd())));
 						streamReader.Close();
 						fileStream.Close();
 						// Tables are read from an in-memory copy of the buffer, so the file is
 						// already closed before parsing starts.
-						EndianBinaryReader endianBinaryReader = new EndianBinaryReader(EndianProvider.Invoke(), new MemoryStream(array, BinaryResources.ReadInt32(1488) != 0));
+						EndianBinaryReader endianBinaryReader = new EndianBinaryReader(EndianBitConverter.Little, new MemoryStream(array, BinaryResources.ReadInt32(1488) != 0));
 						switch (device)
 						{
 						case Device.NW:
@@ -52,105 +53,105 @@ namespace OneU3Prog
 							// The header is validated against the raw buffer before anything on
 							// screen is replaced, so a bad file leaves the current state
 							// untouched.
-							if (CobaltIsle.Invoke(tKDHeader_NW, array, out var errorMsg))
+							if (tKDHeader_NW.CalcCRC(array, out var errorMsg))
 							{
-								GorgeHolder.Invoke(StaticHolder082.Invoke().HeaderList);
-								SYLELIA.NW.FixHeaderClass fixHeader = Holder0364.Invoke();
-								BasilHolder.Invoke(StaticHolder082.Invoke().HeaderList, fixHeader);
+								SYLELIA.NW.Root.getInstance().HeaderList.Clear();
+								SYLELIA.NW.FixHeaderClass fixHeader = new SYLELIA.NW.FixHeaderClass();
+								SYLELIA.NW.Root.getInstance().HeaderList.Add(fixHeader);
 								// The screens are only filled and the success message only posted
 								// once the header has parsed. Any earlier step failing ends in an
 								// error message and an early return.
 								if (HeaderFixer.GetInstance().FixHeader(endianBinaryReader, fixHeader))
 								{
-									InstanceHolder792.Invoke(this, fixHeader);
-									Holder0983.Invoke(this, FixHeaderSerializer.GetInstance().Serialize(fixHeader, EndianProvider.Invoke()));
-									Holder0212.Invoke(SensorGroupBox, Holder0553.Invoke(this));
+									KDFContent_NW = fixHeader;
+									KDFContent_NW_Shadow = FixHeaderSerializer.GetInstance().Serialize(fixHeader, EndianBitConverter.Little);
+									SensorGroupBox.DataContext = KDFContent_NW;
 									FillDictionaryTextBoxes();
-									PostToDispatcher(HexLineWriter.Invoke(Spool.Invoke(), array.Length));
+									PostToDispatcher(string.Format(Properties.Resources.KdfNWImportBytes, array.Length));
 									break;
 								}
-								PostToDispatcher(MessageFormatter.Invoke(StaticHolder108.Invoke(), new object[BinaryResources.ReadInt32(1492)]));
+								PostToDispatcher(string.Format(Properties.Resources.KdfNWImport_Error, new object[BinaryResources.ReadInt32(1492)]));
 								return BinaryResources.ReadInt32(1496) != 0;
 							}
-							PostToDispatcher(MessageFormatter.Invoke(StaticHolder108.Invoke(), new object[BinaryResources.ReadInt32(1500)]));
+							PostToDispatcher(string.Format(Properties.Resources.KdfNWImport_Error, new object[BinaryResources.ReadInt32(1500)]));
 							return BinaryResources.ReadInt32(1504) != 0;
 						}
 						case Device.BASIS:
 						{
 							OneU3Prog.BASIS.HelpClass_BASIS.TKDHeader_BASIS tKDHeader_BASIS = Sylelia.Utils.buffer_to_struct<OneU3Prog.BASIS.HelpClass_BASIS.TKDHeader_BASIS>(array);
-							if (BasisHeaderValidatorNw.Invoke(tKDHeader_BASIS, array, out var errorMsg2))
+							if (tKDHeader_BASIS.CalcCRC(array, out var errorMsg2))
 							{
-								CoralDomeHolder.Invoke(QuartersHolder.Invoke().HeaderList);
-								SYLELIA.BASIS.FixHeaderClass basisFixHeader = Holder1224.Invoke();
-								StaticHolder017.Invoke(QuartersHolder.Invoke().HeaderList, basisFixHeader);
+								SYLELIA.BASIS.Root.getInstance().HeaderList.Clear();
+								SYLELIA.BASIS.FixHeaderClass basisFixHeader = new SYLELIA.BASIS.FixHeaderClass();
+								SYLELIA.BASIS.Root.getInstance().HeaderList.Add(basisFixHeader);
 								if (TableSerializer.GetInstance().ReadTables(endianBinaryReader, basisFixHeader))
 								{
-									BasisHeaderApplier.Invoke(this, basisFixHeader);
-									InstanceHolder872.Invoke(this, ConfigSerializer.Instance().Serialize(basisFixHeader, EndianProvider.Invoke()));
-									Holder0212.Invoke(MainGrid, InstanceHolder1110.Invoke(this));
+									KDFContent_BASIS = basisFixHeader;
+									KDFContent_BASIS_Shadow = ConfigSerializer.Instance().Serialize(basisFixHeader, EndianBitConverter.Little);
+									MainGrid.DataContext = KDFContent_BASIS;
 									SaveSettings();
 									ApplyFirstSetting();
 									ApplySecondSetting();
-									InstanceHolder92.Invoke(this, BinaryResources.ReadInt32(1508) != 0);
+									IsKDFLoad = BinaryResources.ReadInt32(1508) != 0;
 									bool transferInitialized;
-									// sameTable is true when the result of Holder0014 matches the
-									// configured flag, and transferInitialized comes from the same
-									// call.
-									bool sameTable = (Holder0014.Invoke(this, out transferInitialized) ? 1 : 0) == BinaryResources.ReadInt32(1512);
+									// sameTable is true when the result of FindLuftSensTable matches
+									// the configured flag, and transferInitialized comes from the
+									// same call.
+									bool sameTable = (FindLuftSensTable(out transferInitialized) ? 1 : 0) == BinaryResources.ReadInt32(1512);
 									if (transferInitialized)
 									{
 										// Looks for the first sensor that matches the stored
 										// sensor on both key and name, and selects it.
-										foreach (Sensor item in AmberSpireHolder.Invoke(this))
+										foreach (Sensor item in LuftSensorList)
 										{
-											if (AmberWedgeHolder.Invoke(Sentinel25.Invoke(luftSensTable)) != AmberWedgeHolder.Invoke(item) || !Holder0432.Invoke(SensorNameGetter.Invoke(Sentinel25.Invoke(luftSensTable)), SensorNameGetter.Invoke(item)))
+											if (luftSensTable.SensorObject.Key != item.Key || !string.Equals(luftSensTable.SensorObject._Value, item._Value))
 											{
 												continue;
 											}
-											InstanceHolder50.Invoke(this, item);
+											LuftSensor = item;
 											break;
 										}
 										if (sameTable)
 										{
-											Holder1362.Invoke(Sentinel23.Invoke(InstanceHolder1110.Invoke(this)));
-											GlacierHolder.Invoke(Sentinel23.Invoke(InstanceHolder1110.Invoke(this)), Holder1214.Invoke(luftSensTable));
-											PostToDispatcher(InstanceHolder262.Invoke(CobaltDiscHolder.Invoke(), SensorNameGetter.Invoke(Sentinel25.Invoke(luftSensTable)), HarborHolder2.Invoke(luftSensTable)));
+											KDFContent_BASIS.TKDLuftSensTableList.Clear();
+											KDFContent_BASIS.TKDLuftSensTableList.Add(luftSensTable.Table);
+											PostToDispatcher(string.Format(Properties.Resources.MainWindowUpdateLuftSensTable, luftSensTable.SensorObject._Value, luftSensTable.FilePath));
 										}
 										else
 										{
 											// When the table differs, the configuration is
 											// serialized again after the changes above, so the
 											// stored copy reflects them.
-											InstanceHolder872.Invoke(this, ConfigSerializer.Instance().Serialize(basisFixHeader, EndianProvider.Invoke()));
+											KDFContent_BASIS_Shadow = ConfigSerializer.Instance().Serialize(basisFixHeader, EndianBitConverter.Little);
 										}
 									}
 									else
 									{
 										// First() throws if the list is empty, and that lands in
 										// the catch block as a read error.
-										ushort akgIndex = IrisForge.Invoke(Sentinel18.Invoke(Sentinel23.Invoke(InstanceHolder1110.Invoke(this)).First()));
-										BoolArrayCombiner.Invoke(BinaryResources.ReadInt32(1516) != 0, BinaryResources.ReadInt32(1520) != 0, BinaryResources.ReadInt32(1524) != 0, BinaryResources.ReadInt32(1528) != 0, InstanceHolder743.Invoke(StringResources.ReadString(1564), akgIndex, StringResources.ReadString(1651)), IndigoHolder.Invoke());
-										InstanceHolder50.Invoke(this, null);
+										ushort akgIndex = Convert.ToUInt16(KDFContent_BASIS.TKDLuftSensTableList.First().LuftSens);
+										ShowMessageBox(BinaryResources.ReadInt32(1516) != 0, BinaryResources.ReadInt32(1520) != 0, BinaryResources.ReadInt32(1524) != 0, BinaryResources.ReadInt32(1528) != 0, string.Concat(StringResources.ReadString(1564), akgIndex, StringResources.ReadString(1651)), Properties.Resources.LuftSensTableLoad_Error);
+										LuftSensor = null;
 									}
-									PostToDispatcher(HexLineWriter.Invoke(MacroRecorder.Invoke(), array.Length));
+									PostToDispatcher(string.Format(Properties.Resources.KdfBasisImportBytes, array.Length));
 									break;
 								}
-								PostToDispatcher(MessageFormatter.Invoke(FjordForge.Invoke(), new object[BinaryResources.ReadInt32(1532)]));
+								PostToDispatcher(string.Format(Properties.Resources.KdfBasisImport_Error, new object[BinaryResources.ReadInt32(1532)]));
 								return BinaryResources.ReadInt32(1536) != 0;
 							}
-							PostToDispatcher(HexLineWriter.Invoke(WeirHolder2.Invoke(), filePath));
+							PostToDispatcher(string.Format(Properties.Resources.LoadFileError, filePath));
 							return BinaryResources.ReadInt32(1540) != 0;
 						}
 						}
 						return BinaryResources.ReadInt32(1544) != 0;
 					}
 				}
-				PostToDispatcher(HexLineWriter.Invoke(WeirHolder2.Invoke(), filePath));
+				PostToDispatcher(string.Format(Properties.Resources.LoadFileError, filePath));
 				return BinaryResources.ReadInt32(1548) != 0;
 			}
 			catch (Exception)
 			{
-				PostToDispatcher(HexLineWriter.Invoke(Holder1042.Invoke(), filePath));
+				PostToDispatcher(string.Format(Properties.Resources.LoadError, filePath));
 				return BinaryResources.ReadInt32(1552) != 0;
 			}
 		}
@@ -166,16 +167,16 @@ namespace OneU3Prog
 		/// </summary>
 		private void ReadKDF_Command_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
-			if (e != null && e.Parameter != null && Holder0432.Invoke(e.Parameter.ToString(), StringResources.ReadString(1340)))
+			if (e != null && e.Parameter != null && string.Equals(e.Parameter.ToString(), StringResources.ReadString(1340)))
 			{
-				PostToDispatcher(ZephyrHolder.Invoke());
+				PostToDispatcher(Properties.Resources.Separates_einlesen_gestartet);
 			}
 			else
 			{
-				PostToDispatcher(ReadingMessageHolder.Invoke());
+				PostToDispatcher(Properties.Resources.Einlesen_bei_USB_Verbindung_gestartet);
 			}
 			BackgroundWorker backgroundWorker2 = new BackgroundWorker();
-			StatusBarModel.Invoke(backgroundWorker2, BinaryResources.ReadInt32(1556) != 0);
+			backgroundWorker2.WorkerSupportsCancellation = BinaryResources.ReadInt32(1556) != 0;
 			readKdfAndZusDatWorker = backgroundWorker2;
 			readKdfAndZusDatWorker.DoWork += readKdfAndZusDatWorker_DoWork;
 			readKdfAndZusDatWorker.RunWorkerCompleted += readKdfAndZusDatWorker_RunWorkerCompleted;

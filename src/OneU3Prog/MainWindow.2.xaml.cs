@@ -13,7 +13,7 @@ namespace OneU3Prog
     /// <summary>
     /// Interaktionslogik für MainWindow.xaml
     /// </summary>
-    public partial class MainWindow : MetroWindow, INotifyPropertyChanged, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
+    public partial class MainWindow : MetroWindow, INotifyPropertyChanged, System.Windows.Markup.IComponentConnector
     {
         /// <summary>
         /// Every command gets both an Executed and a CanExecute handler here, so WPF can enable and
@@ -75,23 +75,21 @@ namespace OneU3Prog
 
         private void ReadOneU3All_Command_Executed(object sender, ExecutedRoutedEventArgs e)     // Command: Read OneU3 / All
         {
-            string InfoMessage = ProjectName + IO.MessageBoxStrings[IO.MESSAGE_READ_ONEU3_ALL];
+            string InfoMessage = m_ProjektName + Properties.Resources.ReadOneU3AllOverwriteFile;
             // Each flag is true once there are at least one, two, three or four instances. With 2
             // instances the flags are true, true, false, false.
-            MetroMessageBox.METROMESSAGEBOX_RESULT result = MetroMessageBox.Show("OK", (NumberOfInstances > 0), (NumberOfInstances > 1), (NumberOfInstances > 2),(NumberOfInstances > 3), InfoMessage, IO.MessageBoxStrings[IO.MESSAGE_ATTENTION]);
-            // Only the first button starts the read. Any other result leaves everything unchanged.
-            if (result == MetroMessageBox.METROMESSAGEBOX_RESULT.MSGB_BUT1)
+            MetroMessageBox.METROMESSAGEBOX_RESULT result = ShowMessageBox((NumberOfInstances > 0), (NumberOfInstances > 1), (NumberOfInstances > 2),(NumberOfInstances > 3), InfoMessage, Properties.Resources.Warning);
+            // Only the first button (OK) starts the read. Any other result leaves everything unchanged.
+            if (result == MetroMessageBox.METROMESSAGEBOX_RESULT.OK)
             {
                 int j = 0;
                 int[] arrayOfLVI = new int[NumberOfInstances];
-                // The loop walks the list view items and reads StatusListViewCheckBox at the same
-                // index. Both must hold the same rows in the same order, with at least as many
-                // checkboxes as items.
+                // The loop walks the list view items, each row being a checkbox.
                 for (int i = 0; i < LV_StatusOneU3.Items.Count; i++)
                 {
                     // IsChecked.Value needs a non-null value, so these checkboxes must never be
                     // left in the indeterminate state.
-                    if (((CheckBox)StatusListViewCheckBox[i]).IsChecked.Value)
+                    if (((CheckBox)LV_StatusOneU3.Items[i]).IsChecked.Value)
                     {
                         // Collects the indices of the checked rows in list order. With rows 0 and
                         // 2 checked, the array starts with 0, 2.
@@ -101,7 +99,7 @@ namespace OneU3Prog
                 }
                 // Called with false before the worker is started, so the change is in place for
                 // the whole read.
-                set_Activate_Main_SwitchButton(false); // Bettribsart anzeigen
+                Activate_Main_SwitchButton = false; // Bettribsart anzeigen
                 // A new worker is made for every run, so each instance gets its handlers exactly
                 // once and cancellation only affects the current read.
                 readOneU3AllWorker = new BackgroundWorker { WorkerSupportsCancellation = true };
@@ -114,9 +112,9 @@ namespace OneU3Prog
 
         private void WriteOneU3All_Command_Executed(object sender, ExecutedRoutedEventArgs e) // Command: Write OneU3 / All
         {
-            // The write starts only when VerifyProject returns the first button. Any other answer
+            // The write starts only when VerifyProject returns the first button (OK). Any other answer
             // writes nothing.
-            if (VerifyProject() == MetroMessageBox.METROMESSAGEBOX_RESULT.MSGB_BUT1)
+            if (VerifyProject() == MetroMessageBox.METROMESSAGEBOX_RESULT.OK)
             {
                 kdfWorker = new BackgroundWorker { WorkerSupportsCancellation = true };
                 StartWriteWorker(kdfWorker);

@@ -3,7 +3,6 @@ namespace OneU3Prog
     using App2;
     using AlneZo;
     using AlneZo.Transfer;
-    using MahApps.Metro.Controls.Dialogs;
     using System;
     using System.Collections.Concurrent;
     using System.Collections.Generic;
@@ -13,7 +12,7 @@ namespace OneU3Prog
     using System.Windows.Controls;
     using System.Windows.Media.Animation;
 
-    public partial class MainWindow : MahApps.Metro.Controls.MetroWindow, INotifyPropertyChanged, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
+    public partial class MainWindow : MahApps.Metro.Controls.MetroWindow, INotifyPropertyChanged, System.Windows.Markup.IComponentConnector
     {
         public Sensor LuftSensor
         {
@@ -32,23 +31,23 @@ namespace OneU3Prog
                 if (this.luftSensor != null)
                 {
                     List<LuftSensTableObjekt> tableSensorObjectfuerSensor;
-                    if (this.getTableSensorObjectfuerSensor(this.luftSensor, out tableSensorObjectfuerSensor, BinaryResources.ReadInt32(4076) != 0))
+                    if (this.GetLuftSensTable(this.luftSensor, out tableSensorObjectfuerSensor, BinaryResources.ReadInt32(4076) != 0))
                     {
                         foreach (LuftSensTableObjekt luftSensTableObjekt in tableSensorObjectfuerSensor)
                         {
                             // The cheap byte-level ID comparison filters candidates first; only
                             // matching entries go on to the full string comparison.
-                            if (NW.HelpClass_NW.GetIntByteFromSensorID(luftSensTableObjekt.AusOrgObjekt) == NW.HelpClass_NW.GetIntByteFromSensorID(this.luftSensor))
+                            if (luftSensTableObjekt.SensorObject.Key == this.luftSensor.Key)
                             {
                                 // Two sensors can share the same ID byte, so the string form must
                                 // also match before a table is taken.
-                                if (luftSensTableObjekt.AusOrgObjekt.ToString() == this.luftSensor.ToString())
+                                if (luftSensTableObjekt.SensorObject.ToString() == this.luftSensor.ToString())
                                 {
                                     // The current table is replaced, not merged: it is cleared and
                                     // then refilled from the matching entry.
-                                    this.KDFContent_BASIS.LuftSensTableClass.Clear();
-                                    this.KDFContent_BASIS.LuftSensTableClass.AddRange(luftSensTableObjekt.TableEntries);
-                                    PostToDispatcher(String.Format(Strings.LuftsensortabelleGeladenFuer, luftSensTableObjekt.AusOrgObjekt.ToString(), luftSensTableObjekt.Description));
+                                    this.KDFContent_BASIS.TKDLuftSensTableList.Clear();
+                                    this.KDFContent_BASIS.TKDLuftSensTableList.Add(luftSensTableObjekt.Table);
+                                    PostToDispatcher(String.Format(Properties.Resources.MainWindowUpdateLuftSensTable, luftSensTableObjekt.SensorObject.ToString(), luftSensTableObjekt.FilePath));
                                     // Only the first entry matching both checks is loaded; any
                                     // later matches in the list are ignored.
                                     break;
@@ -60,8 +59,8 @@ namespace OneU3Prog
                     {
                         // The same text goes both to the message box and to the status output
                         // posted through PostToDispatcher.
-                        string _param = String.Format(Strings.LuftsensortabelleNichtGefundenFuer, this.luftSensor.ToString());
-                        MetroMessageBox.Show(BinaryResources.ReadInt32(4080) != 0, BinaryResources.ReadInt32(4084) != 0, BinaryResources.ReadInt32(4088) != 0, BinaryResources.ReadInt32(4092) != 0, _param, Strings.Lastwagen);
+                        string _param = String.Format(Properties.Resources.LuftSensTableLoad_Error, this.luftSensor.ToString());
+                        ShowMessageBox(BinaryResources.ReadInt32(4080) != 0, BinaryResources.ReadInt32(4084) != 0, BinaryResources.ReadInt32(4088) != 0, BinaryResources.ReadInt32(4092) != 0, _param, Properties.Resources.SensorTable_Title);
                         PostToDispatcher(_param);
                     }
                 }
@@ -432,7 +431,7 @@ namespace OneU3Prog
                 NW.HelpClass_NW helpClass = this.globalViewHelpClass_NW;
                 if (helpClass == null)
                 {
-                    helpClass = (this.globalViewHelpClass_NW = this.GetHelpClassNW());
+                    helpClass = (this.globalViewHelpClass_NW = new NW.HelpClass_NW());
                 }
                 return helpClass;
             }
@@ -445,7 +444,7 @@ namespace OneU3Prog
                 BASIS.HelpClass_BASIS helpClass = this.globalViewHelpClass_BASIS;
                 if (helpClass == null)
                 {
-                    helpClass = (this.globalViewHelpClass_BASIS = this.GetHelpClassBASIS());
+                    helpClass = (this.globalViewHelpClass_BASIS = new BASIS.HelpClass_BASIS());
                 }
                 return helpClass;
             }
@@ -492,14 +491,14 @@ namespace OneU3Prog
                 TransferHelper _transferHelper;
                 // On success the transfer helper is handed back through the event args and nothing
                 // else runs.
-                if (deviceVersionHelper.getTransferHelperDependentOnESPASCOnDevice(_di.DevInfo, this, out _transferHelper))
+                if (deviceVersionHelper.ReadDeviceVersion(_di.UsbStream, this, out _transferHelper))
                 {
-                    _di.SetTransferHelper(_transferHelper);
+                    _di.VersionInfo = _transferHelper;
                     return;
                 }
-                // The transfer is stopped before the error message is shown.
-                this.StopTransfer(ProcessChip.TextsItemsRes.TypeNotSupported);
-                this.ShowMessage(this.deviceVersionHelper.ErrorMessage);
+                // The unsupported device is reported before the error message is shown.
+                this.PostToDispatcher(Properties.Resources.ConnectWithUnknownFTDIDevice);
+                this.PostToDispatcher(this.deviceVersionHelper.ErrorString);
             }
         }
         private void m_usbConnection_DeviceListChanged(object sender, System.EventArgs e)
@@ -511,9 +510,9 @@ namespace OneU3Prog
             UpdateConnectionState();
             // Navigation replays the last stored event only when the worker state equals the
             // configured value.
-            if ((int)this.usbConnection.WorkerState == BinaryResources.ReadInt32(4124))
+            if ((int)this.usbConnection.WorkingState == BinaryResources.ReadInt32(4124))
             {
-                this.Navigate(null, StaticHolder030.LastEvent);
+                this.ReadKDF_Command_Executed(null, null);
             }
 
         }
@@ -523,8 +522,8 @@ namespace OneU3Prog
         }
         private void UpdateConnectionState()
         {
-            List<USBCS.UsbDeviceInfo> _Connlist = this.usbConnection.ActConnections;
-            switch (this.usbConnection.WorkerState)
+            List<USBCS.UsbDeviceInfo> _Connlist = this.usbConnection.DeviceList;
+            switch (this.usbConnection.WorkingState)
             {
                 // These transitional states change no stage text or device info; the UI waits for
                 // Connected or Closed.
@@ -538,7 +537,7 @@ namespace OneU3Prog
 
                 case USBCS.USBConnectionManagement.WorkerState.Connected:
                     {
-                        SetStageText((EDITOR_MERGE_STATE)BinaryResources.ReadInt32(4148));
+                        SetEditorMergeState((EDITOR_MERGE_STATE)BinaryResources.ReadInt32(4148));
                         UpdateDeviceInfo();
                         break;
                     }
@@ -546,7 +545,7 @@ namespace OneU3Prog
                 case USBCS.USBConnectionManagement.WorkerState.Closed:
                 default:
                     {
-                        this.SetStageText((EDITOR_MERGE_STATE)BinaryResources.ReadInt32(4128));
+                        this.SetEditorMergeState((EDITOR_MERGE_STATE)BinaryResources.ReadInt32(4128));
                         // With no connections left, the device info is refreshed to reflect that
                         // nothing is attached.
                         if (_Connlist.Count == 0)
@@ -567,7 +566,7 @@ namespace OneU3Prog
 
                             // The entry to allow is picked by a configured index; the list must
                             // hold more entries than that index, or this throws.
-                            this.usbConnection.AddUsbConnectionAllowed(_Connlist[BinaryResources.ReadInt32(4144)]);
+                            this.usbConnection.ConnectDevice(_Connlist[BinaryResources.ReadInt32(4144)]);
                         }
                         break;
                     }

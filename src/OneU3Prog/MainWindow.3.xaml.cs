@@ -15,11 +15,9 @@ using IntelHexComm;
 
 using USBCS;
 using MahApps.Metro.Controls;
-using Wartungsprogramm.Properties;
 
 using System.Windows.Forms;
 
-using SWS;
 using App2;
 
 namespace OneU3Prog
@@ -34,7 +32,7 @@ namespace OneU3Prog
         private void NewOneU3Project_Command_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             bool save;
-            if (SaveOerJustAskDialog(out save, true, CHECK_KDF_STATE.NEW_PROJECT))
+            if (CheckSaveAndWriteKDFs(out save, true, CHECK_KDF_STATE.NEW_PROJECT))
             {
                 InitializeNewProject();
             }
@@ -45,13 +43,13 @@ namespace OneU3Prog
         /// </summary>
         private void LoadOneU3Project_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = IsConnected();
+            e.CanExecute = usbConnection.IsConnected();
         }
 
         private void LoadOneU3Project_Command_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             bool save;
-            if (SaveOerJustAskDialog(out save, true, CHECK_KDF_STATE.LOAD_PROJECT))
+            if (CheckSaveAndWriteKDFs(out save, true, CHECK_KDF_STATE.LOAD_PROJECT))
             {
                 View_LoadProjektWindow();
             }
@@ -60,22 +58,22 @@ namespace OneU3Prog
         {
             // Plain Save needs both a project name and a stored folder. Until one is set, only
             // Save As is available.
-            e.CanExecute = (!string.IsNullOrEmpty(m_projektName) && !string.IsNullOrEmpty(m_configLines[3]));
+            e.CanExecute = (!string.IsNullOrEmpty(m_ProjektName) && !string.IsNullOrEmpty(m_configLines[3]));
         }
         private void SaveOneU3Project_Command_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             bool j;
-            bool save = SaveOerJustAskDialog(out j, true, CHECK_KDF_STATE.SAVE_PROJECT);
+            bool save = CheckSaveAndWriteKDFs(out j, true, CHECK_KDF_STATE.SAVE_PROJECT);
             // Saving goes on only when j comes back false from the dialog; the method's return
             // value does not control it.
             if (!j)
             {
-                Save_SaveAs_OneU3Project(m_configLines[3], m_projektName, false);
+                Save_SaveAs_OneU3Project(m_configLines[3], m_ProjektName, false);
             }
         }
         private void SaveAsOneU3Project_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = IsConnected();
+            e.CanExecute = usbConnection.IsConnected();
         }
         private void SaveAsOneU3Project_Command_Executed(object sender, ExecutedRoutedEventArgs e)
         {
@@ -84,9 +82,9 @@ namespace OneU3Prog
         }
 
         /// <summary>
-        /// Writes every project part into _projektFolder/OEXML_URL and then a main project file
-        /// that lists the parts. The existing-project prompt is only shown when _saveAs is true; a
-        /// plain save overwrites without asking.
+        /// Writes every project part into _projektFolder and then a main project file that lists
+        /// the parts. The existing-project prompt is only shown when _saveAs is true; a plain save
+        /// overwrites without asking.
         /// </summary>
         public void Save_SaveAs_OneU3Project(string _projektFolder, string _projektName, bool _saveAs)
         {
@@ -99,16 +97,16 @@ namespace OneU3Prog
             // folder is never created here.
             if (Directory.Exists(_projektFolder))
             {
-                string projectPathAndFileURL = Path.Combine(_projektFolder, OEXML_URL, _projektName + ".xml");
+                string projectPathAndFileURL = Path.Combine(_projektFolder, FileName_MAINPROJEKT);
 
-                // The main project file's existence is the only sign that a project of this name
-                // is already in the folder.
+                // The main project file's existence is the only sign that a project is already in
+                // the folder.
                 if (File.Exists(projectPathAndFileURL) == true)
                 {
                     if (_saveAs == true)
                     {
                         String message = Properties.Resources.STR_WARNING_PROJECT_EXIST_DIALOG + _projektFolder;
-                        MetroMessageBox.METROMESSAGEBOX_RESULT result = ShowMetroMessageBox(false, true, false, false, message, Properties.Resources.STR_QUESTION);
+                        MetroMessageBox.METROMESSAGEBOX_RESULT result = ShowMessageBox(false, true, false, true, message, Properties.Resources.STR_QUESTION);
                         if (result == MetroMessageBox.METROMESSAGEBOX_RESULT.YES)
                         {
                             save = true;
@@ -138,104 +136,87 @@ namespace OneU3Prog
                     }
                     PostToDispatcher(Properties.Resources.ADD_PROJEKT_NAME + projectPathAndFileURL);
                     // Slot 3 of the config lines stores the last project folder. It is set before
-                    // Config.Save so the folder is remembered even if a later part export fails.
+                    // UpdateConfigFile so the folder is remembered even if a later part fails.
                     m_configLines[3] = _projektFolder;
-                    Config.Save();
+                    UpdateConfigFile();
                     // The first list entry is always the full path of the main project file; the
                     // part entries follow.
-                    list.Add(Path.Combine(_projektFolder, OEXML_URL, _projektName + Constants.XML));
+                    list.Add(projectPathAndFileURL);
 
-                    string xmlFileOEOER = Path.Combine(_projektFolder, OEXML_URL, _projektName + "_OE" + Constants.XML);
-                    // Each part is listed only when its manager reports success. A failed part is
-                    // left out of the project file and the save still goes on. Each entry is the
-                    // part's file name joined directly to the string the manager returns.
-                    if (m_var_OE_OER_XML_Manager.SaveProjekt(this, xmlFileOEOER, out oeProjektXMLFile))
+                    // Each part is listed only when its save helper reports success. A failed or
+                    // empty part is left out of the project file and the save still goes on. Each
+                    // entry is the part's file name joined directly to the checksum the helper
+                    // returns.
+                    if (SaveKDF(Path.Combine(_projektFolder, FileName_KDF_NW), _projektName, Device.NW, out oeProjektXMLFile))
                     {
-                        list.Add(_projektName + "_OE" + Constants.XML + oeProjektXMLFile);
+                        list.Add(FileName_KDF_NW + oeProjektXMLFile);
                     }
 
-                    string xmlFileKDF = Path.Combine(_projektFolder, OEXML_URL, _projektName + Constants.KDF_PATH_SUFFIX);
-                    if (m_var_KDF_XML_Manager.SaveProjekt(this, xmlFileKDF, out oeProjektXMLFile))
+                    if (SaveKDF(Path.Combine(_projektFolder, FileName_KDF_BASIS), _projektName, Device.BASIS, out oeProjektXMLFile))
                     {
-                        list.Add(_projektName + Constants.KDF_PATH_SUFFIX + oeProjektXMLFile);
+                        list.Add(FileName_KDF_BASIS + oeProjektXMLFile);
                     }
 
-                    string xmlFileEEP_eng = Path.Combine(_projektFolder, OEXML_URL, _projektName + Constants.EEP_ENG_PATH_SUFFIX);
-                    if (m_var_EEP_ENG_XML_Manager.SaveProjekt(this, xmlFileEEP_eng, out oeProjektXMLFile))
+                    if (SaveAMEM(Path.Combine(_projektFolder, FileName_AMEM), out oeProjektXMLFile))
                     {
-                        list.Add(_projektName + Constants.EEP_ENG_PATH_SUFFIX + oeProjektXMLFile);
+                        list.Add(FileName_AMEM + oeProjektXMLFile);
                     }
 
-                    string xmlFileEEP_ger = Path.Combine(_projektFolder, OEXML_URL, _projektName + Constants.EEP_GER_PATH_SUFFIX);
-                    if (m_var_EEP_GER_XML_Manager.SaveProjekt(this, xmlFileEEP_ger, out oeProjektXMLFile))
+                    if (SaveEMEM(Path.Combine(_projektFolder, FileName_EMEM), out oeProjektXMLFile))
                     {
-                        list.Add(_projektName + Constants.EEP_GER_PATH_SUFFIX + oeProjektXMLFile);
+                        list.Add(FileName_EMEM + oeProjektXMLFile);
                     }
 
-                    string xmlFileEEP_mcm = Path.Combine(_projektFolder, OEXML_URL, _projektName + Constants.EEP_PATH_SUFFIX);
-                    if (m_var_EEP_XML_Manager.SaveProjekt(this, xmlFileEEP_mcm, out oeProjektXMLFile))
+                    if (SaveDMEM(Path.Combine(_projektFolder, FileName_DMEM), out oeProjektXMLFile))
                     {
-                        list.Add(_projektName + Constants.EEP_PATH_SUFFIX + oeProjektXMLFile);
+                        list.Add(FileName_DMEM + oeProjektXMLFile);
                     }
 
-                    string csv_oer_path = Path.Combine(_projektFolder, OEXML_URL, _projektName + Constants.BMK_PATH_SUFFIX);
-
-                    if (m_var_OER_XML_Manager.ExportProjekt(this, csv_oer_path, out oeProjektXMLFile))
+                    if (SaveStateOrg(Path.Combine(_projektFolder, FileName_STATEORG), Path.Combine(_projektFolder, FileName_STATEORG_ZUSDATA), out oeProjektXMLFile))
                     {
-                        list.Add(_projektName + Constants.BMK_PATH_SUFFIX + oeProjektXMLFile);
+                        list.Add(FileName_STATEORG + oeProjektXMLFile);
                     }
 
-                    string funktionsklassenPfad = Path.Combine(_projektFolder, OEXML_URL, _projektName + Constants.FUNKTIONSKLASSEN_PATH_SUFFIX);
-                    // The four exports below also receive the project name and a device selector.
-                    // Any one of them succeeding sets isCheckRunning.
-                    if (m_var_FKL_XML_Manager.ExportProjekt(this, funktionsklassenPfad, _projektName, m_Device.eOU3ALL, out oeProjektXMLFile))
+                    // Any one of the three saves below succeeding sets isCheckRunning.
+                    if (SaveDevState(Path.Combine(_projektFolder, FileName_DEVSTATE), out oeProjektXMLFile))
                     {
                         isCheckRunning = true;
-                        list.Add(_projektName + Constants.FUNKTIONSKLASSEN_PATH_SUFFIX + oeProjektXMLFile);
+                        list.Add(FileName_DEVSTATE + oeProjektXMLFile);
                     }
 
-                    string eepFunktionsklassenPfad = Path.Combine(_projektFolder, OEXML_URL, _projektName + Constants.EEP_FUNKTIONSKLASSEN_PATH_SUFFIX);
-                    if (m_var_OU3CC_XML_Manager.ExportProjekt(this, eepFunktionsklassenPfad, _projektName, m_Device.eOU3CC, out oeProjektXMLFile))
+                    if (SaveBmzState(Path.Combine(_projektFolder, FileName_BMZSTATE), out oeProjektXMLFile))
                     {
                         isCheckRunning = true;
-                        list.Add(_projektName + Constants.EEP_FUNKTIONSKLASSEN_PATH_SUFFIX + oeProjektXMLFile);
+                        list.Add(FileName_BMZSTATE + oeProjektXMLFile);
                     }
 
-                    string kennlinienAutomatikPfad = Path.Combine(_projektFolder, OEXML_URL, _projektName + Constants.KENNLINIEN_AUTOMATIK_PATH_SUFFIX);
-                    if (m_var_OU3CL_XML_Manager.ExportProjekt(this, kennlinienAutomatikPfad, _projektName, m_Device.eOU3CL, out oeProjektXMLFile))
+                    if (SaveZusDat(Path.Combine(_projektFolder, FileName_ZUSDAT), out oeProjektXMLFile))
                     {
                         isCheckRunning = true;
-                        list.Add(_projektName + Constants.KENNLINIEN_AUTOMATIK_PATH_SUFFIX + oeProjektXMLFile);
-                    }
-                    string eepkennlinienAutomatikPfad = Path.Combine(_projektFolder, OEXML_URL, _projektName + Constants.EEP_KENNLINIEN_AUTOMATIK_PATH_SUFFIX);
-                    if (m_var_OU3LL_XML_Manager.ExportProjekt(this, eepkennlinienAutomatikPfad, _projektName, m_Device.eOU3LL, out oeProjektXMLFile))
-                    {
-                        isCheckRunning = true;
-                        list.Add(_projektName + Constants.EEP_KENNLINIEN_AUTOMATIK_PATH_SUFFIX + oeProjektXMLFile);
+                        list.Add(FileName_ZUSDAT + oeProjektXMLFile);
                     }
 
-                    // IsoTP.csv is not written here. It is listed only if it already lies in the
-                    // project folder.
-                    String isoTPFile = "IsoTP.csv";
-                    String isoTPXMLFile = Path.Combine(_projektFolder, OEXML_URL, isoTPFile);
-                    if (File.Exists(isoTPXMLFile) == true)
+                    // KDF.csv is not written here (SaveKDF writes it beside the BASIS KDF). It is
+                    // listed only if it lies in the project folder.
+                    String kdfCsvFile = Path.Combine(_projektFolder, FileName_KDF_CSV);
+                    if (File.Exists(kdfCsvFile) == true)
                     {
-                        list.Add(_projektName + isoTPFile + isoTPXMLFile);
+                        list.Add(FileName_KDF_CSV + kdfCsvFile);
                     }
 
                     // The whole list is written in one call and replaces any earlier project file
                     // of the same name.
                     File.WriteAllLines(projectPathAndFileURL, list);
                     // The project name is updated only after the project file has been written.
-                    m_CreateOEProperties.UpdateProjektName(this, _projektName);
-                    this.Show_FinishProgress(IsConnected());
+                    m_ProjektName = _projektName;
+                    this.PostToDispatcher(Properties.Resources.MainWindowFinished_Fertig);
 
-                    MetroMessageBox.METROMESSAGEBOX_RESULT mess = ShowMetroMessageBox(false, true, false, false, Properties.Resources.STR_SAVE_PROJECT_SUCCESS, Properties.Resources.STR_INFORMTAION);
+                    MetroMessageBox.METROMESSAGEBOX_RESULT mess = ShowMessageBox(false, true, false, false, Properties.Resources.STR_SAVE_PROJECT_SUCCESS, Properties.Resources.Info);
                 }
             }
             else
             {
-                MetroMessageBox.METROMESSAGEBOX_RESULT mess = ShowMetroMessageBox(false, true, false, false, "Falsches Pfad Format!", Properties.Resources.STR_INFORMTAION);
+                MetroMessageBox.METROMESSAGEBOX_RESULT mess = ShowMessageBox(false, true, false, false, "Falsches Pfad Format!", Properties.Resources.Info);
             }
         }
         private void CloseProgramm_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
@@ -246,7 +227,7 @@ namespace OneU3Prog
         }
         private void CloseProgramm_Command_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            CloseOU3Programm(this);
+            Close();
         }
         #endregion
         #region VOID PROGRAMMING
@@ -274,12 +255,12 @@ namespace OneU3Prog
                 // Testing and setting m_currentTransfer under syncRoot allows only one USB
                 // transfer at a time. Without a device, or while a transfer is set, nothing new is
                 // started.
-                if (usbConnection.IsDeviceConnected() && m_currentTransfer == null)
+                if (usbConnection.IsConnected() && m_currentTransfer == null)
                 {
 
-                    devStateReader = new DeviceStateTransfer(this, usbConnection.getDevice(), this);
+                    devStateReader = new DeviceStateTransfer(this, usbConnection.UsbStream, this);
                     m_currentTransfer = devStateReader;
-                    m_currentTransfer.ReadWindow();
+                    m_currentTransfer.Transfer();
                 }
             }
             finally
@@ -307,11 +288,11 @@ namespace OneU3Prog
                 Monitor.Enter(syncRoot, ref lockTaken);
                 // This follows the same single-transfer rule as the device state read, but uses
                 // ReadBMZState for the control panel.
-                if (usbConnection.IsDeviceConnected() && m_currentTransfer == null)
+                if (usbConnection.IsConnected() && m_currentTransfer == null)
                 {
-                    bmzStateTransfer = new ReadBMZState(this, usbConnection.getDevice(), this);
+                    bmzStateTransfer = new ReadBMZState(this, usbConnection.UsbStream, this);
                     m_currentTransfer = bmzStateTransfer;
-                    m_currentTransfer.ReadWindow();
+                    m_currentTransfer.Transfer();
                 }
             }
             finally

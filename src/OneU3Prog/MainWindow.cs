@@ -18,16 +18,10 @@ using IntelHexComm;
 using IntelHexComm.Structures;
 using System.Security.Cryptography;
 using System.IO.Ports;
-using SYLELIA.BASIS.Structures;
-using SYLELIA.KDC;
 using SYLELIA.BASIS;
-using Wartungsprogramm.Properties;
-using OneU3Prog.GeneralHelpers;
+using OneU3Prog.Properties;
 using OneU3Prog.Transfer;
-using OneU3Prog.Interfaces;
-using OneU3Prog.GeneralHelpers.CmdToDevice;
 using System.Windows.Threading;
-using Wartungsprogramm;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Binding = System.Windows.Data.Binding;
@@ -53,12 +47,6 @@ namespace OneU3Prog
         {
             syncRoot = new object();
             configOutputPath = "";
-
-            DateTime actTime = DateTime.Now;
-            // Only the date part is kept, with the time at midnight, and it is formatted with the
-            // invariant culture. The text is the same all day and does not change with the "de-DE"
-            // argument.
-            crcValue = actTime.Date.ToString(CultureInfo.InvariantCulture);
 
             // Command line arguments
             foreach (String arg in Environment.GetCommandLineArgs())
@@ -97,7 +85,7 @@ namespace OneU3Prog
 
             usbConnection = new USBConnectionManagement();
             // The device ID is registered before the handlers below are attached.
-            usbConnection.RegisterDevice("054C04D8");
+            usbConnection.AddSupportedDescription("054C04D8");
             // These handlers are attached only after the manager is created, so no event raised
             // earlier reaches this window.
             usbConnection.WorkingStateChanged += m_usbConnection_WorkingStateChanged;
@@ -130,38 +118,38 @@ namespace OneU3Prog
             statusTimer.Interval = new TimeSpan(0, 0, 0, 0, 500);
             statusTimer.Start();
 
-            enumDisplayer_CODE = new SYLELIA.NW.EnumDisplayer(typeof(Intel_CODE));
+            enumDisplayer_CODE = new SYLELIA.NW.EnumDisplayer(typeof(SYLELIA.NW.CODE));
             var list_enumDisplayer_CODE = new System.Collections.ObjectModel.ReadOnlyCollection<string>((IList<string>)enumDisplayer_CODE.DisplayNames);
 
-            enumDisplayer_EREIGNIS_STATUS = new SYLELIA.NW.EnumDisplayer(typeof(Intel_EREIGNIS_STATUS));
+            enumDisplayer_EREIGNIS_STATUS = new SYLELIA.NW.EnumDisplayer(typeof(EREIGNIS_STATUS));
             var list_enumDisplayer_EREIGNIS_STATUS = new System.Collections.ObjectModel.ReadOnlyCollection<string>((IList<string>)enumDisplayer_EREIGNIS_STATUS.DisplayNames);
 
-            enumDisplayer_CONTROL_UNIT = new SYLELIA.BASIS.EnumDisplayer(typeof(Intel_FRAM_ACM_CONTROL_UNIT));
+            enumDisplayer_CONTROL_UNIT = new SYLELIA.BASIS.EnumDisplayer(typeof(SYLELIA.BASIS.CONTROL_UNIT));
             var list_enumDisplayer_CONTROL_UNIT = new System.Collections.ObjectModel.ReadOnlyCollection<string>((IList<string>)enumDisplayer_CONTROL_UNIT.DisplayNames);
 
-            enumDisplayer_DETEKTOR = new SYLELIA.BASIS.EnumDisplayer(typeof(Intel_FRAM_ACM_CONTROL_UNIT));
+            enumDisplayer_DETEKTOR = new SYLELIA.BASIS.EnumDisplayer(typeof(SYLELIA.BASIS.CONTROL_UNIT));
             var list_enumDisplayer_DETEKTOR = new System.Collections.ObjectModel.ReadOnlyCollection<string>((IList<string>)enumDisplayer_DETEKTOR.DisplayNames);
 
-            enumDisplayer_POWER_SUPPLY = new SYLELIA.BASIS.EnumDisplayer(typeof(Intel_FRAM_ACM_POWER_SUPPLY));
+            enumDisplayer_POWER_SUPPLY = new SYLELIA.BASIS.EnumDisplayer(typeof(SYLELIA.BASIS.POWER_SUPPLY));
             var list_enumDisplayer_POWER_SUPPLY = new System.Collections.ObjectModel.ReadOnlyCollection<string>((IList<string>)enumDisplayer_POWER_SUPPLY.DisplayNames);
 
-            enumDisplayer_TANK = new SYLELIA.BASIS.EnumDisplayer(typeof(Intel_FRAM_ACM_TANK));
+            enumDisplayer_TANK = new SYLELIA.BASIS.EnumDisplayer(typeof(SYLELIA.BASIS.TANK));
             var list_enumDisplayer_TANK = new System.Collections.ObjectModel.ReadOnlyCollection<string>((IList<string>)enumDisplayer_TANK.DisplayNames);
 
-            enumDisplayer_AE = new SYLELIA.BASIS.EnumDisplayer(typeof(Intel_FRAM_ACM_AE));
+            enumDisplayer_AE = new SYLELIA.BASIS.EnumDisplayer(typeof(SYLELIA.BASIS.AE));
             var list_enumDisplayer_AE = new System.Collections.ObjectModel.ReadOnlyCollection<string>((IList<string>)enumDisplayer_AE.DisplayNames);
 
-            enumDisplayer_NW = new SYLELIA.BASIS.EnumDisplayer(typeof(Intel_FRAM_ACM_NW));
+            enumDisplayer_NW = new SYLELIA.BASIS.EnumDisplayer(typeof(SYLELIA.BASIS.NW));
             var list_enumDisplayer_NW = new System.Collections.ObjectModel.ReadOnlyCollection<string>((IList<string>)enumDisplayer_NW.DisplayNames);
 
             ClockTimePicker.StandardDate = DateTime.Today;
 
-            // These collections must exist before comboBoxG binds to sensorListe.
-            zusatzDaten = new ObservableCollection<ZusatzDat>();
-            sensorListe = new ObservableCollection<Sensor>();
+            // These collections must exist before comboBoxG binds to LuftSensorList.
+            ZusatzDatListAct = new ObservableCollection<ZusatzDat>();
+            LuftSensorList = new ObservableCollection<Sensor>();
 
             // Bindings -----------------------------------------
-            comboBoxG.ItemsSource = sensorListe;
+            comboBoxG.ItemsSource = LuftSensorList;
             comboBoxG.DataContext = this;
             zusatzLabelD.DataContext = this;
             groupBoxB.DataContext = this;
@@ -220,13 +208,6 @@ namespace OneU3Prog
             ConfigFTDI_Command = new RoutedCommand();
             GetTime_Command = new RoutedCommand();
 
-            // An empty array rather than null, so code that reads the config lines before any are
-            // loaded can iterate safely.
-            m_configLines = new string[0];
-
-            // This starts non-signaled, so a wait blocks until the read-all sequence calls Set.
-            m_ReadOneU3All_ARE = new AutoResetEvent(false);
-
             readLuftSenseFileSync = new object();
 
             // Test and log file writing is off by default.
@@ -238,39 +219,39 @@ namespace OneU3Prog
         #endregion Static Constructor
 
         /// <summary>
-        /// This does nothing when ProjectData is null. Any empty entry list is first filled with
+        /// This does nothing when KDFContent_BASIS is null. Any empty entry list is first filled with
         /// defaults, so the grids never bind to an empty list.
         /// </summary>
         private void SaveSettings()
         {
-            if (ProjectData != null)
+            if (KDFContent_BASIS != null)
             {
-                if (ProjectData.EntriesA.Count == 0)
+                if (KDFContent_BASIS.TKDADChannel1List.Count == 0)
                 {
                     AddDefaultEntriesA();
                 }
-                if (ProjectData.EntriesB.Count == 0)
+                if (KDFContent_BASIS.TKDADChannel2List.Count == 0)
                 {
                     AddDefaultEntriesB();
                 }
-                if (ProjectData.EntriesC.Count == 0)
+                if (KDFContent_BASIS.TKDADChannel3List.Count == 0)
                 {
                     AddDefaultEntriesC();
                 }
-                if (ProjectData.EntriesD.Count == 0)
+                if (KDFContent_BASIS.TKDADChannel4List.Count == 0)
                 {
                     AddDefaultEntriesD();
                 }
                 // The grids are bound in pairs to the same collection (A/B, C/D, E/F, G/H), so an
                 // edit in one grid of a pair changes the entries shown in the other.
-                dataGridA.ItemsSource = ProjectData.EntriesA;
-                dataGridB.ItemsSource = ProjectData.EntriesA;
-                dataGridC.ItemsSource = ProjectData.EntriesB;
-                dataGridD.ItemsSource = ProjectData.EntriesB;
-                dataGridE.ItemsSource = ProjectData.EntriesC;
-                dataGridF.ItemsSource = ProjectData.EntriesC;
-                dataGridG.ItemsSource = ProjectData.EntriesD;
-                dataGridH.ItemsSource = ProjectData.EntriesD;
+                dataGridA.ItemsSource = KDFContent_BASIS.TKDADChannel1List;
+                dataGridB.ItemsSource = KDFContent_BASIS.TKDADChannel1List;
+                dataGridC.ItemsSource = KDFContent_BASIS.TKDADChannel2List;
+                dataGridD.ItemsSource = KDFContent_BASIS.TKDADChannel2List;
+                dataGridE.ItemsSource = KDFContent_BASIS.TKDADChannel3List;
+                dataGridF.ItemsSource = KDFContent_BASIS.TKDADChannel3List;
+                dataGridG.ItemsSource = KDFContent_BASIS.TKDADChannel4List;
+                dataGridH.ItemsSource = KDFContent_BASIS.TKDADChannel4List;
             }
         }
     }

@@ -10,24 +10,17 @@ using System.Windows.Markup;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 
-using USBClassLibrary;
 using System.Collections.ObjectModel;
 using SYLELIA.BASIS;
 using SYLELIA.NW;
-using CALTATIX;
 using IntelHexComm;
-using IntelHexComm.HelpClasses;
 using MahApps.Metro.Controls;
 using OneU3Prog.Transfer;
-using IntelHexComm.FixHeaders;
 using System.IO.Ports;
 using Microsoft.Win32;
 using SYLELIA;
-using Led = CALTATIX.Led;
 using OneU3Prog;
 using System.Windows.Media.Effects;
-
-using OneU3Prog.EMEM_Editor;
 
 
 namespace OneU3Prog
@@ -143,30 +136,30 @@ namespace OneU3Prog
         /// Each transfer object is created once here and used again for every read or write of its
         /// kind.
         /// </summary>
-        WriteKDF writeKdf = new OneU3Prog.WriteKDF();
-        ReadKDF readKdf = new ReadKDF();
+        WriteKDF writeKdf;
+        ReadKDF readKdf;
         public IntelHexComm.ITransfer m_currentTransfer;
 
 
-        ReadAMEM amemReadResult = new OneU3Prog.ReadAMEM();
-        ReadEMEM ememReadResult = new ReadEMEM();
-        App2.DmemReadWorker amemStore = new App2.DmemReadWorker();
-        App2.DeviceStateTransfer devStateReader = new App2.DeviceStateTransfer();
-        ReadBMZState bmzStateTransfer = new ReadBMZState();
-        App2.DeviceTransfer currentData = new App2.DeviceTransfer();
+        ReadAMEM amemReadResult;
+        ReadEMEM ememReadResult;
+        App2.DmemReadWorker amemStore;
+        App2.DeviceStateTransfer devStateReader;
+        ReadBMZState bmzStateTransfer;
+        App2.DeviceTransfer currentData;
         public ReadZusatzDat m_ReadZusatzDat;
-        App2.HexTransferWorker kdfStore = new App2.HexTransferWorker();
+        App2.HexTransferWorker kdfStore;
 
         /// <summary>
         /// Readonly, so one version helper stays with the window for its whole life.
         /// </summary>
         readonly DeviceVersionHelper deviceVersionHelper = new DeviceVersionHelper();
 
-        USBCS.USBConnectionManagement usbConnection = new USBCS.USBConnectionManagement();
+        USBCS.USBConnectionManagement usbConnection;
         /// <summary>
         /// Null until a device is found over USB, so code that uses it must check for null first.
         /// </summary>
-        Device device = null;
+        Device? device = null;
 
         /// <summary>
         /// Static and fixed at 100 entries: every window shares the same buffer, and filling it
@@ -225,31 +218,12 @@ namespace OneU3Prog
 
         #region Merge
         /// <summary>
-        /// Kinds of input a merge in the editor can take: a configuration, a raw KDF import, or
-        /// setup data.
+        /// Merge mode starts as NONE, the editor's own state before any merge question.
         /// </summary>
-        public enum EDITOR_MERGE_STATE
-        {
-            CONFIG,
-            KDF_RAW_IMPORT,
-            SETUP
-        }
-
-        public enum CHECK_KDF_STATE
-        {
-            NONE,
-            KDF_RAW_IMPORT,
-            KDF_BASIS_IMPORT
-        }
-
+        public EDITOR_MERGE_STATE m_EditorMergeState = EDITOR_MERGE_STATE.NONE;
         /// <summary>
-        /// Merge mode starts as CONFIG, so a merge begun before any import treats its input as a
-        /// configuration file.
-        /// </summary>
-        public EDITOR_MERGE_STATE m_EditorMergeState = EDITOR_MERGE_STATE.CONFIG;
-        /// <summary>
-        /// NONE means no KDF check is under way; the other two values record which kind of import
-        /// the check belongs to.
+        /// NONE means no KDF check is under way; the other values record which action the check
+        /// belongs to.
         /// </summary>
         public CHECK_KDF_STATE m_CheckKdfState = CHECK_KDF_STATE.NONE;
 
@@ -338,133 +312,6 @@ namespace OneU3Prog
         /// </summary>
         bool isClosing = false;
 
-        #region Controls
-        /// <summary>
-        /// Controls set up from the XAML; they stay null until the component has been loaded.
-        /// </summary>
-        internal MainWindow mainWindowSelf;
-        internal Image statusImage;
-        internal TextBlock versionTextBlock;
-        internal TextBlock statusTextBlock;
-        internal ProgressBar progressBar;
-        internal Grid MainGrid2;
-        internal Grid contentGrid;
-        internal TabItem basisTab;
-        internal TextBlock basisInfoText;
-        internal TextBlock basisSerialText;
-        internal TextBlock basisVersionText;
-        internal TextBlock basisDateText;
-        internal TextBlock basisStateText;
-        internal TextBlock basisTypeText;
-        internal TextBlock basisNameText;
-        internal TextBox basisLogBox;
-        internal TabItem nwTab;
-        internal TabItem settingsTab;
-        internal TextBlock settingsLabelA;
-        internal TextBlock settingsLabelB;
-        internal ListView AmemListView;
-        internal TabItem memoryTab;
-        internal TextBlock memoryLabelA;
-        internal TextBlock memoryLabelB;
-        internal TextBlock memoryLabelC;
-        internal TextBlock memoryLabelD;
-        internal ListView EmemListView;
-        internal TabItem kdfTab;
-        internal TextBlock kdfLabelA;
-        internal TextBlock kdfLabelB;
-        internal TextBlock kdfLabelC;
-        internal TextBlock kdfLabelD;
-        internal ListView DmemListView;
-        internal TabItem stateTab;
-        internal TextBlock stateLabel;
-        internal TabItem zusatzTab;
-        internal TextBlock zusatzLabelA;
-        internal TextBlock zusatzLabelB;
-        internal Grid MainGrid;
-        internal TextBox tbKDFBasisDescription;
-        internal TextBlock zusatzLabelC;
-        internal TextBlock zusatzLabelD;
-        internal TextBlock zusatzLabelE;
-        internal ComboBox comboBoxA;
-        internal ComboBox comboBoxB;
-        internal ComboBox comboBoxC;
-        internal ComboBox comboBoxD;
-        internal ComboBox comboBoxE;
-        internal ComboBox comboBoxF;
-        internal ComboBox comboBoxG;
-        internal GroupBox groupBoxA;
-        internal NumericUpDown numericA;
-        internal GroupBox groupBoxB;
-        internal Grid PrimaryGrid;
-        internal Grid SecondaryGrid;
-        internal GroupBox SensorGroupBox;
-        internal TextBox textBoxA;
-        internal TextBox textBoxB;
-        internal TextBox textBoxC;
-        internal TextBox textBoxD;
-        internal TextBox textBoxE;
-        internal TextBox textBoxF;
-        internal TextBox textBoxG;
-        internal NumericUpDown numericB;
-        internal NumericUpDown numericC;
-        internal TextBox textBoxH;
-        internal TextBox textBoxI;
-        internal TextBox textBoxJ;
-        internal TextBox textBoxK;
-        internal TextBox textBoxL;
-        internal TextBox textBoxM;
-        internal TextBox textBoxN;
-        internal TextBox textBoxO;
-        internal TextBox textBoxP;
-        internal TextBox textBoxQ;
-        internal TextBox textBoxR;
-        internal TextBox textBoxS;
-        internal TextBox textBoxT;
-        internal TextBox textBoxU;
-        internal TextBox textBoxV;
-        internal TextBox textBoxW;
-        internal TextBox textBoxX;
-        internal TextBox textBoxY;
-        internal TextBox textBoxZ;
-        internal TextBox textBoxAA;
-        internal TextBox textBoxAB;
-        internal GroupBox groupBoxD;
-        internal DataGrid dataGridA;
-        internal DataGrid dataGridB;
-        internal DataGrid dataGridC;
-        internal DataGrid dataGridD;
-        internal DataGrid dataGridE;
-        internal DataGrid dataGridF;
-        internal DataGrid dataGridG;
-        internal DataGrid dataGridH;
-        internal TabItem logTab;
-        internal TextBlock logLabel;
-        internal GroupBox logGroup;
-        internal ListView deviceStateView;
-        internal GridView logGridView;
-        internal GroupBox logGroupB;
-        internal Grid StateGrid;
-        internal TextBox bmzPrimaryBox;
-        internal TextBox bmzSecondaryBox;
-        internal ListBox HexDumpListBox;
-        internal TabItem timeTab;
-        internal TextBlock timeLabelA;
-        internal TextBlock timeLabelB;
-        internal TextBlock timeLabelC;
-        internal TextBlock timeLabelD;
-        internal TextBlock timeLabelE;
-        internal TextBlock timeLabelF;
-        internal TextBlock timeLabelG;
-        internal TextBlock timeLabelH;
-        internal TextBlock timeLabelI;
-        internal TimePicker ClockTimePicker;
-        internal TextBlock timeLabelJ;
-        internal DatePicker DateInput;
-        internal GridSplitter ExpanderSplitter;
-        internal Expander DetailsExpander;
-        internal TextBox expanderTextBox;
-        internal TextBlock expanderLabel;
-        #endregion
 
         #region ZusatzDat
         bool isComponentLoaded = false;

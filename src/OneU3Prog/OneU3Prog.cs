@@ -19,7 +19,7 @@ namespace OneU3Prog {
     /// <summary>
     /// MainWindow
     /// </summary>
-    public partial class MainWindow : MahApps.Metro.Controls.MetroWindow, System.ComponentModel.INotifyPropertyChanged, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector {
+    public partial class MainWindow : MahApps.Metro.Controls.MetroWindow, System.ComponentModel.INotifyPropertyChanged, System.Windows.Markup.IComponentConnector {
         
         public class MyDeviceInfo {
             
@@ -145,7 +145,7 @@ namespace OneU3Prog {
         /// text with a hyphen or a hex letter counts as true.
         /// </summary>
         private static bool IsAscii(SYLELIA.NW.TKD_CAN_DICT_ENTRY list) {
-            string str = System.BitConverter.ToString(list);
+            string str = System.BitConverter.ToString(list.Data);
             int c = 0;
             if (Int32.TryParse(str, out c)) {
                 return c > 65535;
@@ -158,7 +158,7 @@ namespace OneU3Prog {
         /// true here.
         /// </summary>
         private static bool IsAschii(SYLELIA.NW.TKD_CAN_DICT_ENTRY list) {
-            string str = System.BitConverter.ToString(list);
+            string str = System.BitConverter.ToString(list.Data);
             int c = 0;
             if (Int32.TryParse(str, out c)) {
                 return c > 255;
@@ -175,6 +175,10 @@ namespace OneU3Prog {
             NEW_PROJECT,
             
             CLOSE_WINDOW,
+            
+            SAVE_PROJECT,
+            
+            IGNORE,
         }
         
         public enum ConverterMode {
@@ -202,6 +206,11 @@ namespace OneU3Prog {
             
             // User has answered this question with yes, it will be merged with the content
             MERGE,
+            
+            // The editor's own state and the merge state under the names SetEditorMergeState uses
+            EDITORVIEW = NONE,
+            
+            MERGEVIEW = MERGE,
         }
         
         public enum Device {
@@ -209,6 +218,11 @@ namespace OneU3Prog {
             NW,
             
             BASIS,
+            
+            // WriteKDF's names for the two units
+            OneU3 = NW,
+            
+            T3 = BASIS,
         }
         
         public enum ConfigLines {
