@@ -377,23 +377,23 @@ namespace OneU3Prog
                 this.isKdfWriteToDeviceBasis = value;
                 if (value)
                 {
-                    // With an empty TableClass the NW and ZUSDATA flags keep their previous values
-                    // when this is switched on.
-                    if (this.KDFContent_BASIS.TableClass.Any())
+                    // With an empty TKDAllgemeinList the NW and ZUSDATA flags keep their previous
+                    // values when this is switched on.
+                    if (this.KDFContent_BASIS.TKDAllgemeinList.Any())
                     {
                         // wenn diffe vorhanden die diffe tabelle ansonsten die Standardtabelle
-                        if ((ushort)this.KDFContent_BASIS.TableClass.First().Filter != 0)
+                        if ((ushort)this.KDFContent_BASIS.TKDAllgemeinList.First().NW != 0)
                         {
-                            // The first table entry's Filter decides which stored setting the NW
-                            // flag takes.
+                            // The first general entry's NW setting decides which stored setting
+                            // the NW flag takes.
                             IsKDFWriteToDevice_NW = BinaryResources.ReadInt32(4096) != 0;
                         }
                         else
                         {
                             IsKDFWriteToDevice_NW = BinaryResources.ReadInt32(4100) != 0;
                         }
-                        // The ZUSDATA flag follows the product type of the first table entry only.
-                        IsKDFWriteToDevice_ZUSDATA = ModelEspa.ProductArt(KDFContent_BASIS.TableClass.First()) == ModelEspa.ESPAProduktArt.ZusatzDatMitZusatzString;
+                        // The ZUSDATA flag follows the AE setting of the first general entry only.
+                        IsKDFWriteToDevice_ZUSDATA = KDFContent_BASIS.TKDAllgemeinList.First().AE == SYLELIA.BASIS.AE.EXISTET;
                     }
                 }
                 else

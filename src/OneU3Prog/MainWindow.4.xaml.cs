@@ -11,7 +11,6 @@ using System.Windows.Markup;
 using App2;
 using USBCS;
 using IntelHexComm;
-using LOG.Classes;
 using System.Windows.Threading;
 
 
@@ -23,11 +22,11 @@ namespace OneU3Prog
         {
             lock (syncRoot)
             {
-                if (ConnectionTypes.USBCS == mCurrentConnectionType)
+                if (usbConnection.IsConnected())
                 {
-                    currentData = new DeviceTransfer(this, usbConnection, this);
+                    currentData = new DeviceTransfer(this, usbConnection.UsbStream, this);
                     m_currentTransfer = currentData;
-                    MyTankOPLog.Log(m_currentTransfer);
+                    m_currentTransfer.Transfer();
                 }
             }
 
@@ -63,11 +62,11 @@ namespace OneU3Prog
 
             lock (syncRoot)
             {
-                if (ConnectionTypes.USBCS == mCurrentConnectionType)
+                if (usbConnection.IsConnected())
                 {
-                    m_ReadZusatzDat = new ReadZusatzDat(this, usbConnection, this, writeZusatzDatListView, m_RedZusDataNoImport);
+                    m_ReadZusatzDat = new ReadZusatzDat(this, usbConnection.UsbStream, this, ZusatzDatListAct, m_RedZusDataNoImport);
                     m_currentTransfer = m_ReadZusatzDat;
-                    MyTankOPLog.Log(m_currentTransfer);
+                    m_currentTransfer.Transfer();
                 }
             }
 
@@ -93,17 +92,17 @@ namespace OneU3Prog
 
             lock (syncRoot)
             {
-                if (ConnectionTypes.USBCS == mCurrentConnectionType)
+                if (usbConnection.IsConnected())
                 {
                     // An empty list creates no writer; the check below still sees any writer left
                     // from a previous call.
                     if (writeZusatzDatListView.Items.Count > 0)
                     {
-                        // The list view itself is handed to the writer, which takes the entries to
-                        // write from it.
-                        kdfStore = new HexTransferWorker(this, usbConnection, this, writeZusatzDatListView);
+                        // The collection the list view shows is handed to the writer, which takes the
+                        // entries to write from it.
+                        kdfStore = new HexTransferWorker(this, usbConnection.UsbStream, this, ZusatzDatListAct);
                         m_currentTransfer = kdfStore;
-                        MyTankOPLog.Log(m_currentTransfer);
+                        m_currentTransfer.Transfer();
 
                     }
                 }
@@ -198,7 +197,7 @@ namespace OneU3Prog
             {
                 LogMessage("Beschriftungen");
                 m_ReadOneU3All_ARE.Reset();
-                ShowBeschriftungen_Command_Executed(this, null);
+                ShowDevState_Command_Executed(this, null);
                 m_ReadOneU3All_ARE.WaitOne();
             }
             // An empty message clears the step label once all steps are done or cancelled.
@@ -218,13 +217,12 @@ namespace OneU3Prog
         {
             lock (syncRoot)
             {
-                if (ConnectionTypes.USBCS == mCurrentConnectionType)
+                if (usbConnection.IsConnected())
                 {
-                    // The sender is cast to a ListView with no check; a command raised from any
-                    // other element throws InvalidCastException here.
-                    amemReadResult = new ReadAMEM((System.Windows.Controls.ListView)sender, usbConnection, this);
+                    // The window is the event target, as for the other reads.
+                    amemReadResult = new ReadAMEM(this, usbConnection.UsbStream, this);
                     m_currentTransfer = amemReadResult;
-                    MyTankOPLog.Log(m_currentTransfer);
+                    m_currentTransfer.Transfer();
                 }
             }
             
@@ -267,14 +265,11 @@ namespace OneU3Prog
         {
             lock (syncRoot)
             {
-                if (ConnectionTypes.USBCS == mCurrentConnectionType)
+                if (usbConnection.IsConnected())
                 {
-                    ememReadResult = new ReadEMEM(this, usbConnection, this);
-                    // A background thread does not keep the process alive, so closing the
-                    // application ends an unfinished event memory read.
-                    ememReadResult.m_worker.IsBackground = true;
+                    ememReadResult = new ReadEMEM(this, usbConnection.UsbStream, this);
                     m_currentTransfer = ememReadResult;
-                    MyTankOPLog.Log(m_currentTransfer);
+                    m_currentTransfer.Transfer();
                 }
             }
             
@@ -327,11 +322,11 @@ namespace OneU3Prog
 
             lock (syncRoot)
             {
-                if (ConnectionTypes.USBCS == mCurrentConnectionType)
+                if (usbConnection.IsConnected())
                 {
-                    tx = new EmemTransfer(this, usbConnection, this);
+                    tx = new EmemTransfer(this, usbConnection.UsbStream, this);
                     m_currentTransfer = tx;
-                    MyTankOPLog.Log(m_currentTransfer);
+                    m_currentTransfer.Transfer();
                 }
             }
           
@@ -364,13 +359,13 @@ namespace OneU3Prog
 
             lock (syncRoot)
             {
-                if (ConnectionTypes.USBCS == mCurrentConnectionType)
+                if (usbConnection.IsConnected())
                 {
                     // The data memory reader is stored in the field named amemStore, alongside
                     // amemReadResult used for AMEM.
-                    amemStore = new DmemReadWorker(this, usbConnection, this);
+                    amemStore = new DmemReadWorker(this, usbConnection.UsbStream, this);
                     m_currentTransfer = amemStore;
-                    MyTankOPLog.Log(m_currentTransfer);
+                    m_currentTransfer.Transfer();
                 }
             }
             

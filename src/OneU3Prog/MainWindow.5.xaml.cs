@@ -6,18 +6,13 @@ using System.Threading;
 using System.Windows.Threading;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
-using Aif;
 using USBCS;
-using ListTool;
 using IntelHexComm;
-using static Config;
-using static TestData.TestData;
 using System.Windows.Controls;
 using Microsoft.Win32;
 using System.IO;
 using OneU3Prog.Properties;
 using System.Linq.Expressions;
-using static OneU3Prog.Prompt;
 using MahApps.Metro.Controls;
 using App2;
 
@@ -47,7 +42,7 @@ namespace OneU3Prog
 		}
 
 		/// <summary>
-		/// Handlers are attached only after Start() has returned and the lock is released, so any
+		/// Handlers are attached only after Transfer() has returned and the lock is released, so any
 		/// event the transfer raises before that point reaches no handler here.
 		/// </summary>
 		private void DeleteDMEM_Command_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -62,13 +57,13 @@ namespace OneU3Prog
 				Monitor.TryEnter(syncRoot, ref lockWasTaken);
 				// A transfer is created only while the device is connected; otherwise memWriter
 				// stays null and no handlers are attached.
-				if (usbConnection.ConnectionState == USBConnectionState.Connected)
+				if (usbConnection.IsConnected())
 				{
-					memWriter = new DmemTransfer(this, usbConnection.Device, this);
+					memWriter = new DmemTransfer(this, usbConnection.UsbStream, this);
 					// The new transfer replaces m_currentTransfer; the previous reference is
 					// overwritten without being checked.
 					m_currentTransfer = memWriter;
-					m_currentTransfer.Start();
+					m_currentTransfer.Transfer();
 				}
 			}
 			finally
@@ -102,7 +97,7 @@ namespace OneU3Prog
 		private void WriteFirmware_Command_Executed(object sender,	ExecutedRoutedEventArgs e)
 		{
 			OpenFileDialog openFileDialog = new OpenFileDialog();
-			openFileDialog.FileName = Properties.Resources.ApplicationName;
+			openFileDialog.FileName = Properties.Resources.MainMetroWindow_Title;
 			openFileDialog.Filter = "Ihex files (.hex)|*.hex";
 
 		
@@ -134,13 +129,13 @@ namespace OneU3Prog
 				try
 				{
 					Monitor.TryEnter(syncRoot, ref lockWasTaken);
-					if (usbConnection.ConnectionState == USBConnectionState.Connected)
+					if (usbConnection.IsConnected())
 					{
 						// The open stream is handed to WriteFirmware. If the device is not
 						// connected, no transfer takes it and it is not closed here.
-						firmwareSender = new WriteFirmware(inputStream, this, usbConnection.Device, this);
+						firmwareSender = new WriteFirmware(inputStream, this, usbConnection.UsbStream, this);
 						m_currentTransfer = firmwareSender;
-						m_currentTransfer.Start();
+						m_currentTransfer.Transfer();
 					}
 				}
 				finally
@@ -164,9 +159,7 @@ namespace OneU3Prog
 				}
 			}
 
-			MetroMessageBox.Show(this, Properties.Resources.FileSelectionFailedMessage, Properties.Resources.FileSelectionFailedTitle,
-						MetroMessageBox.METROMESSAGEBOX_BUTTON.METROMESSAGEBOX_OK,
-						MetroMessageBox.METROMESSAGEBOX_ICON.METROMESSAGEBOX_ICON_ERROR);
+			ShowMessageBox(true, false, false, false, Properties.Resources.LoadFileError, Properties.Resources.Error);
 		}
 		#endregion
 		//---------------------------------------------------------------------------
@@ -189,9 +182,7 @@ namespace OneU3Prog
 		private void WriteKDF_Command_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
 			// The background write starts only on an explicit Yes; any other result does nothing.
-			if (Prompt.ShowDialog(this, Properties.Resources.ConfirmKdfWriteViaZusDatMessage, Properties.Resources.ConfirmKdfWriteViaZusDatTitle,
-				Prompt.METROMESSAGEBOX_BUTTON.METROMESSAGEBOX_YES,
-				Prompt.METROMESSAGEBOX_BUTTON.METROMESSAGEBOX_NO) == Prompt.METROMESSAGEBOX_RESULT.METROMESSAGEBOX_YES)
+			if (ShowMessageBox(false, false, true, true, Properties.Resources.ConfirmKdfWriteViaZusDatMessage, Properties.Resources.ConfirmKdfWriteViaZusDatTitle) == MetroMessageBox.METROMESSAGEBOX_RESULT.YES)
 			{
 				// A new worker is created on every confirmation and replaces the previous
 				// kdfWorker reference.
