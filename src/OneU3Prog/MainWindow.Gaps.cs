@@ -13,8 +13,8 @@ namespace OneU3Prog
 {
     /// <summary>
     /// Members of MainWindow that its parts and the transfer jobs call but that no part defined:
-    /// the text lookup, the shared KDF data sets, the bindable status texts, the start after
-    /// loading and the command handlers RegisterCommands binds.
+    /// the text lookup, the shared KDF data sets, the bindable status texts, the project loader
+    /// and the command handlers RegisterCommands binds.
     /// </summary>
     public partial class MainWindow : MetroWindow, INotifyPropertyChanged
     {
@@ -208,15 +208,6 @@ namespace OneU3Prog
         #endregion
 
         /// <summary>
-        /// Runs once the window is loaded (MetroWindow_Loaded): the status bar shows the device
-        /// state before the first USB event arrives.
-        /// </summary>
-        private void InitializeAfterLoad()
-        {
-            UpdateDeviceInfo();
-        }
-
-        /// <summary>
         /// Shows the first entry of the NW header's CAN dictionary in the text boxes of the sensor
         /// group, in the order of the entry's fields: the two plain boxes take ident and field
         /// number, the four hex boxes index, sub index, length and reserve byte, the hex-and-dot
@@ -277,7 +268,7 @@ namespace OneU3Prog
         private bool PruefeZusDatGleichKdf()
         {
             return ZusatzDatListAct != null && ZusatzDatListAct.Any() && ZusatzDatListAct_Shadow != null
-                && ZusatzDatListAct.First().GetBytes().SequenceEqual(ZusatzDatListAct_Shadow);
+                && ReadZusatzDat.GetZusDatArray(ZusatzDatListAct.First()).SequenceEqual(ZusatzDatListAct_Shadow);
         }
 
         /// <summary>
@@ -310,10 +301,6 @@ namespace OneU3Prog
         private void WriteOneU3All_Command_Enabled(object sender, CanExecuteRoutedEventArgs e) { e.CanExecute = CanCloseWindow(); }
 
         private void WriteZusatzDat_Command_Enabled(object sender, CanExecuteRoutedEventArgs e) { e.CanExecute = CanCloseWindow(); }
-
-        private void Revision_Command_Enabled(object sender, CanExecuteRoutedEventArgs e) { e.CanExecute = CanCloseWindow(); }
-
-        private void Akkutausch_Command_Enabled(object sender, CanExecuteRoutedEventArgs e) { e.CanExecute = CanCloseWindow(); }
 
         /// <summary>
         /// Opens the choice of the attached FTDI devices and connects the one chosen.
