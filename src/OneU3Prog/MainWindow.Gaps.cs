@@ -13,8 +13,8 @@ namespace OneU3Prog
 {
     /// <summary>
     /// Members of MainWindow that its parts and the transfer jobs call but that no part defined:
-    /// the text lookup, the shared KDF data sets, the bindable status texts, the project loader
-    /// and the command handlers RegisterCommands binds.
+    /// the text lookup, the shared KDF data sets, the bindable status texts, the start after
+    /// loading, the project loader and the command handlers RegisterCommands binds.
     /// </summary>
     public partial class MainWindow : MetroWindow, INotifyPropertyChanged
     {
@@ -208,6 +208,16 @@ namespace OneU3Prog
         #endregion
 
         /// <summary>
+        /// Runs once the window is loaded (MetroWindow_Loaded): fills LuftSensorList, which
+        /// comboBoxG shows, from the sensor table files.
+        /// </summary>
+        private void InitializeAfterLoad()
+        {
+            List<LuftSensTableObjekt> tableObjekts;
+            GetLuftSensTable(null, out tableObjekts, true);
+        }
+
+        /// <summary>
         /// Shows the first entry of the NW header's CAN dictionary in the text boxes of the sensor
         /// group, in the order of the entry's fields: the two plain boxes take ident and field
         /// number, the four hex boxes index, sub index, length and reserve byte, the hex-and-dot
@@ -301,6 +311,10 @@ namespace OneU3Prog
         private void WriteOneU3All_Command_Enabled(object sender, CanExecuteRoutedEventArgs e) { e.CanExecute = CanCloseWindow(); }
 
         private void WriteZusatzDat_Command_Enabled(object sender, CanExecuteRoutedEventArgs e) { e.CanExecute = CanCloseWindow(); }
+
+        private void Revision_Command_Enabled(object sender, CanExecuteRoutedEventArgs e) { e.CanExecute = CanCloseWindow(); }
+
+        private void Akkutausch_Command_Enabled(object sender, CanExecuteRoutedEventArgs e) { e.CanExecute = CanCloseWindow(); }
 
         /// <summary>
         /// Opens the choice of the attached FTDI devices and connects the one chosen.

@@ -81,32 +81,6 @@ namespace OneU3Prog {
                 }
             }
 
-            // The names the sensor table reader (GetLuftSensTable) and SensorTableWindow use for
-            // the members above.
-            public string Path {
-                get {
-                    return this.FilePath;
-                }
-                set {
-                    this.FilePath = value;
-                }
-            }
-
-            public Sensor EUValues {
-                get {
-                    return this.SensorObject;
-                }
-                set {
-                    this.SensorObject = value;
-                }
-            }
-
-            public Sensor Sensor {
-                get {
-                    return this.SensorObject;
-                }
-            }
-
             /// <summary>
             /// Groups the choice buttons of SensorTableWindow: the tables of one sensor exclude
             /// each other.
@@ -114,35 +88,6 @@ namespace OneU3Prog {
             public string ParamName {
                 get {
                     return this.SensorObject == null ? null : this.SensorObject._Value;
-                }
-            }
-
-            public void SetSensorTypeWrite(SYLELIA.BASIS.TKDLuftSensTable _table) {
-                this.Table = _table;
-            }
-
-            /// <summary>
-            /// The reference (AD) and actual (volume flow) points of the table, as the table
-            /// files list them.
-            /// </summary>
-            public ushort[] SReference {
-                get {
-                    return this.Table.ADWert;
-                }
-            }
-
-            public ushort[] SActual {
-                get {
-                    return this.Table.NormVolStromMitFaktor;
-                }
-            }
-
-            /// <summary>
-            /// The points as reference/actual pairs, the rows of the sensor table grid.
-            /// </summary>
-            public System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<ushort, ushort>> Values {
-                get {
-                    return System.Linq.Enumerable.ToList(System.Linq.Enumerable.Zip(this.SReference, this.SActual, (r, a) => new System.Collections.Generic.KeyValuePair<ushort, ushort>(r, a)));
                 }
             }
 
@@ -175,25 +120,6 @@ namespace OneU3Prog {
                 }
                 set {
                     this._ValueField = value;
-                }
-            }
-
-            // The names the sensor table reader (GetLuftSensTable) uses for the members above.
-            public int Number {
-                get {
-                    return this.Key;
-                }
-                set {
-                    this.Key = value;
-                }
-            }
-
-            public string Name {
-                get {
-                    return this._Value;
-                }
-                set {
-                    this._Value = value;
                 }
             }
 
