@@ -512,7 +512,8 @@ namespace OneU3Prog
             // configured value.
             if ((int)this.usbConnection.WorkingState == BinaryResources.ReadInt32(4124))
             {
-                this.ReadKDF_Command_Executed(null, null);
+                // The event comes from the USB worker; the command runs on the window's thread.
+                this.Dispatcher.BeginInvoke(new Action(() => this.ReadKDF_Command_Executed(null, null)));
             }
 
         }

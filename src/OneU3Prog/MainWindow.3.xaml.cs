@@ -253,9 +253,9 @@ namespace OneU3Prog
             {
                 Monitor.Enter(syncRoot, ref lockTaken);
                 // Testing and setting m_currentTransfer under syncRoot allows only one USB
-                // transfer at a time. Without a device, or while a transfer is set, nothing new is
+                // transfer at a time. Without a device, or while a transfer runs, nothing new is
                 // started.
-                if (usbConnection.IsConnected() && m_currentTransfer == null)
+                if (CanCloseWindow())
                 {
 
                     devStateReader = new DeviceStateTransfer(this, usbConnection.UsbStream, this);
@@ -288,7 +288,7 @@ namespace OneU3Prog
                 Monitor.Enter(syncRoot, ref lockTaken);
                 // This follows the same single-transfer rule as the device state read, but uses
                 // ReadBMZState for the control panel.
-                if (usbConnection.IsConnected() && m_currentTransfer == null)
+                if (CanCloseWindow())
                 {
                     bmzStateTransfer = new ReadBMZState(this, usbConnection.UsbStream, this);
                     m_currentTransfer = bmzStateTransfer;
