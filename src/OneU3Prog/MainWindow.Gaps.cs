@@ -13,7 +13,7 @@ namespace OneU3Prog
 {
     /// <summary>
     /// Members of MainWindow that its parts and the transfer jobs call but that no part defined:
-    /// the text lookup, the shared KDF data sets, the bindable status texts, the start after
+    /// the text lookup, the bindable status texts, the start after
     /// loading, the project loader and the command handlers RegisterCommands binds.
     /// </summary>
     public partial class MainWindow : MetroWindow, INotifyPropertyChanged
@@ -38,23 +38,6 @@ namespace OneU3Prog
         }
 
         /// <summary>
-        /// The NW KDF headers in use (SYLELIA.NW.Root); WriteKDF puts the header read from the
-        /// unit here.
-        /// </summary>
-        public static SYLELIA.NW.Root NwDataSet
-        {
-            get { return SYLELIA.NW.Root.getInstance(); }
-        }
-
-        /// <summary>
-        /// The BASIS KDF headers in use (SYLELIA.BASIS.Root).
-        /// </summary>
-        public static SYLELIA.BASIS.Root BasisDataSet
-        {
-            get { return SYLELIA.BASIS.Root.getInstance(); }
-        }
-
-        /// <summary>
         /// KM version formats WriteKDF asks for; nothing sets them, so both start false.
         /// </summary>
         public static bool m_sixDigitKMVersion = false;
@@ -73,15 +56,6 @@ namespace OneU3Prog
             {
                 return Environment.CurrentDirectory;
             }
-        }
-
-        /// <summary>
-        /// Shows a step of a transfer in the progress bar of the main window. Callers run on the
-        /// transfer's worker thread, so the value is set through the dispatcher.
-        /// </summary>
-        public static void SetProgressStatus(int _status)
-        {
-            Application.Current.Dispatcher.Invoke(new Action(() => ((MainWindow)Application.Current.MainWindow).ProgressValue = _status));
         }
         #endregion
 

@@ -242,11 +242,6 @@ namespace OneU3Prog {
             NW,
             
             BASIS,
-            
-            // WriteKDF's names for the two units
-            OneU3 = NW,
-            
-            T3 = BASIS,
         }
         
         public enum ConfigLines {
