@@ -244,7 +244,7 @@ namespace OneU3Prog
             {
                 MetroMessageBox.METROMESSAGEBOX_RESULT _msgBoxResult =
                        ShowMessageBox(false, true, true, true,
-                           Properties.Resources.main_window_WriteKDFBevorContinue,
+                           Properties.Resources.SaveModification2,
                            Properties.Resources.main_window_UnChangedConfiguration);
 
                 if (_msgBoxResult == MetroMessageBox.METROMESSAGEBOX_RESULT.YES)

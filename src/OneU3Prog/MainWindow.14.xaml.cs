@@ -52,7 +52,7 @@ namespace OneU3Prog
             this.setNewControlValues();
             // The path text points at the root of the drive that holds My Documents, joined with
             // the not-set marker, until a project path is chosen.
-            this.PostToDispatcher(Path.Combine(Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments)), GlobalResources.GetString("String_PathInfo_not_set", CultureInfo.InstalledUICulture)));
+            this.PostToDispatcher(Path.Combine(Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments)), Properties.Resources.ResourceManager.GetString("String_PathInfo_not_set", CultureInfo.InstalledUICulture)));
         }
 
         /// <summary>
@@ -84,12 +84,12 @@ namespace OneU3Prog
 
             // The settings folder under ApplicationData is created when missing, so the later
             // write has somewhere to go.
-            string text = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), GlobalResources.GetString("String_Application_ConfigDir", CultureInfo.InstalledUICulture));
+            string text = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Properties.Resources.ResourceManager.GetString("String_Application_ConfigDir", CultureInfo.InstalledUICulture));
             if (!Directory.Exists(text))
             {
                 Directory.CreateDirectory(text);
             }
-            MainWindow.configFilePath = Path.Combine(text, GlobalResources.GetString("String_Application_ConfigFile", CultureInfo.InstalledUICulture));
+            MainWindow.configFilePath = Path.Combine(text, Properties.Resources.ResourceManager.GetString("String_Application_ConfigFile", CultureInfo.InstalledUICulture));
         }
 
         private void LoadConfigLines()
@@ -154,7 +154,7 @@ namespace OneU3Prog
                 {
                     // The warning text is cleared when the worker is idle, so a warning from
                     // an earlier check does not linger.
-                    this.SetWarningText(baseTransfer.m_worker.IsBusy ? GlobalResources.GetString("String_Trans_Check_4_Kdf", CultureInfo.CurrentUICulture) : "");
+                    this.SetWarningText(baseTransfer.m_worker.IsBusy ? Properties.Resources.ResourceManager.GetString("String_Trans_Check_4_Kdf", CultureInfo.CurrentUICulture) : "");
                     // Returns true while the transfer worker is idle. A current transfer that
                     // is not a BaseTransfer never blocks.
                     return !baseTransfer.m_worker.IsBusy;
@@ -172,21 +172,21 @@ namespace OneU3Prog
             // text and the self-test label is cleared.
             if (this.usbConnection == null || this.usbConnection.ConnectedDevice == null)
             {
-                stringBuilder.Append(GlobalResources.GetString("String_GUI_PathInfo_NoDeviceFound", CultureInfo.CurrentUICulture));
+                stringBuilder.Append(Properties.Resources.ResourceManager.GetString("String_GUI_PathInfo_NoDeviceFound", CultureInfo.CurrentUICulture));
                 stringBuilder2.Append("");
             }
             else
             {
                 UsbDeviceInfo selectedUsbDevice = this.usbConnection.ConnectedDevice;
                 PointerList_NW hexFile = this.deviceVersionHelper.PointerList_NW;
-                stringBuilder.Append(GlobalResources.GetString("String_GUI_PathInfo_File", CultureInfo.CurrentUICulture) + " ");
+                stringBuilder.Append(Properties.Resources.ResourceManager.GetString("String_GUI_PathInfo_File", CultureInfo.CurrentUICulture) + " ");
                 // The serial number is shown only when the USB device reports one and the helper
                 // also holds a value that is not empty.
                 if (selectedUsbDevice.Serial.Length > 0)
                 {
                     if (!string.IsNullOrEmpty(this.deviceVersionHelper.DeviceSerial))
                     {
-                        stringBuilder.Append(GlobalResources.GetString("String_GUI_PathInfo_SerNr", CultureInfo.CurrentUICulture) + " ");
+                        stringBuilder.Append(Properties.Resources.ResourceManager.GetString("String_GUI_PathInfo_SerNr", CultureInfo.CurrentUICulture) + " ");
                         stringBuilder.Append(this.deviceVersionHelper.DeviceSerial + ", ");
                     }
                 }
@@ -194,26 +194,26 @@ namespace OneU3Prog
                 // AVersion must have at least four entries, one per format argument.
                 if (hexFile.AVersion != null)
                 {
-                    string hardwareFormat = GlobalResources.GetString("String_GUI_PathInfo_Hardware", CultureInfo.CurrentUICulture);
+                    string hardwareFormat = Properties.Resources.ResourceManager.GetString("String_GUI_PathInfo_Hardware", CultureInfo.CurrentUICulture);
                     object[] versionArgs = new object[4];
                     versionArgs[0] = hexFile.AVersion[0];
                     versionArgs[1] = hexFile.AVersion[1];
                     versionArgs[2] = hexFile.AVersion[2];
                     versionArgs[3] = hexFile.AVersion[3];
                     stringBuilder.Append(", " + string.Format(hardwareFormat, versionArgs));
-                    stringBuilder.Append(this.deviceVersionHelper.BASIS_Connected ? string.Format(GlobalResources.GetString("String_GUI_PathInfo_File_Control_Unit", CultureInfo.CurrentUICulture), new object[0]) : string.Format(GlobalResources.GetString("String_GUI_PathInfo_SelectedHardware", CultureInfo.CurrentUICulture), new object[0]));
+                    stringBuilder.Append(this.deviceVersionHelper.BASIS_Connected ? string.Format(Properties.Resources.ResourceManager.GetString("String_GUI_PathInfo_File_Control_Unit", CultureInfo.CurrentUICulture), new object[0]) : string.Format(Properties.Resources.ResourceManager.GetString("String_GUI_PathInfo_SelectedHardware", CultureInfo.CurrentUICulture), new object[0]));
                     // With no firmware version received, only the not-set marker is shown, whatever
                     // version string or device name the helper holds.
                     if (!this.deviceVersionHelper.ReceivedFirmwareVersion)
                     {
-                        stringBuilder2.Append(GlobalResources.GetString("String_GUI_PathInfo_Hexfile", CultureInfo.CurrentUICulture) + GlobalResources.GetString("String_PathInfo_not_set", CultureInfo.CurrentUICulture));
+                        stringBuilder2.Append(Properties.Resources.ResourceManager.GetString("String_GUI_PathInfo_Hexfile", CultureInfo.CurrentUICulture) + Properties.Resources.ResourceManager.GetString("String_PathInfo_not_set", CultureInfo.CurrentUICulture));
                     }
                     else
                     {
                         if (this.deviceVersionHelper.DeviceVersionString.Length > 0)
                         {
-                            stringBuilder2.Append(GlobalResources.GetString("String_GUI_PathInfo_Hexfile", CultureInfo.CurrentUICulture) + " ");
-                            stringBuilder2.Append(GlobalResources.GetString("String_GUI_PathInfo_FilePath", CultureInfo.CurrentUICulture));
+                            stringBuilder2.Append(Properties.Resources.ResourceManager.GetString("String_GUI_PathInfo_Hexfile", CultureInfo.CurrentUICulture) + " ");
+                            stringBuilder2.Append(Properties.Resources.ResourceManager.GetString("String_GUI_PathInfo_FilePath", CultureInfo.CurrentUICulture));
                             stringBuilder2.Append(this.deviceVersionHelper.DeviceVersionString);
                         }
                         if (this.deviceVersionHelper.DeviceNameString.Length > 0)
@@ -224,12 +224,12 @@ namespace OneU3Prog
                         }
                         if (this.deviceVersionHelper.NW_At_Bootloader)
                         {
-                            stringBuilder2.Append(GlobalResources.GetString("String_GUI_PathInfo_Hexfile", CultureInfo.CurrentUICulture) + " ");
-                            stringBuilder2.Append(GlobalResources.GetString("String_GUI_PathInfo_Software_Bahnwinkel", CultureInfo.CurrentUICulture));
+                            stringBuilder2.Append(Properties.Resources.ResourceManager.GetString("String_GUI_PathInfo_Hexfile", CultureInfo.CurrentUICulture) + " ");
+                            stringBuilder2.Append(Properties.Resources.ResourceManager.GetString("String_GUI_PathInfo_Software_Bahnwinkel", CultureInfo.CurrentUICulture));
                         }
                         else
                         {
-                            stringBuilder2.Append(GlobalResources.GetString("String_GUI_PathInfo_Software", CultureInfo.CurrentUICulture));
+                            stringBuilder2.Append(Properties.Resources.ResourceManager.GetString("String_GUI_PathInfo_Software", CultureInfo.CurrentUICulture));
                         }
                     }
                 }

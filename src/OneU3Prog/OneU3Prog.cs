@@ -19,7 +19,7 @@ namespace OneU3Prog {
     /// <summary>
     /// MainWindow
     /// </summary>
-    public partial class MainWindow : MahApps.Metro.Controls.MetroWindow, System.ComponentModel.INotifyPropertyChanged, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector {
+    public partial class MainWindow : MahApps.Metro.Controls.MetroWindow, System.ComponentModel.INotifyPropertyChanged, System.Windows.Markup.IComponentConnector {
         
         public class MyDeviceInfo {
             
@@ -80,6 +80,23 @@ namespace OneU3Prog {
                     this.sensorObjectField = value;
                 }
             }
+
+            /// <summary>
+            /// Groups the choice buttons of SensorTableWindow: the tables of one sensor exclude
+            /// each other.
+            /// </summary>
+            public string ParamName {
+                get {
+                    return this.SensorObject == null ? null : this.SensorObject._Value;
+                }
+            }
+
+            /// <summary>
+            /// The choice buttons of SensorTableWindow show the table's file.
+            /// </summary>
+            public override string ToString() {
+                return this.FilePath;
+            }
         }
 
         public class Sensor {
@@ -104,6 +121,13 @@ namespace OneU3Prog {
                 set {
                     this._ValueField = value;
                 }
+            }
+
+            /// <summary>
+            /// The sensor's name, as the sensor choice and the messages show it.
+            /// </summary>
+            public override string ToString() {
+                return this._Value;
             }
         }
 
@@ -145,7 +169,7 @@ namespace OneU3Prog {
         /// text with a hyphen or a hex letter counts as true.
         /// </summary>
         private static bool IsAscii(SYLELIA.NW.TKD_CAN_DICT_ENTRY list) {
-            string str = System.BitConverter.ToString(list);
+            string str = System.BitConverter.ToString(list.Data);
             int c = 0;
             if (Int32.TryParse(str, out c)) {
                 return c > 65535;
@@ -158,7 +182,7 @@ namespace OneU3Prog {
         /// true here.
         /// </summary>
         private static bool IsAschii(SYLELIA.NW.TKD_CAN_DICT_ENTRY list) {
-            string str = System.BitConverter.ToString(list);
+            string str = System.BitConverter.ToString(list.Data);
             int c = 0;
             if (Int32.TryParse(str, out c)) {
                 return c > 255;
@@ -175,6 +199,10 @@ namespace OneU3Prog {
             NEW_PROJECT,
             
             CLOSE_WINDOW,
+            
+            SAVE_PROJECT,
+            
+            IGNORE,
         }
         
         public enum ConverterMode {
@@ -202,6 +230,11 @@ namespace OneU3Prog {
             
             // User has answered this question with yes, it will be merged with the content
             MERGE,
+            
+            // The editor's own state and the merge state under the names SetEditorMergeState uses
+            EDITORVIEW = NONE,
+            
+            MERGEVIEW = MERGE,
         }
         
         public enum Device {

@@ -430,5 +430,77 @@ namespace OneU3Prog.Properties {
                 return ResourceManager.GetString("DatePickerFreitagTextBlock.Text", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die MD5 berechnet:  ähnelt.
+        /// </summary>
+        public static string Md5Computed {
+            get {
+                return ResourceManager.GetString("Md5Computed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Konfiguration nicht geändert ähnelt.
+        /// </summary>
+        public static string main_window_UnChangedConfiguration {
+            get {
+                return ResourceManager.GetString("main_window_UnChangedConfiguration", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Temperaturwarnung ähnelt.
+        /// </summary>
+        public static string main_properties_temperature_warning {
+            get {
+                return ResourceManager.GetString("main_properties_temperature_warning", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Projekt gespeichert ähnelt.
+        /// </summary>
+        public static string STR_SAVE_PROJECT_SUCCESS {
+            get {
+                return ResourceManager.GetString("STR_SAVE_PROJECT_SUCCESS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Optronic Werferfunktion ähnelt.
+        /// </summary>
+        public static string OPTRONIC_WERFERFUNKTION {
+            get {
+                return ResourceManager.GetString("OPTRONIC_WERFERFUNKTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Optronic Werferfunktion MCM ähnelt.
+        /// </summary>
+        public static string OPTRONIC_WERFERFUNKTION_MCM {
+            get {
+                return ResourceManager.GetString("OPTRONIC_WERFERFUNKTION_MCM", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die KDF über die Zusatzdaten schreiben? ähnelt.
+        /// </summary>
+        public static string ConfirmKdfWriteViaZusDatMessage {
+            get {
+                return ResourceManager.GetString("ConfirmKdfWriteViaZusDatMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die KDF schreiben ähnelt.
+        /// </summary>
+        public static string ConfirmKdfWriteViaZusDatTitle {
+            get {
+                return ResourceManager.GetString("ConfirmKdfWriteViaZusDatTitle", resourceCulture);
+            }
+        }
     }
 }
