@@ -308,11 +308,13 @@ namespace OneU3Prog
                 this.SetWarningText("");
 
                 MetroMessageBox.METROMESSAGEBOX_RESULT result = ShowMessageBox(BinaryResources.ReadInt32(4272) != 0, BinaryResources.ReadInt32(4276) != 0, BinaryResources.ReadInt32(4280) != 0, BinaryResources.ReadInt32(4284) != 0, e.Reason, ProgramTitle);
-            }
 
-            // Releases a read or write sequence waiting on this step; after a cancel it stops at
-            // its next check, otherwise it goes on with the next step.
-            m_ReadOneU3All_ARE.Set();
+                // Releases the cancelled sequence waiting on this step, so it stops at its next
+                // check. Without the box the release is left to the TransferSuccess every
+                // sequence job fires at the end of its DoWork, also after a failure; a second Set
+                // here would release the wait of the next step early.
+                m_ReadOneU3All_ARE.Set();
+            }
         }
 
         // AMEM Events

@@ -266,7 +266,9 @@ namespace OneU3Prog
 
         private void LogMessage(string text)
         {
-            base.Title = text;
+            // The read and write sequences call this from their worker thread; the title is set
+            // on the window's thread.
+            base.Dispatcher.Invoke(new System.Action(() => this.Title = text));
         }
 
         private void SetWarningText(string text)

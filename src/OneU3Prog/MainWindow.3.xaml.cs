@@ -237,6 +237,14 @@ namespace OneU3Prog
         }
         private void ChancelReadOneU3All_Command_Executed(object sender, ExecutedRoutedEventArgs e)
         {
+            // The read all and write all sequences stop at their next check; the transfer running
+            // now is aborted, so its step ends and releases the waiting sequence.
+            if (readOneU3AllWorker != null)
+                readOneU3AllWorker.CancelAsync();
+            if (kdfWorker != null)
+                kdfWorker.CancelAsync();
+            if (m_currentTransfer != null)
+                m_currentTransfer.CancelTransfer();
         }
         #endregion
         #region VOID TEST

@@ -155,6 +155,8 @@ namespace OneU3Prog
             }
             memoryWorker = new BackgroundWorker();
             memoryWorker.WorkerReportsProgress = true;
+            // TransferFailed cancels this worker; CancelAsync throws unless it supports that.
+            memoryWorker.WorkerSupportsCancellation = true;
 
             memoryWorker.DoWork += new DoWorkEventHandler(readAllStateWorker_DoWork);
             memoryWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(readAllStateWorker_RunWorkerCompleted);

@@ -188,6 +188,9 @@ namespace OneU3Prog
 				// kdfWorker reference.
 				kdfWorker = new BackgroundWorker();
 				kdfWorker.WorkerReportsProgress = true;
+				// TransferFailed and the cancel command cancel kdfWorker; CancelAsync throws unless
+				// it supports that.
+				kdfWorker.WorkerSupportsCancellation = true;
 				kdfWorker.DoWork += new DoWorkEventHandler(writeKdfAndZusDatWorker_DoWork);
 				kdfWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(writeKdfAndZusDatWorker_RunWorkerCompleted);
 				kdfWorker.RunWorkerAsync();

@@ -91,6 +91,9 @@ namespace OneU3Prog
 			// The hex data is taken before the lock and the switch, so the test file and the
 			// transfer use the same snapshot.
 			var writtenHexRawData = KDFContent_BASIS_Shadow;
+			// The write sequences run this on their worker thread; the title (the step shown by
+			// LogMessage) is read on the window's thread for the log lines below.
+			string title = Dispatcher.Invoke(() => this.Title);
 
 			importPending = _writeStored;
 
@@ -106,7 +109,7 @@ namespace OneU3Prog
 						port = (byte)Device.NW;
 						// Logged before the connection check, so a log entry is written even when
 						// no unit is attached.
-						App2.FileLogger.GetInstance().WriteLog(this.Title + " " + Settings.Default.NW1U4Identifier);
+						App2.FileLogger.GetInstance().WriteLog(title + " " + Settings.Default.NW1U4Identifier);
 						if (usbConnection.IsConnected())
 						{
 							writeKdf = new WriteKDF(this.KDFContent_NW, this, usbConnection.UsbStream, this, port);
@@ -125,7 +128,7 @@ namespace OneU3Prog
 							var tkd = KDFContent_BASIS.TKDAllgemeinList.First();
 							isAE = tkd.AE == AE.EXISTET;
 						}
-						App2.FileLogger.GetInstance().WriteLog(this.Title + " " + (isAE ? Settings.Default.BASIS1U3IdentifierAE : Settings.Default.BASIS1U3IdentifierNew));
+						App2.FileLogger.GetInstance().WriteLog(title + " " + (isAE ? Settings.Default.BASIS1U3IdentifierAE : Settings.Default.BASIS1U3IdentifierNew));
 						if (WRITE_TEST_AND_LOG_FILES)
 						{
 							// "hh" is a 12-hour clock, so runs at 01:00 and 13:00 in the same

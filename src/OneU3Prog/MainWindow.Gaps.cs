@@ -167,9 +167,13 @@ namespace OneU3Prog
         bool m_EMEM_DMEM_CheckSum = true;
 
         /// <summary>
-        /// Set while programming runs: closing is refused and cancelling allowed.
+        /// True while the read all or write all sequence (or the KDF write on kdfWorker) runs:
+        /// closing is refused and cancelling allowed.
         /// </summary>
-        bool m_programmingIsRunning = false;
+        bool m_programmingIsRunning
+        {
+            get { return (readOneU3AllWorker != null && readOneU3AllWorker.IsBusy) || (kdfWorker != null && kdfWorker.IsBusy); }
+        }
 
         /// <summary>
         /// The FTDI devices attached; the FTDI choice and the buttons of the read all question
