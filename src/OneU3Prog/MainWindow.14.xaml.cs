@@ -50,6 +50,8 @@ namespace OneU3Prog
         {
             this.SelectedEditorMergeState = MainWindow.EDITOR_MERGE_STATE.NONE;
             this.setNewControlValues();
+            // A new project has no name yet, so plain Save stays off until Save As names it.
+            this.m_ProjektName = null;
             // The path text points at the root of the drive that holds My Documents, joined with
             // the not-set marker, until a project path is chosen.
             this.PostToDispatcher(Path.Combine(Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments)), Properties.Resources.ResourceManager.GetString("String_PathInfo_not_set", CultureInfo.InstalledUICulture)));
@@ -57,7 +59,8 @@ namespace OneU3Prog
 
         /// <summary>
         /// Empties what the window shows of a project: the event lists, the device and BMZ
-        /// states, the state org and the extra data.
+        /// states, the state org and the extra data, with the extra data bytes last read (which
+        /// IsKDFsModified compares with the first shown entry).
         /// </summary>
         private void setNewControlValues()
         {
@@ -70,6 +73,7 @@ namespace OneU3Prog
             this.StateGrid.DataContext = null;
             this.HexDumpListBox.ItemsSource = null;
             this.ZusatzDatListAct.Clear();
+            this.ZusatzDatListAct_Shadow = null;
         }
 
         public static void UpdateConfigFile()

@@ -185,10 +185,17 @@ namespace OneU3Prog
 
 		private void SaveKDF_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
 		{
+			e.CanExecute = (KDFContent_NW != null || KDFContent_BASIS != null);
 		}
 
+		/// <summary>
+		/// Saves the NW and then the BASIS configuration, each to the file chosen in its own
+		/// dialog (starting at its project file name); LoadKDF reads them back.
+		/// </summary>
 		private void SaveKDF_Command_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
+			RunPartFileJob(new Microsoft.Win32.SaveFileDialog(), FileName_KDF_NW, (string _fileName, out string _md5) => SaveKDF(_fileName, m_ProjektName, Device.NW, out _md5));
+			RunPartFileJob(new Microsoft.Win32.SaveFileDialog(), FileName_KDF_BASIS, (string _fileName, out string _md5) => SaveKDF(_fileName, m_ProjektName, Device.BASIS, out _md5));
 		}
 	}
 }

@@ -196,8 +196,8 @@ namespace OneU3Prog
                         list.Add(FileName_ZUSDAT + oeProjektXMLFile);
                     }
 
-                    // KDF.csv is not written here (SaveKDF writes it beside the BASIS KDF). It is
-                    // listed only if it lies in the project folder.
+                    // KDF.csv is not written here. It is listed only if it lies in the project
+                    // folder.
                     String kdfCsvFile = Path.Combine(_projektFolder, FileName_KDF_CSV);
                     if (File.Exists(kdfCsvFile) == true)
                     {

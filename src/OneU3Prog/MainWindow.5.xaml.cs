@@ -210,8 +210,14 @@ namespace OneU3Prog
 			e.CanExecute = CanCloseWindow();
 		}
 
+		/// <summary>
+		/// Loads the NW and then the BASIS configuration, each from the file chosen in its own
+		/// dialog (starting at its project file name), as SaveKDF writes them.
+		/// </summary>
 		private void LoadKDF_Command_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
+			RunPartFileJob(new OpenFileDialog(), FileName_KDF_NW, (string _fileName, out string _md5) => ReadKdfFile(_fileName, Device.NW, out _md5));
+			RunPartFileJob(new OpenFileDialog(), FileName_KDF_BASIS, (string _fileName, out string _md5) => ReadKdfFile(_fileName, Device.BASIS, out _md5));
 		}
 
 		#endregion

@@ -16,9 +16,8 @@ namespace OneU3Prog
     {
         private void ShowProgInfo_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
         {
-            // The version dialog is always disabled here, so the handler below runs only when
-            // invoked directly.
-            e.CanExecute = false;
+            // The version dialog needs neither a device nor a project, so it is always enabled.
+            e.CanExecute = true;
         }
 
         private void ShowProgInfo_Command_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -28,7 +27,7 @@ namespace OneU3Prog
             var attribute = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyFileVersionAttribute), false).FirstOrDefault() as AssemblyFileVersionAttribute;
             if (attribute != null)
             {
-                ShowMessageBox(false, false, false, false, string.Format("Alnezo(GUI) Ver. {0}", attribute.Version), Properties.Resources.Info);
+                ShowMessageBox(true, false, false, false, string.Format("Alnezo(GUI) Ver. {0}", attribute.Version), Properties.Resources.Info);
             }
         }
 

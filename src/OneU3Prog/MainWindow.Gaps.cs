@@ -213,8 +213,9 @@ namespace OneU3Prog
 
         /// <summary>
         /// Looks up, among the air sensor table files, the table of the sensor the BASIS KDF names
-        /// (LuftSens of its first sensor table) and keeps it in luftSensTable. _sensorFound tells
-        /// whether there is one; the result tells whether its values equal those of the KDF.
+        /// (LuftSens of its first sensor table; of several, the one the user chooses) and keeps
+        /// it in luftSensTable. _sensorFound tells whether there is one; the result tells whether
+        /// its values equal those of the KDF.
         /// </summary>
         private bool FindLuftSensTable(out bool _sensorFound)
         {
@@ -222,7 +223,16 @@ namespace OneU3Prog
             ushort sensorType = Convert.ToUInt16(kdfTable.LuftSens);
             List<LuftSensTableObjekt> tableObjekts;
             GetLuftSensTable(null, out tableObjekts, true);
-            luftSensTable = tableObjekts.FirstOrDefault(t => t.SensorObject != null && t.SensorObject.Key == sensorType);
+            List<LuftSensTableObjekt> fittingTables = tableObjekts.Where(t => t.SensorObject != null && t.SensorObject.Key == sensorType).Distinct().ToList();
+            luftSensTable = fittingTables.FirstOrDefault();
+            // Where several tables fit the sensor, the one chosen in SensorTableWindow is taken
+            // (the first when the window is closed without Fertig).
+            if (fittingTables.Count > 1)
+            {
+                SensorTableWindow sensorTableWindow = new SensorTableWindow(fittingTables);
+                if (sensorTableWindow.ShowDialog() == true)
+                    luftSensTable = sensorTableWindow.GetSelectetLuftSensTableObjekt();
+            }
             _sensorFound = luftSensTable != null;
             return _sensorFound && luftSensTable.Table != null
                 && luftSensTable.Table.ADWert.SequenceEqual(kdfTable.ADWert)
@@ -256,9 +266,11 @@ namespace OneU3Prog
         }
 
         /// <summary>
-        /// Loads a saved project: the project folder is chosen, then each part file that
-        /// Save_SaveAs_OneU3Project writes there is loaded by its loader (a missing part is
-        /// reported by it). The folder becomes the project folder, its name the project name.
+        /// Loads a saved project: the project folder is chosen, the shown parts are emptied, then
+        /// each part file that Save_SaveAs_OneU3Project writes there is loaded by its loader (a
+        /// missing part is reported by it and stays empty). The folder becomes the project folder
+        /// before the parts are loaded (LoadZusDat writes into its project file), its name the
+        /// project name.
         /// </summary>
         private void View_LoadProjektWindow()
         {
@@ -267,6 +279,8 @@ namespace OneU3Prog
             if (folderBrowserDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                 return;
             string folder = folderBrowserDialog.SelectedPath;
+            m_configLines[3] = folder;
+            setNewControlValues();
             string md5;
             ReadKdfFile(Path.Combine(folder, FileName_KDF_NW), Device.NW, out md5);
             ReadKdfFile(Path.Combine(folder, FileName_KDF_BASIS), Device.BASIS, out md5);
@@ -277,7 +291,6 @@ namespace OneU3Prog
             LoadDevState(Path.Combine(folder, FileName_DEVSTATE), out md5);
             LoadBmzState(Path.Combine(folder, FileName_BMZSTATE), out md5);
             LoadZusDat(Path.Combine(folder, FileName_ZUSDAT), out md5);
-            m_configLines[3] = folder;
             m_ProjektName = Path.GetFileName(folder);
         }
 
