@@ -69,5 +69,16 @@ namespace OneU3Prog.Tests
 
             Assert.Equal(new byte[] { 0xA5 }, read.Single().ConfigPage);
         }
+
+        [Fact]
+        public void ZusatzDatFileGivesBackTheStoredValuesNotTheShownOnes()
+        {
+            var records = new List<ZusatzDat> { new ZusatzDat { _lastWartung = 123456789, _aDLoeschmittelFilterZeit = 299 } };
+
+            var read = WriteAndReadBack(records);
+
+            Assert.Equal(123456789u, read[0]._lastWartung);
+            Assert.Equal(299, read[0]._aDLoeschmittelFilterZeit);
+        }
     }
 }

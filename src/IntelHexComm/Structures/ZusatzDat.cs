@@ -151,6 +151,7 @@ namespace IntelHexComm.Structures
         /// Display text for the last service. The getter parses the stored number as text; if that
         /// fails, TryParse leaves DateTime.MinValue, which is then shown as a date.
         /// </summary>
+        [XmlIgnore]
         public string _LastWartung
         {
             get
@@ -177,6 +178,7 @@ namespace IntelHexComm.Structures
         /// </summary>
         public UInt32 _lastWartung2 { get; set; }
 
+        [XmlIgnore]
         public string _LastWartung2
         {
             get
@@ -198,6 +200,7 @@ namespace IntelHexComm.Structures
         /// </summary>
         public UInt32 _lastAkku { get; set; }
 
+        [XmlIgnore]
         public string _LastAkku
         {
             get
@@ -219,6 +222,7 @@ namespace IntelHexComm.Structures
         /// </summary>
         public UInt32 _lastAkku2 { get; set; }
 
+        [XmlIgnore]
         public string _LastAkku2
         {
             get
@@ -320,6 +324,7 @@ namespace IntelHexComm.Structures
         /// 299 reads back as 4 because of integer division. Shown values above 1092 exceed UInt16
         /// after multiplying and wrap, since the cast is unchecked.
         /// </summary>
+        [XmlIgnore]
         public UInt16 _ADLoeschmittelFilterZeit
         {
             get { return (ushort) (_aDLoeschmittelFilterZeit/60); }

@@ -82,7 +82,7 @@ namespace OneU3Prog.Properties {
         }
         
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute(".log")]
+        [global::System.Configuration.DefaultSettingValueAttribute(".bin")]
         public string LogFileExtensions {
             get {
                 return ((string)(this["LogFileExtensions"]));
