@@ -45,7 +45,7 @@ namespace SYLELIA
     /// <summary>
     /// Reads values from a stream in the byte order of its converter.
     /// </summary>
-    public class EndianBinaryReader : IDisposable
+    public class EndianBinaryReader
     {
         public EndianBinaryReader(EndianBitConverter bitConverter, Stream stream)
         {
@@ -98,14 +98,7 @@ namespace SYLELIA
 
         public ushort ReadUInt16() { return (ushort)ReadValue(2); }
 
-        public int ReadInt32() { return (int)ReadValue(4); }
-
         public uint ReadUInt32() { return (uint)ReadValue(4); }
-
-        public void Dispose()
-        {
-            BaseStream.Dispose();
-        }
     }
 
     /// <summary>
@@ -134,8 +127,6 @@ namespace SYLELIA
         public void Write(int value) { Write(BitConverter.GetBytes((uint)value, 4)); }
 
         public void Write(uint value) { Write(BitConverter.GetBytes(value, 4)); }
-
-        public void Flush() { BaseStream.Flush(); }
 
         /// <summary>
         /// Flushes; the stream stays open, since callers read their MemoryStream afterwards.

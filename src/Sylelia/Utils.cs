@@ -524,25 +524,25 @@ namespace Sylelia
 		public const string STR_UnbekanntesDatenende = "Unbekanntes Datenende bei \"{0}\" ({1}). Die Bytes werden unverändert mitgeschrieben.";
 
 		/// <summary>
-		/// Message texts of the BMZ state read and of the data class input checks. {0} is the
-		/// box number.
+		/// Message texts of the BMZ state read and of the data class input checks. Where the
+		/// program's resources hold the message, the text is its resource key (the read looks it up).
 		/// </summary>
 		public static class Resource1
 		{
 			public const string SID_DOWNLOAD_POINTERLIST_ERROR = "Fehler beim Herunterladen der Pointerliste!";
 			public const string SID_KA_UNGULTIG = "Kenndaten ungültig!";
-			public const string SID_POINTERERROR = "Fehler in der Pointerliste!";
-			public const string SID_ERROR_POINTER_FLASH = "Fehler beim Lesen der Flash-Pointerliste!";
+			public const string SID_POINTERERROR = "ReadBasisDeviceInfo_Error";
+			public const string SID_ERROR_POINTER_FLASH = "ReadBasisFlashDeviceInfo_Error";
 			public const string SID_READ_BMZ_STATE_ERROR = "Fehler beim Lesen des BMZ-Status!";
-			public const string SID_READ_V16_BMZ_US = "BMZ-Status (V16) lesen...";
-			public const string SID_V211_BMZ_US = "BMZ-Status (V211) Box {0} gelesen";
+			public const string SID_READ_V16_BMZ_US = "ReadBMZState";
+			public const string SID_V211_BMZ_US = "ReadBMZStateZ";
 			public const string SID_BMZREADONLY_STR = "BMZ-Status schreibgeschützt";
 			public const string SID_BMZ_WRITEABLE = "BMZ-Status beschreibbar";
 			public const string SID_BMZREADONLY_NEW_STR = "BMZ-Status (neu) schreibgeschützt";
 			public const string SID_BMZ_WRITEABLE_NEW = "BMZ-Status (neu) beschreibbar";
-			public const string SID_WRONG_CHECKSUM_BOX = "Falsche Prüfsumme in Box {0}!";
-			public const string SID_WRONG_CHECKSUM_BOX_NEW = "Falsche Prüfsumme in Box {0} (neu)!";
-			public const string SID_ERROR_KA_BMZ_STATE_BOX = "Kenndaten des BMZ-Status in Box {0} ungültig!";
+			public const string SID_WRONG_CHECKSUM_BOX = "ChecksumBMZStateError";
+			public const string SID_WRONG_CHECKSUM_BOX_NEW = "ChecksumBMZStateZError";
+			public const string SID_ERROR_KA_BMZ_STATE_BOX = "KennungBMZStateError";
 			public const string Fehler__zumViele = "Fehler: zu viele Werte angegeben.";
 		}
 		#endregion

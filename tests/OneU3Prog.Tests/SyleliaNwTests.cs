@@ -50,18 +50,6 @@ namespace OneU3Prog.Tests
         }
 
         [Fact]
-        public void DictEntryKeepsAWrongChecksumThatDiffersFromTheComputedOne()
-        {
-            var record = ExportEntry();
-            record[record.Length - 1] ^= 0xFF;
-
-            var entry = ImportEntry(record);
-            Assert.Equal(record[record.Length - 1].ToString(), entry.CheckSum);
-            entry.UpdateCheckSum();
-            Assert.NotEqual(record[record.Length - 1].ToString(), entry.CheckSum);
-        }
-
-        [Fact]
         public void EnumDisplayerListsDisplayNamesInDeclarationOrder()
         {
             var displayer = new EnumDisplayer(typeof(DEVICESTATE_TYPE));

@@ -33,12 +33,13 @@ namespace SYLELIA.BASIS
     }
 
     /// <summary>
-    /// Number of entries above page 1 from which FixHeaderClass moves unpaged entries to the next
-    /// page. The code does not show the value: CUST_HEADER_BU takes the enum default.
+    /// Number of entries above field number 1 from which FixHeaderClass gives the entries without
+    /// one the next field number. The BASIS code does not show the value (open); it is the limit
+    /// the NW header uses for the same move (NW_RootHandling).
     /// </summary>
     internal enum eHeaderBlockLenght
     {
-        CUST_HEADER_BU,
+        CUST_HEADER_BU = 2144,
     }
 
     /// <summary>

@@ -1,4 +1,6 @@
 using System;
+using System.Windows;
+using System.Windows.Controls;
 
 namespace SYLELIA.BASIS
 {

@@ -1,6 +1,12 @@
+using MahApps.Metro;
+using MahApps.Metro.Controls;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Xaml;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
 using System.Xml.Serialization;
 
 namespace SYLELIA.BASIS

@@ -129,7 +129,7 @@ namespace SYLELIA.BASIS{
                 }
                 else dummy = Convert.ToByte(value);
 
-                // An unchanged value returns early, so neither the change flag nor a notification
+                // An unchanged value returns early, so neither the checksum update nor a notification
                 // fires.
                 if (dummy==_Code ) return;
                 _Code	 = dummy;

@@ -113,7 +113,7 @@ Beschreibung:  ")]
             set
             {
                 // Parse throws on text that is not a number from 0 to 65535. An unchanged value
-                // returns early, so SetDefaultValue and the change event run only on a real
+                // returns early, so UpdateCheckSum and the change event run only on a real
                 // change.
                 if (UInt16.Parse(value) == _fieldNum) return;
                 _fieldNum = UInt16.Parse(value);
@@ -209,7 +209,7 @@ Beschreibung:   ")]
         }/* GetFieldNum */
 		
 		/// <summary>
-		/// Sets the value without the parse check, SetDefaultValue or a change event that the
+		/// Sets the value without the parse check, UpdateCheckSum or a change event that the
 		/// FieldNum property uses.
 		/// </summary>
 		public void SetFieldNum(UInt16 fieldNum)

@@ -428,7 +428,7 @@ namespace SYLELIA.BASIS
 		{
 			set
 			{
-				// FieldNum goes through ConvertSYLELIA only. Unlike the time values, it has no
+				// FieldNum goes through Convert.ToUInt16 only. Unlike the time values, it has no
 				// "0x" or character-literal handling here.
 				ushort val						= Convert.ToUInt16( value );
 				if( val == _fieldNum )
@@ -487,13 +487,13 @@ namespace SYLELIA.BASIS
 				}
 				else
 					iVal			= Convert.ToUInt16( value );
-				// An unchanged value returns early, so the record is not marked modified and no
-				// change notice goes out.
+				// An unchanged value returns early, so the checksum is not updated and no change
+				// notice goes out.
 				if( iVal == _TimeOut_Blaettern )
 					return;
 				_TimeOut_Blaettern		= iVal;
-				// The record is marked modified before the notice, so listeners that react to the
-				// change already see it as modified.
+				// The checksum is updated before the notice, so listeners that react to the change
+				// already see the new checksum.
 				UpdateCheckSum();
 				NotifyPropertyChanged( "TimeOut_Blaettern" ); // notify
 			}
@@ -1152,7 +1152,7 @@ namespace SYLELIA.BASIS
 		SetFieldNum(
 			ushort		fieldNum )
 		{
-			// Sets the field directly, without the modified mark or change notice that the
+			// Sets the field directly, without the checksum update or change notice that the
 			// FieldNum property gives.
 			_fieldNum				= fieldNum;
 		}

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.IO.Ports;
+using SYLELIA.BASIS;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

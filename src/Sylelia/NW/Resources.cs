@@ -21,7 +21,11 @@ namespace SYLELIA.NW
         /// Two characters: the setters remove two characters after finding it.
         /// </summary>
         internal const string ElTyp_Hex = "0x";
-        internal const string ElTyp_Dec = "Dec";
+        /// <summary>
+        /// One character, since the setters drop one trailing character after finding it; which
+        /// one the code does not show (open).
+        /// </summary>
+        internal const string ElTyp_Dec = "'";
 
         internal const string Error_Input_Dialog03 = "Fehlerhafte Eingabe";
         internal const string TKD_CAN_DICT_ENTRY_Data_OverCount = "TKD_CAN_DICT_ENTRY: zu viele Datenbytes";

@@ -22,11 +22,11 @@ namespace SYLELIA.NW
         [DisplayString("EIGENE_BMZ")]
         EIGENE_BMZ = 8,
         /// <summary>
-        /// Marks a behaviour step (Ereignis.FlagString). The code does not show its bit; it follows
-        /// on from EIGENE_BMZ without one.
+        /// Marks a behaviour step (Ereignis.FlagString). The code does not show its bit (open); it
+        /// takes the next bit no other flag uses.
         /// </summary>
         [DisplayString("EREIGNIS_FLAG_DOT")]
-        EREIGNIS_FLAG_DOT,
+        EREIGNIS_FLAG_DOT = 0x10,
         /// <summary>
         /// A record in use is an event entry (ReadEMEM keeps only these).
         /// </summary>
@@ -57,15 +57,15 @@ namespace SYLELIA.NW
         GRNR_AKKU_LADUNG = 1, 
         GRNR_AKKU_RI = 2,   
         /// <summary>
-        /// Groups that Ereignis names. The code does not show their values; they follow on from
-        /// GRNR_AKKU_RI without one.
+        /// Groups that Ereignis names. The code does not show their values (open); they take the
+        /// numbers after GRNR_EXTAE, so they share none with the groups above.
         /// </summary>
         [DisplayString("NAC")]
-        NAC,
+        NAC = 7,
         [DisplayString("BMA")]
-        BMA,
+        BMA = 8,
         [DisplayString("BSK")]
-        BSK,
+        BSK = 9,
     }
 
     public enum LEN_TYPE : byte
