@@ -301,8 +301,9 @@ namespace App2
                                     Car = buf.ToList();
                                     Car.RemoveRange(BinaryResources.ReadInt32(8516), BinaryResources.ReadInt32(8520));
                                     // Replaces the stored bytes at this position with the running
-                                    // index. Only its low byte fits, so past 255 it wraps to 0.
-                                    Car.Insert(BinaryResources.ReadInt32(8524), (byte)DMEMIndexAct);
+                                    // index. Convert.ToByte throws OverflowException once
+                                    // DMEMIndexAct exceeds 255.
+                                    Car.Insert(BinaryResources.ReadInt32(8524), Convert.ToByte(DMEMIndexAct));
 
                                     buf = Car.ToArray();
                                     IntPtr ptrBuffer1 = Marshal.AllocHGlobal((int)sizeEvent);

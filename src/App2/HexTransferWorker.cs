@@ -48,7 +48,7 @@ namespace App2
                             {
                                 PointerList_Basis_FLASH flashPointerList;
                                 // The flash pointer list is read at the address given by the
-                                // global pointer list, so it depends on ReadPointerList having
+                                // global pointer list, so it depends on ReadPtrList_Basis having
                                 // succeeded.
                                 if (helper.ReadPtrList_Basis_FLASH(out flashPointerList, ((int)pointerList.ZDReadAdr)))
                                 {
@@ -88,7 +88,9 @@ namespace App2
                                     int checksumSeed = BinaryResources.ReadInt32(6608);
                                     // The checksum is the two's complement of the byte sum plus
                                     // the seed, masked to one byte, so the bytes plus the checksum
-                                    // sum back to a fixed value.
+                                    // sum back to a fixed value. Open: the target of the first
+                                    // commit's CalulateChecksum; Crc is the record's checksum byte,
+                                    // which GetZusDatArray writes last and which is dropped below.
                                     zusatzDat.Crc = (byte)(-checksumSource.Aggregate<byte, int>(checksumSeed, (sum, value) => sum + value) & BinaryResources.ReadInt32(6612));
                                     List<byte> zusatzBytes = OneU3Prog.ReadZusatzDat.GetZusDatArray(this.ZusatzDatList.First<ZusatzDat>()).ToList<byte>();
                                     // The last byte of the serialized record is dropped before
@@ -116,7 +118,8 @@ namespace App2
                                     }
                                     base.FireTransferProgress(BinaryResources.ReadInt32(6628), this.mainWindow.Translate(OneU3Prog.Properties.Resources.BootloaderToApplikation));
                                     // The timeout is set for the write and changed again before
-                                    // StartApplication.
+                                    // SendApplicationCommand_Basis (IhexCommandLayer itself waits
+                                    // fixed times; only the stream's WriteTimeout takes it).
                                     helper.IhexCommandLayer.Timeout = BinaryResources.ReadInt32(6632);
                                     int written;
                                     // The target address is the record base from the pointer list
@@ -129,6 +132,7 @@ namespace App2
                                     helper.IhexCommandLayer.Timeout = BinaryResources.ReadInt32(6640);
                                     if (!helper.SendApplicationCommand_Basis())
                                     {
+                                        // Open: no BASIS text exists, the NW one is shown.
                                         base.FireTransferFailed(this.mainWindow.Translate(OneU3Prog.Properties.Resources.BootloaderToApplikationNW_Error), BinaryResources.ReadInt32(6644) != 0);
                                     }
                                     else

@@ -13,6 +13,8 @@ namespace App2
     /// Reads a device configuration file table by table, checks each record's checksum and the file
     /// checksum, and reports results through InfoBoxUpdated.
     /// </summary>
+    // Open: the info box colours (Red, Green, Orange) and the byte order Little stand for proxies
+    // whose targets the code does not settle; they are the nearest fit.
     internal class TableSerializer
     {
         /// <summary>

@@ -34,6 +34,7 @@ namespace App2
 
             if ((transferHelper.SwitchToDevice((byte)BinaryResources.ReadInt32(5892))))
             {
+                // Open: the code does not settle the proxy Sentinel4's target; StartupCommunication is the nearest fitting command.
                 if ((transferHelper.StartupCommunication()))
                 {
                     // Lese Pointer-Struktur
@@ -70,6 +71,7 @@ namespace App2
                                 // KDWriteSel from the pointer table.
                                 if ((transferHelper.SendData(ReadPointer.ZDReadAdr + flashPtrZDRead.OffsetEMEM, ReadPointer.KDWriteSel, additionalBuffer, out readBytes)))
                                 {
+                                    // Open: the code does not settle the proxy EmberBeacon's target; SendApplicationCommand_Basis is the nearest fitting command.
                                     bool ExcludeDiagnostic = transferHelper.SendApplicationCommand_Basis();
                                     System.Threading.Thread.Sleep(BinaryResources.ReadInt32(5908));
                                 }

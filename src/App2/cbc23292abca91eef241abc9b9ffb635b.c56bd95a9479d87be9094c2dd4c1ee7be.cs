@@ -35,6 +35,7 @@ namespace App2
 
             if ((transferHelper.SwitchToDevice((byte)BinaryResources.ReadInt32(5836))))
             {
+                // Open: the code does not settle the proxy Sentinel4's target; StartupCommunication is the nearest fitting command.
                 if ((transferHelper.StartupCommunication()))
                 {
                     // Lese Pointer-Struktur
@@ -72,6 +73,7 @@ namespace App2
                                 // the buffer size comes from the header just parsed.
                                 if ((transferHelper.SendData(ReadPointer.ZDReadAdr + flashPtrZDRead.OffsetDMEM, ReadPointer.KDWriteSel, additionalBuffer, out readBytes)))
                                 {
+                                    // Open: the code does not settle the proxy EmberBeacon's target; SendApplicationCommand_Basis is the nearest fitting command.
                                     bool ExcludeDiagnostic = transferHelper.SendApplicationCommand_Basis();
                                     System.Threading.Thread.Sleep(BinaryResources.ReadInt32(5852));
                                 }

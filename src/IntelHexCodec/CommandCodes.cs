@@ -25,10 +25,11 @@ namespace IntelHexCodec {
 		SETTRACE = 0xF1,
 		DELETE_KD_POINTER=0xF5,
 
-		// Lamp test and clock commands of the factory: their code values show nowhere in the
+		// Lamp test, clock and revision commands of the factory: their code values show nowhere in the
 		// code and are left open; they only follow on from the last code so the enum compiles.
 		CUSTOMLAMPENTEST,
 		CUSTOMADJUSTTIMING,
+		CUSTOMREVISION,
 	}
 	
 	public enum DeviceCode : byte

@@ -349,6 +349,7 @@ namespace IntelHexCodec
 		}
 
 		protected virtual bool checkInFrame(byte _input) {
+			// Open: encoder.CheckInFrame has no counterpart; Decoder.ishex is the nearest test.
 			var accepted= Decoder.ishex(_input);
 
 			if(accepted == false) {

@@ -130,7 +130,7 @@ namespace IntelHexCodec
         }
         public ICommand CreateRevisionCommand(byte[] _bytes)
         {
-            return new IhexRecord(1, CommandCode.READVERSION, _bytes);
+            return new IhexRecord(1, CommandCode.CUSTOMREVISION, _bytes);
         }
         public ICommand CreateAkkutauschCommand()
         {

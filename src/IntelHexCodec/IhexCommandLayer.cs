@@ -5,6 +5,7 @@ namespace IntelHexCodec
     using System.IO;
     using System.Text;
     using System.Threading;
+    using System.Windows.Forms;
 
     public class IhexCommandLayer
     {
@@ -79,7 +80,7 @@ namespace IntelHexCodec
         }
 
         /// <summary>
-        /// State the transfer helper puts the layer in after a read; nothing in the layer reads it.
+        /// State the transfer helper puts the layer in after a read; nothing reads it anywhere.
         /// </summary>
         public enum CommLayerState
         {
@@ -236,7 +237,7 @@ namespace IntelHexCodec
                 this._codec.Encode(
                     300,
                     _command.ToBuffer());
-                // Send only encodes; the frame to write arrives through
+                // Encode only encodes; the frame to write arrives through
                 // ByteArrayCapabilitiesFeedback. If it did not arrive, this try is skipped.
                 if (this.receiveResults.DataReceived)
                 {
@@ -380,6 +381,9 @@ namespace IntelHexCodec
 
         private void ByteArrayVersionFeedback(int numberOfBytes, byte[] byteArray)
         {
+            // The codec swapped the address bytes for its marshalling; swap them back so that
+            // FromBuffer (high byte first, as ToBuffer writes it) reads the record's address.
+            Array.Reverse(byteArray, 1, 2);
             this.receiveResults.ResponseData = byteArray;
             this.receiveResults.HasResponse = true;
         }

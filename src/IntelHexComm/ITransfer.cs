@@ -1,4 +1,5 @@
 using System;
+using SYLELIA.NW;
 
 namespace IntelHexComm {
 

@@ -217,6 +217,7 @@ namespace OneU3Prog
             WRITE_TEST_AND_LOG_FILES = false;
 
             WRITE_LOG_FILES = false;
+            USBCS.FtdiUsbSerialClient.WRITE_LOG_FILES = WRITE_LOG_FILES;
         }
 
         #endregion Static Constructor

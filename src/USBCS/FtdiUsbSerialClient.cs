@@ -20,8 +20,8 @@ namespace USBCS
         private FTDIWrapper m_ftdi;
 
         /// <summary>
-        /// Switches the trace log of the streams GetStream makes (was read from
-        /// MainWindow.WRITE_LOG_FILES, its only reader, so USBCS does not need the window).
+        /// Switches the trace log of the streams GetStream makes. MainWindow's static constructor
+        /// copies its WRITE_LOG_FILES here, so USBCS does not need the window.
         /// </summary>
         public static bool WRITE_LOG_FILES = false;
 

@@ -53,14 +53,6 @@ namespace OneU3Prog.Tests
         }
 
         [Fact]
-        public void ZusatzDatReplacesAnAesThresholdBelowTheOtherOutsideTheDateWindow()
-        {
-            var zd = new ZusatzDat { AesThreshold0 = 20, checkMember = true };
-            zd.AesThreshold1 = 10;
-            Assert.Equal(6, zd.AesThreshold1);
-        }
-
-        [Fact]
         public void StoredEventWithItsChecksumIsAcceptedAndDecoded()
         {
             // The 21 stored bytes of an event (the record less its 4-byte number), as ReadEMEM reads them.

@@ -26,7 +26,8 @@ namespace AlneZo.Transfer
 		// Open: erase page shift (log2 of the page size) of the BASIS and the NW flash.
 		public static readonly int BASIS_EXPLD;
 		public static readonly int NW_EXPLD;
-		// Open: bytes per read command; ADDR_BIT_SHIFT_BYTES must be its log2.
+		// Open: bytes per read command; ADDR_BIT_SHIFT_BYTES must be its log2. While it is open (0)
+		// ReceiveData divides by zero.
 		public static readonly int RECEIVE_DATA_PIECES_LENGTH;
 		public static readonly int ADDR_BIT_SHIFT_BYTES;
 	}

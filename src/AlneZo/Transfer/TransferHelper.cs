@@ -1,11 +1,16 @@
 using System;
+using System.Linq;
+using System.Text;
 using IntelHexCodec;
 using IntelHexComm;
 using IntelHexComm.Structures;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
+using System.Timers;
+using System.Windows;
 using OneU3Prog;
+using Sylelia;
 
 
 namespace AlneZo.Transfer
@@ -405,7 +410,7 @@ namespace AlneZo.Transfer
             _bytesTransfered = 0;
 
             // The selector passed in picks the memory for the switch to flash. The address and
-            // store commands that follow always use NORID.
+            // store commands that follow carry no selector.
             ICommand ICommandSelectFLASH = m_ihexCommandFactory.CreateMemSelectorCommand((DeviceCode)(byte)DevAdrBCodes.ADR_ID3,(MemSelector)_memSelector);
 
             // Sendet das Flash Kommando zur Bootloader Applikation um die Adresse für das Senden zu bekommen
@@ -617,8 +622,8 @@ namespace AlneZo.Transfer
         /// <returns>'true' if switching is successfull, 'false' otherwise.</returns>
         public bool SendBootloaderCommand_Basis()
         {
-            // The record is built with the static factory method, not the injected factory
-            // instance, with 'B' as its command code.
+            // The record is built directly, not by the injected factory instance, with 'B' as
+            // its command code.
             IhexRecord irec = new IhexRecord((ushort)MCHAR.ALPHA_B, (CommandCode)(byte)'B', new byte[] { 0 });
             return this.m_iHexCommandLayer.SendCommandReceiveAck( irec, false );
         }
@@ -686,7 +691,8 @@ namespace AlneZo.Transfer
 
         /// <summary>
         /// Sends a command with the first _length bytes of _data and waits for the unit's
-        /// acknowledgement.
+        /// acknowledgement. Open: the record address WRITE_OPERATION follows the other custom
+        /// commands (SendF2Command); the code does not settle it.
         /// </summary>
         /// <returns>'true' if the unit acknowledged the command, 'false' otherwise.</returns>
         public bool DoCmdWithComCheck(uint _command, uint _length, byte[] _data)

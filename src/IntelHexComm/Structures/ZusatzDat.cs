@@ -538,7 +538,9 @@ namespace IntelHexComm.Structures
         public UInt32 ApsMinMaxA6 { get; set; }
         public byte iHintKenn { get; set; }
         public byte Length { get; set; }
-        public UInt16 Länge { get; set; }
+        // The record's length under the name the reader uses: the same field as Length.
+        [XmlIgnore]
+        public UInt16 Länge { get { return Length; } set { Length = (byte)value; } }
         public UInt16 CorrectionEventTime { get; set; }
         public byte Crc { get; set; }
 
@@ -553,10 +555,6 @@ namespace IntelHexComm.Structures
         public string TimeStampCreate { get; set; }
         public List<Byte> ApplBytesList = new List<byte>();
         public UInt16 Rau_AssemblyId { get; set; }
-        public UInt32 ZusatzDatVersion { get; set; }
-        public UInt16 DiagAddresses { get; set; }
-        public string Role { get; set; }
-        public string Description { get; set; }
 
 
         #region IDataErrorInfo Members
