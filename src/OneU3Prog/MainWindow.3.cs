@@ -508,12 +508,12 @@ namespace OneU3Prog
         private void m_usbConnection_ConnectionChanged(object sender, EventArgs e)
         {
             UpdateConnectionState();
-            // Navigation replays the last stored event only when the worker state equals the
-            // configured value.
+            // The KDF is read automatically only when the worker state equals the configured value
+            // and no transfer is busy (the rule of the read command's CanExecute).
             if ((int)this.usbConnection.WorkingState == BinaryResources.ReadInt32(4124))
             {
                 // The event comes from the USB worker; the command runs on the window's thread.
-                this.Dispatcher.BeginInvoke(new Action(() => this.ReadKDF_Command_Executed(null, null)));
+                this.Dispatcher.BeginInvoke(new Action(() => { if (this.CanCloseWindow()) this.ReadKDF_Command_Executed(null, null); }));
             }
 
         }

@@ -260,10 +260,10 @@ namespace OneU3Prog
             try
             {
                 Monitor.Enter(syncRoot, ref lockTaken);
-                // Testing and setting m_currentTransfer under syncRoot allows only one USB
-                // transfer at a time. Without a device, or while a transfer runs, nothing new is
-                // started.
-                if (CanCloseWindow())
+                // m_currentTransfer is set under syncRoot. Without a device nothing new is
+                // started; as in the other device handlers, a worker still finishing does not
+                // block it, so the read-all sequence can call this right after its previous step.
+                if (usbConnection.IsConnected())
                 {
 
                     devStateReader = new DeviceStateTransfer(this, usbConnection.UsbStream, this);
@@ -294,9 +294,9 @@ namespace OneU3Prog
             try
             {
                 Monitor.Enter(syncRoot, ref lockTaken);
-                // This follows the same single-transfer rule as the device state read, but uses
+                // This follows the same connection rule as the device state read, but uses
                 // ReadBMZState for the control panel.
-                if (CanCloseWindow())
+                if (usbConnection.IsConnected())
                 {
                     bmzStateTransfer = new ReadBMZState(this, usbConnection.UsbStream, this);
                     m_currentTransfer = bmzStateTransfer;

@@ -64,7 +64,7 @@ namespace OneU3Prog
             {
                 if (usbConnection.IsConnected())
                 {
-                    m_ReadZusatzDat = new ReadZusatzDat(this, usbConnection.UsbStream, this, ZusatzDatListAct, m_RedZusDataNoImport);
+                    m_ReadZusatzDat = new ReadZusatzDat(this, usbConnection.UsbStream, this, new System.Collections.ObjectModel.ObservableCollection<IntelHexComm.Structures.ZusatzDat>(), m_RedZusDataNoImport);
                     m_currentTransfer = m_ReadZusatzDat;
                     m_currentTransfer.Transfer();
                 }

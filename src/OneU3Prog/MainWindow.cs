@@ -146,9 +146,6 @@ namespace OneU3Prog
 
             // These collections must exist before comboBoxG binds to LuftSensorList.
             ZusatzDatListAct = new ObservableCollection<ZusatzDat>();
-            // ReadZusatzDat adds the records it reads on its worker thread; WPF then passes the
-            // changes to the list view on the window's thread.
-            BindingOperations.EnableCollectionSynchronization(ZusatzDatListAct, ZusatzDatListAct);
             LuftSensorList = new ObservableCollection<Sensor>();
 
             // Bindings -----------------------------------------

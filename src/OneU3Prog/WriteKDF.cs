@@ -14,7 +14,7 @@ namespace OneU3Prog
 {
     /// <summary>
     /// Writes a calibration set to one control unit. Both unit families keep the constants the unit
-    /// already holds when the new set lacks them, check the size, write with readback and log each
+    /// already holds when the new set lacks them, check the size, write and log each
     /// step.
     /// </summary>
     public class WriteKDF : BaseTransfer
@@ -26,7 +26,7 @@ namespace OneU3Prog
 
         /// <summary>
         /// Sets only the NW header. BasisFixHeaderClass stays null, so _deviceID must select the
-        /// OneU3 path.
+        /// NW path.
         /// </summary>
         public WriteKDF(FixHeaderClass _nwFixHeaderClass,
                         System.Windows.Threading.DispatcherObject _eventTarget,
@@ -40,7 +40,7 @@ namespace OneU3Prog
         }
 
         /// <summary>
-        /// Sets only the BASIS header. NWFixHeaderClass stays null, so _deviceID must select the T3
+        /// Sets only the BASIS header. NWFixHeaderClass stays null, so _deviceID must select the BASIS
         /// path.
         /// </summary>
         public WriteKDF(SYLELIA.BASIS.FixHeaderClass _basisFixHeaderClass,
@@ -209,7 +209,7 @@ namespace OneU3Prog
                                 {
                                     bTransfer = true;
                                 }
-                                else if (m_mainWindow.m_EditorMergeState == MainWindow.EDITOR_MERGE_STATE.DONT_MERGE)
+                                else if (m_mainWindow.m_EditorMergeState == MainWindow.EDITOR_MERGE_STATE.EDITORVIEW)
                                 {
                                     bTransfer = true;
                                 }
@@ -239,12 +239,11 @@ namespace OneU3Prog
                                         if (target.ClearFlashPages(p.KDWriteAdr, maxAdr, MainWindow.Device.NW))
                                         {
                                             // The progress markers placed around the write show
-                                            // its start and end, whether or not the readback
+                                            // its start and end, whether or not the write
                                             // passes.
                                             FireTransferProgress(0, Properties.Resources.SendAllKDFData);
-                                            // Each block is read back after it is written. A
-                                            // mismatch or a failed write is logged as a transfer
-                                            // error and clears Result.
+                                            // A failed write is logged as a transfer error and
+                                            // clears Result.
                                             if (!target.SendData(p.KDWriteAdr, p.KDWriteSel, dataToWrite, out returnValue))
                                             {
                                                 FireTransferFailed(m_mainWindow.Translate(Properties.Resources.SendKDFDataError), true);
@@ -381,7 +380,7 @@ namespace OneU3Prog
                                 {
                                     // Valid editor data is written as it is, with no version
                                     // merge.
-                                    if (m_mainWindow.m_EditorMergeState != MainWindow.EDITOR_MERGE_STATE.DONT_MERGE)
+                                    if (m_mainWindow.m_EditorMergeState != MainWindow.EDITOR_MERGE_STATE.EDITORVIEW)
                                     {
                                         // Parses the block read from the unit. If the header was
                                         // skipped, this parses the zero-filled buffer.
@@ -458,7 +457,7 @@ namespace OneU3Prog
                             }
                             FireTransferProgress(100, Properties.Resources.Finish);
                             FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.EndCommunicationWriteKdfBasis));
-                            // The T3 path always ends with Result set to true, whatever the
+                            // The BASIS path always ends with Result set to true, whatever the
                             // earlier steps did.
                             Result = true;
                             break;
@@ -511,8 +510,31 @@ namespace OneU3Prog
                 receivedBasisMemoryCard.TKDADChannel4List.Add(item);
             }
 
-            // The general record of this KDF model (TKDAllgemein) holds no version number, sensor
-            // firmware version or reset counters of the unit, so the card's record is written as it is.
+            // The general record of this KDF model has none of these fields, so the block stays out of the build.
+#if KM_VERSION_FIELDS
+            // If the unit has no general record, all card version fields stay as they are. If the
+            // card has none, First() throws.
+            if (receivedBasisFromTCM.allgemeinKD.Any())
+            {
+                SYLELIA.BASIS.TKDAllgemein versionAddon = receivedBasisFromTCM.allgemeinKD.First();
+                // The version number and addon come from the unit only when neither version-digit
+                // flag is set. With either flag set, the card's version is written.
+                if (!MainWindow.m_sixDigitKMVersion)
+                {
+                    if (!MainWindow.m_eightDigitKMVersion)
+                    {
+                        receivedBasisMemoryCard.allgemeinKD.First().kmVersion = versionAddon.kmVersion;
+                        receivedBasisMemoryCard.allgemeinKD.First().kmVersionAddon = versionAddon.kmVersionAddon;
+                    }
+                }
+                // Sensor firmware version and the reset counters always come from the unit, so a
+                // new calibration does not reset them.
+                receivedBasisMemoryCard.allgemeinKD.First().versionLuftSensFwV = versionAddon.versionLuftSensFwV;
+                receivedBasisMemoryCard.allgemeinKD.First().versionResetCounterRollLong = versionAddon.versionResetCounterRollLong;
+                receivedBasisMemoryCard.allgemeinKD.First().versionResetCounterKM = versionAddon.versionResetCounterKM;
+                receivedBasisMemoryCard.allgemeinKD.First().versionResetCounterHours = versionAddon.versionResetCounterHours;
+            }
+#endif
 
             receivedBasisMemoryCard.TKDLuftSensTableList.Clear();
             foreach (var item in receivedBasisFromTCM.TKDLuftSensTableList)
