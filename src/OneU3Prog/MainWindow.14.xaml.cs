@@ -50,6 +50,13 @@ namespace OneU3Prog
         {
             this.SelectedEditorMergeState = MainWindow.EDITOR_MERGE_STATE.NONE;
             this.setNewControlValues();
+            // These project flags are members of another program that this one lacks, so they stay out of the build.
+#if PROJECT_FILE_FLAGS
+            this.AnwenderDVW = false;
+            this.IstKodierungsDatei = false;
+            this.ModBahnwinkelFile = "";
+            this.A9LFile = "";
+#endif
             // A new project has no name yet, so plain Save stays off until Save As names it.
             this.m_ProjektName = null;
             // The path text points at the root of the drive that holds My Documents, joined with
@@ -309,8 +316,13 @@ namespace OneU3Prog
         {
             ObservableCollection<ZusatzDat> clusterSets = this.ZusatzDatListAct;
             ZusatzDat item = new ZusatzDat();
-            // A new entry starts unwatched and is added at the end of ZusatzDatListAct.
+            // A new entry starts with zeroed numbers and empty texts, unwatched, and is added at
+            // the end of ZusatzDatListAct.
+            item.ZusatzDatVersion = 0u;
+            item.DiagAddresses = 0;
             item.checkMember = false;
+            item.Role = "";
+            item.Description = "";
             clusterSets.Add(item);
         }
 

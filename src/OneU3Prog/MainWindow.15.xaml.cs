@@ -175,6 +175,11 @@ namespace OneU3Prog
 		}
 		private void ApplyConfigEntry(string[] fields, string key)
 		{
+			// Functions (the device type checks) is a type of another program missing here, so its test stays out of the build.
+#if DEVICE_TYPE_CHECKS
+			if (Functions.CheckType())
+			{
+#endif
 			// Only rows with exactly 20 fields are applied. The key is matched in field 15,
 			// and the value is taken from field 1.
 			if (fields.Count<string>() == 20)
@@ -184,6 +189,9 @@ namespace OneU3Prog
 					PostToDispatcher(fields[1]);
 				}
 			}
+#if DEVICE_TYPE_CHECKS
+			}
+#endif
 		}
 		private void MetroWindow_Loaded(object sender, RoutedEventArgs e)
 		{
@@ -311,9 +319,21 @@ namespace OneU3Prog
 								{
 									if (Enum.IsDefined(typeof(SYLELIA.BASIS.NW), nw))
 									{
+										// Functions (the device type checks) is a type of another program missing here, so its test stays out of the build.
+#if DEVICE_TYPE_CHECKS
+										if (Functions.CheckTalesMux() || Functions.CheckType())
+										{
+#endif
 										// An existing network (_01, value 1) collapses the sensor group;
 										// otherwise it is shown.
 										SensorGroupBox.Visibility = ((nw == SYLELIA.BASIS.NW.EXISTET) ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible);
+#if DEVICE_TYPE_CHECKS
+										}
+										else
+										{
+											SensorGroupBox.Visibility = System.Windows.Visibility.Hidden;
+										}
+#endif
 									}
 								}
 							}

@@ -31,6 +31,14 @@ namespace OneU3Prog
                     {
                         if (transfer.StartupCommunication())
                         {
+                            // This codec constructor, MyConfig and TransferMessage belong to another program missing here, so they stay out of the build.
+#if CONFIG_TO_DEVICE
+                            // The serial number and modification status from the config go to the
+                            // device before the reset command.
+                            ChunkingHexCodec sendData = new ChunkingHexCodec(MainWindow.MyConfig.SerialNumber, MainWindow.MyConfig.ModificationStatus);
+                            transfer.TransferMessage(sendData);
+#endif
+
                             // The result of the reset command alone picks between the failure and
                             // success message.
                             this.PostToDispatcher(!transfer.SendResetCommand() ? Properties.Resources.SendError : Properties.Resources.RücksetzenOn);
@@ -76,6 +84,14 @@ namespace OneU3Prog
                     {
                         if (transfer.StartupCommunication())
                         {
+                            // This codec constructor, MyConfig and TransferMessage belong to another program missing here, so they stay out of the build.
+#if CONFIG_TO_DEVICE
+                            // The serial number and modification status from the config go to the
+                            // device before the reset command.
+                            ChunkingHexCodec sendData = new ChunkingHexCodec(MainWindow.MyConfig.SerialNumber, MainWindow.MyConfig.ModificationStatus);
+                            transfer.TransferMessage(sendData);
+#endif
+
                             // The result of the reset command alone picks between the failure and
                             // success message.
                             this.PostToDispatcher(!transfer.SendKaltstartCommand() ? Properties.Resources.SendError : Properties.Resources.RücksetzenEVOn);
