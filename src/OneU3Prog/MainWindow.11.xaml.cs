@@ -120,8 +120,8 @@ namespace OneU3Prog
             {
                 this.LogMessage(StringResources.ReadString(3411));
                 m_ReadOneU3All_ARE.Reset();
-                // The flag is set before the call so that readKdfAndZusDat already sees it when it
-                // starts.
+                // The flag is set before the call so that ShowZusatzDat_Command_Executed already
+                // hands it to the new ReadZusatzDat.
                 m_RedZusDataNoImport = BinaryResources.ReadInt32(4196) != 0;
                 this.ShowZusatzDat_Command_Executed(this, null);
                 m_ReadOneU3All_ARE.WaitOne();
@@ -310,8 +310,9 @@ namespace OneU3Prog
                 MetroMessageBox.METROMESSAGEBOX_RESULT result = ShowMessageBox(BinaryResources.ReadInt32(4272) != 0, BinaryResources.ReadInt32(4276) != 0, BinaryResources.ReadInt32(4280) != 0, BinaryResources.ReadInt32(4284) != 0, e.Reason, ProgramTitle);
 
                 // Releases the cancelled sequence waiting on this step, so it stops at its next
-                // check. Without the box the release is left to the TransferSuccess every
-                // sequence job fires at the end of its DoWork, also after a failure; a second Set
+                // check. Without the box the release is left to the TransferSuccess a sequence
+                // job fires at the end of its DoWork, also after a failure; a job whose DoWork
+                // throws fires neither event, and its step then waits for good. A second Set
                 // here would release the wait of the next step early.
                 m_ReadOneU3All_ARE.Set();
             }

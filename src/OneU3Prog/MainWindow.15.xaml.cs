@@ -206,10 +206,11 @@ namespace OneU3Prog
 			}
 			isClosing = true;
 			// The window size is written into the config lines (line 0 width, line 1 height, as
-			// RestoreWindowPlacement reads them) before settings are saved, so it is kept even if
-			// the close is later cancelled.
+			// RestoreWindowPlacement reads them) and the config file before settings are saved, so
+			// it is kept even if the close is later cancelled.
 			m_configLines[0] = Width.ToString();
 			m_configLines[1] = Height.ToString();
+			UpdateConfigFile();
 			Settings.Default.Save();
 			bool checkResult;
 

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Windows.Input;
 using App2;
 using SYLELIA;
@@ -39,7 +38,7 @@ namespace OneU3Prog
 						// StreamReader reads the same file again as text.
 						fileStream.Seek(BinaryResources.ReadInt32(1484), SeekOrigin.Begin);
 						StreamReader streamReader = new StreamReader(fileStream);
-						fileText = BitConverter.ToString(MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(streamReader.ReadToEnd())));
+						fileText = CalculateMD5(streamReader.ReadToEnd());
 						streamReader.Close();
 						fileStream.Close();
 						// Tables are read from an in-memory copy of the buffer, so the file is

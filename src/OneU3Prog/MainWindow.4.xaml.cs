@@ -171,7 +171,8 @@ namespace OneU3Prog
         /// <summary>
         /// Runs the three reads one after another on the worker thread. Each step resets the wait
         /// handle, starts the read and blocks until a handler sets it, so the order is states,
-        /// extra data, labels.
+        /// extra data, then a step logged as labels ("Beschriftungen") that runs the device state read;
+        /// which read that step is meant to run is not settled by the code.
         /// </summary>
         private void readAllStateWorker_DoWork(object sender, DoWorkEventArgs e)
         {

@@ -14,7 +14,6 @@ namespace OneU3Prog
     using System.Windows.Forms;
     using SYLELIA.BASIS;
     using SYLELIA.NW;
-    using System.Security.Cryptography;
     using App2;
 
     public partial class MainWindow : MetroWindow, INotifyPropertyChanged
@@ -55,7 +54,7 @@ namespace OneU3Prog
                             // StreamReader's default UTF-8 detection, not from the raw byte array,
                             // so the result depends on that decoding.
                             StreamReader file_reader = new StreamReader(fs);
-                            _md5 = BitConverter.ToString(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(file_reader.ReadToEnd())));
+                            _md5 = CalculateMD5(file_reader.ReadToEnd());
                             // Closing the reader also closes the underlying FileStream, so the
                             // later fs.Close is a second close on an already closed stream, which
                             // FileStream tolerates.
@@ -418,7 +417,7 @@ namespace OneU3Prog
 
                         // As in the NW branch, the checksum is taken over the bytes as decoded
                         // into text by the StreamReader, not over the raw array.
-                        _md5 = BitConverter.ToString(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(file_reader.ReadToEnd())));
+                        _md5 = CalculateMD5(file_reader.ReadToEnd());
                         file_reader.Close();
 
                         fs.Close();

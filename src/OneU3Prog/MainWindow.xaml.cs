@@ -133,8 +133,8 @@ namespace OneU3Prog
 
 
         /// <summary>
-        /// Each transfer object is created once here and used again for every read or write of its
-        /// kind.
+        /// Each field holds the transfer object of its kind last made; each command handler creates a
+        /// new one for every read or write.
         /// </summary>
         WriteKDF writeKdf;
         ReadKDF readKdf;
