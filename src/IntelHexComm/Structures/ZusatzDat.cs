@@ -555,6 +555,10 @@ namespace IntelHexComm.Structures
         public string TimeStampCreate { get; set; }
         public List<Byte> ApplBytesList = new List<byte>();
         public UInt16 Rau_AssemblyId { get; set; }
+        public UInt32 ZusatzDatVersion { get; set; }
+        public UInt16 DiagAddresses { get; set; }
+        public string Role { get; set; }
+        public string Description { get; set; }
 
 
         #region IDataErrorInfo Members
