@@ -617,7 +617,7 @@ namespace OneU3Prog.Properties {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die {0} ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die TextModulBasisKennung ähnelt.
         /// </summary>
         public static string TextModulBasisKennung {
             get {

@@ -432,7 +432,7 @@ namespace OneU3Prog.Properties {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die MD5 berechnet:  ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die Md5Computed ähnelt.
         /// </summary>
         public static string Md5Computed {
             get {
@@ -441,7 +441,7 @@ namespace OneU3Prog.Properties {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Konfiguration nicht geändert ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die main window UnChangedConfiguration ähnelt.
         /// </summary>
         public static string main_window_UnChangedConfiguration {
             get {
@@ -450,7 +450,7 @@ namespace OneU3Prog.Properties {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Temperaturwarnung ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die main properties temperature warning ähnelt.
         /// </summary>
         public static string main_properties_temperature_warning {
             get {
@@ -459,7 +459,7 @@ namespace OneU3Prog.Properties {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Projekt gespeichert ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die STR SAVE PROJECT SUCCESS ähnelt.
         /// </summary>
         public static string STR_SAVE_PROJECT_SUCCESS {
             get {
@@ -468,7 +468,7 @@ namespace OneU3Prog.Properties {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Optronic Werferfunktion ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die OPTRONIC WERFERFUNKTION ähnelt.
         /// </summary>
         public static string OPTRONIC_WERFERFUNKTION {
             get {
@@ -477,7 +477,7 @@ namespace OneU3Prog.Properties {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Optronic Werferfunktion MCM ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die OPTRONIC WERFERFUNKTION MCM ähnelt.
         /// </summary>
         public static string OPTRONIC_WERFERFUNKTION_MCM {
             get {
@@ -486,7 +486,7 @@ namespace OneU3Prog.Properties {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die KDF über die Zusatzdaten schreiben? ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die ConfirmKdfWriteViaZusDatMessage ähnelt.
         /// </summary>
         public static string ConfirmKdfWriteViaZusDatMessage {
             get {
@@ -495,7 +495,7 @@ namespace OneU3Prog.Properties {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die KDF schreiben ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die ConfirmKdfWriteViaZusDatTitle ähnelt.
         /// </summary>
         public static string ConfirmKdfWriteViaZusDatTitle {
             get {
