@@ -212,11 +212,14 @@ namespace OneU3Prog
 			this.ShowLocalizedStatus();
 			if (this.m_ReadZusatzDat != null && this.ZusatzDatListAct != null)
 			{
-				// The reader fills its own list on its worker thread; its records are copied here, on the
-				// window's thread (none when importing was turned off).
+				// The reader fills its own list on its worker thread; its records replace the shown ones
+				// here, on the window's thread (none when importing was turned off).
 				if (this.m_ReadZusatzDat.ZusatzDatList != null)
+				{
+					this.ZusatzDatListAct.Clear();
 					foreach (ZusatzDat zd in this.m_ReadZusatzDat.ZusatzDatList)
 						this.ZusatzDatListAct.Add(zd);
+				}
 				// Takes the first entry only when the count is above the stored threshold and
 				// importing was not turned off.
 				if (this.ZusatzDatListAct.Count > BinaryResources.ReadInt32(4388) && !this.m_RedZusDataNoImport)
