@@ -34,5 +34,12 @@ namespace OneU3Prog.Tests
         {
             Assert.Null(new IhexRecord().FromBuffer(new byte[] { 1, 0, 0, 0 }));
         }
+
+        [Fact]
+        public void ServiceCommandsCarryTheirLetterAndOneZeroByte()
+        {
+            Assert.Equal(new byte[] { 1, 0, 1, (byte)'N', 0 }, factory.CreateAkkutauschCommand().ToBuffer().Take(5));
+            Assert.Equal(new byte[] { 1, 0, 1, (byte)'W', 0 }, factory.CreateWartungCommand().ToBuffer().Take(5));
+        }
     }
 }
