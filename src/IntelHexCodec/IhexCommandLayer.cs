@@ -236,7 +236,7 @@ namespace IntelHexCodec
             {
                 this._codec.Encode(
                     300,
-                    _command.ToBuffer());
+                    CmdToByteArray(_command));
                 // Encode only encodes; the frame to write arrives through
                 // ByteArrayCapabilitiesFeedback. If it did not arrive, this try is skipped.
                 if (this.receiveResults.DataReceived)
@@ -329,7 +329,7 @@ namespace IntelHexCodec
 
             this._codec.Encode(
                 300,
-                _command.ToBuffer());
+                CmdToByteArray(_command));
             if (this.receiveResults.DataReceived)
             {
                 return this.WaitForCmdTrueOrResend(
@@ -348,7 +348,7 @@ namespace IntelHexCodec
 
             this._codec.Encode(
                 300,
-                _command.ToBuffer());
+                CmdToByteArray(_command));
             if (this.receiveResults.DataReceived)
             {
                 return this.WaitForACK(
@@ -357,6 +357,21 @@ namespace IntelHexCodec
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// The bytes the codec frames for a command. A record hands over its count, address, type
+        /// and data only: ToBuffer's last byte is spare, and the codec appends its own checksum.
+        /// </summary>
+        private static byte[] CmdToByteArray(ICommand _command)
+        {
+            byte[] buffer = _command.ToBuffer();
+            IhexRecord record = _command as IhexRecord;
+            if (record != null)
+            {
+                Array.Resize(ref buffer, 4 + record.Length);
+            }
+            return buffer;
         }
 
         private void ByteArrayCapabilitiesFeedback(int numberOfBytes, byte[] byteArray)
@@ -409,14 +424,15 @@ namespace IntelHexCodec
                 }
                 // firstRead is set only after an ack-less send (_ignoriereAntwort), so leftover
                 // bytes from that exchange are drained with short 10 ms reads before the next
-                // send.
+                // send, as long as the stream holds any (a read of an empty line would stay
+                // pending and hold up the next write).
                 if (this.firstRead)
                 {
                     this.firstRead = false;
                     int numRead;
                     do
                     {
-                        numRead = this.ReadFromComPort(buffer, receiveDataEvent, 10);
+                        numRead = this.commStream.Length > 0 ? this.ReadFromComPort(buffer, receiveDataEvent, 10) : 0;
                     } while (numRead > 0);
                 }
                 // A timeout of -1 makes WaitAny wait with no limit, so only completion of the
@@ -559,7 +575,9 @@ namespace IntelHexCodec
         }
 
         /// <summary>
-        /// Reads with short 10 ms waits until nothing more arrives, dropping what was read.
+        /// Reads with short 10 ms waits while the stream holds received bytes, dropping what was
+        /// read. No read is started on an empty line, so none is left pending to hold up the next
+        /// command's write.
         /// </summary>
         public void FlushReceiveBuffer()
         {
@@ -567,7 +585,7 @@ namespace IntelHexCodec
             int numRead;
             do
             {
-                numRead = this.ReadFromComPort(buffer, _cancelEvent, 10);
+                numRead = this.commStream.Length > 0 ? this.ReadFromComPort(buffer, _cancelEvent, 10) : 0;
             } while (numRead > 0);
         }
 

@@ -189,9 +189,10 @@ namespace OneU3Prog
 												// shown as 37.
 												FireTransferProgress(23, m_mainWindow.Translate(string.Format(Sylelia.Utils.Resource1.SID_READ_V16_BMZ_US, i + 37)));
 
-												// Only the first record is compared, and the result
-												// decides the read-only or writeable message.
-												if (i == 0)
+												// Once record 1 is read it is compared with record 0,
+												// and the result decides the read-only or writeable
+												// message.
+												if (i == 1)
 												{
 													string text;
 													if (System.Linq.Enumerable.SequenceEqual(this.BMZStateBuffer[0], this.BMZStateBuffer[1]))
@@ -224,11 +225,12 @@ namespace OneU3Prog
 												this.BMZStateBuffer.Insert(i, pData);
 												FireTransferProgress(23, m_mainWindow.Translate(string.Format(Sylelia.Utils.Resource1.SID_V211_BMZ_US, i + 37)));
 
-												if (i == 0)
+												if (i == 2)
 												{
 													string text;
-													// The second layout compares with entry 2 and sets
-													// BMZStateZValid instead of BMZStateValid.
+													// The second layout compares record 2, once it is
+													// read, with record 0 and sets BMZStateZValid
+													// instead of BMZStateValid.
 													if (System.Linq.Enumerable.SequenceEqual(this.BMZStateBuffer[0], this.BMZStateBuffer[2]))
 													{
 														text = Sylelia.Utils.Resource1.SID_BMZREADONLY_NEW_STR;

@@ -26,9 +26,9 @@ namespace AlneZo.Transfer
 		// Open: erase page shift (log2 of the page size) of the BASIS and the NW flash.
 		public static readonly int BASIS_EXPLD;
 		public static readonly int NW_EXPLD;
-		// Open: bytes per read command; ADDR_BIT_SHIFT_BYTES must be its log2. While it is open (0)
-		// ReceiveData divides by zero.
-		public static readonly int RECEIVE_DATA_PIECES_LENGTH;
-		public static readonly int ADDR_BIT_SHIFT_BYTES;
+		// Bytes per read command (ReceiveData reads 100 bytes as 4 pieces); ADDR_BIT_SHIFT_BYTES is
+		// its log2, the shift from a piece's index to its address offset.
+		public static readonly int RECEIVE_DATA_PIECES_LENGTH = 32;
+		public static readonly int ADDR_BIT_SHIFT_BYTES = 5;
 	}
 }

@@ -455,11 +455,10 @@ namespace AlneZo.Transfer
 
                 // Keeps a chunk from crossing a 64 KiB boundary, because the store command carries
                 // only a 16-bit address. Example: at 0xFFF0 with a 32-byte piece, 0xFFF0 + 32 =
-                // 0x10010 is at least 0xFFFF. The chunk is cut to 0xFFFF + 1 - 0xFFF0 = 16 bytes,
-                // and the address is re-sent before the next chunk. Because the test uses ">=", a
-                // chunk that ends exactly on 0xFFFF also takes this branch, but its length stays
-                // the same.
-                if ( (( _address + _bytesTransfered ) + lengthBackup) >= (( _address + _bytesTransfered ) | 0xffff) )
+                // 0x10010 is past 0xFFFF. The chunk is cut to 0xFFFF + 1 - 0xFFF0 = 16 bytes,
+                // and the address is re-sent before the next chunk. A chunk whose end lies exactly
+                // on 0xFFFF (its last byte at 0xFFFE) stays as it is.
+                if ( (( _address + _bytesTransfered ) + lengthBackup) > (( _address + _bytesTransfered ) | 0xffff) )
                 {
                     lengthBackup = (int)( ( ( _address + _bytesTransfered ) | 0xffff ) + 1 - ( _address + _bytesTransfered ) );
                     sendAdress = true;
