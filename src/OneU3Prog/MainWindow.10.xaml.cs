@@ -152,7 +152,7 @@ namespace OneU3Prog
 
             // The project file is updated from the first entry's checksum only after the XML is
             // written and hashed.
-            this.writeProjektFile(this.ZusatzDatListAct.First().AdditionalDataChecksum);
+            this.writeProjektFile(this.ZusatzDatListAct.First().makeCheckSum());
 
             return true;
         }
@@ -184,7 +184,7 @@ namespace OneU3Prog
                             this.ZusatzDatListAct.Add(_zusatzDat.First());
                             // The project file is rewritten from the checksum of the loaded entry,
                             // so it always follows the entry now shown.
-                            this.writeProjektFile(this.ZusatzDatListAct.First().AdditionalDataChecksum);
+                            this.writeProjektFile(this.ZusatzDatListAct.First().makeCheckSum());
                         }
 
                         r5.BaseStream.Position = 0;

@@ -216,7 +216,9 @@ namespace OneU3Prog
                                   Properties.Resources.SaveModification2,
                                   Properties.Resources.main_window_UnChangedConfiguration);
 
-                if (_msgBoxResult == MetroMessageBox.METROMESSAGEBOX_RESULT.YES)
+                // With SAVE_PROJECT the question only asks: the save command's handler does the
+                // one save.
+                if (_msgBoxResult == MetroMessageBox.METROMESSAGEBOX_RESULT.YES && _state != CHECK_KDF_STATE.SAVE_PROJECT)
                 {
                     // A last project file must be named in the settings, and the project folder
                     // kept in slot 3 of m_configLines must exist; otherwise the Save As dialog
@@ -244,7 +246,7 @@ namespace OneU3Prog
             {
                 MetroMessageBox.METROMESSAGEBOX_RESULT _msgBoxResult =
                        ShowMessageBox(false, true, true, true,
-                           Properties.Resources.SaveModification2,
+                           Properties.Resources.main_window_WriteKDFBevorContinue,
                            Properties.Resources.main_window_UnChangedConfiguration);
 
                 if (_msgBoxResult == MetroMessageBox.METROMESSAGEBOX_RESULT.YES)

@@ -64,8 +64,8 @@ namespace OneU3Prog
         {
             bool j;
             bool save = CheckSaveAndWriteKDFs(out j, true, CHECK_KDF_STATE.SAVE_PROJECT);
-            // Saving goes on only when j comes back false from the dialog; the method's return
-            // value does not control it.
+            // j comes back true when a write to the unit was started; its completion saves the
+            // project (SAVE_PROJECT), so the handler saves only otherwise.
             if (!j)
             {
                 Save_SaveAs_OneU3Project(m_configLines[3], m_ProjektName, false);
@@ -207,6 +207,14 @@ namespace OneU3Prog
                     // The whole list is written in one call and replaces any earlier project file
                     // of the same name.
                     File.WriteAllLines(projectPathAndFileURL, list);
+                    // The extra data's checksum line, which SaveZusDat wrote into the file just
+                    // replaced, is written again.
+                    if (ZusatzDatListAct.Count > 0)
+                    {
+                        this.writeProjektFile(this.ZusatzDatListAct[0].makeCheckSum());
+                    }
+                    Properties.Settings.Default.LastPrjFile = projectPathAndFileURL;
+                    Properties.Settings.Default.Save();
                     // The project name is updated only after the project file has been written.
                     m_ProjektName = _projektName;
                     this.PostToDispatcher(Properties.Resources.MainWindowFinished_Fertig);

@@ -296,6 +296,8 @@ namespace OneU3Prog
             LoadBmzState(Path.Combine(folder, FileName_BMZSTATE), out md5);
             LoadZusDat(Path.Combine(folder, FileName_ZUSDAT), out md5);
             m_ProjektName = Path.GetFileName(folder);
+            Properties.Settings.Default.LastPrjFile = Path.Combine(folder, FileName_MAINPROJEKT);
+            Properties.Settings.Default.Save();
         }
 
         #region Command handlers RegisterCommands binds

@@ -508,6 +508,22 @@ namespace IntelHexComm.Structures
         /// </summary>
         public Byte AdditionalDataChecksum { get; set; }
 
+        /// <summary>
+        /// Computes the checksum over this structure's record bytes (ReadZusatzDat.GetZusDatArray)
+        /// and keeps it in AdditionalDataChecksum: the byte that brings their sum to 0 modulo 256,
+        /// as the panel's checksums do.
+        /// </summary>
+        public Byte makeCheckSum()
+        {
+            int sum = 0;
+            foreach (byte b in OneU3Prog.ReadZusatzDat.GetZusDatArray(this))
+            {
+                sum += b;
+            }
+            AdditionalDataChecksum = (Byte)(-sum);
+            return AdditionalDataChecksum;
+        }
+
         // Record fields the transfers and the window set and read. The device record layout
         // (GetZusDatClass/GetZusDatArray in ReadZusatzDat) fixes the widths where it casts; the
         // others are taken as 16 bits like the _aD fields above.

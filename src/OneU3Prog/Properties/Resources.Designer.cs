@@ -450,6 +450,15 @@ namespace OneU3Prog.Properties {
         }
         
         /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die KDF vor dem Fortfahren in das Gerät schreiben? ähnelt.
+        /// </summary>
+        public static string main_window_WriteKDFBevorContinue {
+            get {
+                return ResourceManager.GetString("main_window_WriteKDFBevorContinue", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Sucht eine lokalisierte Zeichenfolge, die main properties temperature warning ähnelt.
         /// </summary>
         public static string main_properties_temperature_warning {
