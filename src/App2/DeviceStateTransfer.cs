@@ -59,7 +59,7 @@ namespace App2
             // for that step alone. No later step is attempted after a failure.
             if (transferHelper.SwitchToDevice((byte)BinaryResources.ReadInt32(8244)))
             {
-                // Open: the code does not settle the proxy Sentinel4's target; StartupCommunication is the nearest fitting command.
+                // Open: StartupCommunication is taken as the start command.
                 if (transferHelper.StartupCommunication())
                 {
                     if (transferHelper.ReadPtrList_Basis(out pointerList, out pointerValid))

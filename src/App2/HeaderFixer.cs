@@ -7,8 +7,7 @@ namespace App2
     /// and the whole-file byte sum, fills the header's collections and a property grid, and reports
     /// results through the static UpdateInfoBox event.
     /// </summary>
-    // Open: the info box colours (Red, Green, Orange) and the byte order Little stand for proxies
-    // whose targets the code does not settle; they are the nearest fit.
+    // Open: the info box colours (Red, Green, Orange) and the byte order Little are assumed.
     internal class HeaderFixer {
 
         private static SYLELIA.NW.CreateEvents.UpdateInfoBoxEventHandler updateInfoBoxHandler;

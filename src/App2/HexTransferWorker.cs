@@ -88,9 +88,9 @@ namespace App2
                                     int checksumSeed = BinaryResources.ReadInt32(6608);
                                     // The checksum is the two's complement of the byte sum plus
                                     // the seed, masked to one byte, so the bytes plus the checksum
-                                    // sum back to a fixed value. Open: the target of the first
-                                    // commit's CalulateChecksum; Crc is the record's checksum byte,
-                                    // which GetZusDatArray writes last and which is dropped below.
+                                    // sum back to a fixed value. Open: the checksum is taken as
+                                    // the record's Crc byte, which GetZusDatArray writes last and
+                                    // which is dropped below.
                                     zusatzDat.Crc = (byte)(-checksumSource.Aggregate<byte, int>(checksumSeed, (sum, value) => sum + value) & BinaryResources.ReadInt32(6612));
                                     List<byte> zusatzBytes = OneU3Prog.ReadZusatzDat.GetZusDatArray(this.ZusatzDatList.First<ZusatzDat>()).ToList<byte>();
                                     // The last byte of the serialized record is dropped before

@@ -13,8 +13,7 @@ namespace App2
     /// Reads a device configuration file table by table, checks each record's checksum and the file
     /// checksum, and reports results through InfoBoxUpdated.
     /// </summary>
-    // Open: the info box colours (Red, Green, Orange) and the byte order Little stand for proxies
-    // whose targets the code does not settle; they are the nearest fit.
+    // Open: the info box colours (Red, Green, Orange) and the byte order Little are assumed.
     internal class TableSerializer
     {
         /// <summary>

@@ -35,7 +35,7 @@ namespace App2
 
             if ((transferHelper.SwitchToDevice((byte)BinaryResources.ReadInt32(5836))))
             {
-                // Open: the code does not settle the proxy Sentinel4's target; StartupCommunication is the nearest fitting command.
+                // Open: StartupCommunication is taken as the start command.
                 if ((transferHelper.StartupCommunication()))
                 {
                     // Lese Pointer-Struktur
@@ -73,7 +73,7 @@ namespace App2
                                 // the buffer size comes from the header just parsed.
                                 if ((transferHelper.SendData(ReadPointer.ZDReadAdr + flashPtrZDRead.OffsetDMEM, ReadPointer.KDWriteSel, additionalBuffer, out readBytes)))
                                 {
-                                    // Open: the code does not settle the proxy EmberBeacon's target; SendApplicationCommand_Basis is the nearest fitting command.
+                                    // Open: SendApplicationCommand_Basis is taken as the switch back to the application.
                                     bool ExcludeDiagnostic = transferHelper.SendApplicationCommand_Basis();
                                     System.Threading.Thread.Sleep(BinaryResources.ReadInt32(5852));
                                 }

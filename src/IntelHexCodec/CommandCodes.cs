@@ -25,8 +25,8 @@ namespace IntelHexCodec {
 		SETTRACE = 0xF1,
 		DELETE_KD_POINTER=0xF5,
 
-		// Lamp test, clock and revision commands of the factory: their code values show nowhere in the
-		// code and are left open; they only follow on from the last code so the enum compiles.
+		// Lamp test, clock and revision commands of the factory. Open: their code values are not
+		// known; they follow on from the last code.
 		CUSTOMLAMPENTEST,
 		CUSTOMADJUSTTIMING,
 		CUSTOMREVISION,

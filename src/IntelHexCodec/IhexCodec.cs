@@ -349,7 +349,7 @@ namespace IntelHexCodec
 		}
 
 		protected virtual bool checkInFrame(byte _input) {
-			// Open: encoder.CheckInFrame has no counterpart; Decoder.ishex is the nearest test.
+			// Open: a frame byte is taken as valid when it is a hex digit (Decoder.ishex).
 			var accepted= Decoder.ishex(_input);
 
 			if(accepted == false) {

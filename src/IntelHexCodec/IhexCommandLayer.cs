@@ -80,7 +80,7 @@ namespace IntelHexCodec
         }
 
         /// <summary>
-        /// State the transfer helper puts the layer in after a read; nothing reads it anywhere.
+        /// State the transfer helper puts the layer in after a read.
         /// </summary>
         public enum CommLayerState
         {

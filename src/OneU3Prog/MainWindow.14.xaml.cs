@@ -50,7 +50,8 @@ namespace OneU3Prog
         {
             this.SelectedEditorMergeState = MainWindow.EDITOR_MERGE_STATE.NONE;
             this.setNewControlValues();
-            // These project flags are members of another program that this one lacks, so they stay out of the build.
+            // Open: the project flags AnwenderDVW, IstKodierungsDatei, ModBahnwinkelFile and A9LFile
+            // are not members of this window (PROJECT_FILE_FLAGS).
 #if PROJECT_FILE_FLAGS
             this.AnwenderDVW = false;
             this.IstKodierungsDatei = false;

@@ -175,20 +175,21 @@ namespace OneU3Prog
 		}
 		private void ApplyConfigEntry(string[] fields, string key)
 		{
-			// Functions (the device type checks) is a type of another program missing here, so its test stays out of the build.
+			// Open: the device type checks (Functions) are not part of this program; without
+			// DEVICE_TYPE_CHECKS every row is applied.
 #if DEVICE_TYPE_CHECKS
 			if (Functions.CheckType())
 			{
 #endif
-			// Only rows with exactly 20 fields are applied. The key is matched in field 15,
-			// and the value is taken from field 1.
-			if (fields.Count<string>() == 20)
-			{
-				if (fields[15] == key)
+				// Only rows with exactly 20 fields are applied. The key is matched in field 15,
+				// and the value is taken from field 1.
+				if (fields.Count<string>() == 20)
 				{
-					PostToDispatcher(fields[1]);
+					if (fields[15] == key)
+					{
+						PostToDispatcher(fields[1]);
+					}
 				}
-			}
 #if DEVICE_TYPE_CHECKS
 			}
 #endif
@@ -320,7 +321,8 @@ namespace OneU3Prog
 								{
 									if (Enum.IsDefined(typeof(SYLELIA.BASIS.NW), nw))
 									{
-										// Functions (the device type checks) is a type of another program missing here, so its test stays out of the build.
+										// Open: the device type checks (Functions) are not part of this program;
+										// without DEVICE_TYPE_CHECKS the network alone sets the sensor group.
 #if DEVICE_TYPE_CHECKS
 										if (Functions.CheckTalesMux() || Functions.CheckType())
 										{

@@ -71,7 +71,8 @@ namespace OneU3Prog
                         }
                     }
                     break;
-                // The CSV sheet and GetRestDat use types of another program missing here, so this stays out of the build.
+                // Open: the CSV settings sheet (TerminalUtils, CSVWriter) and GetRestDat are not part of
+                // this program; without KDF_CSV_SHEET the BASIS case writes the serialized configuration.
 #if KDF_CSV_SHEET
                 // Writes a semicolon-separated settings sheet beside the binary file first, then
                 // the binary data itself. Each block below is written only when its list has at

@@ -510,7 +510,8 @@ namespace OneU3Prog
                 receivedBasisMemoryCard.TKDADChannel4List.Add(item);
             }
 
-            // The general record of this KDF model has none of these fields, so the block stays out of the build.
+            // Open: the general record of this KDF model has no version or reset counter fields, so
+            // the card keeps its own (KM_VERSION_FIELDS).
 #if KM_VERSION_FIELDS
             // If the unit has no general record, all card version fields stay as they are. If the
             // card has none, First() throws.

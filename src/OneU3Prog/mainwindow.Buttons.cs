@@ -31,7 +31,8 @@ namespace OneU3Prog
                     {
                         if (transfer.StartupCommunication())
                         {
-                            // This codec constructor, MyConfig and TransferMessage belong to another program missing here, so they stay out of the build.
+                            // Open: MyConfig, TransferMessage and this ChunkingHexCodec constructor are not
+                            // part of this program, so only the reset command is sent (CONFIG_TO_DEVICE).
 #if CONFIG_TO_DEVICE
                             // The serial number and modification status from the config go to the
                             // device before the reset command.
@@ -84,7 +85,8 @@ namespace OneU3Prog
                     {
                         if (transfer.StartupCommunication())
                         {
-                            // This codec constructor, MyConfig and TransferMessage belong to another program missing here, so they stay out of the build.
+                            // Open: MyConfig, TransferMessage and this ChunkingHexCodec constructor are not
+                            // part of this program, so only the reset command is sent (CONFIG_TO_DEVICE).
 #if CONFIG_TO_DEVICE
                             // The serial number and modification status from the config go to the
                             // device before the reset command.

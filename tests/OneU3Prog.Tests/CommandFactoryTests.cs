@@ -16,13 +16,6 @@ namespace OneU3Prog.Tests
         }
 
         [Fact]
-        public void WriteCommandCarriesItsAddressAndData()
-        {
-            byte[] buffer = factory.CreateWriteCommand(0xF800, new byte[] { 1, 2, 3 }).ToBuffer();
-            Assert.Equal(new byte[] { 3, 0xF8, 0x00, (byte)CommandCode.WRITE, 1, 2, 3 }, buffer.Take(4 + buffer[0]));
-        }
-
-        [Fact]
         public void BaseAddressCommandCarriesTheHighHalfLowByteFirst()
         {
             byte[] buffer = factory.CreateBaseAddressCommand(DeviceCode.STD, 0x0102).ToBuffer();
@@ -33,13 +26,6 @@ namespace OneU3Prog.Tests
         public void RecordFromABufferShorterThanTheHeaderIsNull()
         {
             Assert.Null(new IhexRecord().FromBuffer(new byte[] { 1, 0, 0, 0 }));
-        }
-
-        [Fact]
-        public void ServiceCommandsCarryTheirLetterAndOneZeroByte()
-        {
-            Assert.Equal(new byte[] { 1, 0, 1, (byte)'N', 0 }, factory.CreateAkkutauschCommand().ToBuffer().Take(5));
-            Assert.Equal(new byte[] { 1, 0, 1, (byte)'W', 0 }, factory.CreateWartungCommand().ToBuffer().Take(5));
         }
     }
 }

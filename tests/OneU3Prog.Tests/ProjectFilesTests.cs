@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Xml.Serialization;
 using IntelHexComm.Structures;
 using Xunit;
@@ -8,9 +7,9 @@ using Xunit;
 namespace OneU3Prog.Tests
 {
     /// <summary>
-    /// The project part files hold their records as XML lists (SaveDevState/LoadDevState,
-    /// SaveBmzState/LoadBmzState, SaveStateOrg/LoadStateOrg in MainWindow); what is written to a
-    /// file must come back from it unchanged.
+    /// The project part files hold their records as XML lists (SaveBmzState/LoadBmzState,
+    /// SaveZusDat/LoadZusDat in MainWindow); what is written to a file must come back from it
+    /// unchanged.
     /// </summary>
     public class ProjectFilesTests
     {
@@ -32,21 +31,6 @@ namespace OneU3Prog.Tests
         }
 
         [Fact]
-        public void DeviceStateFileGivesBackItsDevices()
-        {
-            var devices = new List<DeviceState_Master>
-            {
-                new DeviceState_Master { DevIdx = DEVIDX.DEVIDX_TUER, DeviceState = new DeviceState { Flag = DEVICESTATE_FLAG.DEV_USED0, State = DEVICESTATE_STATE.DEV_STOERUNG } },
-                new DeviceState_Master { DevIdx = DEVIDX.DEVIDX_PANEL_2, DeviceState = new DeviceState { Flag = DEVICESTATE_FLAG.DEV_OUTPUT, State = DEVICESTATE_STATE.DEV_RUHE } }
-            };
-
-            var read = WriteAndReadBack(devices);
-
-            Assert.Equal(devices.Select(d => d.DevIdx), read.Select(d => d.DevIdx));
-            Assert.Equal(devices.Select(d => d.DeviceState), read.Select(d => d.DeviceState));
-        }
-
-        [Fact]
         public void BmzStateFileGivesBackTheTextOfBothBoxes()
         {
             // SaveBmzState parses the text of the two boxes, LoadBmzState shows the records' text.
@@ -58,16 +42,6 @@ namespace OneU3Prog.Tests
 
             Assert.Equal(primary, read[0].ToString());
             Assert.Equal(secondary, read[1].ToString());
-        }
-
-        [Fact]
-        public void StateOrgFileGivesBackItsConfigPage()
-        {
-            var stateOrgs = new List<StateOrg> { new StateOrg { ConfigPage = new byte[] { 0xA5 } } };
-
-            var read = WriteAndReadBack(stateOrgs);
-
-            Assert.Equal(new byte[] { 0xA5 }, read.Single().ConfigPage);
         }
 
         [Fact]

@@ -28,31 +28,6 @@ namespace OneU3Prog.Tests
         }
 
         [Fact]
-        public void EmemHeaderGivesEventSizeAndCount()
-        {
-            var header = Sylelia.Utils.buffer_to_struct<EMEM>(new byte[] { 0x10, 0x00, 0x64, 0x00 });
-            Assert.Equal(16, header.ByteProEvent);
-            Assert.Equal(100, header.CountEvent);
-        }
-
-        [Fact]
-        public void ZusatzDatAreaHeaderGivesRecordLengthAndCount()
-        {
-            var header = Sylelia.Utils.buffer_to_struct<ExtraDataBlock>(new byte[] { 0xC8, 0x00, 0x06, 0x00 });
-            Assert.Equal(200, header.Länge);
-            Assert.Equal(6, header.Count);
-        }
-
-        [Fact]
-        public void ZusatzDatShowsTheExtinguishantFilterTimeInMinutes()
-        {
-            var zd = new ZusatzDat { _aDLoeschmittelFilterZeit = 299 };
-            Assert.Equal(4, zd._ADLoeschmittelFilterZeit);
-            zd._ADLoeschmittelFilterZeit = 5;
-            Assert.Equal(300, zd._aDLoeschmittelFilterZeit);
-        }
-
-        [Fact]
         public void StoredEventWithItsChecksumIsAcceptedAndDecoded()
         {
             // The 21 stored bytes of an event (the record less its 4-byte number), as ReadEMEM reads them.

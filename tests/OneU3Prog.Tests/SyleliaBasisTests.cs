@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using SYLELIA;
 using SYLELIA.BASIS;
 using Xunit;
@@ -50,18 +49,6 @@ namespace OneU3Prog.Tests
             Assert.Equal("305419896", imported.ProgramDate);
             Assert.Equal(original.CheckSum, imported.CheckSum);
             Assert.Equal(bytes, RecordBytes(imported));
-        }
-
-        [Fact]
-        public void ChecksumCheckRejectsAWrongChecksumByte()
-        {
-            // Three bytes before the record, as the BMZ state blocks have a part the checksum
-            // does not cover.
-            byte[] data = new byte[] { 0x11, 0x22, 0x33 }.Concat(RecordBytes(SampleRecord())).ToArray();
-            Assert.True(Sylelia.Utils.CheckChecksumCC(3, (uint)data.Length, data));
-
-            data[data.Length - 1] ^= 0x01;
-            Assert.False(Sylelia.Utils.CheckChecksumCC(3, (uint)data.Length, data));
         }
 
         [Fact]

@@ -20,13 +20,6 @@ namespace OneU3Prog.CustomBinding
             set { binding = value; }
         }
 
-        [ConstructorArgument("path")]
-        public PropertyPath Path
-        {
-            get { return binding.Path; }
-            set { binding.Path = value; }
-        }
-
         public bool ValidatesOnExceptions
         {
             get { return binding.ValidatesOnExceptions; }

@@ -12,9 +12,8 @@ using Microsoft.Win32;
 namespace OneU3Prog
 {
     /// <summary>
-    /// Members of MainWindow that its parts and the transfer jobs call but that no part defined:
-    /// the text lookup, the bindable status texts, the start after
-    /// loading, the project loader and the command handlers RegisterCommands binds.
+    /// The text lookup and parameters of the transfer jobs, the bindable status texts, the start
+    /// after loading, the project loader and the command handlers that RegisterCommands binds.
     /// </summary>
     public partial class MainWindow : MetroWindow, INotifyPropertyChanged
     {
@@ -64,7 +63,6 @@ namespace OneU3Prog
         string statusBarText = "";
         string selftestLabel = "";
         string openButtonText = "";
-        bool activateMainSwitchButton = true;
 
         /// <summary>
         /// The status line; PostToDispatcher writes it.
@@ -136,27 +134,13 @@ namespace OneU3Prog
         public EDITOR_MERGE_STATE SelectedEditorMergeState
         {
             get { return this.m_EditorMergeState; }
-            set
-            {
-                if (value == this.m_EditorMergeState) return;
-                this.m_EditorMergeState = value;
-                this.OnPropertyChanged("SelectedEditorMergeState");
-            }
+            set { this.m_EditorMergeState = value; }
         }
 
         /// <summary>
         /// Whether the main switch (the operating mode) can be used; read all turns it off.
         /// </summary>
-        public bool Activate_Main_SwitchButton
-        {
-            get { return this.activateMainSwitchButton; }
-            set
-            {
-                if (value == this.activateMainSwitchButton) return;
-                this.activateMainSwitchButton = value;
-                this.OnPropertyChanged("Activate_Main_SwitchButton");
-            }
-        }
+        public bool Activate_Main_SwitchButton { get; set; } = true;
         #endregion
 
         #region State the window parts read
