@@ -176,7 +176,7 @@ namespace OneU3Prog
 		private void ApplyConfigEntry(string[] fields, string key)
 		{
 			// Open: the device type checks (Functions) are not part of this program; without
-			// DEVICE_TYPE_CHECKS every row is applied.
+			// DEVICE_TYPE_CHECKS no row is held back by the device type.
 #if DEVICE_TYPE_CHECKS
 			if (Functions.CheckType())
 			{
