@@ -128,6 +128,8 @@ namespace App2
                                     }
                                     StateOrgs.Add(stateOrg);
                                 }
+                                else
+                                    FireTransferFailed(m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadOut_Error), BinaryResources.ReadInt32(9212) != 0);
                             }
                             else
                                 FireTransferFailed(m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadOut_Error), BinaryResources.ReadInt32(9212) != 0);
