@@ -21,6 +21,7 @@ namespace IntelHexCodec
 		private int recCnt;
 		private byte memorySelector;
 		private ushort baseAddress;
+		private int encodedLength;
 
 		public event FrameCallback FrameDecoded;
 
@@ -114,7 +115,11 @@ namespace IntelHexCodec
 			// The same output buffer is used on every call, so callers receive a copy rather than
 			// the buffer itself.
 			var buffer= getOutputBuf();
-			var bufLen= encodeImpl(_job, buffer, _data);
+			encodedLength= 0;
+			int bufLen= encodeImpl(_job, buffer, _data);
+			if(encodedLength > bufLen) {
+				bufLen= encodedLength;
+			}
 
 			// The encoded frame is copied to a fresh array and passed on only if its length
 			// exceeds this threshold.
@@ -415,6 +420,7 @@ namespace IntelHexCodec
 			}
 			_buffer[idx++]= (byte)'\n';
 
+			encodedLength= idx;
 			return (byte)idx;
 		}
 
