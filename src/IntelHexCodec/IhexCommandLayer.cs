@@ -92,6 +92,8 @@ namespace IntelHexCodec
         private ManualResetEvent DataReceivedEvent;
         private int numOfByteRead = 0;
         private bool firstRead = false;
+        private IAsyncResult pendingRead = null;
+        private byte[] pendingReadBuffer = null;
 
         public IhexCommandLayer(IhexCodec _codec, Stream _commStream)
         {
@@ -538,15 +540,21 @@ namespace IntelHexCodec
         {
             try
             {
-                this.numOfByteRead = 0;
-                bool isDone = this.DataReceivedEvent.Reset();
+                IAsyncResult ar = this.pendingRead;
+                if (ar == null)
+                {
+                    this.numOfByteRead = 0;
+                    bool isDone = this.DataReceivedEvent.Reset();
 
-                IAsyncResult ar = this.commStream.BeginRead(
-                    buffer, 0, buffer.Length, new AsyncCallback(this.ReadReadyCallback), null);
+                    this.pendingReadBuffer = buffer;
+                    ar = this.commStream.BeginRead(
+                        buffer, 0, buffer.Length, new AsyncCallback(this.ReadReadyCallback), null);
+                    this.pendingRead = ar;
+                }
 
-                // A timeout here does not abort the read: the BeginRead stays pending, and only a
-                // user cancel returns -1. Otherwise the buffer is logged and the 100 ms wait below
-                // decides the result.
+                // A timeout here does not abort the read: the BeginRead stays pending, the next call
+                // waits on it instead of starting another, and only a user cancel returns -1.
+                // Otherwise the buffer is logged and the 100 ms wait below decides the result.
                 if (!this.viewAckOK(ar, receiveDataEvent, timeout))
                 {
                     if (this._userCancel)
@@ -564,7 +572,14 @@ namespace IntelHexCodec
                 // a quiet line rather than an error.
                 if (this.DataReceivedEvent.WaitOne(100))
                 {
-                    return this.numOfByteRead;
+                    this.pendingRead = null;
+                    int n = this.numOfByteRead;
+                    if (n > 0 && this.pendingReadBuffer != buffer)
+                    {
+                        n = Math.Min(n, buffer.Length);
+                        Buffer.BlockCopy(this.pendingReadBuffer, 0, buffer, 0, n);
+                    }
+                    return n;
                 }
                 return 0;
             }
@@ -629,7 +644,14 @@ namespace IntelHexCodec
 
         private void ReadReadyCallback(IAsyncResult ar)
         {
-            this.numOfByteRead = this.commStream.EndRead(ar);
+            try
+            {
+                this.numOfByteRead = this.commStream.EndRead(ar);
+            }
+            catch (Exception)
+            {
+                this.numOfByteRead = -1;
+            }
 
             bool isDone = this.DataReceivedEvent.Set();
         }
