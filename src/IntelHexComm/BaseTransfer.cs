@@ -107,7 +107,10 @@ namespace IntelHexComm
         /// </summary>
         private void m_worker_RunWorkerCompleted(object _sender, RunWorkerCompletedEventArgs _e)
         {
-
+            if (_e.Error != null)
+            {
+                FireTransferFailed(_e.Error.Message, true);
+            }
         }
         /// <summary>
         /// eventhandler (part of worker thread) starts the actual communcication work
@@ -115,7 +118,7 @@ namespace IntelHexComm
         private void m_worker_DoWork(object _sender, DoWorkEventArgs _e)
         {
             // This runs on a thread pool thread, so the UI must not be touched here. Any exception
-            // thrown reaches RunWorkerCompleted as its Error and does not raise TransferFailed.
+            // thrown reaches RunWorkerCompleted as its Error, which then raises TransferFailed.
             DoWork(_e);
         }
         /// <summary>

@@ -312,7 +312,7 @@ namespace OneU3Prog
                 // Releases the cancelled sequence waiting on this step, so it stops at its next
                 // check. Without the box the release is left to the TransferSuccess a sequence
                 // job fires at the end of its DoWork, also after a failure; a job whose DoWork
-                // throws fires neither event, and its step then waits for good. A second Set
+                // throws comes here with the box from its RunWorkerCompleted. A second Set
                 // here would release the wait of the next step early.
                 m_ReadOneU3All_ARE.Set();
             }
