@@ -49,7 +49,7 @@ namespace IntelHexComm.Structures
             }
             set
             {
-                var re = PressureSwitchMeterData.TS_WRITE(float.Parse(value));
+                var re = PressureSwitchMeterData.TS_WRITE(float.Parse(value, CultureInfo.InvariantCulture));
                 // Going through decimal means the cast to UInt16 below throws OverflowException
                 // for negative or too large results instead of wrapping. The fractional part is
                 // cut off.
@@ -101,7 +101,7 @@ namespace IntelHexComm.Structures
             }
             set
             {
-                var re = PressureSwitchMeterData.TS_WRITE(float.Parse(value));
+                var re = PressureSwitchMeterData.TS_WRITE(float.Parse(value, CultureInfo.InvariantCulture));
                 var temp = (decimal)(re*PressureSwitchMeterData.SC_P_EBM);
                 var realvalue = (UInt16)temp;
 
