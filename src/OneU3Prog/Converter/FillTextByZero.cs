@@ -28,7 +28,7 @@ namespace OneU3Prog.Converter
             // terminator.
             byte[] buffer = new byte[32];
             byte[] array = Encoding.Default.GetBytes(value.ToString()).ToArray();
-            Array.Copy(array, 0, buffer, 0, array.Count());
+            Array.Copy(array, 0, buffer, 0, Math.Min(array.Length, buffer.Length));
             return buffer;
         }
     }
@@ -64,7 +64,7 @@ namespace OneU3Prog.Converter
                 // Padding with '0' to 24 characters makes every index read below valid for text up
                 // to that length.
                 hex = hex.PadRight(24, '0');
-                for (int count = 0; count < 24; count += 3)
+                for (int count = 0; count < 24; count++)
                 {
                     char sc = hex[count];
                     // Only characters that parse as a digit are stored. Any other character leaves
