@@ -83,7 +83,7 @@ namespace OneU3Prog
             if (result == MetroMessageBox.METROMESSAGEBOX_RESULT.OK)
             {
                 int j = 0;
-                int[] arrayOfLVI = new int[NumberOfInstances];
+                int[] arrayOfLVI = new int[LV_StatusOneU3.Items.Count];
                 // The loop walks the list view items, each row being a checkbox.
                 for (int i = 0; i < LV_StatusOneU3.Items.Count; i++)
                 {
@@ -97,6 +97,7 @@ namespace OneU3Prog
                         j++;
                     }
                 }
+                System.Array.Resize(ref arrayOfLVI, j);
                 // Called with false before the worker is started, so the change is in place for
                 // the whole read.
                 Activate_Main_SwitchButton = false; // Bettribsart anzeigen
