@@ -101,11 +101,10 @@ namespace OneU3Prog
                         {
                             var kdfDesc = TKD_Description_List.First();
 
-                            // The project name is stored as UTF-16 bytes padded with zeros.
-                            // Cutting at the first zero byte would split a character whose high
-                            // byte is zero (for example 'A' is 0x41 0x00), so for plain ASCII text
-                            // only the first letter survives.
-                            csvWriter.CSVWriterRow("{0};{1};{2};{3}", "Desc", "", "ProjName", Encoding.Unicode.GetString(kdfDesc.ProjectName.TakeWhile(x => x != 0x00).ToArray()));
+                            // The project name is stored as UTF-16 bytes padded with zeros. The
+                            // whole array is decoded first and then cut at the first zero
+                            // character, so characters whose high byte is zero stay intact.
+                            csvWriter.CSVWriterRow("{0};{1};{2};{3}", "Desc", "", "ProjName", Encoding.Unicode.GetString(kdfDesc.ProjectName).Split('\0')[0]);
                         }
                         if (TKD_Allgemein_List.Any())
                         {
@@ -118,9 +117,9 @@ namespace OneU3Prog
                             var kdfPass = TKD_Password_List.First();
 
                             // The password uses the same zero-terminated UTF-16 decoding as the
-                            // project name, with the same cut at the first zero byte. The desired
-                            // code follows as a fifth column.
-                            csvWriter.CSVWriterRow("{0};{1};{2};{3};{4}", "PW", "", "PW", Encoding.Unicode.GetString(kdfPass.Password.TakeWhile(x => x != 0x00).ToArray()), kdfPass.dwDesiredCode);
+                            // project name, with the same cut at the first zero character. The
+                            // desired code follows as a fifth column.
+                            csvWriter.CSVWriterRow("{0};{1};{2};{3};{4}", "PW", "", "PW", Encoding.Unicode.GetString(kdfPass.Password).Split('\0')[0], kdfPass.dwDesiredCode);
                         }
                         if ( TKD_Check_List.Any() )
                         {
