@@ -15,7 +15,7 @@ namespace OneU3Prog
             if (increment)
                 i = Math.Min(i + 5, maxVal);
             else
-                i = Math.Max(i - 5, 1);
+                i = Math.Max(i - 5, minValue);
 
             return i;
         }
