@@ -122,9 +122,9 @@ namespace OneU3Prog
         public UInt16 HighbyteMinorbyte
         {
             get {
-                // The two bytes are joined as decimal text, not as a 16-bit value, so bytes 12 and
-                // 5 read back as 125.
-                var tstring = String.Format("{0}{1}", dataBufHighbyteMinorbyte [0], dataBufHighbyteMinorbyte [1]);
+                // The two bytes are joined as decimal text, not as a 16-bit value, with the second
+                // padded to two digits, so bytes 12 and 5 read back as 1205.
+                var tstring = String.Format("{0}{1:D2}", dataBufHighbyteMinorbyte [0], dataBufHighbyteMinorbyte [1]);
                 return UInt16.Parse (tstring);
             }
             set 
@@ -159,10 +159,11 @@ namespace OneU3Prog
             set 
             {
                 byte[] tmpBuf = new byte[21844];
-                // On little-endian machines GetBytes puts the high byte at index 1, so writing
-                // "1234" stores 0x34 0x12, which this getter shows as "3412".
+                // The bytes from GetBytes are swapped the same way the getter swaps them, so
+                // writing "1234" stores 0x12 0x34, which this getter shows as "1234".
                 byte[] tmpByteArr = BitConverter.GetBytes (UInt16.Parse (value, NumberStyles.AllowHexSpecifier));
-                Array.Copy(tmpByteArr, 0, tmpBuf, 0, 2);
+                tmpBuf [0] = tmpByteArr [1];
+                tmpBuf [1] = tmpByteArr [0];
                 dataBufHighbyteMinorbyteHex = tmpBuf;
 
                 CanDictEntryList.First().Data = tmpBuf;
