@@ -178,16 +178,18 @@ namespace OneU3Prog
                 {
                     // A state value of 2 skips re-chaining. Any other state value is used directly
                     // as the index of the first event in the chain.
-                    if (amemManage.GetAMEMState(MemStatus) != 2)
+                    int startIndex = amemManage.GetAMEMState(MemStatus);
+                    if (startIndex != 2 && startIndex >= 0 && startIndex < EventList.Count)
                     {
+                        bool chainValid = true;
                         uint next_event_cycle_counter = (uint)0;
                         List<Ereignis> events_adjusted = new List<Ereignis>();
                         amemAdjust.CalculateNewValues(EventList[amemManage.GetAMEMState(MemStatus)], next_event_cycle_counter);
                         events_adjusted.Add(EventList[amemManage.GetAMEMState(MemStatus)]);
                         bool repeat = true;
                         // GetCountOfMiscEvents of one event gives the index of the next event in
-                        // the chain. The value 2 ends the chain, so a chain that never reaches 2
-                        // keeps this loop running.
+                        // the chain. The value 2 ends the chain; a link out of range or a chain
+                        // longer than the list stops the loop without re-chaining.
                         int anz_misc = amemAdjust.GetCountOfMiscEvents(EventList[amemManage.GetAMEMState(MemStatus)]);
                         if (anz_misc == 2)
                         {
@@ -195,6 +197,11 @@ namespace OneU3Prog
                         }
                         while (repeat)
                         {
+                            if (anz_misc < 0 || anz_misc >= EventList.Count || events_adjusted.Count >= EventList.Count)
+                            {
+                                chainValid = false;
+                                break;
+                            }
                             // Each following event in the chain gets a cycle counter
                             // ADJUST_Inc_Max higher than the one before: 0, Inc, 2*Inc and so on.
                             next_event_cycle_counter = next_event_cycle_counter + (uint)amemAdjust.ADJUST_Inc_Max;
@@ -207,11 +214,14 @@ namespace OneU3Prog
                                 repeat = false;
                             }
                         }
-                        amemManage.ApplyChanges(events_adjusted);
-                        // After re-chaining, the list holds only the events reached through the
-                        // chain, in chain order.
-                        EventList = events_adjusted;
-                        eventsAdjusted = true;
+                        if (chainValid)
+                        {
+                            amemManage.ApplyChanges(events_adjusted);
+                            // After re-chaining, the list holds only the events reached through the
+                            // chain, in chain order.
+                            EventList = events_adjusted;
+                            eventsAdjusted = true;
+                        }
                     }
                 }
                 if (!eventsAdjusted)
