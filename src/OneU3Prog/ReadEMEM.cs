@@ -251,6 +251,15 @@ public class ReadEMEM : BaseTransfer
                                 true);
                         }
                     }
+                    if (readMore)
+                    {
+                        if (this._readRetryCount == 3)
+                        {
+                            return false;
+                        }
+                        this._readErrorCount += 1;
+                        this._readRetryCount += 1;
+                    }
                 }
                 else
                 {
