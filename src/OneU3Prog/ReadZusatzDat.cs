@@ -94,10 +94,10 @@ namespace OneU3Prog
 						
 						FireTransferProgress(0, Properties.Resources.ReadZusData);
 						
-						// The index advances by two, so with Count = 6 the records read are at i =
-						// 0, 2 and 4 and the odd positions are skipped. A failed record is
+						// The index advances by one, so with Count = 6 the records read are at i =
+						// 0 through 5. A failed record is
 						// reported and the loop goes on to the next one.
-						for (int i = 0; i < zusatzdat.Count; i += 2)
+						for (int i = 0; i < zusatzdat.Count; i++)
 						{
 							byte[] bytes;
 							// Record i is read at header end + i * Länge, so with a 64-byte
