@@ -101,10 +101,10 @@ namespace SYLELIA.BASIS
                 if (value.SequenceEqual(_Schwelle)) { return; }
                 if (value != null)
                 {
-                    // Shorter arrays are accepted and replace the field. Export and Import then
-                    // use the new length, so the record size is no longer 17.
+                    // Shorter arrays are accepted and padded with zeros. The field keeps its four
+                    // elements, so the record size stays 17.
                     if (value.Length > _Schwelle.Length || value.Length < 0) { throw new ArgumentException("Elementanzahl muss zwischen 0 und 4 liegen"); }
-                    _Schwelle = value;
+                    _Schwelle = value.Concat(new UInt16[_Schwelle.Length - value.Length]).ToArray();
                 }
                 UpdateCheckSum();
                 NotifyPropertyChanged("Schwelle");
@@ -123,10 +123,9 @@ namespace SYLELIA.BASIS
                 if (value.SequenceEqual(_Message)) { return; }
                 if (value != null)
                 {
-                    // As with Schwelle, a shorter array changes the record size that Export writes
-                    // and Import reads.
+                    // As with Schwelle, a shorter array is padded with zeros.
                     if (value.Length > _Message.Length || value.Length < 0) { throw new ArgumentException("Elementanzahl muss zwischen 0 und 5 liegen"); }
-                    _Message = value;
+                    _Message = value.Concat(new byte[_Message.Length - value.Length]).ToArray();
                 }
                 UpdateCheckSum();
                 NotifyPropertyChanged("Message");
@@ -162,11 +161,9 @@ namespace SYLELIA.BASIS
             // GetCheckSum and UpdateCheckSum build on this.
             binaryWriter.Write((byte)(_ident & 0xFF));
             binaryWriter.Write(_fieldNum);
-            Byte[] data = new Byte[_Schwelle.Length * 2];
-            // Buffer.BlockCopy copies the thresholds in the machine's native byte order, not in
-            // the writer's order. Only the field number follows the chosen endianness.
-            Buffer.BlockCopy(_Schwelle, 0, data, 0, (Int32)data.Length);
-            binaryWriter.Write(data);
+            // The thresholds are written one by one, so they follow the writer's byte order like
+            // the field number.
+            foreach (UInt16 s in _Schwelle) { binaryWriter.Write(s); }
             binaryWriter.Write(_Message.Select(i => (byte)(i & 0xFF)).ToArray());
             if (unknownBytes.Count > 0)
                 binaryWriter.Write(unknownBytes.Select(i => (byte)(i & 0xFF)).ToArray());
@@ -272,6 +269,7 @@ namespace SYLELIA.BASIS
                 // back unchanged.
                 if (lenght != 1)
                 {
+                    unknownBytes.Clear();
                     // If the counter is already 0 or below 1 on entry, this loop only stops when
                     // the reader itself fails.
                     while (lenght != 1)
