@@ -251,11 +251,10 @@ namespace SYLELIA.BASIS
 
       binaryWriter.Write((ushort) _fieldNum);
       
-      // Buffer.BlockCopy copies the thresholds' raw bytes in host memory order, so unlike
-      // _fieldNum they do not follow the writer's configured endianness.
-      byte [] bufferSchwelle = new byte [_Schwelle.Length * 2];
-      Buffer.BlockCopy(_Schwelle, 0, bufferSchwelle, 0, bufferSchwelle.Length);
-      binaryWriter.Write(bufferSchwelle);
+      // The thresholds are written one by one, so like _fieldNum they follow the writer's
+      // configured endianness.
+      foreach (ushort schwelle in _Schwelle)
+        binaryWriter.Write((ushort) schwelle);
       binaryWriter.Write(_Message.Select(c => (byte) (c & 0xFF)).ToArray());
 
       // Trailing bytes captured by Import are written back unchanged, so a record keeps its full
@@ -265,7 +264,8 @@ namespace SYLELIA.BASIS
     }
     public int GetLenght()
     {
-      return 24 + unknownBytes.Count;
+      // 16 record bytes and the checksum, as the member addresses show (checksum at 0x10).
+      return 17 + unknownBytes.Count;
     }
     public byte GetIdent()
     {
@@ -388,11 +388,12 @@ namespace SYLELIA.BASIS
           }
           while (cnt1 < _Message.Length);
 
-        // When the remaining count is not 5, every remaining byte is kept in unknownBytes and
-        // listeners are told how many were found. Otherwise earlier leftovers are cleared.
-        if (lenght != 5)
+        // When the remaining count is not 1, every remaining byte before the checksum is kept in
+        // unknownBytes and listeners are told how many were found. Otherwise earlier leftovers are cleared.
+        if (lenght != 1)
         {
-           while (lenght != 0)
+           unknownBytes.Clear();
+           while (lenght > 1)
             unknownBytes.Add(DataClasses_Help.ReadValue<byte>(br, ref lenght));
            if  (UpdateInfoBoxEvent != null) 
             TKDADChannel4.InvokeUpdateInfoBoxEvent("Hinweis: Im " + this.ToString() + " mit der internen Instanznr: " + this.iInternNumberOfInstance + " wurden " + unknownBytes.Count + " überzählige Bytes gefunden, die nicht von der Struktur erfasst werden!!!", System.Drawing.Color.Fuchsia, 1, CreateEvents.InformationsTyp.DEFAULT);
