@@ -196,7 +196,7 @@ namespace SYLELIA.BASIS
 					// rest is handed to DataClasses_Help.BinaryFormatter. Only the first returned
 					// byte is used.
 					byte[] p = DataClasses_Help.BinaryFormatter(value.Substring(0, value.Length - 2 - 1));
-					if (p.Count() <= _cBasis)
+					if (p.Count() <= 1)
 					{
 						tValueToAssign = Convert.ToUInt16(p.First());
 					}
@@ -239,7 +239,7 @@ namespace SYLELIA.BASIS
 				else if (value.EndsWith("b") && value.Contains("b"))
 				{
 					byte[] p = DataClasses_Help.BinaryFormatter(value.Substring(0, value.Length - 2 - 1));
-					if (p.Count() <= _cBasis)
+					if (p.Count() <= 1)
 					{
 						tValueToAssign = Convert.ToUInt16(p.First());
 					}
@@ -277,7 +277,7 @@ namespace SYLELIA.BASIS
 				else if (value.EndsWith("b") && value.Contains("b"))
 				{
 					byte[] p = DataClasses_Help.BinaryFormatter(value.Substring(0, value.Length - 2 - 1));
-					if (p.Count() <= _cBasis)
+					if (p.Count() <= 1)
 					{
 						tValueToAssign = Convert.ToByte(p.First());
 					}
@@ -315,7 +315,7 @@ namespace SYLELIA.BASIS
 				else if (value.EndsWith("b") && value.Contains("b"))
 				{
 					byte[] p = DataClasses_Help.BinaryFormatter(value.Substring(0, value.Length - 2 - 1));
-					if (p.Count() <= _cBasis)
+					if (p.Count() <= 1)
 					{
 						tValueToAssign = Convert.ToByte(p.First());
 					}
@@ -350,14 +350,16 @@ namespace SYLELIA.BASIS
 					return;
 				if (value != null)
 				{
-					// Arrays shorter than the current one are accepted. Export writes as many
-					// bytes as the array holds, and Import reads as many as it currently has.
+					// Arrays shorter than the current one are accepted and padded with zero
+					// bytes, so Export and Import always handle the full length.
 					if (value.Count() > _dummy.Count()
 						|| value.Count() < 0)
 					{
 						throw new Exception("Wert darf im Bereich 0...8 liegen");
 					}
-					_dummy = value;
+					byte[] tPadded = new byte[_dummy.Count()];
+					Array.Copy(value, tPadded, value.Count());
+					_dummy = tPadded;
 				}
 				UpdateCheckSum();
 				RaisePropertyChanged("Dummy");
@@ -380,7 +382,7 @@ namespace SYLELIA.BASIS
 				else if (value.EndsWith("b") && value.Contains("b"))
 				{
 					byte[] p = DataClasses_Help.BinaryFormatter(value.Substring(0, value.Length - 2 - 1));
-					if (p.Count() <= _cBasis)
+					if (p.Count() <= 1)
 					{
 						tValueToAssign = Convert.ToByte(p.First());
 					}
@@ -549,7 +551,7 @@ namespace SYLELIA.BASIS
 				else if (value.EndsWith("b") && value.Contains("b"))
 				{
 					byte[] p = DataClasses_Help.BinaryFormatter(value.Substring(0, value.Length - 2 - 1));
-					if (p.Count() <= _cBasis)
+					if (p.Count() <= 1)
 					{
 						tValueToAssign = Convert.ToUInt32(p.First());
 					}
@@ -587,7 +589,7 @@ namespace SYLELIA.BASIS
 				else if (value.EndsWith("b") && value.Contains("b"))
 				{
 					byte[] p = DataClasses_Help.BinaryFormatter(value.Substring(0, value.Length - 2 - 1));
-					if (p.Count() <= _cBasis)
+					if (p.Count() <= 1)
 					{
 						tValueToAssign = Convert.ToByte(p.First());
 					}
@@ -625,7 +627,7 @@ namespace SYLELIA.BASIS
 				else if (value.EndsWith("b") && value.Contains("b"))
 				{
 					byte[] p = DataClasses_Help.BinaryFormatter(value.Substring(0, value.Length - 2 - 1));
-					if (p.Count() <= _cBasis)
+					if (p.Count() <= 1)
 					{
 						tValueToAssign = Convert.ToUInt16(p.First());
 					}
@@ -802,14 +804,13 @@ namespace SYLELIA.BASIS
 				_DeviceNr = DataClasses_Help.ReadValue<byte>(br, ref lenght);
 				_ExtinctionDelay = DataClasses_Help.ReadValue<UInt16>(br, ref lenght);
 
-				// Anything left after the known fields is kept as unknown bytes and reported, so
-				// the next Export reproduces it.
-				if (lenght != 0)
+				// Anything left after the known fields but the last byte, the checksum, is kept as
+				// unknown bytes and reported, so the next Export reproduces it.
+				if (lenght != 1)
 				{
-					while (lenght != 0)
+					unknownBytes.Clear();
+					while (lenght > 1)
 					{
-						// Bytes are appended, not replaced, so importing twice into the same
-						// instance with extra data would accumulate them.
 						unknownBytes.Add(DataClasses_Help.ReadValue<byte>(br, ref lenght));
 					}
 
