@@ -57,7 +57,7 @@ namespace SYLELIA.BASIS{
 
         public TKDChar()
         {
-            // Default ident. It lies within the 4 bits that Export keeps.
+            // Default ident.
             _ident	 = (byte)0xA;
             _Bild = new byte[8];
             unknownBytes = new List<Byte>();
@@ -94,8 +94,8 @@ namespace SYLELIA.BASIS{
             get { return _fieldNum.ToString("X2"); }
             set
             {
-                if (UInt16.Parse(value)==_fieldNum ) return;
-                _fieldNum	 = UInt16.Parse(value);
+                if (Convert.ToUInt16(value, 16)==_fieldNum ) return;
+                _fieldNum	 = Convert.ToUInt16(value, 16);
                 UpdateCheckSum();
                 RaisePropertyChanged("FieldNum");
             }
@@ -152,11 +152,17 @@ namespace SYLELIA.BASIS{
                 if (value != null && value.SequenceEqual(_Bild)) return;
                 if (value != null)
                 {
-                    // Arrays longer than 8 bytes are rejected. Shorter ones replace the buffer as
-                    // they are, which shortens what Export writes.
+                    // Arrays longer than 8 bytes are rejected. Shorter ones are padded with zeros
+                    // to 8 bytes, so Export keeps the fixed layout.
                     if (value.Count() > _Bild.Count() || value.Count() < 0)
                         throw new Exception("Eingabefehler! Zu viele Elemente im Array angegeben.");
-                    // The caller's array is kept by reference, so later changes to it alter this
+                    if (value.Count() < _Bild.Count())
+                    {
+                        byte[] padded = new byte[_Bild.Count()];
+                        Array.Copy(value, padded, value.Count());
+                        value = padded;
+                    }
+                    // A full-length array is kept by reference, so later changes to it alter this
                     // record without a notification.
                     _Bild = value;
                 }
@@ -188,9 +194,8 @@ namespace SYLELIA.BASIS{
         /// </summary>
         public void Export(EndianBinaryWriter binaryWriter)
         {
-            // Only the low 4 bits of ident reach the file, so an ident above 0xF is written
-            // truncated. The constructor default 0xA fits.
-            binaryWriter.Write((byte)(_ident & 0xF));
+            // The full ident byte reaches the file, as Import reads it.
+            binaryWriter.Write(_ident);
             binaryWriter.Write(_fieldNum);
             binaryWriter.Write((byte)(_Code & 0xFF));
             binaryWriter.Write(_Bild.Select(e => (byte)(e & 0xFF)).ToArray());
@@ -298,13 +303,13 @@ namespace SYLELIA.BASIS{
         }
 
         /// <summary>
-        /// Reads nothing unless lenght exceeds 13. The 12 field bytes are counted down from lenght,
-        /// every remaining counted byte becomes an extra byte, and the trailing checksum is read
-        /// without touching lenght.
+        /// Reads nothing unless lenght is at least 12. The 12 field bytes are counted down from lenght,
+        /// every remaining counted byte but the last, the checksum, becomes an extra byte, and the
+        /// checksum is read without touching lenght.
         /// </summary>
         public void Import(EndianBinaryReader br, ref uint lenght)
         {
-            if (lenght > Length)
+            if (lenght >= Length - 1)
             {
                 _ident = DataClasses_Help.ReadValue<byte>(br, ref lenght);
                 _fieldNum = DataClasses_Help.ReadValue<UInt16>(br, ref lenght);
@@ -314,11 +319,11 @@ namespace SYLELIA.BASIS{
                     _Bild[i] = DataClasses_Help.ReadValue <byte>(br, ref lenght);
                 }
                     
-                // Extra bytes are appended to whatever unknownBytes already holds. Only the
-                // no-extra case clears the list.
-                if ((int)lenght != 0)
+                // Extra bytes replace whatever unknownBytes already holds.
+                if ((int)lenght > 1)
                 {
-                    while ((int)lenght != 0)
+                    unknownBytes.Clear();
+                    while ((int)lenght > 1)
                     {
                         unknownBytes.Add(DataClasses_Help.ReadValue<byte>(br, ref lenght));
                     }
