@@ -260,14 +260,14 @@ namespace SYLELIA.BASIS
                 if ((value != null))
                 {
                     // An array longer than the current one is rejected, and the current one has 13
-                    // entries after construction. A shorter array is stored as is, which also
-                    // shortens what Export writes and Import reads.
+                    // entries after construction. A shorter array is padded with zeros, so Export
+                    // and Import keep the record's length.
                     if (((value.Length > this._ADWert.Length) 
                                 || (value.Length < App2.BinaryResources.ReadInt32(11124))))
                     {
                         throw new System.ArgumentException(App2.StringResources.ReadString(34127));
                     }
-                    this._ADWert = value;
+                    this._ADWert = value.Concat(new UInt16[this._ADWert.Length - value.Length]).ToArray();
                 }
                 this.UpdateCheckSum();
                 this.PropertyEvent(App2.StringResources.ReadString(34202), this.PropertyChangedEvent);
@@ -298,7 +298,7 @@ namespace SYLELIA.BASIS
                     {
                         throw new System.ArgumentException(App2.StringResources.ReadString(34127));
                     }
-                    this._NormVolStromMitFaktor = value;
+                    this._NormVolStromMitFaktor = value.Concat(new UInt16[this._NormVolStromMitFaktor.Length - value.Length]).ToArray();
                 }
                 this.UpdateCheckSum();
                 this.PropertyEvent(App2.StringResources.ReadString(34215), this.PropertyChangedEvent);
@@ -471,6 +471,7 @@ namespace SYLELIA.BASIS
                 // round-trips without losing data.
                 if ((lenght != App2.BinaryResources.ReadInt32(11228)))
                 {
+                    this.unknownBytes.Clear();
                     while ((lenght != App2.BinaryResources.ReadInt32(11232)))
                     {
                         // ReadValue is passed lenght by reference, and this loop ends only when
