@@ -121,10 +121,10 @@ namespace SYLELIA.BASIS
 				}
 				else
 				{
-					// Accepts arrays no longer than the current one. A null value passes this
-					// check and is stored as it is.
+					// Accepts arrays no longer than the current one and pads them with zeros, so the
+					// record keeps its length.
 					if(value != null) if (value.Length > this._Password.Length || value.Length < Constants.uintUI32_0) throw new ArgumentOutOfRangeException(Resources.R.OutOfRange);
-					this._Password = value;
+					this._Password = value.Concat(new byte[this._Password.Length - value.Length]).ToArray();
 				}
 				this.UpdateCheckSum();
 				notifyPropertyChanged("Password");
@@ -180,9 +180,8 @@ namespace SYLELIA.BASIS
 		}
 		public int GetLenght()
 		{
-			// This counts only three bytes plus unknownBytes. It does not count the password or
-			// checksum bytes.
-			return Constants.intSI32_3 + unknownBytes.Count;
+			// Three bytes, the seven password bytes and the checksum byte, then unknownBytes.
+			return lenghtOfStruct + unknownBytes.Count;
 		}
 		public byte GetIdent()
 		{
@@ -268,11 +267,12 @@ namespace SYLELIA.BASIS
 						i += 1;
 					}
 				}
-				if (lenght != Constants.intSI32_0)
+				if (lenght != Constants.intSI32_1)
 				{
 					// Every byte but the last one left over goes into unknownBytes. The final byte
 					// is left for the checksum read below.
-					while (lenght != Constants.intSI32_1)
+					this.unknownBytes.Clear();
+					while (lenght > Constants.intSI32_1)
 					{
 						this.unknownBytes.Add(DataClasses_Help.ReadValue<byte>(br, ref lenght));
 					}
@@ -294,11 +294,10 @@ namespace SYLELIA.BASIS
 			long valueLong;
 			if (value.ToLong(out valueLong))
 			{
-				// The Min and Max values are decimal numbers but are parsed here as hex. For
-				// example, Max 255 is read as 0x255, which is 597.
-				if (valueLong >= getMinOfMember(MemberKey).HexToLong())
+				// The Min and Max values are decimal numbers and are parsed here as decimal.
+				if (valueLong >= long.Parse(getMinOfMember(MemberKey)))
 				{
-					return !(valueLong > getMaxOfMember(MemberKey).HexToLong());
+					return !(valueLong > long.Parse(getMaxOfMember(MemberKey)));
 				}
 			}
 			return false;
