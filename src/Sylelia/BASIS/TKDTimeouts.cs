@@ -1128,11 +1128,11 @@ namespace SYLELIA.BASIS
 		public int
 		GetLenght()
 		{
-			// 27 bytes are one byte ident, thirteen 2-byte values (fieldNum and twelve times) and
-			// one byte checksum. Export writes only the first 26 of these; the checksum is written
+			// 28 bytes are one byte ident, thirteen 2-byte values (fieldNum and twelve times) and
+			// one byte checksum. Export writes only the first 27 of these; the checksum is written
 			// separately.
 			return
-				27 + unknownBytes.Count;
+				28 + unknownBytes.Count;
 		}
 
 		public byte
@@ -1289,13 +1289,14 @@ namespace SYLELIA.BASIS
 				_Time_NetzStoer	= DataClasses_Help.ReadValue<ushort>( br, ref lenght );
 				_Time_Wartung	= DataClasses_Help.ReadValue<ushort>( br, ref lenght );
 				_Time_Akkutausch	= DataClasses_Help.ReadValue<ushort>( br, ref lenght );
-				// Whatever lenght is left after the known fields is kept byte by byte in
-				// unknownBytes, so Export writes it back unchanged. It is also reported to the
-				// info box as a log line.
-				if( lenght != 0 )
+				// Whatever lenght is left after the known fields but the last byte, the checksum,
+				// is kept byte by byte in unknownBytes, so Export writes it back unchanged. It is
+				// also reported to the info box as a log line.
+				if( lenght != 1 )
 				{
-					// This loop ends only when ReadValue has counted lenght down to exactly 0.
-					while( lenght != 0 )
+					unknownBytes.Clear();
+					// This loop ends when ReadValue has counted lenght down to 1.
+					while( lenght > 1 )
 					{
 						unknownBytes
 							.Add(
@@ -1323,7 +1324,7 @@ namespace SYLELIA.BASIS
 					unknownBytes.Clear();
 				}
 				// The checksum is read straight from the stream and is not counted against lenght.
-				// Callers must pass the length without the trailing checksum byte.
+				// Callers pass the length with the trailing checksum byte, as GetLenght gives it.
 				_checkSum	= br.ReadByte();
 			}
 		}
