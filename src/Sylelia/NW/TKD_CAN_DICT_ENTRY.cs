@@ -421,11 +421,17 @@ namespace SYLELIA.NW
                 if (value != null)
                 {
                     // Arrays longer than the current one are rejected. Shorter ones are accepted
-                    // and replace it, so later exports and checksums cover fewer data bytes.
+                    // and padded with zeros to the current length, so the record layout stays fixed.
                     if (value.Count() > _data.Count() || value.Count() < 0)
                         throw new Exception(Resources.TKD_CAN_DICT_ENTRY_Data_OverCount);
-                    // The caller's array is stored, not copied, so later changes to it bypass the
-                    // checksum update.
+                    if (value.Count() < _data.Count())
+                    {
+                        byte[] padded = new byte[_data.Count()];
+                        Array.Copy(value, padded, value.Count());
+                        value = padded;
+                    }
+                    // A full-length array from the caller is stored, not copied, so later changes
+                    // to it bypass the checksum update.
                     _data = value;
                 }
                 this.UpdateCheckSum();
@@ -683,12 +689,13 @@ namespace SYLELIA.NW
                     _data[i] = DataClasses_Help.ReadValue<byte>(br, ref lenght);
                 _reserveByte_1 = DataClasses_Help.ReadValue<byte>(br, ref lenght);
                 // After the reserve byte, exactly one counted byte is expected to remain, and it
-                // is taken as the checksum. If any other count remains, every remaining counted
-                // byte goes into unknownBytes until lenght reaches zero. The checksum is then read
-                // after them and is not counted against lenght.
+                // is taken as the checksum. If any other count remains, every counted byte before
+                // the last one goes into unknownBytes. The checksum is then read after them and is
+                // not counted against lenght.
                 if (lenght != 0x01)
                 {
-                    while (lenght != 0x00)
+                    unknownBytes.Clear();
+                    while (lenght > 0x01)
                         unknownBytes.Add(DataClasses_Help.ReadValue<byte>(br, ref lenght));
                     if (UpdateInfoBoxEvent != null)
                         UpdateInfoBoxEvent("Einige Byte wurde ohne verwenung gelesen: " + unknownBytes.PrintCollectiveToString(), System.Drawing.Color.Black, (byte)0x02, CreateEvents.InformationsTyp.INFO);
