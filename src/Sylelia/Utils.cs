@@ -82,7 +82,7 @@ namespace Sylelia
 		public static bool binary_search<T>( IList<T> _list, T _item, out T _found ) where T : IComparable<T>
 		{
 			return binary_search(_list, 0, _list.Count - 1, out _found,
-				( T _item_in ) => { return _item_in.CompareTo(_item); } );
+				( T _item_in ) => { return _item.CompareTo(_item_in); } );
 		}
 		/// <summary>
 		/// Returns true when nothing matched and false on a hit, the reverse of the usual
@@ -147,7 +147,7 @@ namespace Sylelia
 		public static bool binary_search<T>( T[] _list, T _item, out T _found ) where T : IComparable<T>
 		{
 			return binary_search(_list, 0, _list.Length - 1, out _found,
-				( T _item_in ) => { return _item_in.CompareTo(_item); } );
+				( T _item_in ) => { return _item.CompareTo(_item_in); } );
 		}
 		private static bool binary_search<T>(T[] _list, int _start, int _end, out T _found, compare_predicate<T> _predicate)
 		{
@@ -221,20 +221,19 @@ namespace Sylelia
 		public static T[] snapshot<T>( ICollection<T> _src, int _offset, int _count )
 		{
 			T[] list = new T[_count];
-			// The index counts every source item, including the skipped ones, so with an offset
-			// the items land at their source positions and the last _offset slots stay default.
-			// With offset 2, count 5 and a source of 10 items, slots 2..4 are filled and 0..1 stay
-			// default.
+			// The index counts every source item, including the skipped ones, so it is shifted
+			// back by the offset when storing.
+			// With offset 2, count 5 and a source of 10 items, source items 2..6 fill slots 0..4.
 			int index = -1;
 			foreach(T item in _src)
 			{
 				++index;
 				if(index < _offset) continue;
 
-				// The stop point is compared with the source index, so _count acts as an end
-				// position rather than a number of items taken after the offset.
-				if(index >= _count) break;
-				list[index] = item;
+				// The stop point is measured from the offset, so _count is the number of items
+				// taken after the offset.
+				if(index - _offset >= _count) break;
+				list[index - _offset] = item;
 			}
 			return list;
 		}
@@ -244,8 +243,8 @@ namespace Sylelia
 		{ return snapshot(_src, 0, _src.Count); }
 
 		/// <summary>
-		/// _offset is accepted but never applied; copying always starts at the first item. Each
-		/// item is cast to T and throws InvalidCastException if it is not a T.
+		/// Skips the first _offset items and takes at most _count. Each item is cast to T and
+		/// throws InvalidCastException if it is not a T.
 		/// </summary>
 		public static T[] snapshot<T, CollectionType>( CollectionType _src, int _offset, int _count ) where CollectionType: ICollection
 		{
@@ -253,6 +252,7 @@ namespace Sylelia
 			int index = 0;
 			foreach(T item in _src)
 			{
+				if(_offset > 0) { --_offset; continue; }
 				if(index >= _count) break;
 				list[index++] = item;
 			}
@@ -268,6 +268,7 @@ namespace Sylelia
 			int index = 0;
 			foreach(object item in _src)
 			{
+				if(_offset > 0) { --_offset; continue; }
 				if(index >= _count) break;
 				list[index++] = item;
 			}
@@ -279,8 +280,8 @@ namespace Sylelia
 		{ return snapshot(_src, 0, _src.Count); }
 
 		/// <summary>
-		/// Same offset and count handling as the ICollection&lt;T&gt; version, but only the items
-		/// in [_offset, _count) are kept, so the result can be shorter than _count.
+		/// Skips the first _offset items and keeps at most _count items after them, so the result
+		/// can be shorter than _count.
 		/// </summary>
 		public static T[] snapshot<T>( IEnumerable<T> _src, int _offset, int _count )
 		{
@@ -292,7 +293,7 @@ namespace Sylelia
 				++index;
 				if(index < _offset) continue;
 
-				if(index >= _count) break;
+				if(index - _offset >= _count) break;
 				list.Add(item);
 			}
 			return list.ToArray();
@@ -307,7 +308,12 @@ namespace Sylelia
 			return list.ToArray();
 		}
 		public static object[] snapshot( IEnumerable _src )
-		{ return snapshot<object>((IEnumerable<object>)_src); }
+		{
+			List<object> list = new List<object>();
+			foreach(object item in _src)
+			{ list.Add(item); }
+			return list.ToArray();
+		}
 
 		/// <summary>
 		/// Reads from the enumerator's current position to its end and leaves it exhausted; the
