@@ -671,7 +671,14 @@ namespace IntelHexCodec
                     return false;
             }
 
-            this.commStream.EndWrite(ar);
+            try
+            {
+                this.commStream.EndWrite(ar);
+            }
+            catch (IOException)
+            {
+                return false;
+            }
 
             this.AddDataLog("R2 send Data via COM[ ",
                 Encoding.ASCII.GetString(cmd)
@@ -681,7 +688,7 @@ namespace IntelHexCodec
                     .Replace("<STRIP4>", string.Empty));
 
             // EndWrite has already returned by this point, so the result is true unless a cancel
-            // returned false earlier.
+            // or a failed write returned false earlier.
             return ar.IsCompleted;
         }
 

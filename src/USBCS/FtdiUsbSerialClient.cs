@@ -328,11 +328,12 @@ namespace USBCS
                 {
                     do
                     {
-                        // The first wait has no timeout, so Read blocks until the first receive
-                        // event. ReadTimeout only limits the later waits, when an event came but
+                        // The first wait has no timeout, so with nothing queued Read blocks until
+                        // the first receive event; with data queued it only takes the event. ReadTimeout
+                        // only limits the later waits, when an event came but
                         // no data was queued. With the default ReadTimeout of 0, those later waits
                         // only test the event and do not wait.
-                        m_hReadReady.WaitOne();    // Wait forever
+                        m_hReadReady.WaitOne(Length > 0 ? 0 : Timeout.Infinite);    // Wait forever unless data is queued
 
                         // If there is data waiting, go for it
                         long rxbytes = Length;
@@ -397,16 +398,21 @@ namespace USBCS
                 try
                 {
                     // The slice is copied into its own array because the wrapper writes a whole
-                    // array. The count actually written goes only to the log.
+                    // array. The count actually written is logged and checked.
                     byte[] data = new byte[count];
                     Array.Copy(buffer, offset, data, 0, count);
                     uint written;
                     bool flag = m_ftdi.Write(data, out written);
                     log("Send", data, written);
+                    if (!flag || written != count)
+                    {
+                        throw new IOException("Write to device failed");
+                    }
                 }
                 catch (FTDIWrapper.Exception ex)
                 {
                     log("Exception in Read() command: " + ex.ToString());
+                    throw new IOException(ex.Message, ex);
                 }
             }
         }
