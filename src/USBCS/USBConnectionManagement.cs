@@ -181,8 +181,8 @@ namespace USBCS
 		public void Close()
 		{
 			CloseDevice();
-			// CloseDevice only queues a Reset. Setting the stop event right after it makes the
-			// worker exit at its next wait, which can happen before the close step has run.
+			// CloseDevice only queues a Reset. If the worker sees the stop event first, it closes
+			// any open client itself before it exits.
 			stopEvent.Set();
 			worker.CancelAsync();
 		}
@@ -264,7 +264,14 @@ namespace USBCS
 				// loop ends without draining the queue.
 				Int32 index = WaitHandle.WaitAny(waitHandles, CheckTimeout);
 				if (index == 0)
+				{
+					if (client != null)
+					{
+						WorkingState = WorkerState.Close;
+						HandleWorkItem(new WorkItem { WorkerEvent = WorkerEventType.Reset, DeviceInfo = null });
+					}
 					return;
+				}
 				WorkItem item;
 				if (TryGetWorkItem(out item))
 				{
