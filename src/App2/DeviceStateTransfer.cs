@@ -118,6 +118,11 @@ namespace App2
                                         masterList.Add(master);
                                         FireTransferProgress(BinaryResources.ReadInt32(8276), m_mainWindow.Translate(string.Concat(OneU3Prog.Properties.Resources.ReadDevStateItem, deviceIndex + BinaryResources.ReadInt32(8280))));
                                     }
+                                    else
+                                    {
+                                        FireTransferFailed(m_mainWindow.Translate(OneU3Prog.Properties.Resources.ReadOut_Error), BinaryResources.ReadInt32(8288) != 0);
+                                        break;
+                                    }
                                 }
                             }
                             else
