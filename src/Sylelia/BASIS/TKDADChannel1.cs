@@ -132,15 +132,13 @@ namespace SYLELIA.BASIS
 				// event.
 				if (value != null)
 				{
-					// A shorter array is accepted and replaces the field, so Export and GetLenght
-					// then disagree with the fixed 17-byte length.
+					// A shorter array is accepted and padded with zeros, so
+					// the record keeps its fixed 17-byte length.
 					if (value.Length > _Schwelle.Length || value.Length < 1)
 					{
 						throw new ArgumentOutOfRangeException("Array-Size");
 					}
-					// The caller's array is stored, not copied, so later edits to it change this
-					// record without raising PropertyChanged.
-					_Schwelle = value;
+					_Schwelle = value.Concat(new UInt16[_Schwelle.Length - value.Length]).ToArray();
 				}
 				UpdateCheckSum();
 				RaisePropertyChanged("Schwelle");
@@ -170,7 +168,7 @@ namespace SYLELIA.BASIS
 					{
 						throw new ArgumentOutOfRangeException("Array-Size");
 					}
-					_Message = value;
+					_Message = value.Concat(new byte[_Message.Length - value.Length]).ToArray();
 				}
 				UpdateCheckSum();
 				RaisePropertyChanged("Message");
@@ -209,11 +207,9 @@ namespace SYLELIA.BASIS
 			// stores whatever byte it reads without masking.
 			binaryWriter.Write((byte)(_ident & (byte)0xBF));
 			binaryWriter.Write(_fieldNum);
-			// Buffer.BlockCopy copies the thresholds in machine byte order, not through the
-			// writer's endian converter, unlike _fieldNum above.
-			byte[] bytes = new byte[_Schwelle.Length * sizeof(UInt16)];
-			Buffer.BlockCopy(_Schwelle, 0, bytes, 0, bytes.Length);
-			binaryWriter.Write(bytes);
+			// The thresholds are written one by one, so they follow the writer's byte order like
+			// _fieldNum above.
+			foreach (UInt16 s in _Schwelle) { binaryWriter.Write(s); }
 			binaryWriter.Write(_Message.Select((byte Message) => (byte)(Message & 255)).ToArray());
 			if (unknownBytes.Count > 0)
 			{
@@ -329,6 +325,7 @@ namespace SYLELIA.BASIS
 				{
 					// This loop stops only when exactly one byte is left, so the count passed in
 					// must cover the checksum.
+					unknownBytes.Clear();
 					while ((int)lenght != 1)
 					{
 						unknownBytes.Add(DataClasses_Help.ReadValue<byte>(br, ref lenght));
