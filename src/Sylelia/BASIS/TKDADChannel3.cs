@@ -105,11 +105,11 @@ namespace SYLELIA.BASIS
             }
             set
             {
-                // The value is parsed as a decimal string, and the getter returns hex. A value
-                // that is not numeric or is outside 0–65535 makes Convert throw.
-                if (Convert.ToUInt16(value) == _fieldNum)
+                // The value is parsed as hex, as the getter shows it. A value that is not hex or is
+                // outside 0–FFFF makes Convert throw.
+                if (Convert.ToUInt16(value, 16) == _fieldNum)
                     return;
-                _fieldNum = Convert.ToUInt16(value);
+                _fieldNum = Convert.ToUInt16(value, 16);
                 UpdateCheckSum();
                 ///- raise PropertyChanged event
                 this.OnPropertyChanged("FieldNum");
@@ -136,13 +136,11 @@ namespace SYLELIA.BASIS
                     return;
                 if (value != null)
                 {
-                    // A shorter array is accepted and replaces the stored one. Later exports, the
-                    // checksum and Import then all use its length.
+                    // A shorter array is accepted and padded with zeros, so
+                    // the record keeps its length.
                     if ((value).Length > _Schwelle.Length) throw new Exception("Size of Array \"Schwelle[]\" overflowed: uint16[4].");
                     if ((value).Length < 0           ) throw new Exception("Size of Array \"Schwelle[]\" overflowed: uint16[4].");
-                    // The caller's array is stored as it is, without a copy, so later changes the
-                    // caller makes to that array skip the checksum update.
-                    _Schwelle = (ushort[])value;
+                    _Schwelle = value.Concat(new UInt16[_Schwelle.Length - value.Length]).ToArray();
                 }
                 UpdateCheckSum();
                 ///- raise PropertyChanged event
@@ -169,11 +167,10 @@ namespace SYLELIA.BASIS
                     return;
                 if (value != null)
                 {
-                    // A shorter array is accepted and replaces the stored one, which changes the
-                    // exported length.
+                    // A shorter array is accepted and padded with zeros.
                     if ((value).Length > _Message.Length) throw new Exception("Size of Array \"Message[]\" overflowed: uint8[5].");
                     if ((value).Length < 0           ) throw new Exception("Size of Array \"Message[]\" overflowed: uint8[5].");
-                    _Message = (Byte[])value;
+                    _Message = value.Concat(new byte[_Message.Length - value.Length]).ToArray();
                 }
                 UpdateCheckSum();
                 ///- raise PropertyChanged event
@@ -212,11 +209,10 @@ namespace SYLELIA.BASIS
 
             binaryWriter.Write(_fieldNum);
 
-            byte[] Schwelle_bytes = new byte[sizeof(ushort) * _Schwelle.Length];
-            // Buffer.BlockCopy copies the thresholds in the machine's memory byte order, not in
-            // the writer's configured endianness.
-            Buffer.BlockCopy((ushort[])_Schwelle, 0, Schwelle_bytes, 0, Schwelle_bytes.Length);
-            binaryWriter.Write(Schwelle_bytes);
+            // The thresholds are written one by one, so they follow the writer's configured
+            // endianness like _fieldNum.
+            foreach (ushort schwelle in _Schwelle)
+                binaryWriter.Write(schwelle);
 
             binaryWriter.Write((byte[])_Message.Select((b) => (byte)(b & 0xff)).ToArray());
 
@@ -309,8 +305,8 @@ namespace SYLELIA.BASIS
 
         public void Import(EndianBinaryReader br, ref UInt32 lenght)
         {
-            // A record of 25 bytes or fewer is ignored, and all fields keep their current values.
-            if (lenght > 25)
+            // A record of 24 bytes or fewer is ignored, and all fields keep their current values.
+            if (lenght > 24)
             {
                 _ident = DataClasses_Help.ReadValue<Byte>(br, ref lenght);
                 _fieldNum = DataClasses_Help.ReadValue<UInt16>(br, ref lenght);
@@ -322,12 +318,12 @@ namespace SYLELIA.BASIS
                 {
                     this._Message[i] = DataClasses_Help.ReadValue<Byte>(br, ref lenght);
                 }
-                if (lenght != 0)
+                if (lenght != 1)
                 {
-                    // Every byte left after the known fields is kept unchanged, so Export can
-                    // write it back. The checksum is read only after the counter reaches zero, so
-                    // it is not counted in lenght.
-                    while (lenght != 0)
+                    // Every byte left after the known fields but the last, the checksum, is kept
+                    // unchanged, so Export can write it back.
+                    unknownBytes.Clear();
+                    while (lenght > 1)
                         unknownBytes.Add(DataClasses_Help.ReadValue<Byte>(br, ref lenght));
                     // The surplus bytes are reported to the info box only when a handler is
                     // attached.
