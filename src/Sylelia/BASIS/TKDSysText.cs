@@ -139,12 +139,11 @@ Beschreibung:  ")]
                 if (value.SequenceEqual(_Text)) return;
                 if (value != null)
                 {
-                    // Only arrays of at most 21 bytes are accepted. A shorter array replaces the
-                    // buffer, so Export then writes fewer bytes than the addresses in Members
-                    // assume.
+                    // Only arrays of at most 21 bytes are accepted. A shorter array is padded with
+                    // zeros, so Export writes the bytes that the addresses in Members assume.
                     if (value.Length > _Text.Length || value.Length < 0)
                         throw new Exception("Wertebereich versucht zu überschreiben.");
-                    _Text = value;
+                    _Text = value.Concat(new byte[_Text.Length - value.Length]).ToArray();
                 }
                 UpdateCheckSum();
                 OnPropertyChanged("Text");
@@ -190,12 +189,12 @@ Beschreibung:   ")]
         }/* Export */
 
         /// <summary>
-        /// 1 ident byte + 2 field-number bytes + 21 Text bytes = 24, plus any unknown bytes. The
-        /// checksum is not included, just as Export does not write it.
+        /// 1 ident byte + 2 field-number bytes + 21 Text bytes + 1 checksum byte = 25, plus any
+        /// unknown bytes.
         /// </summary>
         public int GetLenght()
         {
-            return (24 + unknownBytes.Count);
+            return (25 + unknownBytes.Count);
         }/* GetLenght */
 
         public byte GetIdent()
@@ -288,11 +287,12 @@ Beschreibung:   ")]
                 _fieldNum = DataClasses_Help.ReadValue<UInt16>(br, ref lenght);
                 for (int i = 0; i < _Text.Length; i += 1)
                     _Text[i] = DataClasses_Help.ReadValue<byte>(br, ref lenght);
-                if (lenght != 0)
+                if (lenght != 1)
                 {
                     // Everything up to the last byte is kept as unknown bytes, so that the last
                     // byte can be read as the checksum below.
-                    while (lenght != 1)
+                    unknownBytes.Clear();
+                    while (lenght > 1)
                         unknownBytes.Add(DataClasses_Help.ReadValue<byte>(br, ref lenght));
                     InvokeUpdateInfoBoxEvent($"{"Unbekannte Bytes " + (FieldNum.ToString() + " in " + this.GetType())}", System.Drawing.Color.Red, 0, CreateEvents.InformationsTyp.ERROR);
                 }
