@@ -111,10 +111,9 @@ namespace SYLELIA.BASIS
             binaryWriter.Write((Byte)(_ident & 0xff));
             binaryWriter.Write(_fieldNum);
             // The text is always written as all 64 code units, zeros included, so the record
-            // length stays fixed apart from unknown bytes.
-            byte[] ToWrite0 = new byte[_Description.Length * sizeof(System.UInt16)];
-            System.Buffer.BlockCopy(_Description, 0, ToWrite0, 0, ToWrite0.Length);
-            binaryWriter.Write(ToWrite0);
+            // length stays fixed apart from unknown bytes. Each one follows the writer's byte
+            // order, as Import reads it.
+            foreach (UInt16 c in _Description) binaryWriter.Write(c);
             if (unknownBytes.Count > 0)
             {
                 binaryWriter.Write(unknownBytes.Select(x => (Byte)(x & 0xff)).ToArray());
@@ -122,9 +121,9 @@ namespace SYLELIA.BASIS
         }
         public int GetLenght()
         {
-            // 1 byte ident + 2 bytes field number + 128 bytes text + unknown bytes; the checksum
-            // byte is not counted, matching Export.
-            return (sizeof(byte) + sizeof(UInt16) + sizeof(char) * _Description.Length + unknownBytes.Count());
+            // 1 byte ident + 2 bytes field number + 128 bytes text + 1 byte checksum + unknown
+            // bytes.
+            return (sizeof(byte) + sizeof(UInt16) + sizeof(char) * _Description.Length + sizeof(byte) + unknownBytes.Count());
         }
         public byte GetIdent()
         {
@@ -256,7 +255,8 @@ namespace SYLELIA.BASIS
                 // as unknown bytes so a later export writes it back unchanged.
                 if (lenght != sizeof(byte))
                 {
-                    while (lenght != sizeof(byte))
+                    unknownBytes.Clear();
+                    while (lenght > sizeof(byte))
                     {
                         unknownBytes.Add(DataClasses_Help.ReadValue<byte>(br, ref lenght));
                     }
