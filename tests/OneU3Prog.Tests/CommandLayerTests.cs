@@ -2,12 +2,14 @@ using System;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Threading;
+using System.Threading.Tasks;
 using IntelHexCodec;
 using USBCS;
 using Xunit;
 
 namespace OneU3Prog.Tests
 {
+    [Collection("Usb")]
     public class CommandLayerTests
     {
         // Hands what the layer gives it back as the frame to write. It is made without running
@@ -19,7 +21,23 @@ namespace OneU3Prog.Tests
             public override void Encode(int _job, byte[] _data) { callFrameEncoded(_job, _data); }
         }
 
+        // Takes the byte 0x06 from the unit as its acknowledge.
+        private class AckCodec : PassThroughCodec
+        {
+            public override bool Decode(byte[] _input, int _size)
+            {
+                if (Array.IndexOf(_input, (byte)0x06, 0, _size) < 0) return false;
+                callFrameAck(0);
+                return true;
+            }
+        }
+
         private static void OnDevice(Action<FTDIWrapper.Device, Stream> _test)
+        {
+            OnOpenDevice((device, client) => _test(device, client.GetStream()));
+        }
+
+        private static void OnOpenDevice(Action<FTDIWrapper.Device, FtdiUsbSerialClient> _test)
         {
             var device = new FTDIWrapper.Device("FT0002", "NW");
             lock (FTDIWrapper.AttachedDevices) FTDIWrapper.AttachedDevices.Add(device);
@@ -28,7 +46,7 @@ namespace OneU3Prog.Tests
                 using (var client = new FtdiUsbSerialClient("NW", "FT0002"))
                 {
                     Assert.True(client.Open(115200, 8, 1, 0));
-                    _test(device, client.GetStream());
+                    _test(device, client);
                 }
             }
             finally
@@ -46,6 +64,38 @@ namespace OneU3Prog.Tests
                 var layer = new IhexCommandLayer(codec, stream);
                 Assert.True(layer.SendCommandWithoutAck(new IhexCommandFactory().CreateSOCCommand()));
                 Assert.Equal(new byte[] { 1, 0, 1, (byte)CommandCode.SOC, 0 }, device.Received);
+            });
+        }
+
+        [Fact]
+        public void CommandThatDoesNotReachTheUnitIsReportedAsNotSent()
+        {
+            OnOpenDevice((device, client) =>
+            {
+                var codec = (IhexCodec)FormatterServices.GetUninitializedObject(typeof(PassThroughCodec));
+                var layer = new IhexCommandLayer(codec, client.GetStream());
+                client.Close();
+                Assert.False(layer.SendCommandWithoutAck(new IhexCommandFactory().CreateSOCCommand()));
+            });
+        }
+
+        [Fact]
+        public void AnswerLaterThanTheReadWaitIsTakenByTheNextRead()
+        {
+            OnDevice((device, stream) =>
+            {
+                var codec = (IhexCodec)FormatterServices.GetUninitializedObject(typeof(AckCodec));
+                var layer = new IhexCommandLayer(codec, stream);
+                // The unit answers only after the layer's first read has stopped waiting.
+                Task.Run(() =>
+                {
+                    while (true) { lock (device) if (device.Received.Count > 0) break; Thread.Sleep(5); }
+                    Thread.Sleep(450);
+                    device.Send(0x06);
+                });
+                var sent = Task.Run(() => layer.SendCommandReceiveAck(new IhexCommandFactory().CreateSOCCommand(), false));
+                Assert.True(sent.Wait(5000));
+                Assert.True(sent.Result);
             });
         }
 

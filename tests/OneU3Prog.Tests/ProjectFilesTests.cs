@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using System.Xml.Serialization;
 using IntelHexComm.Structures;
 using Xunit;
@@ -53,6 +55,25 @@ namespace OneU3Prog.Tests
 
             Assert.Equal(123456789u, read[0]._lastWartung);
             Assert.Equal(299, read[0]._aDLoeschmittelFilterZeit);
+        }
+
+        [Fact]
+        public void ZusatzDatThresholdTextIsReadAsItIsShownWhateverTheCulture()
+        {
+            // The threshold texts are shown with a decimal point; a comma-decimal culture must
+            // not read that point as a group separator.
+            var culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                var record = new ZusatzDat { _ADDruckSchwelle1 = "20.5", _ADDruckSchwelle0 = "12.5" };
+                Assert.Equal(20, record._aDDruckSchwelle1);
+                Assert.Equal(12, record._aDDruckSchwelle0);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }

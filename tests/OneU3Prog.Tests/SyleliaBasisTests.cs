@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
 using SYLELIA;
 using SYLELIA.BASIS;
 using Xunit;
@@ -8,7 +12,7 @@ namespace OneU3Prog.Tests
     public class SyleliaBasisTests
     {
         // A record as the KDF image holds it: the exported fields, then the checksum byte.
-        private static byte[] RecordBytes(TKDAllgemein record)
+        private static byte[] RecordBytes(Collective record)
         {
             var ms = new MemoryStream();
             using (var writer = new EndianBinaryWriter(EndianBitConverter.Little, ms))
@@ -49,6 +53,68 @@ namespace OneU3Prog.Tests
             Assert.Equal("305419896", imported.ProgramDate);
             Assert.Equal(original.CheckSum, imported.CheckSum);
             Assert.Equal(bytes, RecordBytes(imported));
+        }
+
+        // TableSerializer hands Import the record's length from the directory, which
+        // ConfigSerializer wrote as GetLenght, and steps to the next record by it.
+        private static void ImportFromImage(Collective record, byte[] bytes)
+        {
+            uint lenght = (uint)bytes.Length;
+            // In a KDF image the next record follows.
+            var image = bytes.Concat(new byte[bytes.Length]).ToArray();
+            record.Import(new EndianBinaryReader(EndianBitConverter.Little, new MemoryStream(image)), ref lenght);
+        }
+
+        [Theory]
+        [InlineData(typeof(TKDADChannel1))]
+        [InlineData(typeof(TKDADChannel2))]
+        [InlineData(typeof(TKDADChannel3))]
+        [InlineData(typeof(TKDADChannel4))]
+        [InlineData(typeof(TKDAllgemein))]
+        [InlineData(typeof(TKDChar))]
+        [InlineData(typeof(TKDDescription))]
+        [InlineData(typeof(TKDPassword))]
+        [InlineData(typeof(TKDSysText))]
+        [InlineData(typeof(TKDTimeouts))]
+        public void RecordLengthCoversItsBytesAndAnImportGivesThemBack(Type type)
+        {
+            // TKDTimeouts' constructor reads hidden values; its export and import do not.
+            Func<Collective> create = () => type == typeof(TKDTimeouts)
+                ? (Collective)FormatterServices.GetUninitializedObject(type)
+                : (Collective)Activator.CreateInstance(type);
+            var original = create();
+            original.SetUnknownBytes(new List<byte>());
+            original.SetFieldNum(0x1234);
+            byte[] bytes = RecordBytes(original);
+            Assert.Equal(original.GetLenght(), bytes.Length);
+
+            var imported = create();
+            imported.SetUnknownBytes(new List<byte>());
+            ImportFromImage(imported, bytes);
+            Assert.Empty(imported.GetUnknownBytes());
+            Assert.Equal(bytes, RecordBytes(imported));
+
+            // A newer record version carries bytes this program does not know; they are kept
+            // once, however often the record is read.
+            original.SetUnknownBytes(new List<byte> { 7, 8 });
+            byte[] longer = RecordBytes(original);
+            Assert.Equal(original.GetLenght(), longer.Length);
+            ImportFromImage(imported, longer);
+            ImportFromImage(imported, longer);
+            Assert.Equal(new byte[] { 7, 8 }, imported.GetUnknownBytes());
+            Assert.Equal(longer, RecordBytes(imported));
+        }
+
+        [Fact]
+        public void ShorterArrayKeepsTheRecordLength()
+        {
+            var channel = new TKDADChannel2();
+            channel.Schwelle = new ushort[] { 9 };
+            Assert.Equal(channel.GetLenght(), RecordBytes(channel).Length);
+
+            var record = SampleRecord();
+            record.Dummy = new byte[] { 1, 2 };
+            Assert.Equal(record.GetLenght(), RecordBytes(record).Length);
         }
 
         [Fact]

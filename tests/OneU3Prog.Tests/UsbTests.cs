@@ -1,10 +1,12 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using USBCS;
 using Xunit;
 
 namespace OneU3Prog.Tests
 {
+    [Collection("Usb")]
     public class UsbTests
     {
         [Fact]
@@ -26,6 +28,16 @@ namespace OneU3Prog.Tests
                     var buffer = new byte[8];
                     Assert.Equal(2, stream.Read(buffer, 0, buffer.Length));
                     Assert.Equal(new byte[] { 0x06, 0x15 }, buffer.Take(2));
+
+                    // What a short read leaves queued is read next, without waiting for more.
+                    device.Send(1, 2, 3);
+                    Assert.Equal(1, stream.Read(buffer, 0, 1));
+                    var rest = Task.Run(() => stream.Read(buffer, 0, buffer.Length));
+                    bool read = rest.Wait(1000);
+                    if (!read) device.Send(0);
+                    Assert.True(read);
+                    Assert.Equal(2, rest.Result);
+                    Assert.Equal(new byte[] { 2, 3 }, buffer.Take(2));
                     stream.Close();
                 }
             }
