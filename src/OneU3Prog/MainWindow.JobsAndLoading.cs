@@ -48,7 +48,7 @@ namespace OneU3Prog
         public static class Parameter
         {
             /// <summary>
-            /// Test and log files go to the working folder, as the KDF write of MainWindow.9 writes
+            /// Test and log files go to the working folder, as the KDF write (StartWriteKdf) writes
             /// its test file there.
             /// </summary>
             public static string GetLogFolder()
