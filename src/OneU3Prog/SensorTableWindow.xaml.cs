@@ -63,11 +63,10 @@ namespace OneU3Prog
 				r.GroupName = objekt.ParamName;
 				r.Margin = new Thickness(5);
 
-				RadioButton tt = r;
 				// Hooked before the first button is checked, so the initial selection reaches
-				// SelectLuftSensTableObjekt through bb.
-				tt.Checked += bb;
-				tt.Content = objekt;
+				// SelectLuftSensTableObjekt through radioButton_Checked.
+				r.Checked += radioButton_Checked;
+				r.Content = objekt;
 
 				radioButtonPanel.Children.Add(r);
 			}
@@ -96,14 +95,14 @@ namespace OneU3Prog
 		/// Records the table of whichever button was checked last; unchecking never clears the
 		/// selection.
 		/// </summary>
-		private void bb(object sender, RoutedEventArgs args)
+		private void radioButton_Checked(object sender, RoutedEventArgs args)
 		{
-			RadioButton rr = sender as RadioButton;
-			if (rr != null)
+			RadioButton radioButton = sender as RadioButton;
+			if (radioButton != null)
 			{
-				if (rr.Content is LuftSensTableObjekt ssensortableobjekt)
+				if (radioButton.Content is LuftSensTableObjekt tableObjekt)
 				{
-					SelectLuftSensTableObjekt = ssensortableobjekt;
+					SelectLuftSensTableObjekt = tableObjekt;
 				}
 			}
 		}
