@@ -52,15 +52,15 @@ namespace App2
 				header._kdf[i] = Convert.ToChar(header.KDF.Substring(i, BinaryResources.ReadInt32(16180)));
 			}
 			byte b = header.Reserve_1;
-			int num = BinaryResources.ReadInt32(16188) + header.DefaultClassList.Count;
-			// num2 starts as the header size: one directory entry per table (num entries, each of
-			// a fixed size), plus the identifier text, plus the fixed header fields. It then
+			int tableCount = BinaryResources.ReadInt32(16188) + header.DefaultClassList.Count;
+			// offset starts as the header size: one directory entry per table (tableCount entries,
+			// each of a fixed size), plus the identifier text, plus the fixed header fields. It then
 			// serves as the offset of the first table body, so changing any header field means
 			// changing this sum.
-			int num2 = num * BinaryResources.ReadInt32(16192) + (int)header._kdf.Length + BinaryResources.ReadInt32(16196) + BinaryResources.ReadInt32(16200) + BinaryResources.ReadInt32(16204) + BinaryResources.ReadInt32(16208) + BinaryResources.ReadInt32(16212) + BinaryResources.ReadInt32(16216);
+			int offset = tableCount * BinaryResources.ReadInt32(16192) + (int)header._kdf.Length + BinaryResources.ReadInt32(16196) + BinaryResources.ReadInt32(16200) + BinaryResources.ReadInt32(16204) + BinaryResources.ReadInt32(16208) + BinaryResources.ReadInt32(16212) + BinaryResources.ReadInt32(16216);
 			// The header size is written as a ushort. A header larger than 65535 bytes would be
 			// truncated here.
-			endianBinaryWriter.Write((ushort)num2);
+			endianBinaryWriter.Write((ushort)offset);
 			char[] _kdf = header._kdf;
 			int k = BinaryResources.ReadInt32(16220);
 			while (k < _kdf.Length)
@@ -72,7 +72,7 @@ namespace App2
 			endianBinaryWriter.Write((byte)BinaryResources.ReadInt32(16228));
 			endianBinaryWriter.Write((byte)BinaryResources.ReadInt32(16232));
 			// The table count is masked to one byte. With a very large number of default tables
-			// the written count wraps, while num above does not.
+			// the written count wraps, while tableCount above does not.
 			endianBinaryWriter.Write(Convert.ToByte(BinaryResources.ReadInt32(16236) + header.DefaultClassList.Count & BinaryResources.ReadInt32(16240)));
 			endianBinaryWriter.Write(b);
 			// Each table gets exactly one directory entry: group id, entry count, per-entry length
@@ -84,17 +84,17 @@ namespace App2
 				{
 					while (enumerator.MoveNext())
 					{
-						TKDAllgemein current = enumerator.Current;
-						endianBinaryWriter.Write(current.GetIdent());
+						TKDAllgemein first = enumerator.Current;
+						endianBinaryWriter.Write(first.GetIdent());
 						endianBinaryWriter.Write((ushort)header.TKDAllgemeinList.ToList().Count);
-						endianBinaryWriter.Write((ushort)current.GetLenght());
-						// The offset is written before num2 advances, so this entry points at the
+						endianBinaryWriter.Write((ushort)first.GetLenght());
+						// The offset is written before it advances, so this entry points at the
 						// start of its own body. The next table then begins length × count bytes
 						// later.
-						endianBinaryWriter.Write(num2);
+						endianBinaryWriter.Write(offset);
 						// For example, with a length of 20 and 3 entries, the next table's offset
 						// is 60 bytes further on.
-						num2 += current.GetLenght() * header.TKDAllgemeinList.ToList().Count;
+						offset += first.GetLenght() * header.TKDAllgemeinList.ToList().Count;
 						break;
 					}
 				}
@@ -103,7 +103,7 @@ namespace App2
 			{
 				// An empty table still gets a directory entry, built from a default instance with
 				// a count of 0 and a fixed offset. This keeps the directory's entry count equal to
-				// num.
+				// tableCount.
 				TKDAllgemein allgemein = new TKDAllgemein();
 				endianBinaryWriter.Write(allgemein.GetIdent());
 				endianBinaryWriter.Write((ushort)header.TKDAllgemeinList.ToList().Count);
@@ -116,12 +116,12 @@ namespace App2
 				{
 					while (enumerator.MoveNext())
 					{
-						TKDText current2 = enumerator.Current;
-						endianBinaryWriter.Write(current2.GetIdent());
+						TKDText first = enumerator.Current;
+						endianBinaryWriter.Write(first.GetIdent());
 						endianBinaryWriter.Write((ushort)header.TKDTextList.ToList().Count);
-						endianBinaryWriter.Write((ushort)current2.GetLenght());
-						endianBinaryWriter.Write(num2);
-						num2 += current2.GetLenght() * header.TKDTextList.ToList().Count;
+						endianBinaryWriter.Write((ushort)first.GetLenght());
+						endianBinaryWriter.Write(offset);
+						offset += first.GetLenght() * header.TKDTextList.ToList().Count;
 						break;
 					}
 				}
@@ -140,12 +140,12 @@ namespace App2
 				{
 					while (enumerator.MoveNext())
 					{
-						TKDChar current3 = enumerator.Current;
-						endianBinaryWriter.Write(current3.GetIdent());
+						TKDChar first = enumerator.Current;
+						endianBinaryWriter.Write(first.GetIdent());
 						endianBinaryWriter.Write((ushort)header.TKDCharList.ToList().Count);
-						endianBinaryWriter.Write((ushort)current3.GetLenght());
-						endianBinaryWriter.Write(num2);
-						num2 += current3.GetLenght() * header.TKDCharList.ToList().Count;
+						endianBinaryWriter.Write((ushort)first.GetLenght());
+						endianBinaryWriter.Write(offset);
+						offset += first.GetLenght() * header.TKDCharList.ToList().Count;
 						break;
 					}
 				}
@@ -164,12 +164,12 @@ namespace App2
 				{
 					while (enumerator.MoveNext())
 					{
-						TKDSysText current4 = enumerator.Current;
-						endianBinaryWriter.Write(current4.GetIdent());
+						TKDSysText first = enumerator.Current;
+						endianBinaryWriter.Write(first.GetIdent());
 						endianBinaryWriter.Write((ushort)header.TKDSysTextList.ToList().Count);
-						endianBinaryWriter.Write((ushort)current4.GetLenght());
-						endianBinaryWriter.Write(num2);
-						num2 += current4.GetLenght() * header.TKDSysTextList.ToList().Count;
+						endianBinaryWriter.Write((ushort)first.GetLenght());
+						endianBinaryWriter.Write(offset);
+						offset += first.GetLenght() * header.TKDSysTextList.ToList().Count;
 						break;
 					}
 				}
@@ -188,12 +188,12 @@ namespace App2
 				{
 					while (enumerator.MoveNext())
 					{
-						TKDLuftSensTable current5 = enumerator.Current;
-						endianBinaryWriter.Write(current5.GetIdent());
+						TKDLuftSensTable first = enumerator.Current;
+						endianBinaryWriter.Write(first.GetIdent());
 						endianBinaryWriter.Write((ushort)header.TKDLuftSensTableList.ToList().Count);
-						endianBinaryWriter.Write((ushort)current5.GetLenght());
-						endianBinaryWriter.Write(num2);
-						num2 += current5.GetLenght() * header.TKDLuftSensTableList.ToList().Count;
+						endianBinaryWriter.Write((ushort)first.GetLenght());
+						endianBinaryWriter.Write(offset);
+						offset += first.GetLenght() * header.TKDLuftSensTableList.ToList().Count;
 						break;
 					}
 				}
@@ -212,12 +212,12 @@ namespace App2
 				{
 					while (enumerator.MoveNext())
 					{
-						TKDCalibration current6 = enumerator.Current;
-						endianBinaryWriter.Write(current6.GetIdent());
+						TKDCalibration first = enumerator.Current;
+						endianBinaryWriter.Write(first.GetIdent());
 						endianBinaryWriter.Write((ushort)header.TKDCalibrationList.ToList().Count);
-						endianBinaryWriter.Write((ushort)current6.GetLenght());
-						endianBinaryWriter.Write(num2);
-						num2 += current6.GetLenght() * header.TKDCalibrationList.ToList().Count;
+						endianBinaryWriter.Write((ushort)first.GetLenght());
+						endianBinaryWriter.Write(offset);
+						offset += first.GetLenght() * header.TKDCalibrationList.ToList().Count;
 						break;
 					}
 				}
@@ -236,12 +236,12 @@ namespace App2
 				{
 					while (enumerator.MoveNext())
 					{
-						TKDDescription current7 = enumerator.Current;
-						endianBinaryWriter.Write(current7.GetIdent());
+						TKDDescription first = enumerator.Current;
+						endianBinaryWriter.Write(first.GetIdent());
 						endianBinaryWriter.Write((ushort)header.TKDDescriptionList.ToList().Count);
-						endianBinaryWriter.Write((ushort)current7.GetLenght());
-						endianBinaryWriter.Write(num2);
-						num2 += current7.GetLenght() * header.TKDDescriptionList.ToList().Count;
+						endianBinaryWriter.Write((ushort)first.GetLenght());
+						endianBinaryWriter.Write(offset);
+						offset += first.GetLenght() * header.TKDDescriptionList.ToList().Count;
 						break;
 					}
 				}
@@ -260,12 +260,12 @@ namespace App2
 				{
 					while (enumerator.MoveNext())
 					{
-						TKDADChannel1 current8 = enumerator.Current;
-						endianBinaryWriter.Write(current8.GetIdent());
+						TKDADChannel1 first = enumerator.Current;
+						endianBinaryWriter.Write(first.GetIdent());
 						endianBinaryWriter.Write((ushort)header.TKDADChannel1List.ToList().Count);
-						endianBinaryWriter.Write((ushort)current8.GetLenght());
-						endianBinaryWriter.Write(num2);
-						num2 += current8.GetLenght() * header.TKDADChannel1List.ToList().Count;
+						endianBinaryWriter.Write((ushort)first.GetLenght());
+						endianBinaryWriter.Write(offset);
+						offset += first.GetLenght() * header.TKDADChannel1List.ToList().Count;
 						break;
 					}
 				}
@@ -284,12 +284,12 @@ namespace App2
 				{
 					while (enumerator.MoveNext())
 					{
-						TKDADChannel2 current9 = enumerator.Current;
-						endianBinaryWriter.Write(current9.GetIdent());
+						TKDADChannel2 first = enumerator.Current;
+						endianBinaryWriter.Write(first.GetIdent());
 						endianBinaryWriter.Write((ushort)header.TKDADChannel2List.ToList().Count);
-						endianBinaryWriter.Write((ushort)current9.GetLenght());
-						endianBinaryWriter.Write(num2);
-						num2 += current9.GetLenght() * header.TKDADChannel2List.ToList().Count;
+						endianBinaryWriter.Write((ushort)first.GetLenght());
+						endianBinaryWriter.Write(offset);
+						offset += first.GetLenght() * header.TKDADChannel2List.ToList().Count;
 						break;
 					}
 				}
@@ -308,12 +308,12 @@ namespace App2
 				{
 					while (enumerator.MoveNext())
 					{
-						TKDADChannel3 current10 = enumerator.Current;
-						endianBinaryWriter.Write(current10.GetIdent());
+						TKDADChannel3 first = enumerator.Current;
+						endianBinaryWriter.Write(first.GetIdent());
 						endianBinaryWriter.Write((ushort)header.TKDADChannel3List.ToList().Count);
-						endianBinaryWriter.Write((ushort)current10.GetLenght());
-						endianBinaryWriter.Write(num2);
-						num2 += current10.GetLenght() * header.TKDADChannel3List.ToList().Count;
+						endianBinaryWriter.Write((ushort)first.GetLenght());
+						endianBinaryWriter.Write(offset);
+						offset += first.GetLenght() * header.TKDADChannel3List.ToList().Count;
 						break;
 					}
 				}
@@ -332,12 +332,12 @@ namespace App2
 				{
 					while (enumerator.MoveNext())
 					{
-						TKDADChannel4 current11 = enumerator.Current;
-						endianBinaryWriter.Write(current11.GetIdent());
+						TKDADChannel4 first = enumerator.Current;
+						endianBinaryWriter.Write(first.GetIdent());
 						endianBinaryWriter.Write((ushort)header.TKDADChannel4List.ToList().Count);
-						endianBinaryWriter.Write((ushort)current11.GetLenght());
-						endianBinaryWriter.Write(num2);
-						num2 += current11.GetLenght() * header.TKDADChannel4List.ToList().Count;
+						endianBinaryWriter.Write((ushort)first.GetLenght());
+						endianBinaryWriter.Write(offset);
+						offset += first.GetLenght() * header.TKDADChannel4List.ToList().Count;
 						break;
 					}
 				}
@@ -356,12 +356,12 @@ namespace App2
 				{
 					while (enumerator.MoveNext())
 					{
-						TKDPassword current12 = enumerator.Current;
-						endianBinaryWriter.Write(current12.GetIdent());
+						TKDPassword first = enumerator.Current;
+						endianBinaryWriter.Write(first.GetIdent());
 						endianBinaryWriter.Write((ushort)header.TKDPasswordList.ToList().Count);
-						endianBinaryWriter.Write((ushort)current12.GetLenght());
-						endianBinaryWriter.Write(num2);
-						num2 += current12.GetLenght() * header.TKDPasswordList.ToList().Count;
+						endianBinaryWriter.Write((ushort)first.GetLenght());
+						endianBinaryWriter.Write(offset);
+						offset += first.GetLenght() * header.TKDPasswordList.ToList().Count;
 						break;
 					}
 				}
@@ -380,12 +380,12 @@ namespace App2
 				{
 					while (enumerator.MoveNext())
 					{
-						TKDTimeouts current13 = enumerator.Current;
-						endianBinaryWriter.Write(current13.GetIdent());
+						TKDTimeouts first = enumerator.Current;
+						endianBinaryWriter.Write(first.GetIdent());
 						endianBinaryWriter.Write((ushort)header.TKDTimeoutsList.ToList().Count);
-						endianBinaryWriter.Write((ushort)current13.GetLenght());
-						endianBinaryWriter.Write(num2);
-						num2 += current13.GetLenght() * header.TKDTimeoutsList.ToList().Count;
+						endianBinaryWriter.Write((ushort)first.GetLenght());
+						endianBinaryWriter.Write(offset);
+						offset += first.GetLenght() * header.TKDTimeoutsList.ToList().Count;
 						break;
 					}
 				}
@@ -406,14 +406,14 @@ namespace App2
 				{
 					while (enumerator.MoveNext())
 					{
-						ObservableCollection<DefaultClass> current14 = enumerator.Current;
+						ObservableCollection<DefaultClass> table = enumerator.Current;
 						// Like the fixed tables, default tables write ident first, element count
 						// second and element length third. Readers must follow this layout.
-						endianBinaryWriter.Write(current14.First().GetIdent());
-						endianBinaryWriter.Write((ushort)current14.ToList().Count);
-						endianBinaryWriter.Write((ushort)current14.First().GetLenght());
-						endianBinaryWriter.Write(num2);
-						num2 += current14.First().GetLenght() * current14.ToList().Count;
+						endianBinaryWriter.Write(table.First().GetIdent());
+						endianBinaryWriter.Write((ushort)table.ToList().Count);
+						endianBinaryWriter.Write((ushort)table.First().GetLenght());
+						endianBinaryWriter.Write(offset);
+						offset += table.First().GetLenght() * table.ToList().Count;
 					}
 				}
 			}
@@ -421,183 +421,183 @@ namespace App2
 			// the end of the stream, so the checksum byte is appended at the end rather than
 			// overwriting earlier data.
 			endianBinaryWriter.BaseStream.Position = BinaryResources.ReadInt32(16296);
-			// num2 switches from being the running body offset to being the checksum accumulator.
+			// offset switches from being the running body offset to being the checksum accumulator.
 			// Every offset has already been written by this point.
-			num2 = BinaryResources.ReadInt32(16300);
-			int num3 = BinaryResources.ReadInt32(16304);
-			while (num3 < endianBinaryWriter.BaseStream.Length)
+			offset = BinaryResources.ReadInt32(16300);
+			int position = BinaryResources.ReadInt32(16304);
+			while (position < endianBinaryWriter.BaseStream.Length)
 			{
-				num2 += endianBinaryWriter.BaseStream.ReadByte();
-				num3 += BinaryResources.ReadInt32(16308);
+				offset += endianBinaryWriter.BaseStream.ReadByte();
+				position += BinaryResources.ReadInt32(16308);
 			}
 			// The directory sum is negated and masked to one byte, so a reader that adds every
 			// header byte including this one gets a masked total of zero. It must be written after
 			// the directory and before any table body, because its position marks where the header
 			// ends.
-			endianBinaryWriter.Write((byte)(-num2 & BinaryResources.ReadInt32(16312)));
+			endianBinaryWriter.Write((byte)(-offset & BinaryResources.ReadInt32(16312)));
 			// The header length is recorded after the checksum byte, so it includes that byte.
 			// GetChecksum returns this value.
 			headerLength = Convert.ToInt32(endianBinaryWriter.BaseStream.Length);
 			// The bodies are written in the same table order as the directory entries. Reordering
 			// either block without the other makes the offsets point at the wrong data.
-			int num4 = BinaryResources.ReadInt32(16316);
+			int instance = BinaryResources.ReadInt32(16316);
 			using (IEnumerator<TKDAllgemein> enumerator = header.TKDAllgemeinList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					TKDAllgemein current = enumerator.Current;
+					TKDAllgemein record = enumerator.Current;
 					// SetInternNumberOfInstance receives a counter that restarts for each table and advances for
 					// each entry, so each entry is given its position within its own table.
-					current.SetInternNumberOfInstance(num4);
+					record.SetInternNumberOfInstance(instance);
 					// Export is called with the writer before GetCheckSum, while the stream
 					// position is still at the start of this entry's body.
-					current.Export(endianBinaryWriter);
-					current.GetCheckSum(endianBinaryWriter, converter);
-					num4 += BinaryResources.ReadInt32(16320);
+					record.Export(endianBinaryWriter);
+					record.GetCheckSum(endianBinaryWriter, converter);
+					instance += BinaryResources.ReadInt32(16320);
 				}
 			}
-			num4 = BinaryResources.ReadInt32(16324);
+			instance = BinaryResources.ReadInt32(16324);
 			using (IEnumerator<TKDText> enumerator = header.TKDTextList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					TKDText current2 = enumerator.Current;
-					current2.SetInternNumberOfInstance(num4);
-					current2.Export(endianBinaryWriter);
-					current2.GetCheckSum(endianBinaryWriter, converter);
-					num4 += BinaryResources.ReadInt32(16328);
+					TKDText record = enumerator.Current;
+					record.SetInternNumberOfInstance(instance);
+					record.Export(endianBinaryWriter);
+					record.GetCheckSum(endianBinaryWriter, converter);
+					instance += BinaryResources.ReadInt32(16328);
 				}
 			}
-			num4 = BinaryResources.ReadInt32(16332);
+			instance = BinaryResources.ReadInt32(16332);
 			using (IEnumerator<TKDChar> enumerator = header.TKDCharList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					TKDChar current3 = enumerator.Current;
-					current3.SetInternNumberOfInstance(num4);
-					current3.Export(endianBinaryWriter);
-					current3.GetCheckSum(endianBinaryWriter, converter);
-					num4 += BinaryResources.ReadInt32(16336);
+					TKDChar record = enumerator.Current;
+					record.SetInternNumberOfInstance(instance);
+					record.Export(endianBinaryWriter);
+					record.GetCheckSum(endianBinaryWriter, converter);
+					instance += BinaryResources.ReadInt32(16336);
 				}
 			}
-			num4 = BinaryResources.ReadInt32(16340);
+			instance = BinaryResources.ReadInt32(16340);
 			using (IEnumerator<TKDSysText> enumerator = header.TKDSysTextList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					TKDSysText current4 = enumerator.Current;
-					current4.SetInternNumberOfInstance(num4);
-					current4.Export(endianBinaryWriter);
-					current4.GetCheckSum(endianBinaryWriter, converter);
-					num4 += BinaryResources.ReadInt32(16344);
+					TKDSysText record = enumerator.Current;
+					record.SetInternNumberOfInstance(instance);
+					record.Export(endianBinaryWriter);
+					record.GetCheckSum(endianBinaryWriter, converter);
+					instance += BinaryResources.ReadInt32(16344);
 				}
 			}
-			num4 = BinaryResources.ReadInt32(16348);
+			instance = BinaryResources.ReadInt32(16348);
 			using (IEnumerator<TKDLuftSensTable> enumerator = header.TKDLuftSensTableList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					TKDLuftSensTable current5 = enumerator.Current;
-					current5.SetInternNumberOfInstance(num4);
-					current5.Export(endianBinaryWriter);
-					current5.GetCheckSum(endianBinaryWriter, converter);
-					num4 += BinaryResources.ReadInt32(16352);
+					TKDLuftSensTable record = enumerator.Current;
+					record.SetInternNumberOfInstance(instance);
+					record.Export(endianBinaryWriter);
+					record.GetCheckSum(endianBinaryWriter, converter);
+					instance += BinaryResources.ReadInt32(16352);
 				}
 			}
-			num4 = BinaryResources.ReadInt32(16356);
+			instance = BinaryResources.ReadInt32(16356);
 			using (IEnumerator<TKDCalibration> enumerator = header.TKDCalibrationList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					TKDCalibration current6 = enumerator.Current;
-					current6.SetInternNumberOfInstance(num4);
-					current6.Export(endianBinaryWriter);
-					current6.GetCheckSum(endianBinaryWriter, converter);
-					num4 += BinaryResources.ReadInt32(16360);
+					TKDCalibration record = enumerator.Current;
+					record.SetInternNumberOfInstance(instance);
+					record.Export(endianBinaryWriter);
+					record.GetCheckSum(endianBinaryWriter, converter);
+					instance += BinaryResources.ReadInt32(16360);
 				}
 			}
-			num4 = BinaryResources.ReadInt32(16364);
+			instance = BinaryResources.ReadInt32(16364);
 			using (IEnumerator<TKDDescription> enumerator = header.TKDDescriptionList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					TKDDescription current7 = enumerator.Current;
-					current7.SetInternNumberOfInstance(num4);
-					current7.Export(endianBinaryWriter);
-					current7.GetCheckSum(endianBinaryWriter, converter);
-					num4 += BinaryResources.ReadInt32(16368);
+					TKDDescription record = enumerator.Current;
+					record.SetInternNumberOfInstance(instance);
+					record.Export(endianBinaryWriter);
+					record.GetCheckSum(endianBinaryWriter, converter);
+					instance += BinaryResources.ReadInt32(16368);
 				}
 			}
-			num4 = BinaryResources.ReadInt32(16372);
+			instance = BinaryResources.ReadInt32(16372);
 			using (IEnumerator<TKDADChannel1> enumerator = header.TKDADChannel1List.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					TKDADChannel1 current8 = enumerator.Current;
-					current8.SetInternNumberOfInstance(num4);
-					current8.Export(endianBinaryWriter);
-					current8.GetCheckSum(endianBinaryWriter, converter);
-					num4 += BinaryResources.ReadInt32(16376);
+					TKDADChannel1 record = enumerator.Current;
+					record.SetInternNumberOfInstance(instance);
+					record.Export(endianBinaryWriter);
+					record.GetCheckSum(endianBinaryWriter, converter);
+					instance += BinaryResources.ReadInt32(16376);
 				}
 			}
-			num4 = BinaryResources.ReadInt32(16380);
+			instance = BinaryResources.ReadInt32(16380);
 			using (IEnumerator<TKDADChannel2> enumerator = header.TKDADChannel2List.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					TKDADChannel2 current9 = enumerator.Current;
-					current9.SetInternNumberOfInstance(num4);
-					current9.Export(endianBinaryWriter);
-					current9.GetCheckSum(endianBinaryWriter, converter);
-					num4 += BinaryResources.ReadInt32(16384);
+					TKDADChannel2 record = enumerator.Current;
+					record.SetInternNumberOfInstance(instance);
+					record.Export(endianBinaryWriter);
+					record.GetCheckSum(endianBinaryWriter, converter);
+					instance += BinaryResources.ReadInt32(16384);
 				}
 			}
-			num4 = BinaryResources.ReadInt32(16388);
+			instance = BinaryResources.ReadInt32(16388);
 			using (IEnumerator<TKDADChannel3> enumerator = header.TKDADChannel3List.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					TKDADChannel3 current10 = enumerator.Current;
-					current10.SetInternNumberOfInstance(num4);
-					current10.Export(endianBinaryWriter);
-					current10.GetCheckSum(endianBinaryWriter, converter);
-					num4 += BinaryResources.ReadInt32(16392);
+					TKDADChannel3 record = enumerator.Current;
+					record.SetInternNumberOfInstance(instance);
+					record.Export(endianBinaryWriter);
+					record.GetCheckSum(endianBinaryWriter, converter);
+					instance += BinaryResources.ReadInt32(16392);
 				}
 			}
-			num4 = BinaryResources.ReadInt32(16396);
+			instance = BinaryResources.ReadInt32(16396);
 			using (IEnumerator<TKDADChannel4> enumerator = header.TKDADChannel4List.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					TKDADChannel4 current11 = enumerator.Current;
-					current11.SetInternNumberOfInstance(num4);
-					current11.Export(endianBinaryWriter);
-					current11.GetCheckSum(endianBinaryWriter, converter);
-					num4 += BinaryResources.ReadInt32(16400);
+					TKDADChannel4 record = enumerator.Current;
+					record.SetInternNumberOfInstance(instance);
+					record.Export(endianBinaryWriter);
+					record.GetCheckSum(endianBinaryWriter, converter);
+					instance += BinaryResources.ReadInt32(16400);
 				}
 			}
-			num4 = BinaryResources.ReadInt32(16404);
+			instance = BinaryResources.ReadInt32(16404);
 			using (IEnumerator<TKDPassword> enumerator = header.TKDPasswordList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					TKDPassword current12 = enumerator.Current;
-					current12.SetInternNumberOfInstance(num4);
-					current12.Export(endianBinaryWriter);
-					current12.GetCheckSum(endianBinaryWriter, converter);
-					num4 += BinaryResources.ReadInt32(16408);
+					TKDPassword record = enumerator.Current;
+					record.SetInternNumberOfInstance(instance);
+					record.Export(endianBinaryWriter);
+					record.GetCheckSum(endianBinaryWriter, converter);
+					instance += BinaryResources.ReadInt32(16408);
 				}
 			}
-			num4 = BinaryResources.ReadInt32(16412);
+			instance = BinaryResources.ReadInt32(16412);
 			using (IEnumerator<TKDTimeouts> enumerator = header.TKDTimeoutsList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					TKDTimeouts current13 = enumerator.Current;
-					current13.SetInternNumberOfInstance(num4);
-					current13.Export(endianBinaryWriter);
-					current13.GetCheckSum(endianBinaryWriter, converter);
-					num4 += BinaryResources.ReadInt32(16416);
+					TKDTimeouts record = enumerator.Current;
+					record.SetInternNumberOfInstance(instance);
+					record.Export(endianBinaryWriter);
+					record.GetCheckSum(endianBinaryWriter, converter);
+					instance += BinaryResources.ReadInt32(16416);
 				}
 			}
 			// Default table elements are written with no counter and no converter, and in the same
@@ -606,19 +606,19 @@ namespace App2
 			{
 				while (enumerator.MoveNext())
 				{
-					ObservableCollection<DefaultClass> current14 = enumerator.Current;
-					using (IEnumerator<DefaultClass> enumerator2 = current14.GetEnumerator())
+					ObservableCollection<DefaultClass> table = enumerator.Current;
+					using (IEnumerator<DefaultClass> enumerator2 = table.GetEnumerator())
 					{
 						while (enumerator2.MoveNext())
 						{
-							DefaultClass current15 = enumerator2.Current;
-							current15.Export(endianBinaryWriter);
+							DefaultClass record = enumerator2.Current;
+							record.Export(endianBinaryWriter);
 						}
 					}
 				}
 			}
 			// The stream is rewound so the whole image, including header, checksum and bodies, is
-			// copied out. The array size comes from Length, not from num2.
+			// copied out. The array size comes from Length, not from offset.
 			endianBinaryWriter.BaseStream.Position = BinaryResources.ReadInt32(16424);
 			byte[] array = new byte[endianBinaryWriter.BaseStream.Length];
 			endianBinaryWriter.BaseStream.Read(array, BinaryResources.ReadInt32(16428), Convert.ToInt32(endianBinaryWriter.BaseStream.Length));
