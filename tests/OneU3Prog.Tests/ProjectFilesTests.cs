@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading;
 using System.Xml.Serialization;
 using IntelHexComm.Structures;
+using SYLELIA.NW;
 using Xunit;
 
 namespace OneU3Prog.Tests
@@ -55,6 +56,19 @@ namespace OneU3Prog.Tests
 
             Assert.Equal(123456789u, read[0]._lastWartung);
             Assert.Equal(299, read[0]._aDLoeschmittelFilterZeit);
+        }
+
+        [Fact]
+        public void ZusatzDatServiceAndBatteryDatesAreShownAsTheyWereSet()
+        {
+            // The dates are kept as the panel's seconds count from its time origin.
+            System.DateTime origin;
+            GLOBAL_ZEIT.init(out origin);
+            string date = origin.AddDays(1000).ToShortDateString();
+            var record = new ZusatzDat { _LastWartung = date, _LastWartung2 = date, _LastAkku = date, _LastAkku2 = date };
+
+            Assert.Equal(1000u * 86400, record._lastWartung);
+            Assert.Equal(new[] { date, date, date, date }, new[] { record._LastWartung, record._LastWartung2, record._LastAkku, record._LastAkku2 });
         }
 
         [Fact]

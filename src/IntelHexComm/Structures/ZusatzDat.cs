@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Xml.Serialization;
 using IntelHexComm.Unpacker;
+using SYLELIA.NW;
 using DateTime = System.DateTime;
 
 namespace IntelHexComm.Structures
@@ -143,13 +144,13 @@ namespace IntelHexComm.Structures
 
 
         /// <summary>
-        /// die Zeit in Ticks des letzten Servicetermins
+        /// die Zeit in Sekunden (Zentralenzeit) des letzten Servicetermins
         /// </summary>
         public UInt32 _lastWartung { get; set; }
 
         /// <summary>
-        /// Display text for the last service. The getter parses the stored number as text; if that
-        /// fails, TryParse leaves DateTime.MinValue, which is then shown as a date.
+        /// Display text for the last service: the stored seconds counted from the panel's time
+        /// origin (GLOBAL_ZEIT), shown as a date.
         /// </summary>
         [XmlIgnore]
         public string _LastWartung
@@ -158,15 +159,13 @@ namespace IntelHexComm.Structures
             {
                 var x = new DateTime();
 
-                var str = DateTime.TryParse(_lastWartung.ToString(CultureInfo.InvariantCulture), out x);
+                _lastWartung.secondsToTimeString(out x);
                 return x.ToShortDateString();
             }
             set
             {
                 var d = DateTime.Parse(value);
-                // Ticks are cast to 32 bits unchecked, so only the low part of the tick count is
-                // kept.
-                _lastWartung = (uint) d.Ticks;
+                _lastWartung = d.ToSeconds();
                 // Of the date properties, only this one raises PropertyChanged, so bound views
                 // refresh only for it.
                 OnPropertyChanged("_LastWartung");
@@ -174,7 +173,7 @@ namespace IntelHexComm.Structures
         }
 
         /// <summary>
-        /// die Zeit in Ticks des letzten Servicetermins
+        /// die Zeit in Sekunden (Zentralenzeit) des letzten Servicetermins
         /// </summary>
         public UInt32 _lastWartung2 { get; set; }
 
@@ -185,18 +184,18 @@ namespace IntelHexComm.Structures
             {
                 var x = new DateTime();
 
-                var str = DateTime.TryParse(_lastWartung2.ToString(), out x);
+                _lastWartung2.secondsToTimeString(out x);
                 return x.ToShortDateString();
             }
             set
             {
                 var d = DateTime.Parse(value);
-                _lastWartung2 = (uint) d.Ticks;
+                _lastWartung2 = d.ToSeconds();
             }
         }
 
         /// <summary>
-        /// die Zeit in Ticks des letztes Batteriewechsel
+        /// die Zeit in Sekunden (Zentralenzeit) des letztes Batteriewechsel
         /// </summary>
         public UInt32 _lastAkku { get; set; }
 
@@ -207,18 +206,18 @@ namespace IntelHexComm.Structures
             {
                 var x = new DateTime();
 
-                var str = DateTime.TryParse(_lastAkku.ToString(), out x);
+                _lastAkku.secondsToTimeString(out x);
                 return x.ToShortDateString();
             }
             set
             {
                 var d = DateTime.Parse(value);
-                _lastAkku = (uint) d.Ticks;
+                _lastAkku = d.ToSeconds();
             }
         }
 
         /// <summary>
-        /// die Zeit in Ticks des letztes Batteriewechsel
+        /// die Zeit in Sekunden (Zentralenzeit) des letztes Batteriewechsel
         /// </summary>
         public UInt32 _lastAkku2 { get; set; }
 
@@ -229,13 +228,13 @@ namespace IntelHexComm.Structures
             {
                 var x = new DateTime();
 
-                var str = DateTime.TryParse(_lastAkku2.ToString(), out x);
+                _lastAkku2.secondsToTimeString(out x);
                 return x.ToShortDateString();
             }
             set
             {
                 var d = DateTime.Parse(value);
-                _lastAkku2 = (uint) d.Ticks;
+                _lastAkku2 = d.ToSeconds();
             }
         }
 

@@ -42,6 +42,16 @@ namespace SYLELIA.NW
         }
 
         /// <summary>
+        /// The seconds from the panel's time origin to time.
+        /// </summary>
+        public static uint ToSeconds(this DateTime time)
+        {
+            DateTime origin;
+            GLOBAL_ZEIT.init(out origin);
+            return (uint)(time - origin).TotalSeconds;
+        }
+
+        /// <summary>
         /// Text that TryParse does not read gives 0.
         /// </summary>
         public static uint timeStringToSeconds(this string text)
