@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using SYLELIA;
 using SYLELIA.BASIS;
@@ -92,6 +93,7 @@ namespace OneU3Prog.Tests
             imported.SetUnknownBytes(new List<byte>());
             ImportFromImage(imported, bytes);
             Assert.Empty(imported.GetUnknownBytes());
+            Assert.Equal(original.GetIdent(), imported.GetIdent());
             Assert.Equal(bytes, RecordBytes(imported));
 
             // A newer record version carries bytes this program does not know; they are kept
@@ -103,6 +105,57 @@ namespace OneU3Prog.Tests
             ImportFromImage(imported, longer);
             Assert.Equal(new byte[] { 7, 8 }, imported.GetUnknownBytes());
             Assert.Equal(longer, RecordBytes(imported));
+        }
+
+        private static byte StoredCheckSum(Collective record)
+        {
+            record.GetType().GetMethod("UpdateCheckSum").Invoke(record, null);
+            return (byte)record.GetType().GetField("_checkSum", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(record);
+        }
+
+        [Theory]
+        [InlineData(typeof(TKDPassword))]
+        [InlineData(typeof(TKDSysText))]
+        [InlineData(typeof(TKDDescription))]
+        public void ChecksumCoversEveryByteOfTheRecordAndIsTheOneShown(Type type)
+        {
+            var original = (Collective)Activator.CreateInstance(type);
+            byte[] bytes = RecordBytes(original);
+            for (int k = 3; k < bytes.Length - 1; k++)
+            {
+                var changed = (byte[])bytes.Clone();
+                changed[k]++;
+                var imported = (Collective)Activator.CreateInstance(type);
+                ImportFromImage(imported, changed);
+                byte written = RecordBytes(imported).Last();
+                Assert.NotEqual(bytes.Last(), written);
+                Assert.Equal(written, StoredCheckSum(imported));
+            }
+        }
+
+        [Fact]
+        public void TimeoutsShowTheChecksumThatIsWritten()
+        {
+            var record = (TKDTimeouts)FormatterServices.GetUninitializedObject(typeof(TKDTimeouts));
+            record.SetUnknownBytes(new List<byte>());
+            ImportFromImage(record, Enumerable.Range(1, record.GetLenght()).Select(i => (byte)i).ToArray());
+            Assert.Equal(RecordBytes(record).Last(), StoredCheckSum(record));
+        }
+
+        [Fact]
+        public void TextReadAgainKeepsItsUnknownBytesOnce()
+        {
+            var original = new TKDText();
+            original.SetUnknownBytes(new List<byte> { 7, 8 });
+            byte[] bytes = RecordBytes(original);
+            var imported = new TKDText();
+            for (int i = 0; i < 2; i++)
+            {
+                // The text record's length leaves out its checksum byte.
+                uint lenght = (uint)bytes.Length - 1;
+                imported.Import(new EndianBinaryReader(EndianBitConverter.Little, new MemoryStream(bytes)), ref lenght);
+            }
+            Assert.Equal(new byte[] { 7, 8 }, imported.GetUnknownBytes());
         }
 
         [Fact]

@@ -203,9 +203,7 @@ namespace SYLELIA.BASIS
 
 		public void Export(EndianBinaryWriter binaryWriter)
 		{
-			// Bit 0x40 is cleared on write, so the default ident 0x40 goes out as 0x00; Import
-			// stores whatever byte it reads without masking.
-			binaryWriter.Write((byte)(_ident & (byte)0xBF));
+			binaryWriter.Write((byte)(_ident & (byte)0xFF));
 			binaryWriter.Write(_fieldNum);
 			// The thresholds are written one by one, so they follow the writer's byte order like
 			// _fieldNum above.

@@ -209,9 +209,7 @@ namespace SYLELIA.BASIS
             //read checksum
             tmpWriter.BaseStream.Position = 0;
             int checkSum = 0;
-            // Starts at 1 so the loop runs one time fewer than the stream has bytes; because
-            // reading begins at position 0, the last exported byte is never summed.
-            int fileIdx = sizeof(byte);
+            int fileIdx = 0;
             while (fileIdx < tmpWriter.BaseStream.Length)
             {
                 checkSum += tmpWriter.BaseStream.ReadByte();
@@ -230,7 +228,7 @@ namespace SYLELIA.BASIS
             //read checksum
             tmpWriter.BaseStream.Position = 0;
             int checkSum = 0;
-            int fileIdx = sizeof(byte);
+            int fileIdx = 0;
             while (fileIdx < tmpWriter.BaseStream.Length)
             {
                 checkSum += tmpWriter.BaseStream.ReadByte();

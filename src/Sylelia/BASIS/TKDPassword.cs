@@ -221,10 +221,9 @@ namespace SYLELIA.BASIS
 			EndianBinaryWriter ebw = new EndianBinaryWriter(_endian, ms);
 			this.Export(ebw);
 			ebw.BaseStream.Position = 0;
-			// The sum starts at 0x80, and the loop starts its counter at 1, so it reads one byte
-			// fewer than the exported length. The last exported byte is never added.
+			// The sum starts at 0x80 and adds every exported byte.
 			int _checkSum = 0x80;
-			int i = 0x1;
+			int i = 0x0;
 			while (i < ebw.BaseStream.Length)
 			{
 				_checkSum += ebw.BaseStream.ReadByte();
@@ -241,14 +240,14 @@ namespace SYLELIA.BASIS
 			this.Export(ebw);
 			ebw.BaseStream.Position = 0;
 			int _checkSum = 0x80;
-			int i = 0x1;
+			int i = 0x0;
 			while (i < ebw.BaseStream.Length)
 			{
 				_checkSum += ebw.BaseStream.ReadByte();
 				i += 1;
 			}
-			// Mirrors GetCheckSum but always uses big-endian order, so for a given byte order only
-			// the fieldNum bytes can differ between the two.
+			// Mirrors GetCheckSum but always uses big-endian order; the byte sum is the same for
+			// either order.
 			this._checkSum = (byte)(-_checkSum & 0xFF);
 		}
 		public void Import(EndianBinaryReader br, ref uint lenght)

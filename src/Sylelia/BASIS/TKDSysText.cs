@@ -255,7 +255,7 @@ Beschreibung:   ")]
             // Summing starts at offset 2, after the ident and the first byte of the field number.
             temp_writer.BaseStream.Position = 2;
             int Sum = 0;
-            for (int byteadd = 2; byteadd < temp_writer.BaseStream.Length; byteadd += 2)
+            for (int byteadd = 2; byteadd < temp_writer.BaseStream.Length; byteadd += 1)
                 Sum += temp_writer.BaseStream.ReadByte();
             // Two's-complement negation keeps only the low byte. A sum of 0x135 gives 0xCB, and
             // (0x135 + 0xCB) & 0xFF == 0.
@@ -270,7 +270,7 @@ Beschreibung:   ")]
             temp_inst.Export(temp_writer);
             temp_writer.BaseStream.Position = 2;
             int Sum = 0;
-            for (int byteadd = 2; byteadd < temp_writer.BaseStream.Length; byteadd += 2)
+            for (int byteadd = 2; byteadd < temp_writer.BaseStream.Length; byteadd += 1)
                 Sum += temp_writer.BaseStream.ReadByte();
             _checkSum = (byte)((-Sum) & 0xFF);
         }

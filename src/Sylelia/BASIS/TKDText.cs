@@ -487,10 +487,11 @@ Beschreibung:   "), Category("Struktur \"TKDText\""), Browsable(true), ReadOnly(
                 }
 
                 // Whatever is left of lenght after the known fields is kept byte for byte, so
-                // Export can write it back unchanged. The bytes are appended to the existing list,
-                // and the list is cleared only when nothing is left over.
+                // Export can write it back unchanged. The bytes replace those of an earlier
+                // import.
                 if (lenght > 0)
                 {
+                    unknownBytes.Clear();
                     while (lenght > 0)
                     {
                         unknownBytes.Add(DataClasses_Help.ReadValue<byte>(br, ref lenght));

@@ -1230,11 +1230,11 @@ namespace SYLELIA.BASIS
 			MemoryStream	memoryStream	= new MemoryStream();
 			EndianBinaryWriter
 							binaryStreamWriter_get
-				= new EndianBinaryWriter( EndianBitConverter.Big, memoryStream );
+				= new EndianBinaryWriter( EndianBitConverter.Little, memoryStream );
 			Export(
 				binaryStreamWriter_get );
-			// Same scheme as GetCheckSum, but j_get steps by 2. With the 26-byte export it takes
-			// 8, 10 and so on up to 24, so nine bytes are summed: offsets 4 to 12.
+			// Same scheme as GetCheckSum, over the little-endian export that is written, so the
+			// stored checksum is the one written.
 			binaryStreamWriter_get
 				.BaseStream
 				.Position			= 4;
@@ -1250,7 +1250,7 @@ namespace SYLELIA.BASIS
 					binaryStreamWriter_get
 						.BaseStream
 						.ReadByte();
-				j_get					+= 2;
+				j_get					+= 4;
 			}
 			// The stored byte is the two's complement of the sum, so the summed bytes plus the
 			// checksum add up to 0 modulo 256. Example: a sum of 300 (0x12C) gives 0xD4, and 0x2C
