@@ -50,6 +50,12 @@ namespace OneU3Prog.Tests
         }
 
         [Fact]
+        public void DashSeparatedHexIsRightAlignedInTheBlock()
+        {
+            Assert.Equal(new byte[] { 0, 0, 0x0A, 0x1B }, DataClasses_Help.GetBytesArray("0A-1B", new byte[4]));
+        }
+
+        [Fact]
         public void EnumDisplayerListsDisplayNamesInDeclarationOrder()
         {
             var displayer = new EnumDisplayer(typeof(DEVICESTATE_TYPE));

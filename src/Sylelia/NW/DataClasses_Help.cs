@@ -128,9 +128,9 @@ namespace SYLELIA.NW
             byte[] bytes;
 
             String s = _wert.Replace(" ", "");
-            // With an odd length, the last character is removed first. A trailing single hex digit
-            // is lost this way.
-            if ((s.Count() % 2) != 0)
+            // Two-digit groups joined by dashes are 3n-1 characters long; otherwise the last
+            // character is removed first, so a trailing dash or a trailing single hex digit is lost.
+            if (((s.Count() + 1) % 3) != 0)
             {
                 s = s.Remove(s.Length - 1);
             }
