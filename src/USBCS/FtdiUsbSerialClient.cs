@@ -111,12 +111,16 @@ namespace USBCS
             bool bOpenGood = false;
             try
             {
-                // Opening is attempted only by serial number. With a serial no longer than
-                // ftNoSerialNumberSearchLength nothing is opened and false is returned. A null
-                // serial throws here, is caught below and also gives false.
+                // A serial longer than ftNoSerialNumberSearchLength opens that device; otherwise
+                // the device of the description is opened, or the first one where the description
+                // is empty. A null serial throws here, is caught below and gives false.
                 if (m_sDeviceSerial.Length > FTDIWrapper.Constants.ftNoSerialNumberSearchLength)
                 {
                     bOpenGood = m_ftdi.OpenByStrings(m_sDeviceSerial, "");
+                }
+                else
+                {
+                    bOpenGood = m_ftdi.OpenByStrings("", m_sDeviceDescription);
                 }
 
                 if (bOpenGood)

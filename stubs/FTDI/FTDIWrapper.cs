@@ -13,7 +13,7 @@ namespace USBCS
     {
         public static class Constants
         {
-            // A serial of this length or shorter is not searched for (an empty one opens nothing).
+            // A serial of this length or shorter is not searched for.
             public const int ftNoSerialNumberSearchLength = 0;
             // D2XX FT_FLOW_NONE and FT_EVENT_RXCHAR.
             public const ushort ftFlowOff = 0x0000;
@@ -104,11 +104,12 @@ namespace USBCS
             return opened != null;
         }
 
-        // The client passes an empty second string; the device is picked by serial.
+        // A device is picked by serial; with an empty serial by description, or the first one
+        // when that is empty too.
         public bool OpenByStrings(string _serial, string _description)
         {
             lock (AttachedDevices)
-                opened = AttachedDevices.Find(d => d.Serial == _serial);
+                opened = AttachedDevices.Find(d => _serial.Length > 0 ? d.Serial == _serial : (_description.Length == 0 || d.Description == _description));
             return opened != null;
         }
 

@@ -48,6 +48,24 @@ namespace OneU3Prog.Tests
         }
 
         [Fact]
+        public void ClientWithoutASerialOpensTheDeviceOfItsDescriptionOrTheFirst()
+        {
+            var device = new FTDIWrapper.Device("FT0003", "BASIS");
+            lock (FTDIWrapper.AttachedDevices) FTDIWrapper.AttachedDevices.Add(device);
+            try
+            {
+                using (var client = new FtdiUsbSerialClient("BASIS"))
+                    Assert.True(client.Open(115200, 8, 1, 0));
+                using (var client = new FtdiUsbSerialClient())
+                    Assert.True(client.Open(115200, 8, 1, 0));
+            }
+            finally
+            {
+                lock (FTDIWrapper.AttachedDevices) FTDIWrapper.AttachedDevices.Remove(device);
+            }
+        }
+
+        [Fact]
         public void OpeningASerialThatIsNotAttachedFails()
         {
             using (var client = new FtdiUsbSerialClient("NW", "FT9999"))
