@@ -42,8 +42,8 @@ namespace OneU3Prog
 		}
 
 		/// <summary>
-		/// Handlers are attached only after Transfer() has returned and the lock is released, so any
-		/// event the transfer raises before that point reaches no handler here.
+		/// Handlers are attached before Transfer() starts the transfer, so every event it raises
+		/// reaches them.
 		/// </summary>
 		private void DeleteDMEM_Command_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
@@ -60,6 +60,9 @@ namespace OneU3Prog
 				if (usbConnection.IsConnected())
 				{
 					memWriter = new DmemTransfer(this, usbConnection.UsbStream, this);
+					memWriter.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_deleteDMEM_TransferSuccess);
+					memWriter.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
+					memWriter.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
 					// The new transfer replaces m_currentTransfer; the previous reference is
 					// overwritten without being checked.
 					m_currentTransfer = memWriter;
@@ -72,12 +75,6 @@ namespace OneU3Prog
 				{
 					Monitor.Exit(syncRoot);
 				}
-			}
-			if (memWriter != null)
-			{
-				memWriter.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_deleteDMEM_TransferSuccess);
-				memWriter.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
-				memWriter.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
 			}
 		}
 		#endregion
@@ -134,6 +131,9 @@ namespace OneU3Prog
 						// The open stream is handed to WriteFirmware. If the device is not
 						// connected, no transfer takes it and it is not closed here.
 						firmwareSender = new WriteFirmware(inputStream, this, usbConnection.UsbStream, this);
+						firmwareSender.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(firmwareSender_TransferSuccess);
+						firmwareSender.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
+						firmwareSender.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
 						m_currentTransfer = firmwareSender;
 						m_currentTransfer.Transfer();
 					}
@@ -149,10 +149,6 @@ namespace OneU3Prog
 
 				if (firmwareSender != null)
 				{
-					
-					firmwareSender.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(firmwareSender_TransferSuccess);
-					firmwareSender.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
-					firmwareSender.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
 					// Returning here skips the error box, which is shown both for an unreadable
 					// file and for a missing connection.
 					return;

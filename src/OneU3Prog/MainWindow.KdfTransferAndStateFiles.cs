@@ -60,6 +60,9 @@ namespace OneU3Prog
 					}
 
 					readKdf = new ReadKDF(this, usbConnection.UsbStream, this, port);
+					readKdf.TransferSuccess += readKdf_TransferSuccess;
+					readKdf.TransferFailed += TransferFailed;
+					readKdf.TransferProgress += TransferProgress;
 
 					m_currentTransfer = readKdf;
 
@@ -67,15 +70,7 @@ namespace OneU3Prog
 				}
 			}
 
-			// The event handlers are attached only after Transfer has been called inside the
-			// lock.
-			if (readKdf != null)
-			{
-				readKdf.TransferSuccess += readKdf_TransferSuccess;
-				readKdf.TransferFailed += TransferFailed;
-				readKdf.TransferProgress += TransferProgress;
-			}
-			else
+			if (readKdf == null)
 				ShowMessageBox(_readStored == true,
 					_readStored == false,
 					_readStored == false,
@@ -113,6 +108,9 @@ namespace OneU3Prog
 						if (usbConnection.IsConnected())
 						{
 							writeKdf = new WriteKDF(this.KDFContent_NW, this, usbConnection.UsbStream, this, port);
+							writeKdf.TransferSuccess += m_writeKDF_TransferSuccess;
+							writeKdf.TransferFailed += TransferFailed;
+							writeKdf.TransferProgress += TransferProgress;
 							m_currentTransfer = writeKdf;
 							m_currentTransfer.Transfer();
 						}
@@ -145,18 +143,14 @@ namespace OneU3Prog
 						if (usbConnection.IsConnected())
 						{
 							writeKdf = new WriteKDF(this.KDFContent_BASIS, this, usbConnection.UsbStream, this, port);
+							writeKdf.TransferSuccess += m_writeKDF_TransferSuccess;
+							writeKdf.TransferFailed += TransferFailed;
+							writeKdf.TransferProgress += TransferProgress;
 							m_currentTransfer = writeKdf;
 							m_currentTransfer.Transfer();
 						}
 						break;
 				}
-			}
-
-			if (writeKdf != null)
-			{
-				writeKdf.TransferSuccess += m_writeKDF_TransferSuccess;
-				writeKdf.TransferFailed += TransferFailed;
-				writeKdf.TransferProgress += TransferProgress;
 			}
 		}
 

@@ -275,6 +275,9 @@ namespace OneU3Prog
                 {
 
                     devStateReader = new DeviceStateTransfer(this, usbConnection.UsbStream, this);
+                    devStateReader.TransferSuccess += m_readDevState_TransferSuccess;
+                    devStateReader.TransferFailed += TransferFailed;
+                    devStateReader.TransferProgress += TransferProgress;
                     m_currentTransfer = devStateReader;
                     m_currentTransfer.Transfer();
                 }
@@ -282,14 +285,6 @@ namespace OneU3Prog
             finally
             {
                 if (lockTaken) Monitor.Exit(syncRoot);
-            }
-            // The handlers are attached outside the lock. When no new reader was made, any earlier
-            // devStateReader still gets them.
-            if (devStateReader != null)
-            {
-                devStateReader.TransferSuccess += m_readDevState_TransferSuccess;
-                devStateReader.TransferFailed += TransferFailed;
-                devStateReader.TransferProgress += TransferProgress;
             }
         }
         private void ShowBMZState_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
@@ -307,6 +302,9 @@ namespace OneU3Prog
                 if (usbConnection.IsConnected())
                 {
                     bmzStateTransfer = new ReadBMZState(this, usbConnection.UsbStream, this);
+                    bmzStateTransfer.TransferSuccess += m_readBMZState_TransferSuccess;
+                    bmzStateTransfer.TransferFailed += TransferFailed;
+                    bmzStateTransfer.TransferProgress += TransferProgress;
                     m_currentTransfer = bmzStateTransfer;
                     m_currentTransfer.Transfer();
                 }
@@ -314,14 +312,6 @@ namespace OneU3Prog
             finally
             {
                 if (lockTaken) Monitor.Exit(syncRoot);
-            }
-            // As with the device state, any existing bmzStateTransfer gets the handlers, even if
-            // none was created just now.
-            if (bmzStateTransfer != null)
-            {
-                bmzStateTransfer.TransferSuccess += m_readBMZState_TransferSuccess;
-                bmzStateTransfer.TransferFailed += TransferFailed;
-                bmzStateTransfer.TransferProgress += TransferProgress;
             }
         }
         private void ShowState_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)

@@ -25,24 +25,13 @@ namespace OneU3Prog
                 if (usbConnection.IsConnected())
                 {
                     currentData = new DeviceTransfer(this, usbConnection.UsbStream, this);
+                    currentData.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_readState_TransferSuccess);
+                    currentData.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
+                    currentData.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
                     m_currentTransfer = currentData;
                     m_currentTransfer.Transfer();
                 }
             }
-
-            
-            // The field is checked rather than a local, so with no USB connection the transfer
-            // from an earlier call gets its handlers attached again and would raise each event
-            // more than once.
-            if (currentData != null)
-            {
-                // Handlers are attached after the transfer is constructed and outside the lock; a
-                // transfer that finishes before this point raises its events with no listener.
-                currentData.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_readState_TransferSuccess);
-                currentData.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
-                currentData.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
-            }
-
         }
 
         #region Zusatzdaten - EMEM
@@ -65,20 +54,14 @@ namespace OneU3Prog
                 if (usbConnection.IsConnected())
                 {
                     m_ReadZusatzDat = new ReadZusatzDat(this, usbConnection.UsbStream, this, new System.Collections.ObjectModel.ObservableCollection<IntelHexComm.Structures.ZusatzDat>(), m_RedZusDataNoImport);
+                    m_ReadZusatzDat.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_ReadZusatzDat_TransferSuccess);
+                    m_ReadZusatzDat.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
+                    m_ReadZusatzDat.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
                     m_currentTransfer = m_ReadZusatzDat;
                     m_currentTransfer.Transfer();
                 }
             }
 
-          
-            // As with the state read, the field keeps the previous reader, so the check passes
-            // even when no new transfer was created in this call.
-            if (m_ReadZusatzDat != null)
-            {
-                m_ReadZusatzDat.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_ReadZusatzDat_TransferSuccess);
-                m_ReadZusatzDat.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
-                m_ReadZusatzDat.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
-            }
             
 
 
@@ -94,13 +77,15 @@ namespace OneU3Prog
             {
                 if (usbConnection.IsConnected())
                 {
-                    // An empty list creates no writer; the check below still sees any writer left
-                    // from a previous call.
+                    // An empty list creates no writer.
                     if (writeZusatzDatListView.Items.Count > 0)
                     {
                         // The collection the list view shows is handed to the writer, which takes the
                         // entries to write from it.
                         kdfStore = new HexTransferWorker(this, usbConnection.UsbStream, this, ZusatzDatListAct);
+                        kdfStore.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_WriteZusatzDat_TransferSuccess);
+                        kdfStore.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
+                        kdfStore.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
                         m_currentTransfer = kdfStore;
                         m_currentTransfer.Transfer();
 
@@ -109,13 +94,6 @@ namespace OneU3Prog
             }
 
 
-            
-            if (kdfStore != null)
-            {
-                kdfStore.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_WriteZusatzDat_TransferSuccess);
-                kdfStore.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
-                kdfStore.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
-            }
             
 
         }
@@ -224,6 +202,9 @@ namespace OneU3Prog
                 {
                     // The window is the event target, as for the other reads.
                     amemReadResult = new ReadAMEM(this, usbConnection.UsbStream, this);
+                    amemReadResult.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_ReadAmemTransferSuccess);
+                    amemReadResult.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
+                    amemReadResult.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
                     m_currentTransfer = amemReadResult;
                     m_currentTransfer.Transfer();
                 }
@@ -243,9 +224,6 @@ namespace OneU3Prog
                         }
                     }
                 }
-                amemReadResult.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_ReadAmemTransferSuccess);
-                amemReadResult.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
-                amemReadResult.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
             }
         }
         /// <summary>
@@ -271,6 +249,9 @@ namespace OneU3Prog
                 if (usbConnection.IsConnected())
                 {
                     ememReadResult = new ReadEMEM(this, usbConnection.UsbStream, this);
+                    ememReadResult.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_ReadEmemTransferSuccess);
+                    ememReadResult.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
+                    ememReadResult.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
                     m_currentTransfer = ememReadResult;
                     m_currentTransfer.Transfer();
                 }
@@ -291,9 +272,6 @@ namespace OneU3Prog
                         }
                     }
                 }
-                ememReadResult.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_ReadEmemTransferSuccess);
-                ememReadResult.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
-                ememReadResult.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
             }
         }
         private void SaveEMEM_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
@@ -318,8 +296,6 @@ namespace OneU3Prog
 
         private void DeleteEMEM_Command_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            // A local, unlike the other transfers, so handlers are attached only to a transfer
-            // created in this call and never twice.
             EmemTransfer tx = null;
 
 
@@ -328,18 +304,14 @@ namespace OneU3Prog
                 if (usbConnection.IsConnected())
                 {
                     tx = new EmemTransfer(this, usbConnection.UsbStream, this);
+                    tx.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_deleteEMEM_TransferSuccess);
+                    tx.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
+                    tx.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
                     m_currentTransfer = tx;
                     m_currentTransfer.Transfer();
                 }
             }
           
-
-            if (tx != null)
-            {
-                tx.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_deleteEMEM_TransferSuccess);
-                tx.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
-                tx.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
-            }
         }
 
         #endregion
@@ -367,6 +339,9 @@ namespace OneU3Prog
                     // The data memory reader is stored in the field named amemStore, alongside
                     // amemReadResult used for AMEM.
                     amemStore = new DmemReadWorker(this, usbConnection.UsbStream, this);
+                    amemStore.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_readDMEM_TransferSuccess);
+                    amemStore.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
+                    amemStore.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
                     m_currentTransfer = amemStore;
                     m_currentTransfer.Transfer();
                 }
@@ -385,9 +360,6 @@ namespace OneU3Prog
                         }
                     }
                 }
-                amemStore.TransferSuccess += new EventHandler<TransferSuccessEventArgs>(m_readDMEM_TransferSuccess);
-                amemStore.TransferFailed += new EventHandler<TransferFailedEventArgs>(TransferFailed);
-                amemStore.TransferProgress += new EventHandler<TransferProgressEventArgs>(TransferProgress);
             }
         }
         private void LoadDMEM_Command_Enabled(object sender, CanExecuteRoutedEventArgs e)
