@@ -300,10 +300,9 @@ namespace App2
 
                                     Car = buf.ToList();
                                     Car.RemoveRange(BinaryResources.ReadInt32(8516), BinaryResources.ReadInt32(8520));
-                                    // Replaces the stored bytes at this position with the running
-                                    // index. Convert.ToByte throws OverflowException once
-                                    // DMEMIndexAct exceeds 255.
-                                    Car.Insert(BinaryResources.ReadInt32(8524), Convert.ToByte(DMEMIndexAct));
+                                    // Replaces the stored byte at this position with the low
+                                    // byte of the running index.
+                                    Car.Insert(BinaryResources.ReadInt32(8524), (byte)DMEMIndexAct);
 
                                     buf = Car.ToArray();
                                     IntPtr ptrBuffer1 = Marshal.AllocHGlobal((int)sizeEvent);

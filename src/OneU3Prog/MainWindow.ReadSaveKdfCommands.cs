@@ -35,10 +35,10 @@ namespace OneU3Prog
 						byte[] array = new byte[checked((int)fileStream.Length)];
 						_ = fileStream.Read(array, BinaryResources.ReadInt32(1480), array.Length);
 						// The first read left the stream at its end, so it is rewound before the
-						// StreamReader reads the same file again as text.
+						// same file is hashed again from its bytes.
 						fileStream.Seek(BinaryResources.ReadInt32(1484), SeekOrigin.Begin);
 						StreamReader streamReader = new StreamReader(fileStream);
-						fileText = CalculateMD5(streamReader.ReadToEnd());
+						fileText = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(fileStream));
 						streamReader.Close();
 						fileStream.Close();
 						// Tables are read from an in-memory copy of the buffer, so the file is

@@ -46,15 +46,13 @@ namespace OneU3Prog
 
                             fs.Write(array, 0, (int)array.Length);
 
-                            // Rewind to the start after writing; otherwise the reader would begin
-                            // at the end of the stream and hash an empty string.
+                            // Rewind to the start after writing; otherwise the hash would begin
+                            // at the end of the stream and cover nothing.
                             fs.Position = 0;
 
-                            // The checksum is computed from the bytes as decoded into text by the
-                            // StreamReader's default UTF-8 detection, not from the raw byte array,
-                            // so the result depends on that decoding.
+                            // The checksum is computed from the bytes of the file as written.
                             StreamReader file_reader = new StreamReader(fs);
-                            _md5 = CalculateMD5(file_reader.ReadToEnd());
+                            _md5 = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(fs));
                             // Closing the reader also closes the underlying FileStream, so the
                             // later fs.Close is a second close on an already closed stream, which
                             // FileStream tolerates.
@@ -385,9 +383,8 @@ namespace OneU3Prog
 
                         StreamReader file_reader = new StreamReader(fs);
 
-                        // As in the NW branch, the checksum is taken over the bytes as decoded
-                        // into text by the StreamReader, not over the raw array.
-                        _md5 = CGUtils.GetMD5StringFromBinary(file_reader.ReadToEnd());
+                        // As in the NW branch, the checksum is taken over the bytes of the file.
+                        _md5 = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(fs));
                         file_reader.Close();
 
                         fs.Close();
@@ -415,9 +412,8 @@ namespace OneU3Prog
 
                         StreamReader file_reader = new StreamReader(fs);
 
-                        // As in the NW branch, the checksum is taken over the bytes as decoded
-                        // into text by the StreamReader, not over the raw array.
-                        _md5 = CalculateMD5(file_reader.ReadToEnd());
+                        // As in the NW branch, the checksum is taken over the bytes of the file.
+                        _md5 = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(fs));
                         file_reader.Close();
 
                         fs.Close();

@@ -56,8 +56,8 @@ namespace OneU3Prog
 			{
 				LuftSensorList.Clear();
 			}
-			// Stays true for every file, so each qualifying file adds an entry to _tableObjekts,
-			// even when the object comes from an earlier file.
+			// Set again for every file; a file of another sensor than _sensor clears it, so that
+			// file adds no entry to _tableObjekts.
 			bool isMatch = true;
 			_tableObjekts = new List<LuftSensTableObjekt>();
 			LuftSensTableObjekt luftSensTableObjekt = new LuftSensTableObjekt { Table = new TKDLuftSensTable() };
@@ -116,8 +116,8 @@ namespace OneU3Prog
 											{
 												// A file whose sensor type is not that of _sensor
 												// stops its row loop here (without _sensor every file
-												// counts). isMatch stays true, so that file's rows
-												// are still added to the current table object.
+												// counts) and adds nothing.
+												isMatch = false;
 												break;
 											}
 											if (DataContext != null)
@@ -150,10 +150,9 @@ namespace OneU3Prog
 											{
 												luftSensTableObjekt.Table.ADWert[index] = reference;
 												luftSensTableObjekt.Table.NormVolStromMitFaktor[index] = actual;
-												// Advances by two, so only every other slot of
-												// ADWert and NormVolStromMitFaktor is filled. The bounds
-												// check above stops the loop at the array length.
-												index += 2;
+												// The bounds check above stops the loop at the
+												// array length.
+												index += 1;
 											}
 										}
 									}

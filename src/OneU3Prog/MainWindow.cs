@@ -127,7 +127,7 @@ namespace OneU3Prog
             enumDisplayer_CONTROL_UNIT = new SYLELIA.BASIS.EnumDisplayer(typeof(SYLELIA.BASIS.CONTROL_UNIT));
             var list_enumDisplayer_CONTROL_UNIT = new System.Collections.ObjectModel.ReadOnlyCollection<string>((IList<string>)enumDisplayer_CONTROL_UNIT.DisplayNames);
 
-            enumDisplayer_DETEKTOR = new SYLELIA.BASIS.EnumDisplayer(typeof(SYLELIA.BASIS.CONTROL_UNIT));
+            enumDisplayer_DETEKTOR = new SYLELIA.BASIS.EnumDisplayer(typeof(SYLELIA.BASIS.DETEKTOR));
             var list_enumDisplayer_DETEKTOR = new System.Collections.ObjectModel.ReadOnlyCollection<string>((IList<string>)enumDisplayer_DETEKTOR.DisplayNames);
 
             enumDisplayer_POWER_SUPPLY = new SYLELIA.BASIS.EnumDisplayer(typeof(SYLELIA.BASIS.POWER_SUPPLY));

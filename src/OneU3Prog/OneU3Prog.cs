@@ -164,27 +164,25 @@ namespace OneU3Prog {
         }
         
         /// <summary>
-        /// BitConverter.ToString gives hex pairs joined by hyphens, such as "01-02", and that text
-        /// is then parsed as a decimal Int32. Whenever the parse fails, the result is true, so any
-        /// text with a hyphen or a hex letter counts as true.
+        /// BitConverter.ToString gives hex pairs joined by hyphens, such as "01-02"; without the
+        /// hyphens that text is read as one hex number. Data too long for an Int32 counts as true.
         /// </summary>
         private static bool IsAscii(SYLELIA.NW.TKD_CAN_DICT_ENTRY list) {
-            string str = System.BitConverter.ToString(list.Data);
+            string str = System.BitConverter.ToString(list.Data).Replace("-", "");
             int c = 0;
-            if (Int32.TryParse(str, out c)) {
+            if (Int32.TryParse(str, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out c)) {
                 return c > 65535;
             }
             return true;
         }
         
         /// <summary>
-        /// Same parse as IsAscii, but with 255 as the bound. Text that does not parse also returns
-        /// true here.
+        /// Same parse as IsAscii, but with 255 as the bound.
         /// </summary>
         private static bool IsAschii(SYLELIA.NW.TKD_CAN_DICT_ENTRY list) {
-            string str = System.BitConverter.ToString(list.Data);
+            string str = System.BitConverter.ToString(list.Data).Replace("-", "");
             int c = 0;
-            if (Int32.TryParse(str, out c)) {
+            if (Int32.TryParse(str, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out c)) {
                 return c > 255;
             }
             return true;

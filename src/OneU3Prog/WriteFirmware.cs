@@ -163,11 +163,10 @@ namespace OneU3Prog
                 while (streamReader.Peek() >= 0)
                 {
                     line = streamReader.ReadLine();
-                    // An empty line ends the script, even if more lines follow it. The loop stops
-                    // and the run reports success with whatever was sent up to that point.
+                    // An empty line is skipped; the lines after it are still sent.
                     if (line == null || line.Length <= 0)
                     {
-                        break;
+                        continue;
                     }
 
                     // Zeile mit // steht für Kommentar.

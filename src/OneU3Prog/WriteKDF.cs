@@ -419,7 +419,7 @@ namespace OneU3Prog
                                 if (maxAdrBasis >= dataToWriteBasis.Length)
                                 {
                                     // The unit can refuse to drop its KDF pointer, and so the write. In that case an error is
-                                    // logged, Result is not cleared here, and nothing is written.
+                                    // logged, Result is cleared, and nothing is written.
                                     if (target.SendDeleteKdfPointerCommand())
                                     {
                                         FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.SendAllKDFData));
@@ -442,6 +442,7 @@ namespace OneU3Prog
                                     else
                                     {
                                         FireTransferFailed(m_mainWindow.Translate(Properties.Resources.WriteKDF_Error), true);
+                                        Result = false;
                                     }
                                 }
                                 else
@@ -457,9 +458,6 @@ namespace OneU3Prog
                             }
                             FireTransferProgress(100, Properties.Resources.Finish);
                             FireTransferProgress(0, m_mainWindow.Translate(Properties.Resources.EndCommunicationWriteKdfBasis));
-                            // The BASIS path always ends with Result set to true, whatever the
-                            // earlier steps did.
-                            Result = true;
                             break;
 
                     }

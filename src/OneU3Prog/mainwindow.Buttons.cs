@@ -197,9 +197,8 @@ namespace OneU3Prog
             string text = SecondsTohms(_seconds, out timeText);
             if ("G".Equals(timeText))
             {
-                _seconds = Convert.ToUInt32(timeText);
                 uint seconds = _seconds;
-                // Adds three days, 3 × 86400 = 259200 seconds, to the value parsed from timeText.
+                // Adds three days, 3 × 86400 = 259200 seconds, to the seconds read.
                 TimeSpan timeSpan = new TimeSpan(3, 0, 0, 0);
                 _seconds = seconds + (uint)timeSpan.TotalSeconds;
             }
