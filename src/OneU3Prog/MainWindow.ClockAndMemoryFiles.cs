@@ -294,6 +294,14 @@ namespace OneU3Prog
         {
             return BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(_text)));
         }
+
+        /// <summary>
+        /// The same hash over the bytes from the stream's position to its end.
+        /// </summary>
+        private static string CalculateMD5(Stream _stream)
+        {
+            return BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(_stream));
+        }
        #endregion
     }
 }

@@ -38,7 +38,7 @@ namespace OneU3Prog
 						// same file is hashed again from its bytes.
 						fileStream.Seek(BinaryResources.ReadInt32(1484), SeekOrigin.Begin);
 						StreamReader streamReader = new StreamReader(fileStream);
-						fileText = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(fileStream));
+						fileText = CalculateMD5(fileStream);
 						streamReader.Close();
 						fileStream.Close();
 						// Tables are read from an in-memory copy of the buffer, so the file is

@@ -52,7 +52,7 @@ namespace OneU3Prog
 
                             // The checksum is computed from the bytes of the file as written.
                             StreamReader file_reader = new StreamReader(fs);
-                            _md5 = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(fs));
+                            _md5 = CalculateMD5(fs);
                             // Closing the reader also closes the underlying FileStream, so the
                             // later fs.Close is a second close on an already closed stream, which
                             // FileStream tolerates.
@@ -384,7 +384,7 @@ namespace OneU3Prog
                         StreamReader file_reader = new StreamReader(fs);
 
                         // As in the NW branch, the checksum is taken over the bytes of the file.
-                        _md5 = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(fs));
+                        _md5 = CalculateMD5(fs);
                         file_reader.Close();
 
                         fs.Close();
@@ -413,7 +413,7 @@ namespace OneU3Prog
                         StreamReader file_reader = new StreamReader(fs);
 
                         // As in the NW branch, the checksum is taken over the bytes of the file.
-                        _md5 = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(fs));
+                        _md5 = CalculateMD5(fs);
                         file_reader.Close();
 
                         fs.Close();

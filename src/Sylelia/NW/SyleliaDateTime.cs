@@ -56,12 +56,10 @@ namespace SYLELIA.NW
         /// </summary>
         public static uint timeStringToSeconds(this string text)
         {
-            DateTime origin;
             DateTime time;
-            GLOBAL_ZEIT.init(out origin);
             if (!TryParse(text, out time))
                 return 0;
-            return (uint)(time - origin).TotalSeconds;
+            return time.ToSeconds();
         }
     }
 }
