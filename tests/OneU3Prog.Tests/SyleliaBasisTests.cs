@@ -171,6 +171,14 @@ namespace OneU3Prog.Tests
         }
 
         [Fact]
+        public void CharCodePastedWithItsLineBreakIsTheHexByteBeforeIt()
+        {
+            var record = new TKDChar();
+            record.Code = "41\r\n";
+            Assert.Equal("41", record.Code);
+        }
+
+        [Fact]
         public void EnumDisplayerListsTheDisplayNames()
         {
             Assert.Equal(new[] { "NON_EXISTET", "INTERNAL", "EXTERN" }, new EnumDisplayer(typeof(TANK)).DisplayNames);

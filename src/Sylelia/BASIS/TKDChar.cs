@@ -118,7 +118,7 @@ namespace SYLELIA.BASIS{
                 {
                     if(InputCheck.hasNotLength(value, InputCheck.AllowedHexChars))
                     {
-                        byte[] bytes = Help.SubArray(Help.HexStringToByteArray(Help.SubString(value, 0, value.Count() - 2)), value.Length / 2 - 1, 1);
+                        byte[] bytes = Help.SubArray(Help.HexStringToByteArray(Help.SubString(value, 0, value.Count() - 2)), value.Length / 2 - 2, 1);
 
                         if (bytes.Count() <= 1)
                             dummy = Convert.ToByte(bytes.First());
