@@ -37,9 +37,7 @@ namespace OneU3Prog
 						// The first read left the stream at its end, so it is rewound before the
 						// same file is hashed again from its bytes.
 						fileStream.Seek(BinaryResources.ReadInt32(1484), SeekOrigin.Begin);
-						StreamReader streamReader = new StreamReader(fileStream);
 						fileText = CalculateMD5(fileStream);
-						streamReader.Close();
 						fileStream.Close();
 						// Tables are read from an in-memory copy of the buffer, so the file is
 						// already closed before parsing starts.

@@ -51,12 +51,7 @@ namespace OneU3Prog
                             fs.Position = 0;
 
                             // The checksum is computed from the bytes of the file as written.
-                            StreamReader file_reader = new StreamReader(fs);
                             _md5 = CalculateMD5(fs);
-                            // Closing the reader also closes the underlying FileStream, so the
-                            // later fs.Close is a second close on an already closed stream, which
-                            // FileStream tolerates.
-                            file_reader.Close();
 
                             fs.Close();
                             // The byte copy is taken from exactly the bytes that were written, so
@@ -381,11 +376,8 @@ namespace OneU3Prog
                         // Rewind so that the checksum covers the whole file that was just written.
                         fs.Position = 0;
 
-                        StreamReader file_reader = new StreamReader(fs);
-
                         // As in the NW branch, the checksum is taken over the bytes of the file.
                         _md5 = CalculateMD5(fs);
-                        file_reader.Close();
 
                         fs.Close();
                     }
@@ -410,11 +402,8 @@ namespace OneU3Prog
                         // Rewind so that the checksum covers the whole file that was just written.
                         fs.Position = 0;
 
-                        StreamReader file_reader = new StreamReader(fs);
-
                         // As in the NW branch, the checksum is taken over the bytes of the file.
                         _md5 = CalculateMD5(fs);
-                        file_reader.Close();
 
                         fs.Close();
                     }
